@@ -1,0 +1,23 @@
+namespace Dravelin.SharedGui.Common.Filters
+{
+    /// <summary>
+    /// Type of button highlighting.
+    /// </summary>
+    internal enum InvButtonHighlightType
+    {
+        /// <summary>
+        /// Button is not highlighted.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// Button is highlighted when the mouse cursor is over.
+        /// </summary>
+        Hover,
+
+        /// <summary>
+        /// Button is highlighted all the times (default button).
+        /// </summary>
+        Default
+    }
+}

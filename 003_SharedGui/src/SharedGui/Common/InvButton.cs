@@ -1,0 +1,31 @@
+using Infragistics.Win;
+using Dravelin.SharedGui.Common.Filters;
+
+namespace Dravelin.SharedGui.Common
+{
+    /// <summary>
+    /// State of BUTTON control.
+    /// </summary>
+    public enum InvButtonState
+    {
+        /// <summary>
+        /// BUTTON is enabled.
+        /// </summary>
+        Normal = 110,
+
+        /// <summary>
+        /// Mouse cursor is over BUTTON.
+        /// </summary>
+        Hover = 104,
+
+        /// <summary>
+        /// BUTTON is pressed.
+        /// </summary>
+        Pressed = 112,
+
+        /// <summary>
+        /// BUTTON is disabled.
+        /// </summary>
+        Disabled = 100
+    }
+}

@@ -1,0 +1,18 @@
+namespace Dravelin.SharedGui.Common
+{
+    /// <summary>
+    /// Difference colors of title control
+    /// </summary>
+    public enum InvTitleType
+    {
+        /// <summary>
+        /// Title with green background
+        /// </summary>
+        Green,
+
+        /// <summary>
+        /// Title with blue background
+        /// </summary>
+        Blue
+    }
+}

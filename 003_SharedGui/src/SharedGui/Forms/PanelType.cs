@@ -1,0 +1,18 @@
+namespace Dravelin.SharedGui.Forms
+{
+    /// <summary>
+    /// Panel possition.
+    /// </summary>
+    public enum PanelType
+    {
+        /// <summary>
+        /// Panel on left side.
+        /// </summary>
+        Left,
+
+        /// <summary>
+        /// Panel on right side.
+        /// </summary>
+        Right
+    }
+}

@@ -1,0 +1,41 @@
+namespace Dravelin.SharedGui
+{
+    #region References
+
+    #endregion
+
+    /// <summary>
+    /// This class overrides some key properties and behaviours
+    /// for the ultra masked edit control.
+    /// </summary>
+    public partial class InvTimeBox
+    {
+        #region Initialization
+
+        #region Designer Generated Code
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+        }
+
+        #endregion
+
+        #region Components
+
+        private System.ComponentModel.IContainer components;
+
+        #endregion
+
+        #endregion
+    }
+}

@@ -1,0 +1,385 @@
+using System.Collections;
+using System.Resources;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Runtime.InteropServices;
+using System.Runtime.Versioning;
+using System.Security;
+using Microsoft.VisualC;
+using Microsoft.Win32;
+
+internal static class NativeMethods
+{
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpGetFilePos(void* param0, long* param1);
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpGetVersion(sftp_conn* param0, uint* param1);
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern void xfree(void* param0);
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpSetFileSize(void* param0, ulong param1);
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpReadFile(void* param0, void* param1, uint param2, ulong param3, uint* param4);
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpMakePath(char* param0, char* param1, char* param2, char* param3, char* param4, uint param5, char** param6);
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpCloseFile(void* param0, uint param1);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	public unsafe static extern void delete(void* param0);
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	public unsafe static extern void* @new(uint param0);
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpWriteFile(void* param0, void* param1, uint param2, ulong param3, uint* param4);
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpSetFilePos(void* param0, long param1, uint param2, long* param3);
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpOpenConnection(
+		char* param0,
+		char* param1,
+		char* param2,
+		char* param3,
+		sftp_conn** param4,
+		[MarshalAs(UnmanagedType.U1)] bool param5);
+
+	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern int mbstowcs_s(uint* param0, char* param1, uint param2, sbyte* param3, uint param4);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpLReadDir(sftp_conn* param0, char* param1, SFTP_DIRENT*** param2);
+
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpSendOpenFile(sftp_conn* param0, char* param1, uint param2, sftpHandle** param3);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpCloseConnection(sftp_conn* param0);
+
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpRemoveDir(sftp_conn* param0, char* param1);
+
+	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
+	public static extern void Sleep(uint param0);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpGetStat(sftp_conn* param0, char* param1, Attrib* param2);
+
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpReadDir(sftp_conn* param0, char* param1, SFTP_DIRENT*** param2);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpRemoveFile(sftp_conn* param0, char* param1);
+
+	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+	public unsafe static extern uint SftpGetFileSize(void* param0, ulong* param1);
+
+	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
+	public unsafe static extern uint SftpCreateDir(sftp_conn* param0, char* param1);
+}
+
+namespace Dravelin.Transport.Sftp
+{
+	public class SftpVersion
+	{
+		public static ushort majorVersion;
+		public static ushort minorVersion;
+
+		static SftpVersion()
+		{
+			minorVersion = 18;
+			majorVersion = 1;
+		}
+	}
+
+	public class SftpMove
+	{
+		public static uint MOVE_BEGIN = 0;
+		public static uint MOVE_CURRENT = 1;
+		public static uint MOVE_END = 2;
+	}
+
+	public class SftpFile
+	{
+		private unsafe sftpHandle* fileHandle;
+		private uint lastError;
+
+		public unsafe SftpFile(sftpHandle* fileHandle)
+		{
+			this.fileHandle = fileHandle;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool SetSize(ulong size)
+		{
+			uint num = NativeMethods.SftpSetFileSize(@fileHandle, size);
+			lastError = num;
+			int num2;
+			if (num == 0)
+			{
+				num2 = 1;
+			}
+			else
+			{
+				num2 = 0;
+			}
+			return num2 != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Close()
+		{
+			uint num = NativeMethods.SftpCloseFile(@fileHandle, 0);
+			lastError = num;
+			int num2;
+			if (num == 0)
+			{
+				num2 = 1;
+			}
+			else
+			{
+				num2 = 0;
+			}
+			return num2 != 0;
+		}
+
+		public unsafe string GetFileName()
+		{
+			return new string(*(char**)((byte*)fileHandle + 4));
+		}
+
+		public uint LastError()
+		{
+			return lastError;
+		}
+	}
+
+	public enum SftpDirEntryType
+	{
+		ENTRY_UNKN = 10,
+		ENTRY_LINK = 2,
+		ENTRY_DIR = 1,
+		ENTRY_FILE = 0
+	}
+
+	public class SftpDirEntry
+	{
+		public string entry;
+		public SftpDirEntryType type;
+		public SftpDirEntryType extType;
+	}
+
+	internal class SftpDirEnumerator : IEnumerator
+	{
+		private SftpDirEntry[] dirEntries;
+		private int currentIndex;
+
+		public SftpDirEnumerator(SftpDirEntry[] dirEntries)
+		{
+			this.dirEntries = dirEntries;
+			Reset();
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public virtual bool MoveNext()
+		{
+			int num = currentIndex + 1;
+			currentIndex = num;
+			int num2;
+			if (num < dirEntries.Length)
+			{
+				num2 = 1;
+			}
+			else
+			{
+				num2 = 0;
+			}
+			return num2 != 0;
+		}
+
+		public virtual void Reset()
+		{
+			currentIndex = -1;
+		}
+
+		public virtual object Current
+		{
+			get
+			{
+				int num;
+				SftpDirEntry[] array = dirEntries;
+				num = currentIndex;
+				SftpDirEntry[] array2 = array;
+				if ((num < array2.LongLength) && (num >= 0))
+				{
+					return array[num];
+				}
+				return null;
+			}
+		}
+	}
+
+	public class SftpDir : IEnumerable
+	{
+		private SftpDirEntry[] dirEntries;
+		private int size;
+
+		public int Count()
+		{
+			return size;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool SetSize(int newSize)
+		{
+			int num;
+			SftpDirEntry[] array = new SftpDirEntry[newSize];
+			dirEntries = array;
+			if (array == null)
+			{
+				return false;
+			}
+			num = 0;
+			if (0 < newSize)
+			{
+				do
+				{
+					dirEntries[num] = new SftpDirEntry();
+					num = num + 1;
+				}
+				while (num < newSize);
+			}
+			size = newSize;
+			return true;
+		}
+
+		public SftpDirEntry Get(int index)
+		{
+			if ((index < size) && (index >= 0))
+			{
+				return dirEntries[index];
+			}
+			return null;
+		}
+
+		public virtual IEnumerator GetEnumerator()
+		{
+			return new SftpDirEnumerator(dirEntries);
+		}
+	}
+
+	public class SftpAccess
+	{
+		public static uint FILE_READ;
+		public static uint FILE_WRITE;
+
+		static SftpAccess()
+		{
+			FILE_WRITE = 2;
+			FILE_READ = 1;
+		}
+	}
+
+	public partial class SftpClient
+	{
+		private unsafe sftp_conn* sftpConnection;
+		private string currentPath;
+		private bool isConnected;
+		private string host;
+		private string login;
+		private string passw;
+		private string port;
+		private uint lastError;
+
+		public unsafe SftpClient()
+		{
+			isConnected = false;
+			sftpConnection = null;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool Disconnect()
+		{
+			if (!isConnected)
+			{
+				return true;
+			}
+			uint num;
+			sftp_conn* ptr = sftpConnection;
+			if (ptr == null)
+			{
+				return false;
+			}
+			isConnected = false;
+			num = NativeMethods.SftpCloseConnection(ptr);
+			lastError = num;
+			int num2;
+			if (num == 0)
+			{
+				num2 = 1;
+			}
+			else
+			{
+				num2 = 0;
+			}
+			return num2 != 0;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public unsafe bool ChangeDir(string path)
+		{
+			bool flag = true;
+			if (isConnected == flag)
+			{
+				if (path[0] == '/')
+				{
+					currentPath = path;
+				}
+				else
+				{
+					if (currentPath[currentPath.Length - 1] != '/')
+					{
+						currentPath = currentPath + '/';
+					}
+					currentPath = currentPath + path;
+				}
+				return true;
+			}
+			return false;
+		}
+
+		public string GetCurrentDir()
+		{
+			bool flag = true;
+			if (isConnected == flag)
+			{
+				return currentPath;
+			}
+			return null;
+		}
+
+		public SftpDir ListDir()
+		{
+			return ListDir(currentPath);
+		}
+
+		public uint LastError()
+		{
+			return lastError;
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		public bool FileExists(string fileName)
+		{
+			SftpFile sftpFile = OpenFile(fileName, 0);
+			if (sftpFile != null)
+			{
+				sftpFile.Close();
+				return true;
+			}
+			return false;
+		}
+	}
+
+	public class SftpPathHelper
+	{
+	}
+}

@@ -1,0 +1,171 @@
+#region Using
+
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using Dravelin.SharedCore.Common;
+using Dravelin.SharedCore.Net;
+using Dravelin.SharedCore.Security;
+using Dravelin.SharedGui.Common.Background;
+using Dravelin.SharedGui.Interfaces;
+
+#endregion
+
+namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
+{
+	/// <summary>
+	/// Export/Import Computers to/from CSV format
+	/// </summary>
+	public class InvComputerCSVImportExport : ExportInvComputer, ImportInvComputer
+	{
+		#region Fields
+
+		private readonly string filter = "CSV file (*.csv)|*.csv";
+
+		private static readonly string headerName = "Name";
+		private static readonly string headerUserID = "UserID";
+		private static readonly string headerPassword = "Password";
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// Gets filter for export file
+		/// </summary>
+		public string Filter
+		{
+			get { return filter; }
+		}
+
+		#endregion
+
+		#region Common methods
+
+		/// <summary>
+		/// Saves computer list to CSV format (one row per computer)
+		/// </summary>
+		/// <param name="fileName">File name</param>
+		/// <param name="invComputers">An array of computers</param>
+		public void Save(string fileName, List<InvComputer> invComputers)
+		{
+			using (StreamWriter sw = new StreamWriter(fileName))
+			{
+				string separator = CultureInfo.CurrentUICulture.TextInfo.ListSeparator;
+				string s = headerName + separator + headerUserID + separator + headerPassword;
+				sw.WriteLine(s);
+				foreach (InvComputer iComp in invComputers)
+				{
+					sw.Write(iComp.Name + separator);
+					sw.Write(iComp.CachedLogin != null ? iComp.CachedLogin.Username + separator : separator);
+					sw.WriteLine(iComp.CachedLogin != null ? iComp.CachedLogin.Password : "");
+				}
+			}
+		}
+
+	    #endregion
+
+		#region ImportToAnalyzeComputers Members
+
+		/// <summary>
+		/// Load from csv file
+		/// </summary>
+		/// <param name="fileName"></param>
+		/// <param name="invComputers"></param>
+		/// <returns>Report about loaded objects</returns>
+		public StringBuilder Load(string fileName, out List<InvComputer> invComputers)
+		{
+		    LoadInvComputers loadInvComputers = new LoadInvComputers(fileName);
+			invComputers = loadInvComputers.InvComputers;
+            return loadInvComputers.Errors;
+		}
+
+		#endregion
+
+        #region Internal Types
+
+        internal class LoadInvComputers : InvBackgroundTask
+        {
+            private readonly string fileName;
+            private readonly List<InvComputer> invComputers = new List<InvComputer>();
+            private StringBuilder errors = new StringBuilder();
+
+            public LoadInvComputers(string fileName)
+            {
+                if (File.Exists(fileName))
+                {
+                    this.fileName = fileName;
+                    InvBackgroundTaskRunner.Execute(this, null);
+                }
+            }
+
+            public List<InvComputer> InvComputers
+            {
+                get { return invComputers; }
+            }
+
+            public StringBuilder Errors
+            {
+                get { return errors; }
+            }
+
+            public override void PerformTask()
+            {
+                errors = new StringBuilder();
+                invComputers.Clear();
+                using (StreamReader sr = new StreamReader(fileName))
+                {
+                    bool isFirst = true;
+                    char separator = CultureInfo.CurrentUICulture.TextInfo.ListSeparator.ToCharArray()[0];
+
+                    string header = headerName + separator + headerUserID + separator + headerPassword;
+                    while (!sr.EndOfStream)
+                    {
+                        string inputLine = sr.ReadLine();
+                        if (isFirst)
+                        {
+                            if (!inputLine.Equals(header))
+                                Log.Warn("First line \"" + inputLine + "\" is not heading. Header: \"" + header + "\"");
+                            isFirst = false;
+                        }
+                        else
+                        {
+                            string[] splitedLine = inputLine.Split(separator);
+                            if (splitedLine.Length != 3)
+                            {
+                                errors.AppendLine(" \"" + inputLine + "\": " + Translator.GetString(typeof(LoadInvComputers), "NotParse"));
+                                continue;
+                            }
+
+                            try
+                            {
+                                InvComputer invComputer = new InvComputer(splitedLine[0]);
+
+                                if (!invComputers.Contains(invComputer))
+                                {
+                                    if (!splitedLine[1].Equals(String.Empty))
+                                    {
+                                        invComputer.CachedLogin = new InvLogin(splitedLine[1], splitedLine[2]);
+                                    }
+                                    invComputers.Add(invComputer);
+                                }
+                            }
+                            catch (Exception ex)
+                            {
+                                errors.AppendLine("\"" + splitedLine[0] + "\": " + ex.Message);
+                            }
+                        }
+                    }
+                }
+            }
+
+            public override string Description
+            {
+                get { return Translator.GetString(typeof(LoadInvComputers), "Description"); }
+            }
+        }
+
+        #endregion
+	}
+}

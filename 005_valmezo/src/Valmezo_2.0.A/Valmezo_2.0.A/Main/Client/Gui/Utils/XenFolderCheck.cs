@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Data;
+using System.Text;
+using System.Windows.Forms;
+using Dravelin.Valmezo.Client.Common;
+using Dravelin.Valmezo.Client.Tools;
+using Dravelin.Valmezo.Client.Tools.Common;
+using Dravelin.SharedCore.Net;
+using Dravelin.SharedCore.Common;
+using XenAPI;
+using Dravelin.SharedGui.Forms;
+using Dravelin.SharedCore.Computer;
+using Dravelin.Valmezo.Client.Common.Exceptions;
+using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
+using Dravelin.SharedGui.Utils;
+using Dravelin.SharedCore.VBox;
+using Dravelin.Valmezo.Client.Gui.Main;
+
+namespace Dravelin.Valmezo.Client.Gui.Utils
+{
+    class XenFolderCheck
+    {
+        private string getDatastoreName(string url)
+        {
+            // url is in the form "/vmfs/volumes/DATASTORE_NAME/path", and we want to extract the DATASTORE_NAME
+            string DatastoreName;
+
+            if (url.StartsWith("/vmfs/volumes/"))
+            {
+                int w = "/vmfs/volumes/".Length;
+                int w2 = url.IndexOf('/', w);
+                // if there is no '/' after the '/vmfs/volumes/', then assume not
+                // and set the datastore name to the end of the URL
+                if (w2 == -1)
+                    w2 = url.Length;
+                DatastoreName = url.Substring(w, w2 - w);
+            }
+            else if (url[0] != '/')
+            {
+                // the path does not start with '/', assume it's the datastore name it is there
+                int w = 0;
+                int w2 = url.IndexOf('/', w);
+                // if there is no '/' at all, then the datastore name
+                // runs to the end of the URL
+                if (w2 == -1)
+                    w2 = url.Length;
+                DatastoreName = url.Substring(w, w2 - w);
+            }
+            else
+            {
+                // can't find '/vmfs/volumes/', just call it "volumes";
+                DatastoreName = "volumes";
+            }
+            return DatastoreName;
+        }
+        public void Check(MigrationTask task)
+        {
+            long availableCapacityOnTarget = 0;
+
+            if (task.DisksForMigration == null)
+                return;
+            if (task.TargetType == MigrationTask.TargetTypeCodes.xenhost)
+            {
+                try
+                {
+                    Session session = new Session(task.EsxServer.Address, task.EsxServer.VmwareSDKPort);
+                    session.login_with_password("root", task.EsxServer.EsxRootPassword);
+
+                    List<XenRef<SR>> sr = SR.get_by_name_label(session, task.TargetFolder);
+                    if (sr.Count == 0)
+                    {
+                        Log.Error("Xen return SR.Count=0");
+                        throw new HmbValidationException(Translator.GetString("ME_XENConnectionFailed"));
+                    }
+                    availableCapacityOnTarget =
+                        SR.get_physical_size(session, sr[0].ServerOpaqueRef) -
+                        SR.get_physical_utilisation(session, sr[0].ServerOpaqueRef);
+
+                }
+                catch (Exception)
+                {
+                    throw new HmbValidationException(Translator.GetString("ME_XENConnectionFailed"));
+                }
+            }
+            long capacityForDevices = 0;
+            for (int i = 0; i < task.DisksForMigration.Count; ++i)
+            {
+                if (task.DisksForMigration[i].Resize < task.DisksForMigration[i].Size)
+                {
+                    capacityForDevices += task.DisksForMigration[i].Size;
+                }
+                else
+                {
+                    capacityForDevices += task.DisksForMigration[i].Resize;
+                }
+            }
+
+            if (capacityForDevices * 1.05 > availableCapacityOnTarget)
+            {
+                throw new HmbValidationException(Translator.GetString("MW_SelectAnotherDisk"));
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Zalvitec.Commands
+{
+    public enum EnumForWarningAndError
+    {
+        NtfsCompacted, NtfsResizer, PartedMove, PartedResize, OnClickCancel
+    }
+
+    public enum ScriptsEnum
+    {
+        FullUninstall,
+        DemonUninstall,
+        VZBoostUninstall
+    }
+}

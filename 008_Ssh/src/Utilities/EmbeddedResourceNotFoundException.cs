@@ -1,0 +1,9 @@
+using System;
+
+namespace Zalvitec
+{
+    [Serializable]
+    public class EmbeddedResourceNotFoundException : Exception
+    {
+    }
+}

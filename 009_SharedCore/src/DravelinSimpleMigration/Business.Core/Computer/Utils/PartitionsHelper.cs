@@ -1,0 +1,243 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using System.Text.RegularExpressions;
+
+using Dravelin.SharedCore.Net;
+using Dravelin.SharedCore.Common;
+
+namespace Dravelin.SharedCore.Computer.Utils
+{
+    /// <summary>
+    /// Partitions information and operation helper class.
+    /// </summary>
+    public static class PartitionsHelper
+    {
+        #region Static Methods (8)
+
+        // Private Methods (4) 
+
+        /// <summary>
+        /// Convert hexadecimal value to decimal (string repesentation)
+        /// </summary>
+        /// <param name="match">Regex match</param>
+        /// <returns>Decimal string</returns>
+        private static string ConvertHexNumberToChar(Match match)
+        {
+            return byte.Parse(match.Groups["hex"].Value, NumberStyles.HexNumber).ToString();
+        }
+
+        /// <summary>
+        /// Create resulting data
+        /// </summary>
+        /// <param name="computer"></param>
+        /// <param name="arcInfo"></param>
+        /// <returns>Arc path hashtable</returns>
+        private static Hashtable GetArcPaths(InvComputer computer, string arcInfo)
+        {
+            Match match;
+            Hashtable disks = new Hashtable();
+            computer.SystemDisks.Clear();
+
+            arcInfo = Regex.Replace(arcInfo, "\r*\n", "\n");
+
+            for (int i = 0; i < PartitionRegex.Matches(arcInfo).Count; i++)
+            {
+                match = PartitionRegex.Matches(arcInfo)[i];
+
+                string matchValue = match.ToString();
+                string clearedOsFolder = matchValue.Substring(matchValue.IndexOf('[') + 1, 60);
+                    
+                // At the moment normal regex choose text from '[' bracket and parse it weird way. So that fix was added
+                match = PartitionRegex.Match(matchValue.Replace(clearedOsFolder, " "));
+
+                // Obtain arc path
+                string arcPath = match.Groups["arcpath"].Value;
+                int disk = int.Parse(match.Groups["disk"].Value);
+                int partition = int.Parse(match.Groups["partition"].Value);
+                string name = match.Groups["name"].Value; // local device letter like 'C:'
+
+                disks[name] = new object[]
+                {
+                    arcPath,
+                    disk,
+                    partition,
+                    match.Groups["sysfolder"].Value,
+                    clearedOsFolder.Trim(),
+                    match.Groups["filesystem"].Value,
+                    match.Groups["totalsize"].Value,
+                    match.Groups["freesize"].Value,
+                    match.Groups["bootparams"].Value,
+                    match.Groups["activeos"].Value,
+                };
+
+                if (!match.Groups["system"].Value.Equals(string.Empty))
+                {
+                    Log.InfoFormat("Adding System disk: {0}", name);
+                    computer.SystemDisks.Add(name);
+                }
+            }
+
+            if (computer.SystemDisks.Count == 0)
+            {
+                Log.Info("Adding System disk: _C:");
+                computer.SystemDisks.Add("C:");
+            }
+
+            // Remove duplicated entries:
+            for (int i = 0; i < computer.SystemDisks.Count - 1; i++)
+            {
+                for (int j = i + 1; j < computer.SystemDisks.Count; )
+                {
+                    if (computer.SystemDisks[i].CompareTo(computer.SystemDisks[j]) == 0)
+                    {
+                        computer.SystemDisks.RemoveAt(j);
+                    }
+                    else j++;
+                } // for j
+            } // for i
+            // Sort
+            computer.SystemDisks.Sort();
+
+            // Obtain unique id.
+            Match idInfo = UniqueIdRegex.Match(arcInfo);
+
+            if (idInfo.Success)
+            {
+                computer.UniqueId = idInfo.Groups["id"].Value;
+            }
+            else
+            {
+                throw new InvException("Failed to determine server id.");
+            }
+
+            return disks;
+        }
+
+        /// <summary>
+        /// Filters disks hashtable which contains arc strings
+        /// </summary>
+        /// <param name="computer"></param>
+        /// <param name="arcPaths"></param>
+        private static void FilterDisks(InvComputer computer, Hashtable arcPaths)
+        {
+            IDictionaryEnumerator enumerator = arcPaths.GetEnumerator();
+            Hashtable idisk_ldisks = new Hashtable();
+
+            while (enumerator.MoveNext())
+            {
+                try
+                {
+                    object[] values = (object[])enumerator.Value;
+
+                    string arcPath = (string)values[0];
+                    int index0 = (int)values[1];
+                    int index1 = (int)values[2];
+                    string sysFolder = (string)values[3];
+                    string winFolder = (string)values[4];
+                    string fileSystem = (string)values[5];
+                    bool active = !string.IsNullOrEmpty((string)values[9]);
+
+                    long size = 0;
+                    if (values[6] != null)
+                    {
+                        size = Convert.ToInt64((string)values[6], 16);
+                    }
+
+                    long freeSize = 0;
+                    if (values[7] != null)
+                    {
+                        freeSize = Convert.ToInt64((string)values[7], 16);
+                    }
+
+                    string bootParams = (string)values[8];
+
+                    LogicalDisk ld = new LogicalDisk((string)enumerator.Key); // dev_letter
+                    ld.VolumeName = winFolder;
+                    ld.ArcPath = arcPath;
+                    ld.Index = index1;
+                    ld.PhysicalDriveIndex = index0;
+                    ld.FileSystem = fileSystem;
+                    ld.Formatted = !String.IsNullOrEmpty(fileSystem);
+
+                    if (ld.Formatted)
+                    {
+                        ld.FreeSpace = freeSize;
+                        ld.Size = size;
+                    }
+
+                    if (!string.IsNullOrEmpty(sysFolder))
+                    {
+                        ld.ContainsOs = true;
+                        ld.OsInfo.WindowsFolder = sysFolder;
+                        ld.OsInfo.BootParams = bootParams;
+                        if (active)
+                        {
+                            computer.CurrentOs = ld.OsInfo;
+                        }
+                    }
+
+                    if (!idisk_ldisks.Contains(index0))
+                    {
+                        LogicalDisksList ldisks = new LogicalDisksList();
+                        ldisks.Add(ld);
+                        idisk_ldisks.Add(index0, ldisks);
+                    }
+                    else
+                    {
+                        (idisk_ldisks[index0] as LogicalDisksList).Add(ld);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.Error(ex);
+                }
+            }
+
+            PhysicalDisksList pDisks = new PhysicalDisksList();
+            IDictionaryEnumerator disksEnum = idisk_ldisks.GetEnumerator();
+            while (disksEnum.MoveNext())
+            {
+                PhysicalDisk pDisk = new PhysicalDisk(Convert.ToString((int)disksEnum.Key));
+                pDisk.Index = (int)disksEnum.Key;
+                pDisk.LogicalDisks = (LogicalDisksList)disksEnum.Value;
+                pDisks.Add(pDisk);
+            }
+
+            computer.PhysicalDisks = pDisks;
+        }
+
+        /// <summary>
+        /// Parse arc info and store results in computer object
+        /// </summary>
+        /// <param name="arcInfo"></param>
+        /// <param name="computer"></param>
+        public static void ParseArcInfo(InvComputer computer, string arcInfo)
+        {
+            Log.InfoFormat("ARC info on {0}:{1}{2}", computer.Name, Environment.NewLine,
+                Regex.Replace(arcInfo, "\r*\n", Environment.NewLine).Trim());
+
+            Hashtable arcPaths = GetArcPaths(computer, arcInfo);
+            
+            FilterDisks(computer, arcPaths);
+        }
+
+        #endregion Static Methods 
+
+        #region Static Fields (12)
+
+        // Private Fields (4) 
+
+        internal static Regex ArcPathRegex = new Regex(@"(multi|scsi|signature)\(.+\)disk\(\d+\)rdisk\(\d+\)partition\(\d+\)",
+            RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
+        internal static Regex NtPathRegex = new Regex(@"\\Device\\Harddisk(?<disk>\d+)\\Partition(?<partition>\d+)",
+            RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
+        private static Regex PartitionRegex = new Regex(string.Format(@"^(?<arcpath>{0})?=(?<ntpath>{1})=(?<name>[A-Z]:)(?<system>/s)?\[?(?<volumelabel>[^:]*)?:?(?<filesystem>[^:]*)?:?(?<totalsize>[^:]*)?:?(?<freesize>[^\]]*)?\]?=?(?<sysfolder>[^=\n]*)(?<activeos>/a)?=?(?<bootparams>.+)?$",
+            ArcPathRegex, NtPathRegex), RegexOptions.Multiline | RegexOptions.Compiled| RegexOptions.IgnorePatternWhitespace);
+        private static Regex UniqueIdRegex = new Regex(@"^MachineID=(?<id>.+)$", RegexOptions.Multiline | RegexOptions.Compiled);
+
+        private static readonly Regex HexNumberRegex = new Regex(@"(?<hex>[\da-f]{2})", RegexOptions.IgnoreCase);
+        private static Regex InstalledSotware = new Regex(@"^(?<productName>[^\t]*)\t(?<uninstallString>[^\t]*)\t(?<productSize>.+)?$", RegexOptions.Multiline | RegexOptions.Compiled);
+        #endregion Static Fields 
+    }
+}

@@ -1,0 +1,27 @@
+using Dravelin.SharedCore.VirtualMachineConfiguration.Enums;
+
+
+namespace Dravelin.SharedCore.VirtualMachineConfiguration.Adapters
+{
+    public class SoundAdapter : VirtualAdapter
+    {
+        public SoundAdapter(int linkedKey)
+            : base(AdapterType.Scsi, linkedKey)
+        {
+
+        }
+        
+        //Install
+        protected override bool InstallConcreteDevice(VirtualDevice dev)
+        {
+            return true;
+        }
+
+
+        //Uninstall
+        protected override bool UninstallConcreteDevice(VirtualDevice dev)
+        {
+            return true;
+        }
+    }
+}

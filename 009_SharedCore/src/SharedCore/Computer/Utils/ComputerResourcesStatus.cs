@@ -1,0 +1,10 @@
+namespace Dravelin.SharedCore.Computer.Utils
+{
+    public enum ComputerResourcesStatus
+    {
+        Unknown,
+        ResourcesUnavailable,
+        UnauthorizedAccess,
+        ServerUnavailable
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace Dravelin.SharedCore.Esx
+{
+    public delegate void ConnectionEventHandler(Object sender, ConnectionEventArgs e);    
+}

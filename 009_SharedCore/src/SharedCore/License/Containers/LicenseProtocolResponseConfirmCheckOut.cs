@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+using Dravelin.SharedCore.License.Enums;
+
+namespace Dravelin.SharedCore.License.Containers
+{
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class LicenseProtocolResponseConfirmCheckOut: LicenseProtocolResponseHeader
+    {
+        public LicenseServerResponseCode ResponseCode;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Dravelin.SharedCore.Protocols
+{
+    public enum InvProtocolOptions
+    {
+        ExitIfServerNotReady,
+        WaitIfServerOffline,
+        WriteDetailedLog,
+        DefaultProtocolOptions = WaitIfServerOffline
+    }
+}

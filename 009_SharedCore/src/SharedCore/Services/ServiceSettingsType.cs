@@ -1,0 +1,8 @@
+namespace Dravelin.SharedCore.Services
+{
+    public enum ServiceSettingsType
+    {
+        Physical,
+        Virtual
+    }
+}

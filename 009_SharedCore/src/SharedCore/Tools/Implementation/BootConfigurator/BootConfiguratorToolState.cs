@@ -1,0 +1,9 @@
+namespace Dravelin.SharedCore.Tools.Implementation.BootConfigurator
+{
+    public enum BootConfiguratorToolState
+    {
+        Preparing = 1,
+        RebootingBefore,
+        RebootingAfter
+    }
+}

@@ -1,0 +1,14 @@
+namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
+{
+    public enum MigrationTaskStatus
+    {
+        NotStarted,
+        Running,
+        Succeeded,
+        Failed,
+        Stopped,
+        StopPending,
+        Paused,
+        Waiting                
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dravelin.SharedCore.Tools.Implementation.Mount
+{
+    public enum MountToolState
+    {
+        Mounting = 1,
+        Unmounting
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dravelin.SharedCore.VirtualMachineConfiguration.Enums
+{
+    enum VirtualLinkedAdapterType
+    {
+        IDE,
+        LSILogic,
+        BusLogic
+    }
+}
