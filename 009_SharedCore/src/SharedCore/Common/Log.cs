@@ -70,11 +70,6 @@ namespace Dravelin.SharedCore.Common
 			log.Warn(message);
 		}
 
-		public static void Warn(object message, Exception exception)
-		{
-			log.Warn(message, exception);
-		}
-
 		public static void WarnFormat(string format, params object[] args)
 		{
 			log.WarnFormat(format, args);
