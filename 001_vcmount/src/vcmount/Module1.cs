@@ -105,29 +105,8 @@ internal unsafe partial class Module1
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void InitializeLogTracer(LogPlacement __0, char* __1, char* __2, char* __3);
 
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint QueryMountedImages(void* __0, VDD_DISK_IMAGE_LIST* __1, uint __2);
-
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint UnmountImage(void* __0, uint __1, int __2);
-
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint MountImage(void* __0, char* __1, int __2, [MarshalAs(UnmanagedType.U2)] char __3, int* __4, uint* __5);
-
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint OpenDiskDriver(void** __0);
-
-    [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint LoadDiskDriver(char* __0);
-
-    [DllImport("ucrtbased.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="malloc", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void* malloc(uint __0);
-
     [DllImport("msvcp110d.dll", CallingConvention=CallingConvention.ThisCall, EntryPoint="??4exception@std@@a0aavexception@1@abv01@@z", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern std.exception* AssignException(std.exception* __0, std.exception* __1);
-
-    [DllImport("ucrtbased.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void free(void* __0);
 
     [DllImport("ucrtbased.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     public static extern void delete(void* __0);

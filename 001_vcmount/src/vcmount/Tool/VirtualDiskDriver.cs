@@ -30,6 +30,21 @@ namespace Dravelin.Shared.Tools.Mount {
             }
         }
 
+        public static unsafe void Load(string path) {
+            lock(@lock) {
+                void* driver = null;
+                uint hr;
+
+                fixed (char* p = path)
+                    hr = Module1.LoadDiskDriver(p);
+                if (hr == 0)
+                    hr = Module1.OpenDiskDriver(&driver);
+                if (hr != 0)
+                    throw new System.ComponentModel.Win32Exception(unchecked((int)hr), "can't load driver");
+                current = new VirtualDiskDriver(driver);
+            }
+        }
+
         public static unsafe void Unload() {
             lock(@lock) {
                 if (current == null)
