@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Dravelin.Shared.Tools.Mount;
 using Xunit;
 
@@ -19,15 +18,6 @@ namespace Valmezo.Tests.Mount
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "vcmount-" + Guid.NewGuid().ToString("N"));
 
 		private static string DriverFile { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libvcdisk.so"); } }
-
-		[DllImport("libdl.so.2")]
-		private static extern IntPtr dlopen(string file, int mode);
-
-		// xunit runs a shadow copy of vcmount.dll, away from libvcdisk.so: the test loads it first from its own folder.
-		static DiskImageTests()
-		{
-			dlopen(DriverFile, 2);
-		}
 
 		public DiskImageTests()
 		{
