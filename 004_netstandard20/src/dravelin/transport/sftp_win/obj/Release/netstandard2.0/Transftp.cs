@@ -25,9 +25,9 @@ internal static class NativeMethods
 	public unsafe static extern uint SftpMakePath(char* param0, char* param1, char* param2, char* param3, char* param4, uint param5, char** param6);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern uint SftpCloseFile(void* param0, uint param1);
-	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="??3@YAXPAX@Z", SetLastError=true)]
 	public unsafe static extern void delete(void* param0);
-	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true)]
+	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="??2@YAPAXI@Z", SetLastError=true)]
 	public unsafe static extern void* @new(uint param0);
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern uint SftpWriteFile(void* param0, void* param1, uint param2, ulong param3, uint* param4);
@@ -42,7 +42,7 @@ internal static class NativeMethods
 		sftp_conn** param4,
 		[MarshalAs(UnmanagedType.U1)] bool param5);
 
-	[DllImport("", CallingConvention=CallingConvention.Cdecl, EntryPoint="", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="mbstowcs_s", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int mbstowcs_s(uint* param0, char* param1, uint param2, sbyte* param3, uint param4);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
@@ -57,7 +57,7 @@ internal static class NativeMethods
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern uint SftpRemoveDir(sftp_conn* param0, char* param1);
 
-	[DllImport("", CallingConvention=CallingConvention.StdCall, EntryPoint="", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
+	[DllImport("kernel32", CallingConvention=CallingConvention.StdCall, EntryPoint="Sleep", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern void Sleep(uint param0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
@@ -97,7 +97,7 @@ namespace Dravelin.Transport.Sftp
 		public static uint MOVE_END = 2;
 	}
 
-	public class SftpFile
+	public partial class SftpFile
 	{
 		private unsafe sftpHandle* fileHandle;
 		private uint lastError;
@@ -155,9 +155,11 @@ namespace Dravelin.Transport.Sftp
 	public enum SftpDirEntryType
 	{
 		ENTRY_UNKN = 10,
-		ENTRY_LINK = 2,
-		ENTRY_DIR = 1,
-		ENTRY_FILE = 0
+		Link = 2,
+		Dir = 1,
+		File = 0,
+		SSH_FXP_NAME_DIR = Dir,
+		SSH_FXP_NAME_OTHER = Link
 	}
 
 	public class SftpDirEntry
@@ -379,7 +381,7 @@ namespace Dravelin.Transport.Sftp
 		}
 	}
 
-	public class SftpPathHelper
+	public partial class SftpPathHelper
 	{
 	}
 }

@@ -1,0 +1,21 @@
+namespace Dravelin.Transport.Sftp
+{
+	/// <summary>
+	/// SFTP style paths.
+	/// </summary>
+	public partial class SftpPathHelper
+	{
+		/// <summary>
+		/// Makes the SFTP style path of a file on the agent daemon: sftp://login:pwd@host[:port]/path.
+		/// </summary>
+		/// <param name="host">host name or address</param>
+		/// <param name="port">port, or null for the default</param>
+		/// <param name="login">login</param>
+		/// <param name="pwd">password</param>
+		/// <param name="path">absolute path of the file</param>
+		public static string MakeSftpPath(string host, string port, string login, string pwd, string path)
+		{
+			return "sftp://" + login + ":" + pwd + "@" + host + (port == null ? "" : ":" + port) + path;
+		}
+	}
+}
