@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
@@ -142,10 +143,24 @@ namespace Dravelin.Transport.Sftp
 			return Run(() => client.CreateDirectory(path));
 		}
 
+		/// <summary>
+		/// Deletes a file, or a link itself: SSH.NET's DeleteFile would follow the link and delete what it leads
+		/// to, so the entry is found in its folder and deleted from there.
+		/// </summary>
 		public static uint SftpRemoveFile(sftp_conn* conn, string path)
 		{
 			Ssh.SftpClient client = conn->Client;
-			return Run(() => client.DeleteFile(path));
+			int slash = path.LastIndexOf('/');
+			string folder = slash < 0 ? "." : slash == 0 ? "/" : path.Substring(0, slash);
+			return Run(() =>
+			{
+				ISftpFile entry = client.ListDirectory(folder).FirstOrDefault(e => e.Name == path.Substring(slash + 1) && !e.IsDirectory);
+				if (entry == null)
+				{
+					throw new SftpPathNotFoundException(path);
+				}
+				entry.Delete();
+			});
 		}
 
 		#endregion
