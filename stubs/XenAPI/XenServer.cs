@@ -15,6 +15,7 @@ namespace XenAPI
 	internal sealed class XenServer
 	{
 		#region Private Fields
+		private static readonly object Sync = new object();
 		private static XenServer instance;
 
 		private readonly List<Entry> entries = new List<Entry>();
@@ -55,7 +56,7 @@ namespace XenAPI
 			{
 				throw new WebException("Unable to connect to the remote server", WebExceptionStatus.ConnectFailure);
 			}
-			lock (typeof(XenServer))
+			lock (Sync)
 			{
 				if (instance == null)
 				{
