@@ -133,11 +133,12 @@ static unsigned char *read_file(const char *path, size_t *size)
 /* Reads <Windows folder>/<relPath> of a system passed as byte[]. */
 static unsigned char *read_system_file(const void *systemFolder, const char *relPath, size_t *size)
 {
-	char folder[PATH_SIZE], path[PATH_SIZE];
+	char folder[PATH_SIZE], path[PATH_SIZE + 64];
 	if (!systemFolder)
 		return NULL;
 	path_from_bytes(systemFolder, folder);
-	return find_path(folder, relPath, path, sizeof path) == 0 ? read_file(path, size) : NULL;
+	snprintf(path, sizeof path, "%s/%s", folder, relPath);
+	return find_path(*path == '/' ? "/" : ".", path, folder, sizeof folder) == 0 ? read_file(folder, size) : NULL;
 }
 
 static void module_folder(char *out, size_t size)
@@ -350,9 +351,9 @@ int ValidateInstallFolder(const void *systemFolder, const void *setupFolder, int
 	int files = 0;
 	if (!systemFolder || !setupFolder)
 		return 0;
-	path_from_bytes(systemFolder, system);
+	path_from_bytes(systemFolder, file);
 	path_from_bytes(setupFolder, setup);
-	if (stat(system, &st) || !S_ISDIR(st.st_mode) || (migrationType == 0 && (halType < 0 || halType >= HalUndefined)))
+	if (find_path(*file == '/' ? "/" : ".", file, system, sizeof system) || stat(system, &st) || !S_ISDIR(st.st_mode) || (migrationType == 0 && (halType < 0 || halType >= HalUndefined)))
 		return 0;
 	DIR *d = opendir(setup);
 	for (struct dirent *e; d && (e = readdir(d));) {
