@@ -17,6 +17,7 @@ enum { LicenseServer = 1 };
 enum { BreakExecution = 1, GetStatus = 2, SkipBadSector = 300, SkipAllBadSectors = 301 };
 enum { SerialNumberNotFound = 9, InvalidArgument = 4, GetLicenseDetails = 6 };
 enum { Running, Completed, Broken };
+enum { WriteDetailedLog = 2 };  /* InvProtocolOptions */
 
 /* The agents by InvUtility value, with the number of their tool's states (CaptureToolState, ...). */
 static const struct { int target, operations; const char *name; } agents[] = {
@@ -25,8 +26,8 @@ static const struct { int target, operations; const char *name; } agents[] = {
 };
 
 typedef struct Session {
-	struct Session *next, *bound;
-	int agent, options, state, steps, skipBadSectors;
+	struct Session *next;
+	int agent, options, state, steps;
 	char host[HOST_NAME_MAX_LENGTH + 1], migrationId[SESSION_ID_MAX_LENGTH + 1];
 	ResponseToolStatus response;  /* the pending response (the largest kind) */
 	int responseLength;           /* 0: none pending */
@@ -103,6 +104,7 @@ static int ask(Session *s, int code)
 		trace("%p licence service: ask %d refused (serial number not found)", (void *)s, code);
 		return NoError;
 	}
+	int before = s->state;
 	switch (code) {
 	case BreakExecution:
 		if (s->state == Running)
@@ -115,13 +117,13 @@ static int ask(Session *s, int code)
 		break;
 	case SkipBadSector:
 	case SkipAllBadSectors:
-		s->skipBadSectors = code;
 		break;
 	default:
 		return WindowsError;
 	}
-	trace("%p %s agent: ask %d, step %d of %d%s", (void *)s, agents[s->agent].name, code, s->steps,
-		2 * agents[s->agent].operations, s->state == Broken ? ", broken" : s->state == Completed ? ", completed" : "");
+	if (s->options == WriteDetailedLog || s->state != before)
+		trace("%p %s agent: ask %d, step %d of %d%s", (void *)s, agents[s->agent].name, code, s->steps,
+			2 * agents[s->agent].operations, s->state == Broken ? ", broken" : s->state == Completed ? ", completed" : "");
 	return NoError;
 }
 
@@ -147,6 +149,7 @@ int InitProtocolClient(int target, const char *hostAddress, const char *migratio
 	return 1;
 }
 
+/* Binds a source agent's session to a target agent's: the stand-in agents need nothing from it. */
 int Bind(void *sessionSourceHandle, void *sessionTargetHandle)
 {
 	Session *s = enter(sessionSourceHandle);
@@ -155,8 +158,7 @@ int Bind(void *sessionSourceHandle, void *sessionTargetHandle)
 	Session *t = lookup(sessionTargetHandle);
 	if (!t || t == s)
 		return leave(s, InvalidSessionHandle, 0);
-	s->bound = t;
-	t->bound = s;
+	trace("%p bound to %p", (void *)s, (void *)t);
 	return leave(s, NoError, 0);
 }
 
@@ -273,9 +275,6 @@ int ReleaseProtocol(void *sessionHandle)
 			*p = s->next;
 			break;
 		}
-	for (Session *o = sessions; o; o = o->next)
-		if (o->bound == s)
-			o->bound = NULL;
 	pthread_mutex_unlock(&lock);
 	trace("%p released", (void *)s);
 	free(s);
