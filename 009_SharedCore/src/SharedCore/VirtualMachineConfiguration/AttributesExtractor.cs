@@ -1,4 +1,5 @@
 using System;
+using Dravelin.SharedCore.Computer.Attributes;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Attributes;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Enums;
 

@@ -1,3 +1,4 @@
+using Dravelin.SharedCore.Computer.Attributes;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Attributes;
 
 namespace Dravelin.SharedCore.VirtualMachineConfiguration.Enums

@@ -104,7 +104,7 @@ namespace Dravelin.SharedCore.Services
             virtualBuilder.Append(border);
             foreach (MigrationServiceInfo info in MigrationServices)
 			{
- 			    if (info.SettingsType == ServiceSettingsType.PhysicalServer)
+ 			    if (info.SettingsType == ServiceSettingsType.Physical)
                 {
                     physicalBuilder.Append(string.Format("{0} = {1}\n", info.Description, info.OperationType));
                 }

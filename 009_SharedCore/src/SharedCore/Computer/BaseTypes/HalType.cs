@@ -36,6 +36,8 @@ namespace Dravelin.SharedCore.Computer
 
         [Attributes.AcpiHal(true)]          Cmpa,
         
-        Undefined
+        Undefined,
+
+        Any
     }
 }

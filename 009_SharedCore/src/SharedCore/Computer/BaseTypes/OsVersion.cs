@@ -1,4 +1,5 @@
 using Dravelin.SharedCore.Computer.Attributes;
+using Dravelin.SharedCore.Esx;
 
 namespace Dravelin.SharedCore.Computer
 {

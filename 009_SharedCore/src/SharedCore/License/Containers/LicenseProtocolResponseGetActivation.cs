@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using Dravelin.SharedCore.License.Utils;
 using Dravelin.SharedCore.License.Enums;
 
 namespace Dravelin.SharedCore.License.Containers

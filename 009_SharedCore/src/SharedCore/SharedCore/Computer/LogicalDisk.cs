@@ -1,7 +1,6 @@
 using System;
 using Dravelin.SharedCore.Common;
 using System.Xml.Serialization;
-using Dravelin.SharedCore.Sys;
 
 namespace Dravelin.SharedCore.Computer
 {

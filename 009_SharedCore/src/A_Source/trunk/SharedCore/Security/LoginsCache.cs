@@ -9,13 +9,14 @@ using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer.Utils;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Serialization;
+using SerializationException = System.Runtime.Serialization.SerializationException;
 
 namespace Dravelin.SharedCore.Security
 {
 	public sealed class LoginsCache
 	{
 		private static readonly byte[] Entropy = Encoding.ASCII.GetBytes("ENTROPY_PLACEHOLDER");
-		private static readonly string SaveFile = Path.Combine(InvEnvironment.LocalApplicationDataPath, @"Saves\cache.login");
+		private static readonly string SaveFile = Path.Combine(InvApplication.LocalApplicationDataPath, @"Saves\cache.login");
 		private static LoginsCache current = null;
 		private Hashtable cache;
 

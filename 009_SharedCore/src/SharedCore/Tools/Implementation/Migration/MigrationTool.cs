@@ -23,8 +23,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
 			Bus = 3 
 		}
 
-		private static readonly string DiskFilesFolder = Path.Combine(InvEnvironment.ExecutableDirectory, @"migration support\VMware");
-		private static readonly string CacheFolder = Path.Combine(InvEnvironment.LocalApplicationDataPath, "Cache");
+		private static readonly string DiskFilesFolder = Path.Combine(InvApplication.ExecutableDirectory, @"migration support\VMware");
+		private static readonly string CacheFolder = Path.Combine(InvApplication.LocalApplicationDataPath, "Cache");
 
 		/// <summary>
 		/// Cache folders locks

@@ -11,12 +11,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Process;
 using Dravelin.SharedCore.Serialization;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.Net;
+using SerializationException = System.Runtime.Serialization.SerializationException;
 using System.Drawing;
-using Dravelin.SharedCore.Properties;
 #endregion
 
 namespace Dravelin.SharedCore.Application
@@ -72,7 +71,7 @@ namespace Dravelin.SharedCore.Application
         /// <summary>
         /// Folder used to save and load user data.
         /// </summary> 
-        private static readonly string SettingsFolder = Path.Combine(InvEnvironment.LocalApplicationDataPath, "Settings");
+        private static readonly string SettingsFolder = Path.Combine(InvApplication.LocalApplicationDataPath, "Settings");
 
         /// <summary>
         /// Combination of SettingsFolde and file name for user settings file.
@@ -347,7 +346,7 @@ namespace Dravelin.SharedCore.Application
         /// Gets/sets list with names of Tips, that would not be show(if user checked this variant).
         /// If there is no user specified keys, this method return null value.
         /// </summary>
-        public ArrayList DontShowTips
+        public ArrayList InvisibleTips
         {
             get { return (ArrayList)GetValue("DontShowTips"); }
             set { SetValue("DontShowTips", value); }
@@ -363,6 +362,28 @@ namespace Dravelin.SharedCore.Application
         }
 
         #endregion Tips section
+
+        #region Credentials section
+
+        /// <summary>
+        /// Gets/sets whether the user is always asked for credentials, rather than the default user profile being used.
+        /// </summary>
+        public bool AlwaysAskCredentials
+        {
+            get { return (bool)GetValue("AlwaysAskCredentials", true); }
+            set { SetValue("AlwaysAskCredentials", value, true); }
+        }
+
+        /// <summary>
+        /// Gets/sets the name of the default user profile.
+        /// </summary>
+        public string DefaultUserProfile
+        {
+            get { return (string)GetValue("DefaultUserProfile", null); }
+            set { SetValue("DefaultUserProfile", value, null); }
+        }
+
+        #endregion Credentials section
 
         #region Balloon tips section
 

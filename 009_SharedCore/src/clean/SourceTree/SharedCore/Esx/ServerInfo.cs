@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using Dravelin.SharedCore.Serialization;
-using Dravelin.SharedCore.Tools.Implementation.Computer.Esx;
 
 namespace Dravelin.SharedCore.Esx
 {

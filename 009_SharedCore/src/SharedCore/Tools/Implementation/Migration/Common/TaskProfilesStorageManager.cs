@@ -1,5 +1,4 @@
 using System.IO;
-using Dravelin.SharedCore.IO;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Application;
 
@@ -15,7 +14,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 			{
                 if (taskProfilesStorage == null)
                 {
-                    string path = Path.Combine(InvEnvironment.LocalApplicationDataPath , @"Settings\taskprofiles.hmb");
+                    string path = Path.Combine(InvApplication.LocalApplicationDataPath , @"Settings\taskprofiles.hmb");
                     taskProfilesStorage = new TaskProfilesStorage(path);
                 }
 				return taskProfilesStorage;

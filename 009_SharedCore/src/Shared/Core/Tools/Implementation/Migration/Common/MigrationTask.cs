@@ -7,17 +7,14 @@ using System.Runtime.InteropServices;
 
 using Dravelin.SharedCore.Tools.Implementation;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Messages;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Computer.Utils;
 using Dravelin.SharedCore.Net;
-using Dravelin.SharedCore.Net.Storage;
 using Dravelin.SharedCore.Security;
 using Dravelin.SharedCore.Services;
 using Dravelin.SharedCore.Esx;
 using Dravelin.SharedCore.Serialization;
 
-using Dravelin.SharedCore.Tools.Implementation.Migration.Common.Transports;
 using Dravelin.Transport.Sftp;
 using Dravelin.SharedCore.Xen;
 using System.Xml.Serialization;

@@ -1,0 +1,33 @@
+using System.Text;
+using Dravelin.SharedCore.Common;
+using Dravelin.SharedCore.Net;
+using Dravelin.SharedCore.Protocols;
+
+namespace Dravelin.SharedCore.Computer.Utils
+{
+    /// <summary>
+    /// Reads resources of a computer.
+    /// </summary>
+    public static class ComputerResourcesTaker
+    {
+        /// <summary>
+        /// Detects the HAL type of the computer from the system folder of the first OS it migrates,
+        /// and stores it in <see cref="InvComputer.HalType"/>.
+        /// </summary>
+        /// <param name="computer">Computer information.</param>
+        /// <returns>The HAL type found, or <see cref="HalType.Undefined"/>.</returns>
+        public static HalType GetHalType(InvComputer computer)
+        {
+            computer.HalType = HalType.Undefined;
+            foreach (LogicalDisk disk in computer.DisksForOsMigration)
+            {
+                string systemFolder = PathHelper.ResolveRemotePath(computer,
+                    PathHelper.CombineDiskNameAndPath(disk.Name, disk.OsInfo.WindowsFolder));
+                computer.HalType = InvProtocol.GetSystemHalType(Encoding.Unicode.GetBytes(systemFolder.ToCharArray()));
+                Log.InfoFormat("HAL type of {0} ({1}): {2}", computer.Name, systemFolder, computer.HalType);
+                break;
+            }
+            return computer.HalType;
+        }
+    }
+}

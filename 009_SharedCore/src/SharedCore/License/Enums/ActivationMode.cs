@@ -1,0 +1,7 @@
+namespace Dravelin.SharedCore.License.Enums
+{
+	public enum ActivationMode : short
+	{
+		FromSample
+	}
+}
