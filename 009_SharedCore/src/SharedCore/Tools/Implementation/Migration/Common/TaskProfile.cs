@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Dravelin.SharedCore.Security;
+using Dravelin.SharedCore.Serialization;
 
 namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 {
@@ -30,8 +31,10 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         private bool uninstallHotFixes;
         private bool useRemoteLogin;
         [NonSerialized]
+        [NonSerializable]
         private string remoteUserName;
         [NonSerialized]
+        [NonSerializable]
         private string remotePassword;
         private byte[] encryptedRemoteUserName;
         private byte[] encryptedRemotePassword;

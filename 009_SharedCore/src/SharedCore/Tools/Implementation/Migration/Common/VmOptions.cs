@@ -28,7 +28,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         public VmOptions()
         {
             for (int i = 0; i < MaxNicCount; i++)
-                nics.Add(new NicOptions(i == 0));
+                nics.Add(new NicOptions());
+            nics[0].CreateNet = nics[0].ConnectNet = true;
         }
 
         public int CpuCount
@@ -107,12 +108,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         private bool createNet;
         private bool connectNet;
         private string networkName;
-
-        public NicOptions(bool create)
-        {
-            this.createNet = create;
-            this.connectNet = create;
-        }
 
         /// <summary>
         /// Gets or sets whether the adapter is created.
