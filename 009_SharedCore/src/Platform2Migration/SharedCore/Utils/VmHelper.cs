@@ -12,8 +12,8 @@ namespace Dravelin.SharedCore.Utils
         {
             if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
             {
-                Dravelin.SharedCore.VirtualMachineConfiguration.EsxApi remoteServer = new
-                    Dravelin.SharedCore.VirtualMachineConfiguration.EsxApi();
+                EsxApi remoteServer = new
+                    EsxApi();
                 return remoteServer.IsVmExists(task.TargetVMName, task.EsxServer);
             }
             if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)

@@ -14,7 +14,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Adapters
         //Install
         protected override bool InstallConcreteDevice(VirtualDevice dev)
         {
-            if (dev.Type == DeviceType.HardDisk || dev.Type == DeviceType.CdRom)
+            if (dev.Type == DeviceType.VirtualDisk || dev.Type == DeviceType.CdRom)
                 return true;
             return false;
         }
