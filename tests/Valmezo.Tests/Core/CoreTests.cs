@@ -17,20 +17,13 @@ namespace Valmezo.Tests.Core
 {
 	/// <summary>
 	/// The core of SharedCore as the client uses it: the migration task and its profiles, user settings,
-	/// user profiles and the logins cache, each saved and read back. The application data folder
-	/// (InvApplication.LocalApplicationDataPath) is put under a temporary folder of the tests; the test host has
-	/// no entry assembly, so the company and product that every program of the solution carries are set here.
+	/// user profiles and the logins cache, each saved and read back, in the tests' application data folder.
 	/// </summary>
 	public class CoreTests
 	{
-		private static readonly string root = Path.Combine(Path.GetTempPath(), "sharedcore-" + Guid.NewGuid().ToString("N"));
-
 		static CoreTests()
 		{
-			Environment.SetEnvironmentVariable("XDG_DATA_HOME", root);
-			typeof(InvApplication).GetField("company", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "Zalvitec");
-			typeof(InvApplication).GetField("product", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "vConverter");
-			AppDomain.CurrentDomain.ProcessExit += delegate { if (Directory.Exists(root)) Directory.Delete(root, true); };
+			TestApplication.Prepare();
 		}
 
 		private static MigrationTask NewTask()
@@ -76,7 +69,7 @@ namespace Valmezo.Tests.Core
 		[Fact]
 		public void TaskProfilesAreStoredEncryptedAndReadBack()
 		{
-			string file = Path.Combine(root, "taskprofiles.hmb");
+			string file = Path.Combine(TestApplication.Root, "taskprofiles.hmb");
 			TaskProfilesStorage storage = new TaskProfilesStorage(file);
 			storage.TaskProfiles.Add(NewTask().TaskProfile);
 			storage.TaskProfiles.Add(new TaskProfile { ProfileName = "workstation", RemoteUserName = "u2", RemotePassword = "p2" });
@@ -91,7 +84,7 @@ namespace Valmezo.Tests.Core
 			Assert.Equal("esx-pass", again.TaskProfiles[0].RemotePassword);
 			Assert.True(again.isContains(NewTask().TaskProfile));
 
-			TaskProfilesStorage missing = new TaskProfilesStorage(Path.Combine(root, "none.hmb"));
+			TaskProfilesStorage missing = new TaskProfilesStorage(Path.Combine(TestApplication.Root, "none.hmb"));
 			missing.Load();
 			Assert.Empty(missing.TaskProfiles);
 		}
@@ -99,7 +92,7 @@ namespace Valmezo.Tests.Core
 		[Fact]
 		public void UserProfilesAreStoredEncryptedAndReadBack()
 		{
-			string file = Path.Combine(root, "userProfiles.dat");
+			string file = Path.Combine(TestApplication.Root, "userProfiles.dat");
 			InvUserProfileStorage storage = new InvUserProfileStorage(file);
 			storage.Profiles.Add(new InvUserProfile("admin", @"DOMAIN\admin", "s3cret!"));
 			storage.Profiles.Add(new InvUserProfile("backup", "backup", "pa55"));
