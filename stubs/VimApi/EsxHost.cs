@@ -292,9 +292,9 @@ namespace VimApi
 			CheckName(spec.name);
 			string folder;
 			Datastore store = Resolve(spec.files.vmPathName, out folder);
-			if (folder.Length == 0)
-				folder = spec.name;
-			else if (folder.EndsWith(".vmx", StringComparison.OrdinalIgnoreCase))
+			for (int n = 0; folder.Length == 0 || (n > 0 && store.FolderExists(folder)); n++)
+				folder = spec.name + (n == 0 ? "" : "_" + n);
+			if (folder.EndsWith(".vmx", StringComparison.OrdinalIgnoreCase))
 				folder = folder.LastIndexOf('/') < 0 ? "" : folder.Substring(0, folder.LastIndexOf('/'));
 			string vmx = (folder.Length == 0 ? "" : folder + "/") + spec.name + ".vmx";
 			if (store.Files.ContainsKey(vmx))
