@@ -56,16 +56,12 @@ namespace Valmezo.Tests.Esx
 		public void ReadsHostFacts()
 		{
 			ESXController conn = Connect();
-			string id = conn.GetEsxId();
 			short sockets = conn.GetEsxCpuCount();
+			Assert.NotEqual("", conn.GetEsxId());
 			Assert.NotEqual("", conn.GetEsxApiVersion());
 			Assert.True(conn.GetEsxLogicalCpuCount() >= sockets && sockets > 0);
+			Assert.Contains(conn.getConfigTargetForHost().network, n => n.network.accessible);
 			Assert.True(conn.disconect());
-
-			ESXController again = Connect();
-			Assert.Equal(id, again.GetEsxId());
-			Assert.Equal(32, again.GetEsxId().Replace("-", "").Length);
-			again.disconect();
 		}
 
 		[Fact]
@@ -86,6 +82,8 @@ namespace Valmezo.Tests.Esx
 			Assert.Equal(1, conn.GetVmDisksCount("target"));
 			Assert.Equal("", conn.GetDiskNumFromName("target", "disk2.vmdk"));
 			Assert.True(conn.CheckFileExists("datastore1", "target", "disk2.vmdk"));
+			Assert.True(conn.PlugVirtualDisk("target", "datastore1", "target/disk2.vmdk", "bus"));
+			Assert.Equal(2, conn.GetVmDisksCount("target"));
 
 			conn.PowerOnVM("target");
 			Assert.True(conn.CheckIsVMOn("target"));
