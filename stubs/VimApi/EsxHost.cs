@@ -254,13 +254,13 @@ namespace VimApi
 			SortedDictionary<string, List<FileInfo>> byFolder = new SortedDictionary<string, List<FileInfo>>(StringComparer.Ordinal);
 			byFolder[folder] = new List<FileInfo>();
 			foreach (string dir in store.Folders)
-				if (dir.StartsWith(folder + "/", StringComparison.Ordinal))
+				if (Under(dir, folder))
 					byFolder[dir] = new List<FileInfo>();
 			foreach (string file in store.Files.Keys)
 			{
 				int slash = file.LastIndexOf('/');
 				string dir = slash < 0 ? "" : file.Substring(0, slash);
-				if (dir != folder && !(dir.StartsWith(folder + "/", StringComparison.Ordinal) || folder.Length == 0))
+				if (dir != folder && !Under(dir, folder))
 					continue;
 				if (!byFolder.ContainsKey(dir))
 					byFolder[dir] = new List<FileInfo>();
@@ -501,6 +501,11 @@ namespace VimApi
 			foreach (Entity other in vmFolder.Children)
 				if (other.Name == name)
 					throw Entity.Fault("The name '{0}' already exists.", name);
+		}
+
+		private static bool Under(string path, string folder)
+		{
+			return path.Length > 0 && (folder.Length == 0 || path.StartsWith(folder + "/", StringComparison.Ordinal));
 		}
 
 		private static string Path(string folder, string file)
