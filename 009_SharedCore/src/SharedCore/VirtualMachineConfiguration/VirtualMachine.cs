@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using Dravelin.SharedCore.Computer;
-using Dravelin.SharedCore.VirtualMachineConfiguration.Collections;
-using Dravelin.SharedCore.VirtualMachineConfiguration.Exceptions;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Store;
 
 namespace Dravelin.SharedCore.VirtualMachineConfiguration

@@ -9,7 +9,6 @@ using Dravelin.SharedCore.Esx;
 using Dravelin.SharedCore.Utils;
 
 using RemoteControllUtils;
-using Dravelin.SharedCore.Esx.Engines;
 
 namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 {

@@ -60,6 +60,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 config.Version = ReadVersion();
                 config.HardwareVersion = ReadExtendedVersion();
                 config.MemorySize = ReadMemory();
+                config.GuestOsType = ReadGuestOs();
                 {
                     var adapters = new List<IdeAdapter>();
                     this.ReadAdapters(adapters);
@@ -136,6 +137,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         private string GetPropertyValue(string property)
         {
             this.stream.BaseStream.Seek(0, SeekOrigin.Begin);
+            this.stream.DiscardBufferedData();
             string content;
             while ((content = this.stream.ReadLine()) != null)
             {
@@ -200,6 +202,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         private List<int> LoadAdaptersID(string adapterName)
         {
             this.stream.BaseStream.Seek(0, SeekOrigin.Begin);
+            this.stream.DiscardBufferedData();
             string content;
             var result = new List<int>();
             while ((content = this.stream.ReadLine()) != null)
@@ -251,6 +254,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         private List<int> LoadDevicesID(string adapterName, int adapterKey)
         {
             this.stream.BaseStream.Seek(0, SeekOrigin.Begin);
+            this.stream.DiscardBufferedData();
             string content;
             var result = new List<int>();
             while ((content = this.stream.ReadLine()) != null)

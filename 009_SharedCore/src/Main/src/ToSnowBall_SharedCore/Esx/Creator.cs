@@ -83,11 +83,11 @@ namespace Dravelin.SharedCore.Esx
 			//Work with scsi
 			bool useScsiAdapter = false;
 			
-			if (task.X2VMigrationOptions.AdapterType == AdapterType.Bus || task.X2VMigrationOptions.AdapterType == AdapterType.Lsi)
+			if (task.X2VMigrationOptions.AdapterType == Computer.AdapterType.Bus || task.X2VMigrationOptions.AdapterType == Computer.AdapterType.Lsi)
 			{
 				ScsiAdapter scsiAdapter = new ScsiAdapter(-1);
 				scsiAdapter.Present = true;
-				scsiAdapter.LinkedVirtualAdapterName = task.X2VMigrationOptions.AdapterType == AdapterType.Bus ? "buslogic" : "lsilogic";
+				scsiAdapter.LinkedVirtualAdapterName = task.X2VMigrationOptions.AdapterType == Computer.AdapterType.Bus ? "buslogic" : "lsilogic";
 				vm.InstallAdapter(scsiAdapter);
 				adapters.Add(scsiAdapter);
 				useScsiAdapter = true;

@@ -6,7 +6,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Adapters
     public class SoundAdapter : VirtualAdapter
     {
         public SoundAdapter(int linkedKey)
-            : base(AdapterType.Scsi, linkedKey)
+            : base(AdapterType.Sound, linkedKey)
         {
 
         }

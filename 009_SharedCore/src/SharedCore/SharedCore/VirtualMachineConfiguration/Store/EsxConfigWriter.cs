@@ -116,7 +116,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 relativePath = disk.AbsoluteFilePath.Replace("/vmfs/volumes/", "");
                 relativePath = relativePath.Remove(0, relativePath.IndexOf('/') + 1);
 
-                vDiskSpec = LinkVirtualDisk(vmDataStore + " " + relativePath, diskCtlrKey, 0);
+                vDiskSpec = LinkVirtualDisk(vmDataStore + " " + relativePath, diskCtlrKey, disk.LinkedKey);
                 deviceConfigSpec.Add(vDiskSpec);
             }
 
@@ -131,7 +131,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             nicSpec.operation = VimApi.VirtualDeviceConfigSpecOperation.add;
             nicSpec.operationSpecified = true;
             VimApi.VirtualEthernetCardNetworkBackingInfo nicBacking = new VimApi.VirtualEthernetCardNetworkBackingInfo();
-            nicBacking.deviceName = adapter.DeviceName;
+            nicBacking.deviceName = adapter.NetworkName;
 
             VimApi.VirtualDeviceConnectInfo connectInfo = new VimApi.VirtualDeviceConnectInfo();
             connectInfo.allowGuestControl = false;

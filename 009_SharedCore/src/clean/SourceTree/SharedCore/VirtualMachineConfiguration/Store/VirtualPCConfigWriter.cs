@@ -37,7 +37,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         {
             try
             {
-                if (config.VirtualMachineType == VmType.Unknown) return;
+                if (config.VirtualMachineType == VmKind.Uncknown) return;
 
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Indent = true;
@@ -47,7 +47,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                 OpenPath(VirtualPCConfigFormat.RootPath);
 
-                if (config.VirtualMachineType > VmType.VPC2007 && config.Version != null)
+                if (config.VirtualMachineType > VmKind.VirtualPC && config.Version != null)
                 {
                     WriteVersion(config.Version);
                 }
@@ -87,7 +87,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                 ClosePath(VirtualPCConfigFormat.PciBusPath);
 
-                if (config.VirtualMachineType > VmType.VPC2007 && config.HardwareVersion != null)
+                if (config.VirtualMachineType > VmKind.VirtualPC && config.HardwareVersion != null)
                 {
                     WriteExtendedVersion(config.HardwareVersion);
                 }
