@@ -3,6 +3,6 @@ namespace Zalvitec.Vmware
     public interface IHostSshCredentials
     {
         string Host { get; }
-        Zalvitec.Ssh.SshCredentials SshCredentials { get; }
+        SshCredentials SshCredentials { get; }
     }
 }

@@ -65,7 +65,7 @@ namespace Zalvitec.Unix.Shell {
 		}
 
 		public object Execute(ShellCommand command, int millisecondsTimeout) {
-			ComplainIfDisposed();
+			Connect();
 
 			using (Tracer tracer = new Tracer()) {
 				tracer.WriteLine("typeof(command): [{0}]", command.GetType());
@@ -94,7 +94,7 @@ namespace Zalvitec.Unix.Shell {
 		}
 
 		public object Execute(ShellCommand command, int millisecondsTimeout, ref string output) {
-			ComplainIfDisposed();
+			Connect();
 
 			using (Tracer tracer = new Tracer()) {
 				tracer.WriteLine("typeof(command): [{0}]", command.GetType());
@@ -127,12 +127,12 @@ namespace Zalvitec.Unix.Shell {
 		}
 
 		public void Upload(Stream source, string remotePath, bool append) {
-			ComplainIfDisposed();
+			Connect();
 			shell.Upload(source, remotePath, append);
 		}
 
 		public void Download(string remotePath, Stream target) {
-			ComplainIfDisposed();
+			Connect();
 			shell.Download(remotePath, target);
 		}
 
@@ -612,9 +612,9 @@ namespace Zalvitec.Unix.Shell {
 					} catch (SocketException exception) {
 						if (exception.ErrorCode == 10048) {
 							localPort = generator.Next(3000, 5000);
+						} else {
+							throw;
 						}
-
-						throw;
 					}
 
 					attempt++;

@@ -17,12 +17,12 @@ namespace Zalvitec.Unix.Shell
 
 		public static SshAdapter CreateInstance(HostConnectionInfo connectionInfo)
 		{
-			return CreateInstance((IHostSshCredentials)connectionInfo.SshCredentials);
+			return CreateInstance((IHostSshCredentials)connectionInfo);
 		}
 
 		public static SshAdapter CreateInstance(Vim.HostConnectionInfo connectionInfo)
 		{
-			return CreateInstance((IHostSshCredentials)connectionInfo.SshCredentials);
+			return CreateInstance((IHostSshCredentials)connectionInfo);
 		}
 	}
 }
