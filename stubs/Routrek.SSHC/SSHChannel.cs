@@ -16,21 +16,25 @@ namespace Routrek.SSHC
 		private readonly Stream stream;
 		private readonly Socket socket;
 		private readonly Action closing;
+		private readonly TimeSpan timeout;
+		private Thread receiving;
 		private volatile bool closed;
 
-		internal SSHChannel(ISSHChannelEventReceiver receiver, Stream stream, Socket socket, Action closing)
+		internal SSHChannel(ISSHChannelEventReceiver receiver, Stream stream, Socket socket, Action closing, TimeSpan timeout)
 		{
 			this.receiver = receiver;
 			this.stream = stream;
 			this.socket = socket;
 			this.closing = closing;
+			this.timeout = timeout;
 		}
 
 		/// <summary>Tells the receiver that the channel is open and starts handing it what arrives.</summary>
 		internal void Start()
 		{
 			receiver.OnChannelReady();
-			new Thread(Receive) { IsBackground = true, Name = "SSHChannel" }.Start();
+			receiving = new Thread(Receive) { IsBackground = true, Name = "SSHChannel" };
+			receiving.Start();
 		}
 
 		public void Transmit(byte[] data)
@@ -53,6 +57,10 @@ namespace Routrek.SSHC
 			}
 		}
 
+		/// <summary>
+		/// Closes the channel. A port forwarding first ends what it sends and waits (at most the connection's timeout) until
+		/// SSH.NET has passed on all of it and closed its end: SSH.NET drops what it has not read when the forwarding stops.
+		/// </summary>
 		public void Close()
 		{
 			if (closed)
@@ -60,6 +68,17 @@ namespace Routrek.SSHC
 				return;
 			}
 			closed = true;
+			if (socket != null && Thread.CurrentThread != receiving)
+			{
+				try
+				{
+					socket.Shutdown(SocketShutdown.Send);
+				}
+				catch (SocketException)
+				{
+				}
+				receiving.Join(timeout);
+			}
 			stream.Dispose();
 			if (socket != null)
 			{

@@ -26,9 +26,10 @@ namespace Routrek.SSHC
 			this.receiver = receiver;
 			client.ErrorOccurred += (sender, e) =>
 			{
+				// Off SSH.NET's own thread: a receiver that disconnects here would wait for that thread.
 				if (!closed)
 				{
-					receiver.OnConnectionClosed();
+					ThreadPool.QueueUserWorkItem(state => receiver.OnConnectionClosed());
 				}
 			};
 		}
@@ -64,7 +65,7 @@ namespace Routrek.SSHC
 		public SSHChannel OpenShell(ISSHChannelEventReceiver receiver)
 		{
 			var stream = client.CreateShellStream(parameter.TerminalName, 80, 25, 0, 0, 65536);
-			var channel = new SSHChannel(receiver, stream, null, null);
+			var channel = new SSHChannel(receiver, stream, null, null, client.ConnectionInfo.Timeout);
 			channel.Start();
 			return channel;
 		}
@@ -77,7 +78,7 @@ namespace Routrek.SSHC
 			forwarding.Start();
 			var socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 			socket.Connect(IPAddress.Loopback, (int)forwarding.BoundPort);
-			var channel = new SSHChannel(receiver, new NetworkStream(socket), socket, () => Stop(forwarding));
+			var channel = new SSHChannel(receiver, new NetworkStream(socket), socket, () => Stop(forwarding), client.ConnectionInfo.Timeout);
 			channel.Start();
 			return channel;
 		}
@@ -163,7 +164,7 @@ namespace Routrek.SSHC
 					socket.Close();
 					continue;
 				}
-				var channel = new SSHChannel(result.channel, new NetworkStream(socket), socket, null);
+				var channel = new SSHChannel(result.channel, new NetworkStream(socket), socket, null, client.ConnectionInfo.Timeout);
 				lock (channels)
 				{
 					channels.Add(channel);
