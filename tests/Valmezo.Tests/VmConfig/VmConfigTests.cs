@@ -75,10 +75,9 @@ namespace Valmezo.Tests.VmConfig
 		{
 			MigrationTask task = NewTask(VmType.Vmware, controller, os);
 			Assert.True(VmCreator.CreateVm(task));
-			Assert.Contains("numvcpus = \"2\"", File.ReadAllText(task.VmDescriptorFile));
 
 			VirtualMachineConfiguration config = new VirtualMachine(task.VmDescriptorFile).Configuration;
-			Assert.Equal(new object[] { VmKind.VMWare, "8", "4", 1024, guestOs }, new object[] { config.VirtualMachineType, config.Version, config.HardwareVersion, config.MemorySize, config.GuestOsType });
+			Assert.Equal(new object[] { VmKind.VMWare, "8", "4", 1024, 2, guestOs }, new object[] { config.VirtualMachineType, config.Version, config.HardwareVersion, config.MemorySize, config.CpuCount, config.GuestOsType });
 			VirtualAdapter disks = config.GetAdapters(diskAdapter)[0];
 			Assert.Equal(new[] { task.GetTargetImageFileName(0, true), task.GetTargetImageFileName(1, true) }, Paths(disks, DeviceType.VirtualDisk));
 			Assert.Equal(controller == DiskController.Lsi ? "lsilogic" : null, disks.LinkedVirtualAdapterName);

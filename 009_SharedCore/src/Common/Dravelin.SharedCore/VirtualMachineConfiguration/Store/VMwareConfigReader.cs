@@ -61,6 +61,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 config.HardwareVersion = ReadExtendedVersion();
                 config.MemorySize = ReadMemory();
                 config.GuestOsType = ReadGuestOs();
+                config.DisplayName = this.GetPropertyValue(VMwareConfigFormat.DisplayName);
+                config.CpuCount = String.IsNullOrEmpty(this.GetPropertyValue(VMwareConfigFormat.CpuCount)) ? 0 : Convert.ToInt32(this.GetPropertyValue(VMwareConfigFormat.CpuCount));
                 {
                     var adapters = new List<IdeAdapter>();
                     this.ReadAdapters(adapters);
