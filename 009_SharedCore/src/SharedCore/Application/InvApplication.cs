@@ -108,6 +108,14 @@ namespace Dravelin.SharedCore.Application
 	        get { return productActivator; }
 	        set { productActivator = value; }
 	    }
+
+        /// <summary>
+        /// Locations of the license service, as ProductActivator.ActivationServiceType holds them.
+        /// </summary>
+        public static class ActivationServiceLocationType
+        {
+            public const int Remote = (int)ProductActivator.ServiceLocation.Remote;
+        }
         
         public static string GetDefaultNamespace(Assembly assembly)
         {

@@ -15,6 +15,11 @@ namespace Dravelin.SharedCore.Common
 		Undefined = 0,
 		[SupportProtocol]
 		LicenseServer = 1,
+		// The names that the client gives the license service
+		[SupportProtocol]
+		eMigratePC = LicenseServer,
+		[SupportProtocol]
+		Human = LicenseServer,
 		[ToolExeFile("vcct.exe")]
         [ToolAdditionalFiles(new string[] { 
             "invsvd.sys", 

@@ -45,7 +45,7 @@ namespace Dravelin.SharedCore.Utils
 
             try
             {
-                Marshal.Copy(bytes, 0, buff, bytes.Length);
+                Marshal.Copy(bytes, 0, buff, Math.Min(bytes.Length, objSize));
                 return Marshal.PtrToStructure(buff, type);
             }
             finally

@@ -21,5 +21,21 @@ namespace Dravelin.SharedCore.License.Enums
 		NetworkError = 102,
 		UnexpectedError = 103,
 		SocketPerEsxLimitExceeded = 104,
+		NumberIsEmpty = 105,
+		Failed = 106,
+		InvalidCredential = 107,
+		ServerNotFoundException = 108,
+		SocketUnavailable = 109,
+		SocketUnavailableOrNotActivated = 110,
+
+		// The names that the client reads for the codes above
+		Success = RequestSucceeded,
+		NoError = RequestSucceeded,
+		TrialPeriodExpired = TrialModeExpired,
+		TrialPeriodEnd = TrialModeExpired,
+		Trial = TrialModeExpired,
+		NotStarted = LicenseServiceIsNotRunning,
+		CantConnectToLicenseServer = NetworkError,
+		OverSockets = SocketPerEsxLimitExceeded,
 	}
 }

@@ -40,6 +40,18 @@ namespace Dravelin.SharedCore.License
 
         #region Internet activation
 
+        /// <summary>
+        /// Setting (an environment variable) that points the activation service's URLs at another server,
+        /// such as http://127.0.0.1:8089/; the URLs keep their paths.
+        /// </summary>
+        public const string ActivationServerSetting = "VALMEZO_ACTIVATION_SERVER";
+
+        private static string GetActivationUrl(string url)
+        {
+            string server = Environment.GetEnvironmentVariable(ActivationServerSetting);
+            return string.IsNullOrEmpty(server) ? url : new Uri(new Uri(server), new Uri(url).PathAndQuery).ToString();
+        }
+
         private void LogWebRequest(HttpWebRequest webRequest)
         {
             StringBuilder sb = new StringBuilder();
@@ -79,7 +91,7 @@ namespace Dravelin.SharedCore.License
         /// <returns>An activation server response</returns>
         private LicenseUrlActivationResponse GetActivationResponse(LicenseUrlActivationRequest activationRequest, string url, ProxySettings proxySettings)
         {
-            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
+            HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(GetActivationUrl(url));
             webRequest.Method = "POST";
             webRequest.ContentType = "application/x-www-form-urlencoded";
             webRequest.UserAgent = "LicProvAgentBrowser 1.0";
