@@ -1,0 +1,147 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Dravelin.SharedCore.License;
+using Dravelin.SharedCore.License.Containers;
+using Dravelin.SharedCore.License.Enums;
+using Xunit;
+
+namespace Valmezo.Tests.Licence
+{
+	/// <summary>
+	/// The licence as the client reads it and activates it, against the licence service of vUtils' stand-in,
+	/// which always refuses, and an activation web service on 127.0.0.1 that refuses too.
+	/// </summary>
+	public class LicenceTests
+	{
+		private static readonly string Serial = ClientActivator.EmptySerialNumber;
+
+		[Fact]
+		public void ReadingTheLicenceIsRefused()
+		{
+			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ClientActivator().GetLicenseInfo());
+			Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, e.ErrorCode);
+		}
+
+		[Theory]
+		[InlineData("online")]
+		[InlineData("request file")]
+		[InlineData("response file")]
+		public void EveryActivationIsRefusedAndNothingIsSent(string how)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "licence-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			string file = Path.Combine(folder, how == "request file" ? "request.areq" : "response.aresp");
+			File.WriteAllBytes(Path.Combine(folder, "response.aresp"), new byte[Marshal.SizeOf(typeof(LicenseUrlActivationResponse))]);
+			int requests = 0;
+			HttpListener server = RefusingActivationServer(() => Interlocked.Increment(ref requests));
+			try
+			{
+				ClientActivator activator = new ClientActivator();
+				ProductActivationException e = Assert.Throws<ProductActivationException>(() =>
+				{
+					if (how == "online")
+						activator.ActivateViaInternet(activator.Urls[0], Serial, null);
+					else if (how == "request file")
+						activator.CreateRequestFile(file, Serial);
+					else
+						activator.ActivateFromResponseFile(file, Serial);
+				});
+				Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, e.ErrorCode);
+				Assert.False(File.Exists(Path.Combine(folder, "request.areq")));
+				Assert.Equal(0, requests);
+			}
+			finally
+			{
+				server.Close();
+				Environment.SetEnvironmentVariable(ProductActivator.ActivationServerSetting, null);
+				Directory.Delete(folder, true);
+			}
+		}
+
+		[Theory]
+		[InlineData("missing.aresp", "missing.aresp")]
+		[InlineData("bad\0name.aresp", "You should use local path like")]
+		public void AResponseFileThatCannotBeReadIsAnActivationError(string name, string message)
+		{
+			string file = Path.GetTempPath() + name;
+			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ClientActivator().ActivateFromResponseFile(file, Serial));
+			Assert.Contains(message, e.Message);
+		}
+
+		[Theory]
+		[InlineData(LicenseServerAskCode.CheckOut)]
+		[InlineData(LicenseServerAskCode.UndoCheckOut)]
+		[InlineData(LicenseServerAskCode.CheckIn)]
+		public void TheLicenceServiceRefusesCheckOutsAndAnswersEachAsk(LicenseServerAskCode code)
+		{
+			ClientActivator activator = new ClientActivator();
+			LicenseProtocolResponseHeader response;
+			LicenseServerResponseCode responseCode;
+			if (code == LicenseServerAskCode.CheckOut)
+			{
+				LicenseProtocolAskCheckOut ask = new LicenseProtocolAskCheckOut { AskCode = code, Source = 14, OperationId = 0,
+					TransactionId = new byte[65], SystemUniqueId = new byte[21], RestrictionIncrementCounter = new byte[8] };
+				ask.TotalLength = (short)Marshal.SizeOf(ask);
+				LicenseProtocolResponseCheckOut r = activator.Exchange<LicenseProtocolResponseCheckOut>(ask);
+				response = r;
+				responseCode = r.ResponseCode;
+			}
+			else if (code == LicenseServerAskCode.UndoCheckOut)
+			{
+				LicenseProtocolAskUndoCheckOut ask = new LicenseProtocolAskUndoCheckOut { AskCode = code };
+				ask.TotalLength = (short)Marshal.SizeOf(ask);
+				LicenseProtocolResponseUndoCheckOut r = activator.Exchange<LicenseProtocolResponseUndoCheckOut>(ask);
+				response = r;
+				responseCode = r.ResponseCode;
+			}
+			else
+			{
+				LicenseProtocolAskCheckIn ask = new LicenseProtocolAskCheckIn { AskCode = code, Source = 14 };
+				ask.TotalLength = (short)Marshal.SizeOf(ask);
+				LicenseProtocolResponseCheckIn r = activator.Exchange<LicenseProtocolResponseCheckIn>(ask);
+				response = r;
+				responseCode = r.ResponseCode;
+			}
+			Assert.Equal(code, response.AskCode);
+			Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, responseCode);
+		}
+
+		/// <summary>
+		/// Starts the stand-in of the activation web service on 127.0.0.1, which refuses every request, and
+		/// points the activation setting at it.
+		/// </summary>
+		private static HttpListener RefusingActivationServer(Action onRequest)
+		{
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string address = "http://127.0.0.1:" + port + "/";
+			HttpListener server = new HttpListener();
+			server.Prefixes.Add(address);
+			server.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						HttpListenerContext context = server.GetContext();
+						onRequest();
+						context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
+						context.Response.Close();
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}) { IsBackground = true }.Start();
+			Environment.SetEnvironmentVariable(ProductActivator.ActivationServerSetting, address);
+			return server;
+		}
+	}
+}
