@@ -37,7 +37,7 @@ namespace Valmezo.Tests.Licence
 			string file = Path.Combine(folder, how == "request file" ? "request.areq" : "response.aresp");
 			File.WriteAllBytes(Path.Combine(folder, "response.aresp"), new byte[Marshal.SizeOf(typeof(LicenseUrlActivationResponse))]);
 			int requests = 0;
-			HttpListener server = RefusingActivationServer(() => Interlocked.Increment(ref requests));
+			HttpListener server = RefusingActivationServer(request => Interlocked.Increment(ref requests));
 			try
 			{
 				ClientActivator activator = new ClientActivator();
@@ -59,6 +59,37 @@ namespace Valmezo.Tests.Licence
 				server.Close();
 				Environment.SetEnvironmentVariable(ProductActivator.ActivationServerSetting, null);
 				Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
+		public void TheActivationServiceRefusesAnOnlineActivation()
+		{
+			string sent = null;
+			HttpListener server = RefusingActivationServer(request =>
+				sent = request.Url.AbsolutePath + "?" + new StreamReader(request.InputStream).ReadToEnd());
+			try
+			{
+				ClientActivator activator = new RequestGivenActivator();
+				ProductActivationException e = Assert.Throws<ProductActivationException>(() => activator.ActivateViaInternet(activator.Urls[0], Serial, null));
+				Assert.Equal("The activation request to the activation web service failed.", e.Message);
+				Assert.IsType<WebException>(e.InnerException);
+				Assert.StartsWith("/trial/serial_all.do?message=", sent);
+				Assert.EndsWith("&productID=" + (short)ProductId.Valmezo1_1, sent);
+			}
+			finally
+			{
+				server.Close();
+				Environment.SetEnvironmentVariable(ProductActivator.ActivationServerSetting, null);
+			}
+		}
+
+		/// <summary>As if the licence service had given an activation request (its stand-in gives none).</summary>
+		private class RequestGivenActivator : ClientActivator
+		{
+			protected override LicenseProtocolResponseGetActivation GetActivationRequest()
+			{
+				return new LicenseProtocolResponseGetActivation { RequestBody = new byte[20] };
 			}
 		}
 
@@ -114,7 +145,7 @@ namespace Valmezo.Tests.Licence
 		/// Starts the stand-in of the activation web service on 127.0.0.1, which refuses every request, and
 		/// points the activation setting at it.
 		/// </summary>
-		private static HttpListener RefusingActivationServer(Action onRequest)
+		private static HttpListener RefusingActivationServer(Action<HttpListenerRequest> onRequest)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -131,7 +162,7 @@ namespace Valmezo.Tests.Licence
 					while (true)
 					{
 						HttpListenerContext context = server.GetContext();
-						onRequest();
+						onRequest(context.Request);
 						context.Response.StatusCode = (int)HttpStatusCode.Forbidden;
 						context.Response.Close();
 					}
