@@ -26,7 +26,20 @@ namespace Dravelin.SharedCore.Services
                 ServiceController.GetServices() : ServiceController.GetServices(computerName);
             foreach (ServiceController service in services)
             {
-                Add(new ServiceInfo(service.ServiceName, service.DisplayName));
+                Add(new ServiceInfo(service));
+            }
+        }
+
+        /// <summary>
+        /// Reads the current state of a service of the computer: "Running", "Paused" or "Stopped".
+        /// </summary>
+        /// <param name="serviceName">Name or display name of the service.</param>
+        public string GetServiceCurrentStatus(string serviceName)
+        {
+            using (ServiceController service = string.IsNullOrEmpty(computerName) ?
+                new ServiceController(serviceName) : new ServiceController(serviceName, computerName))
+            {
+                return new ServiceInfo(service).ServiceStateString();
             }
         }
     }
