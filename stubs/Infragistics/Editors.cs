@@ -333,6 +333,8 @@ namespace Infragistics.Win.UltraWinEditors
         public IUIElementDrawFilter DrawFilter { get; set; }
         public DropDownListAlignment DropDownCalendarAlignment { get; set; }
         public bool FlatMode { get; set; }
+        /// <summary>Kept only: a DateTimePicker always holds a date.</summary>
+        public bool Nullable { get; set; }
         public char PromptChar { get; set; }
         public bool SupportThemes { get; set; }
 
