@@ -1,7 +1,7 @@
 // Stand-in for Infragistics (NetAdvantage WinForms): the tab control of
 // Infragistics.Win.UltraWinTabControl on a TabControl. Each UltraTab shows its UltraTabPageControl
-// (a TabPage) in the order of the Tabs collection while it is visible; the shared controls page is
-// laid under the controls of whichever page is selected.
+// (a TabPage) in the order of the Tabs collection while it is visible; the controls of the shared
+// controls page move onto whichever page is selected.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -136,6 +136,7 @@ namespace Infragistics.Win.UltraWinTabControl
         private readonly UltraTabsCollection tabs;
         private UltraTabSharedControlsPage sharedControlsPage;
         private Appearance appearance;
+        private readonly List<Control> sharedControls = new List<Control>();
         private bool placing;
 
         public UltraTabControl()
@@ -221,15 +222,24 @@ namespace Infragistics.Win.UltraWinTabControl
             ShowSharedControls();
         }
 
-        /// <summary>Lays the shared controls page under the controls of the selected page.</summary>
+        /// <summary>Moves the controls of the shared controls page onto the selected page.</summary>
         private void ShowSharedControls()
         {
             TabPage page = base.SelectedTab;
-            if (sharedControlsPage == null || page == null || sharedControlsPage.Parent == page)
+            if (sharedControlsPage == null || page == null)
                 return;
-            sharedControlsPage.Dock = DockStyle.Fill;
-            page.Controls.Add(sharedControlsPage);
-            sharedControlsPage.SendToBack();
+            while (sharedControlsPage.Controls.Count > 0)
+            {
+                Control control = sharedControlsPage.Controls[0];
+                sharedControlsPage.Controls.Remove(control);
+                sharedControls.Add(control);
+            }
+            foreach (Control control in sharedControls)
+                if (control.Parent != page)
+                {
+                    page.Controls.Add(control);
+                    control.BringToFront();
+                }
         }
 
         protected override void OnSelecting(TabControlCancelEventArgs e)
