@@ -360,6 +360,12 @@ namespace Infragistics.Win.UltraWinListView
         public bool FlatMode { get; set; }
         public bool SupportThemes { get; set; }
 
+        public new UIElementBorderStyle BorderStyle
+        {
+            get { return base.BorderStyle == System.Windows.Forms.BorderStyle.None ? UIElementBorderStyle.None : UIElementBorderStyle.Solid; }
+            set { base.BorderStyle = value == UIElementBorderStyle.None ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
+        }
+
         public new UltraListViewStyle View
         {
             get { return view; }
