@@ -28,7 +28,7 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         /// <summary>What is typed in the section, without prompt characters.</summary>
         public string GetText()
         {
-            return Owner.Text.Substring(Start, Length).Replace(Owner.Prompt.ToString(), string.Empty).Trim();
+            return Owner.FullText.Substring(Start, Length).Replace(Owner.Prompt.ToString(), string.Empty).Trim();
         }
 
         /// <summary>Puts <paramref name="text"/> in the section, digits right-aligned.</summary>
@@ -36,7 +36,7 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         {
             if (!(this is AMPMSection))
                 text = text.PadLeft(Length, '0');
-            StringBuilder all = new StringBuilder(Owner.Text);
+            StringBuilder all = new StringBuilder(Owner.FullText);
             for (int i = 0; i < Length; i++)
                 all[Start + i] = i < text.Length ? text[i] : Owner.Prompt;
             Owner.Text = all.ToString();
@@ -65,11 +65,6 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         private string inputMask;
         private string timePattern;
 
-        public UltraMaskedEdit()
-        {
-            TextMaskFormat = MaskFormat.IncludePromptAndLiterals;
-        }
-
         public Appearance Appearance { get { return Appearance.Of(ref appearance, this); } set { appearance = Appearance.Own(value, this); } }
         public IUIElementDrawFilter DrawFilter { get; set; }
         public MaskMode DisplayMode { get; set; }
@@ -91,6 +86,9 @@ namespace Infragistics.Win.UltraWinMaskedEdit
 
         /// <summary>The character that stands in the text for a place not typed yet.</summary>
         internal char Prompt { get { return base.PromptChar; } }
+
+        /// <summary>The text with every literal and a prompt character in each place not typed yet.</summary>
+        internal string FullText { get { return MaskedTextProvider.ToString(true, true); } }
 
         /// <summary>The time (today's date with the time typed) or the number typed; null while incomplete.</summary>
         public object Value
@@ -118,7 +116,7 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         /// <summary>The text with the prompt characters shown as blanks.</summary>
         private string DisplayText()
         {
-            return Text.Replace(base.PromptChar, ' ');
+            return FullText.Replace(base.PromptChar, ' ');
         }
 
         /// <summary>Makes the mask and its sections from <see cref="EditAs"/> and <see cref="InputMask"/>.</summary>
