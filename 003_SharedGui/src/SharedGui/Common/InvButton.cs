@@ -26,6 +26,16 @@ namespace Dravelin.SharedGui.Common
         /// <summary>
         /// BUTTON is disabled.
         /// </summary>
-        Disabled = 100
+        Disabled = 100,
+
+        /// <summary>
+        /// BUTTON is enabled (drawn as <see cref="Normal"/>).
+        /// </summary>
+        Enabled = Normal,
+
+        /// <summary>
+        /// Mouse cursor is over BUTTON (drawn as <see cref="Hover"/>).
+        /// </summary>
+        HotTracked = Hover
     }
 }

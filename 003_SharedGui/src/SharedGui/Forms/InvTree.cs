@@ -10,7 +10,6 @@ namespace Dravelin.SharedGui.Forms
     using Dravelin.SharedGui.Common;
     using Dravelin.SharedGui.Common.Drawing;
     using Dravelin.SharedGui.Common.Filters;
-    using Dravelin.SharedGui.Common.MultipleLists;
     using Dravelin.SharedGui.Forms.Design;
     using Dravelin.SharedGui.Utils;
 

@@ -13,6 +13,11 @@ namespace Dravelin.SharedGui.Forms
         /// <summary>
         /// Panel on right side.
         /// </summary>
-        Right
+        Right,
+
+        /// <summary>
+        /// First panel of the container (on left side).
+        /// </summary>
+        Panel1 = Left
     }
 }

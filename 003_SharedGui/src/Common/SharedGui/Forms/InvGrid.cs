@@ -11,6 +11,7 @@ using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Common.Filters;
 using Dravelin.SharedGui.Forms.Design;
 using Dravelin.SharedGui.Utils;
+using ColumnHeader = Infragistics.Win.UltraWinGrid.UltraGridColumnHeader;
 
 namespace Dravelin.SharedGui.Forms
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Media;
-using Dravelin.SharedCore.Exceptions;
 using Dravelin.SharedGui.Common.Filters;
 using Dravelin.SharedGui.Common.Translation;
 using Dravelin.SharedGui.Utils;

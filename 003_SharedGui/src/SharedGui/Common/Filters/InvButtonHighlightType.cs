@@ -18,6 +18,16 @@ namespace Dravelin.SharedGui.Common.Filters
         /// <summary>
         /// Button is highlighted all the times (default button).
         /// </summary>
-        Default
+        Default,
+
+        /// <summary>
+        /// Highlighting of a button under the mouse cursor (drawn as <see cref="Hover"/>).
+        /// </summary>
+        Shadow = Hover,
+
+        /// <summary>
+        /// Highlighting of the default button (drawn as <see cref="Default"/>).
+        /// </summary>
+        Dashes = Default
     }
 }

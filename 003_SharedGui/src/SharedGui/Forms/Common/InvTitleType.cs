@@ -13,6 +13,16 @@ namespace Dravelin.SharedGui.Common
         /// <summary>
         /// Title with blue background
         /// </summary>
-        Blue
+        Blue,
+
+        /// <summary>
+        /// Title with low background
+        /// </summary>
+        Low,
+
+        /// <summary>
+        /// Title with centered background
+        /// </summary>
+        Center
     }
 }

@@ -1,4 +1,4 @@
-namespace Dravelin.SharedGui
+namespace Dravelin.SharedGui.Forms
 {
     #region References
 

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using Dravelin.SharedCore.Extensions;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Utils;

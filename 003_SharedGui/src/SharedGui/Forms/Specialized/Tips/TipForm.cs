@@ -7,7 +7,6 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Extensions;
 using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Common.Translation;
 using Dravelin.SharedGui.Utils;
