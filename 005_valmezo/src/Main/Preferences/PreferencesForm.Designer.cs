@@ -1,6 +1,5 @@
 using Dravelin.Valmezo.Client.Properties;
 using Dravelin.SharedGui;
-using Dravelin.SharedGui.Forms.Specialized.Common;
 using Infragistics.Win;
 
 namespace Dravelin.Valmezo.Client.Gui.Main.Preferences {

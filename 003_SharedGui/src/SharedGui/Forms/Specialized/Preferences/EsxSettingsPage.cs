@@ -10,6 +10,7 @@ using Infragistics.Win.UltraWinGrid;
 using Dravelin.SharedGui.Common.Translation;
 using System.Net;
 using System.Text.RegularExpressions;
+using Dravelin.Valmezo.Client.Gui.Main.Preferences;
 namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
     public class EsxSettingsPage : InvSettingsPage {
    

@@ -5,8 +5,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedGui.Misc.Controls;
-using Dravelin.SharedGui.Misc.ListViewItems;
 using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.SharedCore.Common;

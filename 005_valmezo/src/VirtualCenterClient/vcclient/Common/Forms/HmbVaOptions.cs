@@ -5,7 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedGui.Common.Dialogs.InvXP;
 using Dravelin.SharedCore.Common;
 using Dravelin.Valmezo.Client.Gui.Utils;
 

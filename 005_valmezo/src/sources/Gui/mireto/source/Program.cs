@@ -33,7 +33,6 @@ using Dravelin.SharedCore.Utils;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedGui.Styles;
 
 using RemoteControlCommands;
 

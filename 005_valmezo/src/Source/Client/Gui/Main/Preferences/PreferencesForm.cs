@@ -6,15 +6,12 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
     using Dravelin.SharedCore.Xen;
     using Dravelin.SharedGui.Forms;
     using Dravelin.SharedCore.Tasks;
-    using Dravelin.SharedGui.Forms.Dialogs;
-    using Dravelin.SharedGui.Forms.Preferences;
     using Dravelin.SharedCore.LicenseManagement;
     using Dravelin.SharedGui.Forms.Specialized.Preferences;
     using Dravelin.SharedCore.Application;
     using Microsoft.Win32;
     using Infragistics.Win.UltraWinTabControl;
     using Ultra = Infragistics.Win.UltraWinEditors;
-    using Dravelin.SharedGui.Forms.Dialogs.MappingTable;
 
     internal partial class PreferencesForm : InvForm
     {

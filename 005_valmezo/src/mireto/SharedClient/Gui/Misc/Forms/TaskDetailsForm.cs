@@ -5,7 +5,6 @@ using Dravelin.Valmezo.Client.Gui.Main.Migration;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedGui.UpdateData;
 
 namespace Dravelin.Valmezo.Client.Gui.Misc.Forms {
     public partial class TaskDetailsForm : InvForm {

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Dravelin.SharedGui.Forms;
 using Infragistics.Win.Misc;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
-using Dravelin.SharedGui.License;
 using Dravelin.SharedGui.Forms.Specialized.Activation;
 using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedCore.Common;

@@ -13,7 +13,6 @@ using Dravelin.SharedCore.Uvp;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Forms.Specialized;
-using Dravelin.SharedGui.Forms.Specialized.DataGrids;
 using Dravelin.SharedGui.Forms.Specialized.Tips;
 using Dravelin.SharedCore.Xen;
 using Dravelin.Valmezo.Client.Tools.Implements.Xen;

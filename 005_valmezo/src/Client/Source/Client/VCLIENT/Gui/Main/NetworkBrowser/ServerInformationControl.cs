@@ -19,8 +19,6 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Common.Drawing;
 
-using Cursors = Dravelin.SharedGui.Forms.Cursors;
-using IOP = Dravelin.SharedGui.Forms.InvOffsetPoint;
 using Timer = System.Timers.Timer;
 
 using Infragistics.Win;

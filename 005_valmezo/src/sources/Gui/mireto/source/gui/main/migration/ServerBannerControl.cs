@@ -9,7 +9,6 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui.Common.Drawing;
-using Dravelin.SharedGui.Common.Utils;
 using Dravelin.SharedGui.Forms;
 
 namespace Dravelin.Valmezo.Client.Gui.Main.Migration

@@ -22,7 +22,6 @@ using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Forms.Design;
 using Dravelin.SharedGui.Forms.Specialized;
-using Dravelin.SharedGui.Forms.Specialized.Enums;
 using Dravelin.SharedGui.Forms.Specialized.Tips;
 using Dravelin.SharedGui.Common;
 
