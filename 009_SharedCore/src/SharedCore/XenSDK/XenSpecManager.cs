@@ -83,7 +83,7 @@ namespace Dravelin.SharedCore.Xen
         {
             CommandLayer commandLayer = new CommandLayer(xSi.Address, "root", string.IsNullOrEmpty(xSi.EsxRootPassword)?xSi.EsxPassword:xSi.EsxRootPassword, xSi.EsxRootPassword, xSi.SSHPort);
             string output = "";
-            commandLayer.RunShellCode("cat /etc/redhat-release", out output);
+            commandLayer.RunShellCode("cat /etc/redhat-release", ref output);
             Log.InfoFormat("XenServer {0}", output);
             if (output.IndexOf("XenServer", 0, StringComparison.OrdinalIgnoreCase) < 0)
             {
@@ -289,7 +289,7 @@ namespace Dravelin.SharedCore.Xen
                     foreach (XenRef<VBD> vbd in lVBD)
                     {
                         XenRef<VDI> vdi = VBD.get_VDI(session, vbd.ServerOpaqueRef);
-                        if (vdi != null && vdi.ServerOpaqueRef != "")
+                        if (vdi != null && vdi.ServerOpaqueRef != "OpaqueRef:NULL")
                         {
                             VDI.destroy(session, vdi.ServerOpaqueRef);
                         }
