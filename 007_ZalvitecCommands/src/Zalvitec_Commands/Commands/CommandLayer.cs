@@ -27,7 +27,7 @@ namespace Zalvitec.Commands
             return adapter.Execute(new ShellCommandMyFunCommand()).ToString();
         }
 
-        public string RunVCHostInstall(string[] args)
+        public string RunVCHostInstall(params string[] args)
         {
             ShellCommandVCHostInstall runCommand = new ShellCommandVCHostInstall();
             runCommand.Args = args;

@@ -3,7 +3,7 @@ using Zalvitec.Unix.Shell;
 
 namespace Zalvitec.Commands
 {
-    [CustomEmbeddedDependency("89b21dc751257f51d9ed5b4c32a06640f835edd8")]
+    [CustomEmbeddedDependency("3e2f69b3d2dc099d437d757d2534dbb16ab0a1dc")]
     public class ShellCommandGetFileSize : ShellCommand
     {
         private String _Args = null;

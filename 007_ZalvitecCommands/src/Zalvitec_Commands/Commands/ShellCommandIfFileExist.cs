@@ -3,7 +3,7 @@ using Zalvitec.Unix.Shell;
 
 namespace Zalvitec.Commands
 {
-    [CustomEmbeddedDependency("df68ba949f4a0b459f9451e52e170d2c2b93d3a7")]
+    [CustomEmbeddedDependency("a517c37c45eccbebded40edbfa6feb0adae80f68")]
     public class ShellCommandIfFileExist : ShellCommand
     {
         private String _Args = null;
