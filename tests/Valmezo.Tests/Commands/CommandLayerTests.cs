@@ -26,7 +26,8 @@ namespace Valmezo.Tests.Commands
 		{
 			string output = string.Empty;
 
-			string answer = layer.RunShellCode("echo 'it''s' $((6 * 7))", ref output);
+			// The output is passed on while the command runs (ResizerForVirtualDrive watches parted's through it).
+			string answer = layer.RunShellCode("sleep 0.3; echo 'it''s' $((6 * 7))", ref output);
 
 			Assert.Equal("its 42", answer.Trim());
 			Assert.Contains("its 42", output);
