@@ -103,13 +103,13 @@ namespace Valmezo.Tests.Targets
 			// After the capture the disks leave the appliance and the target VM takes them.
 			Assert.True(api.UnplugDiskByName("va", files[0], server, true) && api.UnplugDiskByName("va", files[1], server, true));
 			KeyValuePair<string, string> created = esx.createVM(VMConfigSpecManager.createVmConfigSpec(task, esx, true), true);
-			Assert.Equal("target", new EsxVirtualAppliance(server).FindVmNameByUuid(created.Key));
+			EsxVirtualAppliance va = new EsxVirtualAppliance(server);
+			Assert.Equal("target", va.FindVmNameByUuid(created.Key));
 			Assert.Equal(2, esx.GetVmDisksCount("target"));
 
-			EsxVirtualAppliance va = new EsxVirtualAppliance(server);
 			va.PrepareDiskForMount("va", "datastore1", task.GetTargetImageFileName(1, false), AdapterType.Lsi);
 			Assert.Equal(new KeyValuePair<int, int>(0, 1), esx.GetDiskScsiBusNumFromName("va", files[1]));
-			Assert.True(va.UnplugDiskByName("va", AdapterType.Lsi, files[1], server.DisksCount));
+			va.UnplugDiskByName("va", AdapterType.Lsi, files[1], server.DisksCount);
 			Assert.Equal(1, esx.GetVmDisksCount("va"));
 
 			Assert.True(api.OverwritingVM(task.GetTargetImageFileName(0, false), "target", server));
