@@ -59,6 +59,7 @@ namespace Zalvitec.Ssh
 					}
                     stdOut = buffer.ToString();
 				}
+				stdOut = output;
 				buffer = new StringBuilder();
 			}
 			if (match)

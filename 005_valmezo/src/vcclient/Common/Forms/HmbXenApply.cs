@@ -530,7 +530,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                 }
                 else
                 {
-                    stateResult = commands.RunUninstallScript(ScriptsEnum.zboost_cleanup_esx);
+                    stateResult = commands.RunUninstallScript(ScriptsEnum.VZBoostUninstall);
                 }
             }
             catch (Exception exc)

@@ -41,7 +41,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Xen
 			{
 				System.Text.RegularExpressions.Regex errorTest = new System.Text.RegularExpressions.Regex("ERROR");
 				 
-				output = testRunner.RunUninstallScript(ScriptsEnum.UnInstallPreparations);
+				output = testRunner.RunUninstallScript(ScriptsEnum.FullUninstall);
 
                 Log.InfoFormat("UnInstall log:\n{0}", output);
 

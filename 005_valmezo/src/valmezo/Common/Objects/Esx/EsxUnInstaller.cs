@@ -33,7 +33,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.ESX
             {
                 Regex regex;
                 regex = new Regex("ERROR");
-                uninstallLog = cl.RunUninstallScript(ScriptsEnum.esxvmuninstall);
+                uninstallLog = cl.RunUninstallScript(ScriptsEnum.FullUninstall);
                 Log.InfoFormat("UnInstall log:\n{0}", uninstallLog);
                 result = true;
                 if (regex.Match(uninstallLog).Success)

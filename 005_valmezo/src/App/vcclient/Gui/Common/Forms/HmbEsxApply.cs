@@ -360,7 +360,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             CommandLayer vaCommandLayer = new CommandLayer(si.VaAddress, si.VaLogin ?? "root", (si.VaLogin ?? "root") == "root" ? si.VaRootPassword : si.VaPassword, si.VaRootPassword, si.SSHPort);
             try
             {
-                vaCommandLayer.RunShellCode("cat /etc/va_release", out versionString);
+                vaCommandLayer.RunShellCode("cat /etc/va_release", ref versionString);
                 Log.Info(versionString);
             }
             catch (Exception ex)

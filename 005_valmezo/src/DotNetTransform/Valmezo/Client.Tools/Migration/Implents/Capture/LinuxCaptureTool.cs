@@ -188,7 +188,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
                     linuxServer = task.SourceServer as InvComputerLinux;
                     cl = new CommandLayer(linuxServer.IpAddress.ToString(), string.IsNullOrEmpty(linuxServer.RootLogin) ? linuxServer.SshLogin : linuxServer.RootLogin, string.IsNullOrEmpty(linuxServer.RootLogin) ? linuxServer.SshPassword : linuxServer.RootPassword, linuxServer.RootPassword, 22);
                     tmp = "";
-                    cl.RunShellCode("/tmp/mtp/build_ird.sh /tmp/mtp/parameters.txt", out tmp);
+                    cl.RunShellCode("/tmp/mtp/build_ird.sh /tmp/mtp/parameters.txt", ref tmp);
                     
                 }
                 catch (Exception ex)
