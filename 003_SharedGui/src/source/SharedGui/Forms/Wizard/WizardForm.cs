@@ -464,6 +464,7 @@ namespace Dravelin.SharedGui.Forms.Wizard
         /// <param name="enableCloseButton">Specifies whether it should enable or disable the close button</param>
         private static void EnableCloseButton(IntPtr hwnd, bool enableCloseButton)
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT) return; // the system menu is user32's: Windows only
             IntPtr hMenu = GetSystemMenu(hwnd, 0);
 
             if (!hMenu.Equals(IntPtr.Zero))

@@ -19,6 +19,7 @@ namespace Dravelin.SharedGui.Forms.Specialized.Activation
       stepsSequence = new ActivationWizardStepsSequence();
       this.activator = activator;
       this.activationSettings = new ActivationSettings();
+      this.activationSettings.SerialNumber = activator.SerialNumber;
 
       if (activator.RemoteServiceOnly)
       {
