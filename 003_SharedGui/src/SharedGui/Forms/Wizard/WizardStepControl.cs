@@ -98,10 +98,11 @@ namespace Dravelin.SharedGui.Forms.Wizard
         }
 
         /// <summary>
-        /// Updates the state of the step's controls and of the button "Next".
+        /// Updates the state of the step's controls and of the button "Next"; by default the step can be left.
         /// </summary>
         public virtual void UpdateUI()
         {
+            this.SetNextButtonEnabled(true);
         }
 
         /// <summary>
