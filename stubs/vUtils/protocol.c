@@ -5,9 +5,11 @@
  * - the tool agents (capture, migration, mount, shutdown, boot configurator) answer GetStatus with a
  *   ResponseToolStatus; each GetStatus moves the agent on by half a state, through all of the tool's
  *   states to completion; BreakExecution stops it where it is. An agent that has ended (completed or
- *   broken) still answers GetStatus with where it ended, and IsServerAvailable then returns 0.
+ *   broken) still answers GetStatus with where it ended, and IsServerAvailable then returns 0; the tool's
+ *   program (agent/agent.c) learns how its agent ended from the file $TMPDIR/vutils-agent-<migration id>.
  * Calls return nonzero on success and 0 on failure; GetProtocolError tells why. */
 #include <pthread.h>
+#include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <unistd.h>
@@ -94,6 +96,19 @@ static void respond_status(Session *s)
 	s->responseLength = sizeof *r;
 }
 
+/* Tells the tool's program how its agent has ended. */
+static void tell_tool(Session *s)
+{
+	char path[4096];
+	const char *tmp = getenv("TMPDIR");
+	snprintf(path, sizeof path, "%s/vutils-agent-%s", tmp && *tmp ? tmp : "/tmp", s->migrationId);
+	FILE *f = fopen(path, "w");
+	if (f) {
+		fputs(s->state == Broken ? "broken\n" : "completed\n", f);
+		fclose(f);
+	}
+}
+
 /* One ask to the session's agent; returns the InvProtocolError. */
 static int ask(Session *s, int code)
 {
@@ -121,6 +136,8 @@ static int ask(Session *s, int code)
 	default:
 		return WindowsError;
 	}
+	if (s->state != before)
+		tell_tool(s);
 	if (s->options == WriteDetailedLog || s->state != before)
 		trace("%p %s agent: ask %d, step %d of %d%s", (void *)s, agents[s->agent].name, code, s->steps,
 			2 * agents[s->agent].operations, s->state == Broken ? ", broken" : s->state == Completed ? ", completed" : "");

@@ -4,8 +4,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 
     using System;
 
-    using Dravelin.SharedCore.Tools.Implementation.Migration.Utils;
-
     #endregion
 
     [Serializable]

@@ -233,7 +233,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
             prevOsInfo.diskSignature = Convert.ToInt32(parts[3]);
             prevOsInfo.patitionOffset = Convert.ToInt64(parts[4]);
 
-            return 0 != InvProtocol.UpdateVistaLoader(systemDisk.MountedPath, osInfo, prevOsInfo);
+            return 0 != InvProtocol.UpdateVistaLoader(systemDisk.MountedPath, prevOsInfo, osInfo);
         }
         #endregion
 

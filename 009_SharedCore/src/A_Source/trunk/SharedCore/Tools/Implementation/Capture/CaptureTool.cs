@@ -41,7 +41,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
 
 		public CaptureTool(string migrationId, MigrationTask task, OsArchitecture acrhitecture)
 			: base(
-			new InvToolSettings(acrhitecture == OsArchitecture.x32 ? InvUtility.CaptureCli32 : InvUtility.CaptureCli64, migrationId, task.SourceServer),
+			new InvToolSettings(acrhitecture == OsArchitecture.x32 ? InvUtility.CaptureTool : InvUtility.CaptureToolX64, migrationId, task.SourceServer),
 			InvApplication.ProductActivator)
 		{
 			this.task = task;
@@ -515,7 +515,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
 			{
 				if (protocolSession != IntPtr.Zero)
 				{
-					if (InvProtocol.SendProtocolAsk(protocolSession, ProtocolTypeCodes.SkipAllBadSectors) == 0)
+					if (InvProtocol.SendProtocolAsk(protocolSession, (int)InvToolAskCode.CTRMSkipAllBadSectors) == 0)
 						throw new InvProtocolException("Send skip all bad sectors failed.");
 				}
 			}
