@@ -7,6 +7,7 @@
  *   states to completion; BreakExecution stops it where it is. An agent that has ended (completed or
  *   broken) still answers GetStatus with where it ended, and IsServerAvailable then returns 0; the tool's
  *   program (agent/agent.c) learns how its agent ended from the file $TMPDIR/vutils-agent-<migration id>.
+ *   An agent whose session is released while it runs stops as broken.
  * Calls return nonzero on success and 0 on failure; GetProtocolError tells why. */
 #include <pthread.h>
 #include <stdio.h>
@@ -292,6 +293,10 @@ int ReleaseProtocol(void *sessionHandle)
 			*p = s->next;
 			break;
 		}
+	if (s->state == Running && agents[s->agent].target != LicenseServer) {
+		s->state = Broken;  /* its client has gone: the agent stops */
+		tell_tool(s);
+	}
 	pthread_mutex_unlock(&lock);
 	trace("%p released", (void *)s);
 	free(s);

@@ -9,6 +9,20 @@ namespace Dravelin.SharedCore.Computer
     [Serializable]
     public class PhysicalDisksList : List<PhysicalDisk>, ICloneable
     {
+        /// <summary>
+        /// Finds the logical disk of that name on any of the disks.
+        /// </summary>
+        public LogicalDisk FindLogicalDisk(string name)
+        {
+            foreach (PhysicalDisk disk in this)
+            {
+                LogicalDisk found = disk.LogicalDisks != null ? disk.LogicalDisks.FindLogicalDisk(name) : null;
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         #region ICloneable Members
 
         /// <summary>
