@@ -51,6 +51,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 		private readonly BackgroundWorker migrationWorker;
 		private readonly System.Timers.Timer statusCheckerTimer;
 		private CaptureToolLocker captureToolLocker;
+		private MigrationTasksCountLocker migrationTasksCountLocker;
 		private InvTool currentTool;
 		private string saveFileName;
 		private bool editMode;
@@ -81,6 +82,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 			statusCheckerTimer = new System.Timers.Timer(StatusCheckInterval);
 			statusCheckerTimer.AutoReset = false;
 			statusCheckerTimer.Elapsed += delegate { CheckToolStatus(); };
+			migrationTasksCountLocker = new MigrationTasksCountLocker(task);
 		}
 		#endregion
 
@@ -191,6 +193,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 				return;
 			Task.Status = MigrationTaskStatus.StopPending;
 			migrationWorker.CancelAsync();
+			migrationTasksCountLocker.Cancel();
 			CaptureToolLocker.Cancel();
 
 			InvTool tool = CurrentTool;
@@ -269,6 +272,9 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 			bool rebooting = false;
 			try
 			{
+				migrationTasksCountLocker.Wait(ChangeTaskStatus);
+				CheckCancellation();
+				Task.Status = MigrationTaskStatus.Running;
 				CreateMigrationId();
 				Log.InfoFormat("Migration {0} started", migrationId);
 				MigrationTool.CreateTaskTempFolder(Task, migrationId);
@@ -317,6 +323,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 			{
 				statusCheckerTimer.Stop();
 				CurrentTool = null;
+				migrationTasksCountLocker.Pulse();
 				try
 				{
 					CleanupConversion(status);
