@@ -113,6 +113,8 @@ namespace Valmezo.Tests.Tools
 			{
 				Assert.Equal((int)LicenseServerResponseCode.SerialNumberNotFound,
 					InvProtocol.GetClientLicenseInfo(InvUtility.LicenseServer, "VCNV-0000-1111-2222", ".", info));
+				Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound,
+					((LicenseProtocolResponseLicenseInfo)Marshal.PtrToStructure(info, typeof(LicenseProtocolResponseLicenseInfo))).ResponseCode);
 			}
 			finally
 			{
