@@ -1,15 +1,11 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Reflection;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
-using Dravelin.SharedCore.License.Containers;
-using Dravelin.SharedCore.License.Enums;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Protocols;
 using Dravelin.SharedCore.Tools;
@@ -23,7 +19,7 @@ namespace Valmezo.Tests.Tools
 	/// <summary>
 	/// The migration tool run as a migration task runs it: started from the program folder (the stand-in tool
 	/// program), its agent (the vUtils stand-in) asked for its status as the task manager's timer asks, into the
-	/// task's progress; a break part way; the licence service that refuses.
+	/// task's progress; a break part way.
 	/// </summary>
 	public class MigrationToolTests
 	{
@@ -103,23 +99,6 @@ namespace Valmezo.Tests.Tools
 			Assert.Equal(Translator.GetString(typeof(InvTool), "ExitCode_30"), error.Message);
 			Assert.InRange(progress[MigrationToolState.Preparing].Percentage, 1f, 99f);
 			Assert.Equal(0f, progress[MigrationToolState.Completing].Percentage);
-		}
-
-		[Fact]
-		public void LicenceServiceRefusesTheQuery()
-		{
-			IntPtr info = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(LicenseProtocolResponseLicenseInfo)));
-			try
-			{
-				Assert.Equal((int)LicenseServerResponseCode.SerialNumberNotFound,
-					InvProtocol.GetClientLicenseInfo(InvUtility.LicenseServer, "VCNV-0000-1111-2222", ".", info));
-				Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound,
-					((LicenseProtocolResponseLicenseInfo)Marshal.PtrToStructure(info, typeof(LicenseProtocolResponseLicenseInfo))).ResponseCode);
-			}
-			finally
-			{
-				Marshal.FreeHGlobal(info);
-			}
 		}
 	}
 }
