@@ -171,7 +171,9 @@ namespace Dravelin.SharedCore.Tools
 		}
 
 		/// <summary>
-		/// Runs the tool on the computer, through the remote launch tool unless it is this computer, and waits for it to end.
+		/// Runs the tool on the computer, through the remote launch tool (which copies it there with its additional
+		/// files), and waits for it to end. On this computer the tool runs from the program folder, where its files
+		/// are (so the capture tool names its configuration file by its full path for a local source).
 		/// </summary>
 		/// <param name="computer">The computer.</param>
 		/// <param name="commandLine">The tool's command line.</param>
