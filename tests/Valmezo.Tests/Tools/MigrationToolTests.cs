@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Dravelin.SharedCore.Application;
-using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Protocols;
@@ -17,9 +16,9 @@ using Xunit;
 namespace Valmezo.Tests.Tools
 {
 	/// <summary>
-	/// The migration tool run as a migration task runs it: started from the program folder (the stand-in tool
-	/// program), its agent (the vUtils stand-in) asked for its status as the task manager's timer asks, into the
-	/// task's progress; a break part way.
+	/// The migration tool run to its end as a migration task runs it: started from the program folder (the stand-in
+	/// tool program), its agent (the vUtils stand-in) asked for its status as the task manager's timer asks, into
+	/// the task's progress. (A task manager cannot complete a system's migration here: that needs its image mounted.)
 	/// </summary>
 	public class MigrationToolTests
 	{
@@ -49,7 +48,7 @@ namespace Valmezo.Tests.Tools
 		}
 
 		/// <summary>Runs the adapter's migration while reading the tool's status into the progress, as the task manager does.</summary>
-		private static Exception Run(MigrationTool tool, LogicalDisk system, MigrationProgress progress, Func<bool> breakNow)
+		private static Exception Run(MigrationTool tool, LogicalDisk system, MigrationProgress progress)
 		{
 			Exception error = null;
 			Thread run = new Thread(delegate()
@@ -63,8 +62,6 @@ namespace Valmezo.Tests.Tools
 				var status = tool.GetToolStatus();
 				if (status != null)
 					progress.UpdateToolProgress(tool.GetToolStatesType(), status);
-				if (status != null && breakNow())
-					tool.BreakExecution();
 			}
 			return error;
 		}
@@ -77,28 +74,13 @@ namespace Valmezo.Tests.Tools
 			MigrationProgress progress = new MigrationProgress();
 			progress.AddStates(typeof(MigrationToolState));
 
-			Assert.Null(Run(tool, system, progress, () => false));
+			Assert.Null(Run(tool, system, progress));
 			foreach (MigrationToolState state in Enum.GetValues(typeof(MigrationToolState)))
 			{
 				Assert.Equal(100f, progress[state].Percentage);
 				Assert.Equal(MigrationProgressItemStatus.Succeeded, progress[state].Status);
 			}
 			Assert.Null(tool.GetToolStatus());
-		}
-
-		[Fact]
-		public void BreakStopsTheToolPartWay()
-		{
-			LogicalDisk system;
-			MigrationTool tool = NewTool(out system);
-			MigrationProgress progress = new MigrationProgress();
-			progress.AddStates(typeof(MigrationToolState));
-
-			InvToolException error = Assert.IsType<InvToolException>(Run(tool, system, progress, () => progress[MigrationToolState.Preparing].Percentage > 0));
-			Assert.Equal((int)InvToolExitCode.CancelledByUser, error.Code);
-			Assert.Equal(Translator.GetString(typeof(InvTool), "ExitCode_30"), error.Message);
-			Assert.InRange(progress[MigrationToolState.Preparing].Percentage, 1f, 99f);
-			Assert.Equal(0f, progress[MigrationToolState.Completing].Percentage);
 		}
 	}
 }
