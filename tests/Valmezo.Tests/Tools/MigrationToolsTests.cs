@@ -2,12 +2,14 @@ using System;
 using System.IO;
 using System.Net;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.License;
 using Dravelin.SharedCore.License.Enums;
 using Dravelin.SharedCore.Net;
+using Dravelin.SharedCore.Protocols;
 using Dravelin.SharedCore.Tools.Implementation.Capture;
 using Dravelin.SharedCore.Tools.Implementation.Migration;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
@@ -19,7 +21,9 @@ namespace Valmezo.Tests.Tools
 	/// <summary>
 	/// A migration task run as the client's manager runs it: the capture tool and the migration tool started from
 	/// the program folder (the stand-in tool programs), their agents (the vUtils stand-in) read by the manager's
-	/// status timer into the task's progress; a stop part way; a licence service that refuses.
+	/// status timer into the task's progress; a stop part way; a licence service that refuses. The manager cannot
+	/// complete a system's migration here (that needs its image mounted), so the migration tool's run to its end
+	/// is read as the manager's timer reads it.
 	/// </summary>
 	public class MigrationToolsTests
 	{
@@ -139,6 +143,38 @@ namespace Valmezo.Tests.Tools
 			{
 				InvApplication.ProductActivator = null;
 			}
+		}
+
+		[Fact]
+		public void MigrationToolReportsItsProgressToCompletion()
+		{
+			MigrationTask task = NewTask(true);
+			byte[] id = new byte[InvProtocol.SessionIdMaxLength + 1];
+			Assert.NotEqual(0, InvProtocol.CreateSessionId(Encoding.ASCII.GetBytes("VCNV-0000"), 0, id, id.Length));
+			MigrationTool tool = new MigrationTool(Encoding.ASCII.GetString(id).TrimEnd('\0'), task);
+			MigrationProgress progress = new MigrationProgress();
+			progress.AddStates(typeof(MigrationToolState));
+
+			Exception error = null;
+			Thread run = new Thread(() =>
+			{
+				try { tool.MigrateAdapter(task.DisksForOsMigration[0]); }
+				catch (Exception e) { error = e; }
+			});
+			run.Start();
+			while (!run.Join(100))
+			{
+				var status = tool.GetToolStatus();
+				if (status != null)
+					progress.UpdateToolProgress(tool.GetToolStatesType(), status);
+			}
+			Assert.Null(error);
+			foreach (MigrationToolState state in Enum.GetValues(typeof(MigrationToolState)))
+			{
+				Assert.Equal(100f, progress[state].Percentage);
+				Assert.Equal(MigrationProgressItemStatus.Succeeded, progress[state].Status);
+			}
+			Assert.Null(tool.GetToolStatus());
 		}
 	}
 }
