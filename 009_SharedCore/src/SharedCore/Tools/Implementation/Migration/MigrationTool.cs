@@ -260,8 +260,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
 				{
 					string winFolder = PathHelper.ResolveRemotePath(Task.SourceServer, PathHelper.CombineDiskNameAndPath(logicalDisk.Name, logicalDisk.OsInfo.WindowsFolder));
 					if (InvMountProtocol.ValidateInstallFolder(
-						Encoding.Unicode.GetBytes(winFolder.ToCharArray()),
-						Encoding.Unicode.GetBytes(cacheFolder.ToCharArray()),
+						Encoding.Unicode.GetBytes((winFolder + "\0").ToCharArray()),
+						Encoding.Unicode.GetBytes((cacheFolder + "\0").ToCharArray()),
 						(int)migrationType,
 						(HalType)(int)(migrationType == ValidateMigrationType.Kernel ? logicalDisk.OsInfo.HalType : HalType.Any)))
 					{
