@@ -23,7 +23,7 @@ namespace Dravelin.SharedCore.Computer.Utils
             {
                 string systemFolder = PathHelper.ResolveRemotePath(computer,
                     PathHelper.CombineDiskNameAndPath(disk.Name, disk.OsInfo.WindowsFolder));
-                computer.HalType = InvProtocol.GetSystemHalType(Encoding.Unicode.GetBytes(systemFolder.ToCharArray()));
+                computer.HalType = InvProtocol.GetSystemHalType(Encoding.Unicode.GetBytes((systemFolder + "\0").ToCharArray()));
                 Log.InfoFormat("HAL type of {0} ({1}): {2}", computer.Name, systemFolder, computer.HalType);
                 break;
             }
