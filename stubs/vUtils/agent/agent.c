@@ -1,5 +1,5 @@
-/* Stand-in for the product's tool programs that ToolLauncher starts: vcct.exe (capture) and vcmt.exe
- * (migration). Their work on Windows volumes has no stand-in; their protocol agent is the stand-in in
+/* Stand-in for the product's tool programs that ToolLauncher starts: vcct.exe (capture), vcmt.exe
+ * (migration), vcshutdown.exe (shutdown) and BootConfigurator.exe. Their work on Windows volumes has no stand-in; their protocol agent is the stand-in in
  * protocol.c, which runs in the launching process. So this program lives as long as that agent: it waits
  * until the agent of its migration (/mid) has ended, then exits 0 when it completed and 30
  * (InvToolExitCode.CancelledByUser) when it was broken. The capture tool first writes the mounted devices
