@@ -15,7 +15,9 @@ namespace Valmezo.Tests
 	{
 		/// <summary>
 		/// The tests block thread-pool threads (forms waited for, SSH channels read); Mono adds threads to the pool slowly,
-		/// which held the work of later tests back by tens of seconds. The pool starts with enough threads instead.
+		/// which held the work of later tests back by tens of seconds. The pool starts with enough threads instead, and
+		/// the test classes run one after the other (xunit.runner.json): background workers of the product post their
+		/// completion to the test's synchronization context, which parallel tests kept busy.
 		/// </summary>
 		[System.Runtime.CompilerServices.ModuleInitializer]
 		internal static void Initialize()
