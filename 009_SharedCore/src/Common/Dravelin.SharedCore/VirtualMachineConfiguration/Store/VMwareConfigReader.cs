@@ -62,7 +62,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 config.MemorySize = ReadMemory();
                 config.GuestOsType = ReadGuestOs();
                 config.DisplayName = this.GetPropertyValue(VMwareConfigFormat.DisplayName);
-                config.CpuCount = String.IsNullOrEmpty(this.GetPropertyValue(VMwareConfigFormat.CpuCount)) ? 0 : Convert.ToInt32(this.GetPropertyValue(VMwareConfigFormat.CpuCount));
+                var cpuCount = this.GetPropertyValue(VMwareConfigFormat.CpuCount);
+                config.CpuCount = String.IsNullOrEmpty(cpuCount) ? 0 : Convert.ToInt32(cpuCount);
                 {
                     var adapters = new List<IdeAdapter>();
                     this.ReadAdapters(adapters);
