@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
-using Dravelin.Valmezo.Client.Gui.Utils.GuiResources;
+using static Dravelin.Valmezo.Client.Gui.Utils.GuiResources;
 using Dravelin.Valmezo.Client.Properties;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;

@@ -34,7 +34,6 @@ using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Forms;
 
-using RemoteControlCommands;
 
 using Zalvitec.Commands.Remote;
 using Zalvitec.Commands.Remote.Common;

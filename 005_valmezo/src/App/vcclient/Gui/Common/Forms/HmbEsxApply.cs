@@ -13,7 +13,7 @@ using Dravelin.Valmezo.Client.Tools.Implements.License;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Esx;
-using Dravelin.SharedCore.Esx.ServerStorageManager;
+using static Dravelin.SharedCore.Esx.ServerStorageManager;
 using Dravelin.SharedCore.ESX;
 using Dravelin.SharedCore.License;
 using Dravelin.SharedCore.License.Enums;

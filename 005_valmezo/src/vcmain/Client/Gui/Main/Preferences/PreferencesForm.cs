@@ -21,7 +21,6 @@ using Dravelin.Valmezo.Client.Gui.Common.Wizards;
 using Dravelin.Valmezo.Client.Gui.Common;
 
 
-using vcclient;
 using Dravelin.SharedCore.Services;
 using Dravelin.SharedGui.Common.Background.Tasks;
 

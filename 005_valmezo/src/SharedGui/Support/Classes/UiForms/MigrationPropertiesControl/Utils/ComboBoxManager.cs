@@ -11,7 +11,7 @@ using Infragistics.Win;
 using Dravelin.SharedCore.Xen;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedCore.Esx.ServerStorageManager;
+using static Dravelin.SharedCore.Esx.ServerStorageManager;
 
 namespace Dravelin.Valmezo.Client.Gui.Utils
 {
