@@ -177,7 +177,7 @@ namespace Infragistics.Win.UltraWinListView
         }
     }
 
-    public class UltraListViewSelectedItemsCollection : IEnumerable
+    public class UltraListViewSelectedItemsCollection : IEnumerable<UltraListViewItem>
     {
         private readonly UltraListView owner;
         internal UltraListViewSelectedItemsCollection(UltraListView owner) { this.owner = owner; }
@@ -187,7 +187,9 @@ namespace Infragistics.Win.UltraWinListView
         public void Add(UltraListViewItem item) { item.Item.Selected = true; }
         public void Clear() { owner.BaseSelectedItems.Clear(); }
 
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public IEnumerator<UltraListViewItem> GetEnumerator()
         {
             for (int i = 0; i < Count; i++)
                 yield return this[i];

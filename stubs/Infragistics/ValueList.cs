@@ -52,7 +52,7 @@ namespace Infragistics.Win
     }
 
     /// <summary>The items of a value list; tells its control when they change.</summary>
-    public class ValueListItemsCollection : IEnumerable
+    public class ValueListItemsCollection : IEnumerable<ValueListItem>
     {
         private readonly List<ValueListItem> items = new List<ValueListItem>();
 
@@ -113,7 +113,9 @@ namespace Infragistics.Win
                 Changed(this, EventArgs.Empty);
         }
 
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
+        public IEnumerator<ValueListItem> GetEnumerator()
         {
             return items.GetEnumerator();
         }

@@ -155,9 +155,19 @@ namespace VimApi
 		public HostScsiDisk disk;
 	}
 
-	/// <summary>A SCSI disk (LUN) of the host.</summary>
+	/// <summary>A SCSI disk (LUN) of the host: its names and its size.</summary>
 	public class HostScsiDisk
 	{
+		public string canonicalName;
+		public string deviceName;
+		public HostDiskDimensionsLba capacity;
+	}
+
+	/// <summary>A disk's size as a count of blocks of a size.</summary>
+	public class HostDiskDimensionsLba
+	{
+		public int blockSize;
+		public long block;
 	}
 
 	#endregion

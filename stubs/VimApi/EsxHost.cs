@@ -1,5 +1,5 @@
 // Stand-in for an ESX server behind the VI SDK (part of the VimApi stand-in): one in-memory host per host
-// name, with a datacenter, its folders, a compute resource, two datastores, a network, accounts and VMs.
+// name, with a datacenter, its folders, a compute resource, two datastores, a SCSI LUN (for raw device mappings), a network, accounts and VMs.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -200,7 +200,13 @@ namespace VimApi
 				target.network[i].network.name = networks[i].Name;
 				target.network[i].network.accessible = true;
 			}
-			target.scsiDisk = new VirtualMachineScsiDiskDeviceInfo[0];
+			target.scsiDisk = new VirtualMachineScsiDiskDeviceInfo[] { new VirtualMachineScsiDiskDeviceInfo() };
+			target.scsiDisk[0].disk = new HostScsiDisk();
+			target.scsiDisk[0].disk.canonicalName = "vmhba1:0:1:0";
+			target.scsiDisk[0].disk.deviceName = "/vmfs/devices/disks/vmhba1:0:1:0";
+			target.scsiDisk[0].disk.capacity = new HostDiskDimensionsLba();
+			target.scsiDisk[0].disk.capacity.blockSize = 512;
+			target.scsiDisk[0].disk.capacity.block = 20L << 21;
 			target.maxMemMBOptimalPerf = MemoryMB;
 			return target;
 		}

@@ -31,6 +31,38 @@ namespace Dravelin.SharedCore.Services
         }
 
         /// <summary>
+        /// Brings a service of the computer into the state that <paramref name="service"/> wants
+        /// (<see cref="ServiceInfo.ServiceState"/>) and waits until it is there.
+        /// </summary>
+        /// <param name="service">The service and the state wanted.</param>
+        /// <param name="timeout">How long to wait for the state.</param>
+        public void ChangeServiceState(ServiceInfo service, System.TimeSpan timeout)
+        {
+            using (ServiceController controller = string.IsNullOrEmpty(computerName) ?
+                new ServiceController(service.ServiceName) : new ServiceController(service.ServiceName, computerName))
+            {
+                switch (service.ServiceState)
+                {
+                    case SERVICE_STATE.START:
+                        if (controller.Status == ServiceControllerStatus.Paused)
+                            controller.Continue();
+                        else if (controller.Status != ServiceControllerStatus.Running)
+                            controller.Start();
+                        controller.WaitForStatus(ServiceControllerStatus.Running, timeout);
+                        break;
+                    case SERVICE_STATE.PAUSE:
+                        controller.Pause();
+                        controller.WaitForStatus(ServiceControllerStatus.Paused, timeout);
+                        break;
+                    default:
+                        controller.Stop();
+                        controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
         /// Reads the current state of a service of the computer: "Running", "Paused" or "Stopped".
         /// </summary>
         /// <param name="serviceName">Name or display name of the service.</param>

@@ -94,7 +94,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
 			//Define the display of diskpath row
 			UltraGridColumn column = GetColumn(KeyScriptLocation);
-			column.Style = ColumnStyle.EditButton;
+			column.Style = Infragistics.Win.UltraWinGrid.ColumnStyle.EditButton;
 			column.ButtonDisplayStyle = ButtonDisplayStyle.OnMouseEnter;
 			column.Width = Width*7/10;
 			EvaluateLastColumnWidth(KeyScriptName);

@@ -347,7 +347,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
                     {
                         supportedAdapters.Add(AdapterType.AMDPCNetII);
                     }
-                    else if (ld.OsInfo.OsArchitecture == OsArch._64Architecture)
+                    else if (ld.OsInfo.OsArchitecture == OsArchitecture.x64)
                     {
                         supportedAdapters.Add(AdapterType.IntelPro1000);
                     }

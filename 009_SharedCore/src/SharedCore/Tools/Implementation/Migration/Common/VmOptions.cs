@@ -108,6 +108,14 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         private bool createNet;
         private bool connectNet;
         private string networkName;
+        private TcpIpOptions tcpIpOptions = new TcpIpOptions();
+        private bool useSourceIP;
+        private TcpIpOptions sourceServerTcpIpOptions;
+
+        /// <summary>
+        /// MAC address of the source computer's adapter that this adapter stands for.
+        /// </summary>
+        public string sourceServerMac;
 
         /// <summary>
         /// Gets or sets whether the adapter is created.
@@ -134,6 +142,33 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         {
             get { return networkName; }
             set { networkName = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the TCP/IP settings given to the adapter in the virtual machine.
+        /// </summary>
+        public TcpIpOptions TcpIpOptions
+        {
+            get { return tcpIpOptions; }
+            set { tcpIpOptions = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the adapter takes the TCP/IP settings of the source computer's adapter.
+        /// </summary>
+        public bool UseSourceIP
+        {
+            get { return useSourceIP; }
+            set { useSourceIP = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the TCP/IP settings of the source computer's adapter.
+        /// </summary>
+        public TcpIpOptions SourceServerTcpIpOptions
+        {
+            get { return sourceServerTcpIpOptions; }
+            set { sourceServerTcpIpOptions = value; }
         }
 
         internal bool IsEquals(NicOptions other)
