@@ -18,7 +18,6 @@ using Dravelin.SharedCore.Utils;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Common.Background.Tasks;
 using Dravelin.SharedGui.Forms;
-using Dravelin.Zalvitec.Commands.Tasks;
 using Microsoft.Win32;
 
 using Infragistics.Win.UltraWinEditors;

@@ -8,10 +8,7 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 
 using Dravelin.Valmezo.Client.Gui.Utils;
-using Dravelin.Valmezo.Client.Gui.Common.Utils;
-using Dravelin.Valmezo.Client.Gui.Common.Background;
 
-using Dravelin.SharedCore.Media;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Esx;
 

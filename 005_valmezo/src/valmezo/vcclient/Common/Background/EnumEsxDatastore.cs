@@ -1,5 +1,4 @@
 using Dravelin.SharedGui.Common.Background;
-using Dravelin.SharedCore.Common.Background;
 using Dravelin.SharedCore.Esx;
 
 namespace Dravelin.Valmezo.Client.Gui.Common.Forms

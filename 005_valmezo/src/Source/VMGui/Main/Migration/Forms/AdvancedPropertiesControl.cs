@@ -5,7 +5,6 @@ using Dravelin.Valmezo.Client.Gui.Misc.Forms;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 using Dravelin.Valmezo.Client.Gui.Main.Preferences;
-using Dravelin.Valmezo.Shared;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Security;
