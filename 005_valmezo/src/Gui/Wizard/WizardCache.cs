@@ -22,7 +22,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard
 
 		static MigrationTask task;
 		public static MigrationTask Task { get { return task; } set { task = value; } }
-		public static MigrationMode Mode { get { return Task == null ? MigrationMode.ManualMigration : Task.Mode; } }
+		public static MigrationMode Mode { get { return Task == null ? MigrationMode.Manual : Task.Mode; } }
 
 		public static void Clear()
 		{

@@ -71,7 +71,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 
 		protected override void InitChildControls()
 		{
-			checkStartImmediately.Checked = WizardCache.Mode == MigrationMode.ManualMigration;
+			checkStartImmediately.Checked = WizardCache.Mode == MigrationMode.Manual;
 		}
 
 		public override void Translate()

@@ -31,6 +31,17 @@ namespace Dravelin.SharedCore.Computer
         [FileExtension("img")]
         [DescriptorFileExtension("hvm")]
         [RecommendedHalType(HalType.Mps, HalType.Aacpi)]
-        XEN=7
+        XEN=7,
+        [FileExtension("img")]
+        [DescriptorFileExtension("hvm")]
+        [RecommendedHalType(HalType.Mps, HalType.Aacpi)]
+        XenUnmanaged = 8,
+        [FileExtension("vmdk")]
+        [DescriptorFileExtension("vmx")]
+        [RecommendedHalType(HalType.Mps, HalType.Macpi)]
+        File = 9,
+        HyperV, Vmdk, VmdkDynamic, Vhd, VhdDynamic, VirtualDisk, OpenSource, VirtualAppliance,
+        VMwareVirtualCenter, VMwareVirtualCenterDevice, VMwareVirtualCenterDevice2, Acronis_Backup_And_Recovery,
+        Acronis_Snapshots, Azure, CloudLab, HostedOnline, Lab, QuestDvd, QuestImg, Rpx
     }
 }

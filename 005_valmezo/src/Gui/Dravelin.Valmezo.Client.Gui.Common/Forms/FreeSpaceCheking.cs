@@ -35,7 +35,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
         {
             try
             {
-                if (migrationTask.TargetType == Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTask.TargetTypeCodes.Xen)
+                if (migrationTask.TargetType == Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTask.TargetTypeCodes.XENServer)
                 {
                     Utils.XenFolderCheck xenFolderCheck = new Utils.XenFolderCheck();
                     xenFolderCheck.Check(migrationTask);

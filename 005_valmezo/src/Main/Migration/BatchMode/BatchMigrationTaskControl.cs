@@ -108,7 +108,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
                 mode = value;
 
                 taskButtonProperties.Enabled = !EditMode && !taskManager.Task.IsRunning &&
-                                               (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Converted);
+                                               (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Succeeded);
                 taskButtonMonitor.Enabled = !EditMode && !taskManager.Task.IsNotStarted;
 
                 if (taskManager.Task.IsRunning)
@@ -160,7 +160,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
             {
                 if (taskManager.Task.IsRunning)
                     OnMonitorClicked(sender, e);
-                else if (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Converted)
+                else if (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Succeeded)
                     OnPropertiesClicked(sender, e);
             }
         }
@@ -428,7 +428,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
         private void UpdateUI()
         {
             taskButtonProperties.Enabled = !EditMode && !taskManager.Task.IsRunning &&
-                                           (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Converted);
+                                           (!taskManager.Task.RecurrentFinalStep || taskManager.Task.Status == MigrationTaskStatus.Succeeded);
             taskButtonMonitor.Enabled = !EditMode && !taskManager.Task.IsNotStarted;
 
             if (taskManager.Task.IsRunning)

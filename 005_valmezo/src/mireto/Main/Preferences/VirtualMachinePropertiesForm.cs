@@ -307,8 +307,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 			{
 				case VmType.Acronis_Backup_And_Recovery:
 				case VmType.Acronis_Snapshots:
-				case VmType.VirtualPc:
-				case VmType.VirtualServer:
+				case VmType.Vpc:
+				case VmType.VServer:
 					maxCpusCount = 1;
 					break;
 				case VmType.VirtualDisk:
@@ -361,7 +361,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
 			// Network settings
 			ResetNicsControls();
-			if (targetType == MigrationTask.TargetTypeCodes.EsxServer || targetType == MigrationTask.TargetTypeCodes.HostedVM)
+			if (targetType == MigrationTask.TargetTypeCodes.ESXServer || targetType == MigrationTask.TargetTypeCodes.HostedVM)
 			{
 				SetNetworkSelectors(targetType, serverInfo, ref vSwitches);
 			}
@@ -406,7 +406,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
 		private void SetNetworkSelectors(MigrationTask.TargetTypeCodes targetType, ServerInfo si, ref ArrayList vSwitches)
 		{
-			if (targetType == MigrationTask.TargetTypeCodes.EsxServer)
+			if (targetType == MigrationTask.TargetTypeCodes.ESXServer)
 			{
 				EsxNetTask esxNetTask = new EsxNetTask(si);
 				vSwitches = esxNetTask.Nets;

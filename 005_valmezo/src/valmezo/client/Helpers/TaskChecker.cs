@@ -58,8 +58,8 @@ namespace Dravelin.Valmezo.Client.Helpers
 
         private bool vssNeeded(MigrationTask task)
         {
-            return !task.UseSectorCopying && (task.TaskType != MigrationTask.TaskScheduleType.SyncRecurrentTask &&
-                    task.TaskType != MigrationTask.TaskScheduleType.CutoverRecurrentTask) ||
+            return !task.UseSectorCopying && (task.TaskType != MigrationTask.TaskScheduleType.ContinuousProtection &&
+                    task.TaskType != MigrationTask.TaskScheduleType.Cutover) ||
                     task.TaskType == MigrationTask.TaskScheduleType.ContinuousProtection;
         }
 
@@ -84,8 +84,8 @@ namespace Dravelin.Valmezo.Client.Helpers
         {
             string currentOperation = isPreparingConversion ?
                 Translator.GetString("MW_PreparingConversionFailed").Replace("{server}", task.SourceServer != null ? task.SourceServer.Name : "unknown") : "";
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare ||
-                task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+                task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 if (task.EsxServer == null)
                 {
@@ -110,7 +110,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                 task.RunVm
                     = task.StopSource = false;
             }
-            if (task.EsxServer != null && task.EsxServer.Address != null && task.TargetType != MigrationTask.TargetTypeCodes.Image)
+            if (task.EsxServer != null && task.EsxServer.Address != null && task.TargetType != MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 if (ServerStorageManager.ServerStorage.ContainServer(task.EsxServer.Address))
                 {
@@ -125,8 +125,8 @@ namespace Dravelin.Valmezo.Client.Helpers
                 }
             }
             if (task.X2VMigrationOptions.VmType == VmType.HostedOnline
-                || task.X2VMigrationOptions.VmType == VmType.WorkstationHosted
-                || task.X2VMigrationOptions.VmType == VmType.WorkstationVM5)
+                || task.X2VMigrationOptions.VmType == VmType.Vmware
+                || task.X2VMigrationOptions.VmType == VmType.Vmware)
             {
                 foreach (LogicalDisk ld in task.DisksForOsMigration)
                 {
@@ -140,7 +140,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                 }
             }
             if (task.SourceServer.CurrentOs != null &&
-                task.SourceServer.CurrentOs.Version == OsVersion.WindowsVista)
+                task.SourceServer.CurrentOs.Version == OsVersion.WinVista)
             {
                 InvMessageBox.ShowWarning(Program.mainForm,
                     currentOperation + Translator.GetString("MW_VistaNotSupported"));
@@ -148,7 +148,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                 return;
             }
             if (task.SourceServer.CurrentOs != null &&
-                task.SourceServer.CurrentOs.Version == OsVersion.Windows2008)
+                task.SourceServer.CurrentOs.Version == OsVersion.Win2K8)
             {
                 InvMessageBox.ShowWarning(Program.mainForm,
                     currentOperation + Translator.GetString("MW_Win2K8NotSupported"));
@@ -179,9 +179,9 @@ namespace Dravelin.Valmezo.Client.Helpers
             }
             if (task.SourceServer.RamCount != 0)
             {
-                if (task.TaskType == MigrationTask.TaskScheduleType.SyncRecurrentTask ||
+                if (task.TaskType == MigrationTask.TaskScheduleType.ContinuousProtection ||
                     task.TaskType == MigrationTask.TaskScheduleType.ServicePackRecurrentTask ||
-                    task.TaskType == MigrationTask.TaskScheduleType.CutoverRecurrentTask)
+                    task.TaskType == MigrationTask.TaskScheduleType.Cutover)
                 {
                     if (task.SourceServer.RamCount < minRamCountForRcc)
                     {
@@ -228,7 +228,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                         return;
                     }
                 }
-                if (disk.TargetFolder.Length > 0 && task.TargetType != MigrationTask.TargetTypeCodes.Xen)
+                if (disk.TargetFolder.Length > 0 && task.TargetType != MigrationTask.TargetTypeCodes.XENServer)
                     // create folder to store image
                     if (!CreateFolder(task, disk.TargetFolder + task.TargetVMName))
                     {
@@ -249,7 +249,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     return;
                 }
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Xen && task.EsxServer is XenServerInfo)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer && task.EsxServer is XenServerInfo)
             {
                 if (!XenSpecManager.CheckDataStoreName(task.TargetFolder, task.EsxServer as XenServerInfo))
                 {
@@ -262,7 +262,7 @@ namespace Dravelin.Valmezo.Client.Helpers
             }
             #region network folder names
             bool transform = false;
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 transform = NetworkFolderChecker.CheckNetworkFolderName(task.TargetFolder);
 
@@ -297,9 +297,9 @@ namespace Dravelin.Valmezo.Client.Helpers
                 result = false;
                 return;
             }
-            if (task.TaskType == MigrationTask.TaskScheduleType.SyncRecurrentTask ||
-                (task.TaskType == MigrationTask.TaskScheduleType.CutoverRecurrentTask &&
-                 task.DifferentTargetStep == MigrationTask.DifferentTargetStepType.FinalSync))
+            if (task.TaskType == MigrationTask.TaskScheduleType.ContinuousProtection ||
+                (task.TaskType == MigrationTask.TaskScheduleType.Cutover &&
+                 task.DifferentTargetStep == MigrationTask.DifferentTargetStepType.Final))
             {
                 if (task.FinalDateTime <= task.StartDateTime + task.SynchronizationInterval)
                 {
@@ -309,7 +309,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     return;
                 }
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Xen && task.EsxServer is XenServerInfo)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer && task.EsxServer is XenServerInfo)
             {
                 if (!(task.EsxServer as XenServerInfo).UseVa)
                 {
@@ -327,7 +327,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                 task.SourceServer.DisksWithOs != null &&
                 task.SourceServer.DisksWithOs.Count > 0 &&
                 // Windows 9x have version "Unknown" when WindowsPE collecting information, but actually it is Win9x. so skip this check
-                task.SourceServer.DisksWithOs[0].OsInfo.Version <= OsVersion.Windows2000)
+                task.SourceServer.DisksWithOs[0].OsInfo.Version <= OsVersion.Win2K)
             {
                 if (vssNeeded(task))
                 {
@@ -336,8 +336,8 @@ namespace Dravelin.Valmezo.Client.Helpers
                     result = false;
                     return;
                 }
-                if (task.X2VMigrationOptions.AdapterType == AdapterType.LSILogic)
-                    task.X2VMigrationOptions.AdapterType = AdapterType.BusLogic;
+                if (task.X2VMigrationOptions.AdapterType == AdapterType.Lsi)
+                    task.X2VMigrationOptions.AdapterType = AdapterType.Bus;
             }
             List<AdapterType> acceptableAdapters = GetAcceptableAdapters(task);
             if (acceptableAdapters.Count <= 0)
@@ -357,13 +357,13 @@ namespace Dravelin.Valmezo.Client.Helpers
                 return;
             }
                 
-            if (task.TargetType != MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType != MigrationTask.TargetTypeCodes.XENServer)
             {
-                if (task.SeparateImageFiles && task.X2VMigrationOptions.AdapterType == AdapterType.IDE)
+                if (task.SeparateImageFiles && task.X2VMigrationOptions.AdapterType == AdapterType.Ide)
                 {
                     int diskCount = task.DisksForMigration.Count;
-                    int additional = (task.VmOptions.CreateCD || task.X2VMigrationOptions.VmType == VmType.WorkstationHosted ||
-                                      task.X2VMigrationOptions.VmType == VmType.WorkstationVM5) ? 1 : 0;
+                    int additional = (task.VmOptions.CreateCD || task.X2VMigrationOptions.VmType == VmType.Vmware ||
+                                      task.X2VMigrationOptions.VmType == VmType.Vmware) ? 1 : 0;
                     if (diskCount + additional > MaxIdeDeviceCount)
                     {
                         InvMessageBox.ShowWarning(Program.mainForm,
@@ -373,7 +373,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     }
                 }
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Xen && task.UseSectorCopying)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer && task.UseSectorCopying)
             {
                 foreach (LogicalDisk disk in task.DisksForMigration)
                 {
@@ -390,8 +390,8 @@ namespace Dravelin.Valmezo.Client.Helpers
             }
             if (!(task.SourceServer is InvComputerLinux))
             {
-                if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare ||
-                    task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+                    task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
                 {
                     foreach (LogicalDisk logDisk in task.DisksForMigration)
                     {
@@ -405,7 +405,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     }
                 }
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 foreach (string file in task.UsingFiles())
                 {
@@ -418,9 +418,9 @@ namespace Dravelin.Valmezo.Client.Helpers
                     }
                 }
             }
-            if (!task.RecurrentSucceed || task.TaskType == MigrationTask.TaskScheduleType.CutoverRecurrentTask)
+            if (!task.RecurrentSucceed || task.TaskType == MigrationTask.TaskScheduleType.Cutover)
             {
-                if (task.TargetType != MigrationTask.TargetTypeCodes.Xen)
+                if (task.TargetType != MigrationTask.TargetTypeCodes.XENServer)
                 {
                     List<string> noExistFolders = CheckFoldersExists(task);
                     if (noExistFolders.Count > 0)
@@ -441,7 +441,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                             }
                     }
                     //  create folder for image if it's not exists already created
-                    if (task.TargetType != MigrationTask.TargetTypeCodes.Xen && !CreateFolder(task, task.TargetFolder + task.TargetVMName))
+                    if (task.TargetType != MigrationTask.TargetTypeCodes.XENServer && !CreateFolder(task, task.TargetFolder + task.TargetVMName))
                     {
                         InvMessageBox.ShowWarning(Program.mainForm,
                                 currentOperation + Translator.GetString("ME_CreateFolderFailed"));
@@ -452,7 +452,7 @@ namespace Dravelin.Valmezo.Client.Helpers
             }
 
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
             {
                 EsxApi api = new EsxApi();
                 if (api.IsVmOn(task.TargetVMName, task.EsxServer))
@@ -464,7 +464,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                 }
             }
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 if (!XenSpecManager.IsXenServerRelease(task.EsxServer as XenServerInfo))
                 {
@@ -501,7 +501,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     return;
                 }
 
-                if (task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
                 {
                     if (!XenSpecManager.CheckVMExists(task.EsxServer.VaVmName, (task.EsxServer as XenServerInfo)))
                     {
@@ -519,7 +519,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                     }
                 }
 
-                if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
                     if (!EsxVirtualAppliance.CheckVMName(task.EsxServer.VaVmName, task.EsxServer))
                     {
@@ -532,7 +532,7 @@ namespace Dravelin.Valmezo.Client.Helpers
 
             }
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare && task.EsxServer != null &&
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer && task.EsxServer != null &&
                 task.EsxServer.UseVa && !task.RecurrentSucceed &&
                 VmHelper.VmExists(task))
             {
@@ -565,8 +565,8 @@ namespace Dravelin.Valmezo.Client.Helpers
 
             List<string> targetFilesExists = GetFilesExists(task);
             if (task.RecurrentTask && task.RecurrentSucceed ||
-                (task.TaskType == MigrationTask.TaskScheduleType.CutoverRecurrentTask &&
-                 task.DifferentTargetStep == MigrationTask.DifferentTargetStepType.FinalSync))
+                (task.TaskType == MigrationTask.TaskScheduleType.Cutover &&
+                 task.DifferentTargetStep == MigrationTask.DifferentTargetStepType.Final))
             {
                 task.Overwrite = false;
 
@@ -614,10 +614,10 @@ namespace Dravelin.Valmezo.Client.Helpers
                 return;
             } 
                 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare || task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer || task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 SftpClient sftpCheck = new SftpClient();
-                if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
                     int memory = new EsxApi().GetEsxServerTotalMemory(task.EsxServer);
                     if (task.VmOptions.RamCount > memory)
@@ -654,7 +654,7 @@ namespace Dravelin.Valmezo.Client.Helpers
                         return;
                     }
                 }
-                if (task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
                 {
                     int memory = XenSpecManager.GetXenServerTotalMemory(task.EsxServer as XenServerInfo);
                     if (task.VmOptions.RamCount > memory)
@@ -744,12 +744,12 @@ namespace Dravelin.Valmezo.Client.Helpers
             Regex regx = new Regex("[:*?\"<>|]");
             Regex regxcheckdrive = new Regex("[a-zA-Z]:");
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare &&
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer &&
                 regx.Match(file).Success)
             {
                 return false;
             }
-            else if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+            else if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 if (regxcheckdrive.Match(file.Substring(0, 2)).Success)
                 {
@@ -773,17 +773,17 @@ namespace Dravelin.Valmezo.Client.Helpers
         {
             try
             {
-                if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
                 {
                     if (!Directory.Exists(folder))
                         return Directory.CreateDirectory(folder).Exists;
                     else return true;
                 }
 
-                if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare ||
-                    task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+                    task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
                 {
-                    if (task.EsxServer.UseVa && task.TargetType == MigrationTask.TargetTypeCodes.VMWare)
+                    if (task.EsxServer.UseVa && task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                     {
                         if (!folder.Substring(0, 13).Equals(@"/vmfs/volumes"))
                             return false;
@@ -860,8 +860,8 @@ namespace Dravelin.Valmezo.Client.Helpers
             {
                 return result;
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare ||
-               task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+               task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 SftpClient sftpClient = new SftpClient();
                 try
@@ -886,11 +886,11 @@ namespace Dravelin.Valmezo.Client.Helpers
                 }
             }
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 foreach (string Folder in task.UsingResources())
                 {
-                    if (task.TargetType == MigrationTask.TargetTypeCodes.Image && !Directory.Exists(Folder) && !result.Contains(Folder))
+                    if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder && !Directory.Exists(Folder) && !result.Contains(Folder))
                         result.Add(Folder);
                 }
             }
@@ -905,13 +905,13 @@ namespace Dravelin.Valmezo.Client.Helpers
             {
                 return result;
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.VMWare ||
-                task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+                task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 SftpClient sftpClient = new SftpClient();
                 foreach (string File in task.UsingFiles())
                 {
-                    if (task.EsxServer.UseVa && task.TargetType == MigrationTask.TargetTypeCodes.VMWare)
+                    if (task.EsxServer.UseVa && task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                     {
                         EsxVirtualAppliance va = new EsxVirtualAppliance(task.EsxServer);
                         if (va.CheckFileExists(task.TargetFolder, File) && !result.Contains(File))
@@ -940,7 +940,7 @@ namespace Dravelin.Valmezo.Client.Helpers
 
                 }
             }
-            if (task.TargetType == MigrationTask.TargetTypeCodes.Image)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 foreach (string File in task.UsingFiles())
                 {
@@ -979,10 +979,10 @@ namespace Dravelin.Valmezo.Client.Helpers
                 os = task.SourceServer.CurrentOs;
             if (os != null)
             {
-                if (os.Version == OsVersion.Linux || os.Version == OsVersion.Windows2000)
-                    restricted.Remove(AdapterType.LSILogic);
+                if (os.Version == OsVersion.LinuxRhel5 || os.Version == OsVersion.Win2K)
+                    restricted.Remove(AdapterType.Lsi);
                 else if (os.OsArchitecture == Architecture.X64)
-                    restricted.Remove(AdapterType.BusLogic);
+                    restricted.Remove(AdapterType.Bus);
             }
 
             //Смотрим Тип ВМ

@@ -86,8 +86,8 @@ namespace Dravelin.Valmezo.Client.Helpers {
 			{
 				XmlAttribute tServerNameAttr = xDoc.CreateAttribute("server");
 				string fileName = string.Empty;
-				if (task.TargetType == MigrationTask.TargetTypeCodes.VMwareESX ||
-					task.TargetType == MigrationTask.TargetTypeCodes.VMwareVIServer) {
+				if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+					task.TargetType == MigrationTask.TargetTypeCodes.ESXServer) {
 					tServerNameAttr.Value = string.IsNullOrEmpty(task.EsxServer.Name) ? task.EsxServer.Address : task.EsxServer.Name;
 					fileName = "/";
 				} else {
@@ -207,7 +207,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
 							XmlNode runStatusNode = docXml.CreateElement("status");
 							{
 								XmlAttribute runStatusErrorAttr = docXml.CreateAttribute("error");
-								runStatusErrorAttr.Value = task.Status == MigrationTaskStatus.Succeed ? "0" : "1";
+								runStatusErrorAttr.Value = task.Status == MigrationTaskStatus.Succeeded ? "0" : "1";
 								runStatusNode.Attributes.Append(runStatusErrorAttr);
 								XmlNode runStatusNode_TEXT = docXml.CreateTextNode(Translator.GetString(typeof(MigrationTaskStatus).Name + "_" + task.Status.ToString()));
 								runStatusNode.AppendChild(runStatusNode_TEXT);
@@ -316,8 +316,8 @@ namespace Dravelin.Valmezo.Client.Helpers {
 
                         report.WriteStartElement("target");
                         string separator = string.Empty;
-                        if (task.TargetType == MigrationTask.TargetTypeCodes.VMwareESX ||
-                            task.TargetType == MigrationTask.TargetTypeCodes.VMwareVIServer) {
+                        if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+                            task.TargetType == MigrationTask.TargetTypeCodes.ESXServer) {
                             report.WriteAttributeString("server", string.IsNullOrEmpty(task.EsxServer.Name) ? task.EsxServer.Address : task.EsxServer.Name);
                             separator = @"/";
                         } else {
@@ -363,7 +363,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
                         report.WriteStartElement("run");
                         {
                             report.WriteStartElement("status");
-                            report.WriteAttributeString("error", task.Status == MigrationTaskStatus.Succeed ? "0" : "1");
+                            report.WriteAttributeString("error", task.Status == MigrationTaskStatus.Succeeded ? "0" : "1");
                             report.WriteString(Translator.GetString(typeof(MigrationTaskStatus).Name + "_" + task.Status.ToString()));
                             report.WriteEndElement();
 
@@ -391,7 +391,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
                             report.WriteEndElement();
 
                             report.WriteStartElement("notes");
-                            if (task.Status != MigrationTaskStatus.Succeed) {
+                            if (task.Status != MigrationTaskStatus.Succeeded) {
                                 report.WriteAttributeString("errmsg", EmailNotifier.populateLog(taskManager));
                             }
                             report.WriteString(!string.IsNullOrEmpty(EmailNotifier.TaskTypePostfix(task)) ? EmailNotifier.TaskTypePostfix(task).Replace("-", "").Trim() : "");

@@ -14,6 +14,14 @@ namespace Dravelin.SharedCore.Computer
 		[Attributes.VmType(VmType.VMFS)]            [Attributes.VmType(VmType.LegacyVmware)]                     	Bus = 1 + 2,
 		
 		[Attributes.VmType(VmType.VServer)]
-		[Attributes.NeedsPreparing]	Adaptec = 1 + 3
+		[Attributes.NeedsPreparing]	Adaptec = 1 + 3,
+
+		// network adapters
+		unknown = 0,
+		E1000 = 1 + 4,
+		VMXNET = 1 + 5,
+		VMXNET3 = 1 + 6,
+		AMDPCNetII = 1 + 7,
+		IntelPro1000 = 1 + 8
     }
 }

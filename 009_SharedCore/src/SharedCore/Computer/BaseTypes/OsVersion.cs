@@ -30,6 +30,30 @@ namespace Dravelin.SharedCore.Computer
         LinuxRhel5  = 0x0000F,
         
         [LatestSp(0)]                                   [EsxGuestOsString( "rhel4")]
-        LinuxRhel4  = 0x0001E 
+        LinuxRhel4  = 0x0001E,
+
+        [LatestSp(1)]                                   [EsxGuestOsString( "windows7Guest")]
+        Windows7    = 0x00040,
+
+        [LatestSp(1)]                                   [EsxGuestOsString( "windows7Server64Guest")]
+        WindowsServer2008R2 = 0x00080,
+
+        [LatestSp(0)]                                   [EsxGuestOsString( "windows7Server64Guest")]
+        SbsServer2011 = 0x00100,
+
+        [LatestSp(2)]                                   [EsxGuestOsString( "winNetStandardGuest")]
+        Windows2003NotSquidEnabled = 0x00200,
+
+        [LatestSp(0)]                                   [EsxGuestOsString( "winXPProGuest")]
+        WindowsUsb  = 0x00400,
+
+        [LatestSp(0)]                                   [EsxGuestOsString( "winXPProGuest")]
+        WindowsUsbEfi = 0x00800,
+
+        [LatestSp(0)]                                   [EsxGuestOsString( "windows7Server64Guest")]
+        WindowsSecondGeneration = 0x01000,
+
+        [LatestSp(0)]                                   [EsxGuestOsString( "otherGuest")]
+        Esx         = 0x02000
 	}
 }

@@ -5,6 +5,10 @@ namespace Dravelin.SharedCore.Computer.Utils
         Unknown,
         ResourcesUnavailable,
         UnauthorizedAccess,
-        ServerUnavailable
+        ServerUnavailable,
+        Failure,
+        CannotLoad,
+        FixedDisksNumberExceedLimit,
+        UnknownComputer
     }
 }

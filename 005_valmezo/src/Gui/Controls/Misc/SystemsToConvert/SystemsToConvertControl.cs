@@ -337,7 +337,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 }
 
                 // Add new Task
-                var task = new MigrationTask(MigrationMode.Conversion);
+                var task = new MigrationTask(MigrationMode.Batch);
                 task.TaskProfile = taskProfile.Clone(task.TaskProfile);
 
                 task.SourceServer = (InvComputer)invComputer.Clone();
@@ -361,8 +361,8 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
                 if ((InvApplication.ProductActivator as ValmezoActivator).EsxEnabled && xendServer != null)
                 {
-                    task.X2VMigrationOptions.VmType = VmType.Xen;
-                    task.TargetType = MigrationTask.TargetTypeCodes.Xen;
+                    task.X2VMigrationOptions.VmType = VmType.XEN;
+                    task.TargetType = MigrationTask.TargetTypeCodes.XENServer;
                     task.SeparateImageFiles = true;
                     task.EsxServer = xendServer;
                 }

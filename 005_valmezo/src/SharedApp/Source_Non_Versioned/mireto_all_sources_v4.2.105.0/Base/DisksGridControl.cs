@@ -157,7 +157,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                     column.Header.Caption = Translator.GetString(GetType(), column.Key);
             }
 
-            string individual = String.Format(", {0}", Translator.GetString(VolumeSizeUnit.gigabytes));
+            string individual = String.Format(", {0}", Translator.GetString(VolumeSizeUnit.Gigabyte));
             GetColumn(KeySize).Header.Caption = GetColumn(KeySize).Header.Caption + individual;
             GetColumn(KeyFreeSpace).Header.Caption = GetColumn(KeyFreeSpace).Header.Caption + individual;
             GetColumn(KeyResize).Header.Caption = GetColumn(KeyResize).Header.Caption + individual;
@@ -484,7 +484,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                     return;
 
                 PerformAction(UltraGridAction.DeactivateCell);
-                if (task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+                if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
                     OpenEsxFolderForm openForm = new OpenEsxFolderForm(task.EsxServer, DataSource.Rows[e.Cell.Row.Index].Tag as LogicalDisk);
                     if (openForm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)

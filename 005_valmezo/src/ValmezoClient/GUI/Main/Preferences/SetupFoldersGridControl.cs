@@ -151,7 +151,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
                 }
 
                 //Skip 64 bit Advanced Server SP3
-                if (osVersion == OsVersion.WindowsAdvancedServer && architecture == OsArchitecture.Ia64 && i == 3)
+                if (osVersion == OsVersion.Win2K && architecture == OsArchitecture.Ia64 && i == 3)
                 {
                     continue;
                 }
@@ -196,7 +196,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
             foreach (OsVersion osVersion in Enum.GetValues(typeof(OsVersion)))
             {
-                if (osVersion == OsVersion.Unassigned || blackListed.Contains(osVersion) || 
+                if (osVersion == OsVersion.Unknown || blackListed.Contains(osVersion) || 
                     osVersion == OsVersion.Windows2003NotSquidEnabled || osVersion == OsVersion.WindowsUsb ||
                     osVersion == OsVersion.WindowsUsbEfi || osVersion == OsVersion.WindowsSecondGeneration)
                 {
@@ -216,14 +216,14 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         /// <param name="currentOs">Operating system that's currently selected on the column</param>
         /// <param name="architecture">Architecture of the operating system</param>
         /// <param name="currentSp">Service pack of the operating sytem</param>
-        /// <returns>OsVersion.Unassigned if no valid operating system is available.</returns>
+        /// <returns>OsVersion.Unknown if no valid operating system is available.</returns>
         private OsVersion GetFirstAvailableOperatingSystem(OsVersion currentOs, OsArchitecture architecture, int currentSp)
         {
             List<OsVersion> whiteListed = FilterOperatingSystems(currentOs, architecture, currentSp);
 
             if (whiteListed.Count <= 0)
             {
-                return OsVersion.Unassigned;
+                return OsVersion.Unknown;
             }
 
             return whiteListed[0];
@@ -249,7 +249,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             valueList.ValueListItems.Clear();
 
             List<OsVersion> whiteList = FilterOperatingSystems(
-                value != DBNull.Value ? (OsVersion)value : OsVersion.Unassigned,
+                value != DBNull.Value ? (OsVersion)value : OsVersion.Unknown,
                 architectValue != DBNull.Value ? (OsArchitecture)architectValue : OsArchitecture.x64,
                 servicePackValue != DBNull.Value ? (int)servicePackValue : -1);
 
@@ -433,7 +433,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
                     //Get the current service pack for the new Operating system we're updating to
                     OsArchitecture architecture = row[KeyArchitect] == DBNull.Value ? OsArchitecture.x64 : (OsArchitecture)row[KeyArchitect];
 
-                    OsVersion currentOs = e.NewValue != DBNull.Value ? (OsVersion)e.NewValue : OsVersion.Unassigned;
+                    OsVersion currentOs = e.NewValue != DBNull.Value ? (OsVersion)e.NewValue : OsVersion.Unknown;
 
                     //Save the current service pack
                     object currentSp = row[KeyServicePack];
@@ -486,7 +486,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         /// </summary>
         public void AddRow()
         {
-            AddRow(GetFirstAvailableOperatingSystem(OsVersion.Unassigned, OsArchitecture.x64, -1), OsArchitecture.x64, 0, null);
+            AddRow(GetFirstAvailableOperatingSystem(OsVersion.Unknown, OsArchitecture.x64, -1), OsArchitecture.x64, 0, null);
             UpdateHeight();
         }
 
@@ -495,7 +495,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         /// </summary>
         private void AddRow(OsVersion osVersion, OsArchitecture architecture, int servicePack, string setupFolder)
         {
-            if (osVersion == OsVersion.Unassigned)
+            if (osVersion == OsVersion.Unknown)
             {
                 return;
             }
@@ -505,7 +505,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             //Setup the Operating System column
             UltraGridCell cell = Rows[row.Index].Cells[KeyOperatingSystem];
             InvValueList valueList = new InvValueList();
-            valueList.ValueListItems.Add(osVersion, osVersion != OsVersion.Unassigned ?
+            valueList.ValueListItems.Add(osVersion, osVersion != OsVersion.Unknown ?
                 Translator.GetString(osVersion) : string.Empty);
 
             cell.ValueList = valueList;
@@ -527,7 +527,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
             //Update the values after the lists to stop dumb bugs!
             sp.Value = servicePack != -1 ? (object)servicePack : DBNull.Value;
-            cell.Value = osVersion != OsVersion.Unassigned ? (object)osVersion : DBNull.Value;
+            cell.Value = osVersion != OsVersion.Unknown ? (object)osVersion : DBNull.Value;
             folder.Value = setupFolder;
             sp.Activation = sp.Value != DBNull.Value ? Activation.AllowEdit : Activation.Disabled;
         }

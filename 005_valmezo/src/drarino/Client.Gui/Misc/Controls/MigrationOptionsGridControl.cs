@@ -18,7 +18,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 	internal class MigrationOptionsGridControl : InvGrid
 	{
 		private HalType sourceHalType = HalType.Undefined;
-		private VmType targetVmType = VmType.VmWare;
+		private VmType targetVmType = VmType.Vmware;
 		private static readonly string KeyVolume = "KeyVolume";
 		private static readonly string KeyHalType = "KeyHalType";
 		private static readonly string KeySetupFolder = "KeySetupFolder";
@@ -190,7 +190,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 			{
 				vli.DisplayText = Translator.GetString((Enum)vli.DataValue);
 				// If this is the recommended HAL type, add the "recommended word
-				if (recommendedHal.Equals(vli.DataValue) && osVersion != OsVersion.Windows2000)
+				if (recommendedHal.Equals(vli.DataValue) && osVersion != OsVersion.Win2K)
 					vli.DisplayText += string.Format(" ({0})",
 						Translator.GetString(typeof(InvComboBox), "RecommendedValue"));
 				// If this is a selected item, remember it

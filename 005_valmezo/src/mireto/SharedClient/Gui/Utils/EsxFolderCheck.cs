@@ -50,7 +50,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
                 return;
             }
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.ESX && !esx.connect("test", "https://" + task.EsxServer.Address + "/sdk", "root", task.EsxServer.EsxRootPassword)) {
+            if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer && !esx.connect("test", "https://" + task.EsxServer.Address + "/sdk", "root", task.EsxServer.EsxRootPassword)) {
                 throw new HmbValidationException(Translator.GetString("ME_ESXConnectionFailed"));
             }
 

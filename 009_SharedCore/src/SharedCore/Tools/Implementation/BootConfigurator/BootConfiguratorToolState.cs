@@ -4,6 +4,10 @@ namespace Dravelin.SharedCore.Tools.Implementation.BootConfigurator
     {
         Preparing = 1,
         RebootingBefore,
-        RebootingAfter
+        RebootingAfter,
+        ConfigureBoot,
+        Reboot,
+        ResetToOriginalBoot,
+        RemoteControl
     }
 }

@@ -6,6 +6,10 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
         Running,
         ApplyingChanges,
         Resizing,
-        WaitingForClient
+        WaitingForClient,
+        Unknown = 0,
+        CaptureParameters,
+        CaptureRegistry,
+        CaptureVssWriters
     }
 }

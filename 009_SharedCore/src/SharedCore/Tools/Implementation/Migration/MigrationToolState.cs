@@ -4,6 +4,9 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
     {
         Preparing = 1,
         Running,
-        Completing
+        Completing,
+        Unknown = 0,
+        Registry,
+        RemoteAgentController
     }
 }

@@ -3,6 +3,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Mount
     public enum MountToolState
     {
         Mounting = 1,
-        Unmounting
+        Unmounting,
+        Unknown = 0
     }
 }

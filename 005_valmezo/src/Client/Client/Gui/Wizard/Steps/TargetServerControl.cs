@@ -63,19 +63,19 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
             {
                 labelTarget.Visible = false;
                 comboBoxESXList.Visible = false;
-                items.Add(VmType.VMWareInSku);
+                items.Add(VmType.Vmware);
 
             }
             // hide XenServer if necessary
             if (activator != null && !activator.XenEnabled)
             {
-                items.Add(VmType.XenServerInSku);
+                items.Add(VmType.XEN);
             }
 
             if (activator != null && activator.PerSocketEnabled)
             {
-                items.Add(VmType.XenServerOutSku);
-                items.Add(VmType.VMWareOutSku);
+                items.Add(VmType.XEN);
+                items.Add(VmType.Vmware);
                 items.Add(VmType.QuestDvd);
                 items.Add(VmType.QuestImg);
                 items.Add(VmType.Azure);
@@ -103,7 +103,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 
             // target ESX
             ComboBoxManager.PopulateESXCombo(comboBoxESXList, (VmType)comboVmType.Value);
-            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
             {
                 if (ServerStorageManager.ServerStorage.Servers.Count > 0 && WizardCache.Task.EsxServer != null)
                 {
@@ -174,26 +174,26 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
             ServerInfo prevEsxServer = WizardCache.Task.EsxServer;
 
             // Xen requested
-            if ((VmType)comboVmType.Value == VmType.XenServerInSku)
+            if ((VmType)comboVmType.Value == VmType.XEN)
             {
-                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.Xen;
+                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.XENServer;
             }
             // server selected
             else if (comboBoxESXList.SelectedIndex < comboBoxESXList.Items.Count - 1)
             {
-                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.File;
+                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder;
                 // esx
-                if ((VmType)comboVmType.Value == VmType.VMWareInSku)
+                if ((VmType)comboVmType.Value == VmType.Vmware)
                 {
-                    WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.Esx;
+                    WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.ESXServer;
                 }
             }
             else
             {
-                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.File;
+                WizardCache.Task.TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder;
             }
 
-            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Esx && comboBoxESXList.SelectedIndex >= 0)
+            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer && comboBoxESXList.SelectedIndex >= 0)
             {
                 buttonSetLogin.Enabled = false;
                 WizardCache.Task.FlatTargetFile = true;
@@ -251,7 +251,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
                 UserSettings.Current.Save();
 
                 ComboBoxManager.PopulateESXCombo(comboBoxESXList, (VmType) comboVmType.Value);
-                if ((VmType) comboVmType.Value == VmType.VMWareInSku)
+                if ((VmType) comboVmType.Value == VmType.Vmware)
                 {
                     WizardCache.Task.FlatTargetFile = true;
                     OnESXChanged(sender, e);
@@ -271,7 +271,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 
             try
             {
-                if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.File)
+                if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
                 {
                     OpenNetworkFolderForm frm = new OpenNetworkFolderForm();
                     var targetServer = WizardCache.Task.TargetServer;
@@ -280,8 +280,8 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
                         textServer.Text = frm.Server;
                         textTargetFile.Text = frm.FolderName;
                     }
-                } // if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.File)
-                else if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+                } // if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
+                else if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
                     if (comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < ServerStorageManager.ServerStorage.Servers.Count)
                     {
@@ -293,7 +293,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
                         }
                     }
                 }
-                else if (WizardCache.Task.TargetType == Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTask.TargetTypeCodes.Xen)
+                else if (WizardCache.Task.TargetType == Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTask.TargetTypeCodes.XENServer)
                 {
                     if (comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < Dravelin.SharedCore.Esx.ServerStorageManager.ServerStorage.Servers.Count)
                     {
@@ -352,17 +352,17 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
             WizardCache.Task.X2VMigrationOptions.VmType = (VmType)comboVmType.Value;   
             WizardCache.Task.TargetFolder = textTargetFile.Text;
 
-            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.File)
+            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
                 var checker = new NetworkFileChecker();
             }
 
-            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Esx && comboBoxESXList.SelectedIndex >= 0)
+            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer && comboBoxESXList.SelectedIndex >= 0)
             {
                 WizardCache.Task.EsxServer = ServerStorageManager.ServerStorage.ServersByType(typeof(ServerInfo))[comboBoxESXList.SelectedIndex];
             }
 
-            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Xen && comboBoxESXList.SelectedIndex >= 0)
+            if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.XENServer && comboBoxESXList.SelectedIndex >= 0)
             {
                 WizardCache.Task.EsxServer = ServerStorageManager.ServerStorage.ServersByType(typeof(XenServerInfo))[comboBoxESXList.SelectedIndex];
             }

@@ -210,7 +210,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
                     foreach (object stateId in taskManager.MigrationProgress.StatesSequence)
                     {
                         MigrationProgressItem item = taskManager.MigrationProgress[(Enum)stateId];
-                        if (item.Status == MigrationProgressItemStatus.Active)
+                        if (item.Status == MigrationProgressItemStatus.Running)
                         {
                             item.Status = MigrationProgressItemStatus.Failed;
                         }
@@ -419,11 +419,11 @@ namespace Dravelin.Valmezo.Client.Gui.Main
 
         public static bool CheckTaskActivator(MigrationTask migrationTask, ValmezoActivator activator)
         {
-            if (migrationTask.TargetType == MigrationTask.TargetTypeCodes.Vmware && !activator.EsxEnabled)
+            if (migrationTask.TargetType == MigrationTask.TargetTypeCodes.ESXServer && !activator.EsxEnabled)
             {
                 return false;
             }
-            if (migrationTask.TargetType == MigrationTask.TargetTypeCodes.Xen && !activator.XenEnabled)
+            if (migrationTask.TargetType == MigrationTask.TargetTypeCodes.XENServer && !activator.XenEnabled)
             {
                 return false;
             }
@@ -448,19 +448,19 @@ namespace Dravelin.Valmezo.Client.Gui.Main
                     return false;
                 }
             }
-            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMwareStandalone && !activator.EsxEnabled)
+            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMFS && !activator.EsxEnabled)
             {
                 return false;
             }
-            if (migrationTask.X2VMigrationOptions.VmType == VmType.Xen && !activator.XenEnabled)
+            if (migrationTask.X2VMigrationOptions.VmType == VmType.XEN && !activator.XenEnabled)
             {
                 return false;
             }
-            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMware_Esx_3_5_4_Host && activator.PerSocketEnabled)
+            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMFS && activator.PerSocketEnabled)
             {
                 return false;
             }
-            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMware_Esx_4_0_Host && activator.PerSocketEnabled)
+            if (migrationTask.X2VMigrationOptions.VmType == VmType.VMFS && activator.PerSocketEnabled)
             {
                 return false;
             }

@@ -324,7 +324,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             }
             buttonEditVmSettings.Enabled = checkCreateVmDescriptor.Checked;
 
-            if (task.X2VMigrationOptions.VmType == VmType.Xen || task.X2VMigrationOptions.VmType == VmType.VirtualServer || task.X2VMigrationOptions.VmType == VmType.HyperV || task.X2VMigrationOptions.VmType == VmType.OpenSource)
+            if (task.X2VMigrationOptions.VmType == VmType.XEN || task.X2VMigrationOptions.VmType == VmType.VServer || task.X2VMigrationOptions.VmType == VmType.HyperV || task.X2VMigrationOptions.VmType == VmType.OpenSource)
             {
                 checkInstallVmTools.Enabled = checkCreateVmDescriptor.Checked;
                 checkInstallVmTools.Checked = task.InstallVmwareTools;
@@ -343,7 +343,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             {
                 foreach (LogicalDisk ld in task.SourceServer.DisksWithOs)
                 {
-                    if (ld.OsInfo.Version == OsVersion._2000Server || ld.OsInfo.Version == OsVersion._2000Pro)
+                    if (ld.OsInfo.Version == OsVersion.Win2K || ld.OsInfo.Version == OsVersion.Win2K)
                     {
                         supportedAdapters.Add(AdapterType.AMDPCNetII);
                     }
@@ -367,8 +367,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
                     allowRunVm = allowTurnSourceOff = false;
                 }
 
-                if (task.TargetType != MigrationTask.TargetTypeCodes.VMWare &&
-                    task.TargetType != MigrationTask.TargetTypeCodes.XEN)
+                if (task.TargetType != MigrationTask.TargetTypeCodes.ESXServer &&
+                    task.TargetType != MigrationTask.TargetTypeCodes.XENServer)
                 {
                     allowRunVm = false;
                 }
@@ -377,7 +377,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
             checkTurnSourceOff.Enabled = allowTurnSourceOff;
 
-            if (task.TargetType == MigrationTask.TargetTypeCodes.XEN)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 checkInstallVmTools.Text = Translator.GetString(this.GetType(), "checkInstallXenTools");
             }
@@ -423,7 +423,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             }
 
             var vmType = task.X2VMigrationOptions.VmType;
-            if (vmType == VmType.Xen || vmType == VmType.OpenSource)
+            if (vmType == VmType.XEN || vmType == VmType.OpenSource)
             {
                 checkFlatImageFile.Enabled = false;
             }

@@ -35,31 +35,31 @@ namespace Dravelin.Valmezo.Client.Helpers
                 bool isWindowsDisk = false;
                 foreach (LogicalDisk disk in migrationTask.SourceServer.DisksWithOs)
                 {
-                    if (disk.OsInfo.Version == OsVersion.Server2008 ||
-                        disk.OsInfo.Version == OsVersion.Server2003)
+                    if (disk.OsInfo.Version == OsVersion.Win2K8 ||
+                        disk.OsInfo.Version == OsVersion.Win2K3)
                     {
                         isWindowsDisk = true;
                         break;
                     }
                 }
                 if(isWindowsDisk &&
-                    migrationTask.X2VMigrationOptions.AdapterType == AdapterType.lsilogic)
+                    migrationTask.X2VMigrationOptions.AdapterType == AdapterType.Lsi)
                 {
                     InvMessageBox.ShowWarning(Program.mainForm, Translator.GetString("MW_LsiNotAppliedForWindows"));
-                    migrationTask.X2VMigrationOptions.AdapterType = AdapterType.vmxnet3;
+                    migrationTask.X2VMigrationOptions.AdapterType = AdapterType.VMXNET3;
                 }
             }
             List<AdapterType> acceptableAdapters = TaskChecker.GetAcceptableAdapters(migrationTask);
             if (!acceptableAdapters.Contains(migrationTask.X2VMigrationOptions.AdapterType))
             {
                 AdapterType adapter = AdapterType.unknown;
-                if (acceptableAdapters.Contains(AdapterType.vmxnet)) //VMXNET is recommended adapter
+                if (acceptableAdapters.Contains(AdapterType.VMXNET)) //VMXNET is recommended adapter
                 {
-                    adapter = AdapterType.vmxnet;
+                    adapter = AdapterType.VMXNET;
                 }
-                else if (acceptableAdapters.Contains(AdapterType.vmxnet3))
+                else if (acceptableAdapters.Contains(AdapterType.VMXNET3))
                 {
-                    adapter = AdapterType.vmxnet3;
+                    adapter = AdapterType.VMXNET3;
                 }
                 else if (acceptableAdapters.Count > 0)
                 {

@@ -96,7 +96,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				}
 			}
 
-			if ((Task.TargetType == MigrationTask.TargetTypeCodes.Esx) && (Task.EsxServer != null) && Task.EsxServer.UseVa && Task.RecurrentInitialStep)
+			if ((Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer) && (Task.EsxServer != null) && Task.EsxServer.UseVa && Task.RecurrentInitialStep)
 			{
 				var esx = new EsxApi();
 
@@ -134,7 +134,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 				// check out per socket license, if neccessary
 				if (ap.PerSocketEnabled &&
-					Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+					Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 				{
 					if (Task.EsxServer == null)
 					{
@@ -225,7 +225,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 		// Test does task have an ESX server object and does this object reference to existing object from storage
 		protected override void CheckTaskBeforeStart()
 		{
-			if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+			if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 				return;
 
 			if (ServerStorage.ContainServer(Task.EsxServer.Address))
@@ -318,7 +318,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 					Task.SourceServer.UniqueId = pxeMachineId;
 
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ConfigureBoot, MigrationProgressItemStatus.Successful);
+					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ConfigureBoot, MigrationProgressItemStatus.Succeeded);
 					MigrationProgress.StartToolProgress(BootConfiguratorToolState.Reboot);
 
 					ShutdownTool shutdownTool = new ShutdownTool();
@@ -351,12 +351,12 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					if (host != null)
 					{
 						host.NewHostEvent -= PEHostDelegate;
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Successful);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Succeeded);
 					}
 
 					if (!isPEMachineRebooting)
 					{
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Error);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Failed);
 
 						if (bootConfigException == null)
 						{
@@ -396,11 +396,11 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				{
 					if (isPEMachineRebooting)
 					{
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Successful);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Succeeded);
 						Task.SourceServer = realInvComputer;
 					}
 
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Error);
+					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
 				}
 			}
 		}
@@ -426,7 +426,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 			{
 				// Cleanup start
 				// Task is recurrent task and intermediate step
-				if (Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+				if (Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 				{
 					if (Task.EsxServer.UseVa)
 					{
@@ -496,7 +496,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 						}
 					}
 
-					if (Task.EsxServer != null && Task.EsxServer.UseVa && Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+					if (Task.EsxServer != null && Task.EsxServer.UseVa && Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 					{
 						try
 						{
@@ -513,7 +513,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					}
 				}
 
-				if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+				if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 				{
 					if (Task.EsxServer.UseVa && Task.TargetBlockDevices != null)
 					{
@@ -553,7 +553,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				return;
 			}
 
-			if (Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+			if (Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 			{
 				if (Task.EsxServer.UseVa)
 				{
@@ -610,7 +610,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					}
 				}
 			}
-			else if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+			else if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				if (Task.EsxServer.UseVa)
 				{
@@ -656,7 +656,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 		private bool NeedLicenseCheck()
 		{
-			if ((Task.TaskType == MigrationTask.TaskScheduleType.ColdMigrate ||
+			if ((Task.TaskType == MigrationTask.TaskScheduleType.SingleCold ||
 				 Task.TaskType == MigrationTask.TaskScheduleType.BootConfigure) &&
 				!Task.RecurrentFinalStep)
 			{

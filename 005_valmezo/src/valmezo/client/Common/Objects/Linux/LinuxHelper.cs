@@ -94,7 +94,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                     if (driveNumber == ld)
                     {
                         ldInfo.ContainsOs = true;
-                        ldInfo.OsInfo.Version = OsVersion.LinuxUnix;
+                        ldInfo.OsInfo.Version = OsVersion.LinuxRhel5;
                         XmlNode nd = activeBootConf.SelectSingleNode("*/@parameters2");
                         ldInfo.OsInfo.BootParams = nd.Value;
                     }
@@ -122,7 +122,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             computer.MacAddress = xDoc.SelectSingleNode("//system_information/network/ip[@scope=\"global\"]").Attributes["MAC"].Value;
             computer.Boot_dev = xDoc.SelectSingleNode("//system_information/disks/pv[@active=\"true\"]").FirstChild.Value.Trim(); ;
             computer.Boot_part = xDoc.SelectSingleNode("//system_information/disks/pv[@active=\"true\"]/mount_point").FirstChild.Value.Trim();
-            computer.OsVersion = LinuxVersion.Redhat;
+            computer.OsVersion = LinuxVersion.rhel5;
         }
     }
 }

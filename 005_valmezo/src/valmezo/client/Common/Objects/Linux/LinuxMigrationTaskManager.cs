@@ -128,7 +128,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
         public void Stop()
         {
-            Task.Status = MigrationTaskStatus.Stopping;
+            Task.Status = MigrationTaskStatus.StopPending;
 
             if (CurrentTool != null)
             {
@@ -150,7 +150,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
         {
             bool succeeded = true;
 
-            MigrationProgress.PauseToolProgress(CaptureToolState.CaptureDisks);
+            MigrationProgress.PauseToolProgress(CaptureToolState.Running);
 
             CaptureToolLocker.Wait(ChangeTaskStatus);
 
@@ -160,9 +160,9 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
                 MigrationProgress.Disks = diskCount;
 
-                migrationWorker.ReportProgress(0, MigrationTaskStatus.Working);
+                migrationWorker.ReportProgress(0, MigrationTaskStatus.Running);
 
-                MigrationProgress.StartToolProgress(CaptureToolState.CaptureDisks);
+                MigrationProgress.StartToolProgress(CaptureToolState.Running);
 
                 for (int diskNumber = 0; diskNumber < diskCount; diskNumber++)
                 {
@@ -209,7 +209,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
                 }
                 else 
                 {
-                    return MigrationProgressItemStatus.Cancelled;
+                    return MigrationProgressItemStatus.Stopped;
                 }
             }
 
@@ -249,7 +249,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
                     CheckCancellation();
 
-                    migrationWorker.ReportProgress(0, MigrationTaskStatus.Working);
+                    migrationWorker.ReportProgress(0, MigrationTaskStatus.Running);
 
                     CaptureDisks();
 
@@ -330,7 +330,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
                 statusCheckerTimer.Stop();
 
                 MigrationTaskStatus status = !e.Cancel ? MigrationTaskStatus.Succeeded :
-                    (migrationWorker.CancellationPending ? MigrationTaskStatus.Cancelled : MigrationTaskStatus.Failed);
+                    (migrationWorker.CancellationPending ? MigrationTaskStatus.Stopped : MigrationTaskStatus.Failed);
                 migrationWorker.ReportProgress(0, status);
 
                 LogMigrationFinish(status);
@@ -356,14 +356,14 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
                     Task.OneTimeMigrationJobDone = false;
 
-                    MigrationProgress.AddStateSeparateImageMode(CaptureToolState.CaptureDisks);
+                    MigrationProgress.AddStateSeparateImageMode(CaptureToolState.Running);
                     MigrationProgress.AddStateSeparateImageMode(CaptureToolState.CaptureParameters);
                     MigrationProgress.AddStateSeparateImageMode(CaptureToolState.CaptureVssWriters);
 
                     MigrationProgress.AddState(MigrationToolState.RemoteAgentController);
                     MigrationProgress.AddState(MigrationToolState.Registry);
 
-                    Task.Status = MigrationTaskStatus.Working;
+                    Task.Status = MigrationTaskStatus.Running;
 
                     migrationWorker.RunWorkerAsync();
 

@@ -3,6 +3,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
     public enum MigrationMode
     {        
         Manual,
-        Batch
+        Batch,
+        Demo,
+        Live
     }
 }

@@ -9,6 +9,10 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         Stopped,
         StopPending,
         Paused,
-        Waiting                
+        Waiting,
+        Completed,
+        StageI,
+        IncorrectlyAborted,
+        Disabled
     }
 }

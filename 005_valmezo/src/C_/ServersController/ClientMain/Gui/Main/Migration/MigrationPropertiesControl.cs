@@ -385,7 +385,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			{
 				availableVmTypes.Add(VmType.Lab);
 				availableVmTypes.Add(VmType.Rpx);
-				availableVmTypes.Add(VmType.ESX);
+				availableVmTypes.Add(VmType.VMFS);
 				availableVmTypes.Add(VmType.VirtualAppliance);
                 availableVmTypes.Add(VmType.CloudLab);
 			}
@@ -726,7 +726,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
 				ComboBoxManager.PopulateESXCombo(comboBoxESXList, (VmType)comboVmType.Value);
 				// target VMs data
-				if ((task.TargetType == MigrationTask.TargetTypeCodes.Esx2 || task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+				if ((task.TargetType == MigrationTask.TargetTypeCodes.ESXServer || task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 					&& ServerStorageManager.ServerStorage.Servers.Count > 0)
 				{
 					bannerTargetServer.Task = task;
@@ -780,10 +780,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			System.Collections.Generic.List<AdapterType> list = Valmezo.Client.Helpers.TaskChecker.GetAcceptableAdapters(task);
 			if (!list.Contains(task.X2VMigrationOptions.AdapterType))
 			{
-				AdapterType newAdapter = AdapterType.LSI;
-				if (list.Contains(AdapterType.BusLogic))
+				AdapterType newAdapter = AdapterType.Lsi;
+				if (list.Contains(AdapterType.Bus))
 				{
-					newAdapter = AdapterType.BusLogic;
+					newAdapter = AdapterType.Bus;
 				}
 				else if (list.Contains(AdapterType.VMXNET3))
 				{
@@ -801,8 +801,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 		private bool FlatDiskOnlyCanBeUsed()
 		{
 			return disksGridControl.ImageIsFlat ||
-				task.TargetType == MigrationTask.TargetTypeCodes.Esx2 ||
-				task.TargetType == MigrationTask.TargetTypeCodes.Xen ||
+				task.TargetType == MigrationTask.TargetTypeCodes.ESXServer ||
+				task.TargetType == MigrationTask.TargetTypeCodes.XENServer ||
 				task.X2VMigrationOptions.VmType == VmType.File;
 		}
 
@@ -872,8 +872,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			GetData();
 			try
 			{
-				if (task.TargetType != MigrationTask.TargetTypeCodes.Esx2 &&
-					task.TargetType != MigrationTask.TargetTypeCodes.Xen)
+				if (task.TargetType != MigrationTask.TargetTypeCodes.ESXServer &&
+					task.TargetType != MigrationTask.TargetTypeCodes.XENServer)
 				{
 					OpenNetworkFolderForm selector = new OpenNetworkFolderForm();
 					if (task.TargetServer != null)
@@ -896,7 +896,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 				}
 				else
 				{
-					if (task.TargetType == MigrationTask.TargetTypeCodes.Esx2 && comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < ServerStorageManager.ServerStorage.Servers.Count)
+					if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer && comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < ServerStorageManager.ServerStorage.Servers.Count)
 					{
 						if (ServerStorageManager.ServerStorage.ServersByType(typeof(ServerInfo)).Count == 0)
 						{
@@ -926,7 +926,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 						}
 					}
 
-					if (task.TargetType == MigrationTask.TargetTypeCodes.Xen && comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < ServerStorageManager.ServerStorage.Servers.Count)
+					if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer && comboBoxESXList.SelectedIndex >= 0 && comboBoxESXList.SelectedIndex < ServerStorageManager.ServerStorage.Servers.Count)
 					{
 						if (ServerStorageManager.ServerStorage.ServersByType(typeof(XenServerInfo)).Count == 0)
 						{
@@ -1066,7 +1066,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
 			if (task.X2VMigrationOptions.VmType == VmType.XenUnmanaged)
 			{
-				comboVmType.Value = VmType.ESX;
+				comboVmType.Value = VmType.VMFS;
 			}
 			else
 			{
@@ -1145,10 +1145,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
 		private void onResizeDownSelected()
 		{
-			if ((MigrationTask.TransferMode) comboCaptureByFile.Value == MigrationTask.TransferMode.CaptureDisk
+			if ((MigrationTask.TransferMode) comboCaptureByFile.Value == MigrationTask.TransferMode.BlockBased
 				&& DialogResult.Yes == InvMessageBox.ShowQuestion(this, Translator.GetString("MQ_FileBlockBased")))
 			{
-				comboCaptureByFile.Value = MigrationTask.TransferMode.CaptureFile;
+				comboCaptureByFile.Value = MigrationTask.TransferMode.FileBased;
 			}
 		}
 
@@ -1175,26 +1175,26 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
 			task.VmOptions.CpuCount = 1;
 			
-			if (prevType == MigrationTask.TargetTypeCodes.Esx2)
+			if (prevType == MigrationTask.TargetTypeCodes.ESXServer)
 				prevServer = task.EsxServer;
 			
 
             if ((VmType)comboVmType.Value == VmType.XenUnmanaged)
             {
-                task.TargetType = MigrationTask.TargetTypeCodes.Xen;
+                task.TargetType = MigrationTask.TargetTypeCodes.XENServer;
             }
             else
 				if (comboBoxESXList.SelectedIndex < comboBoxESXList.Items.Count - 1 && (VmType)comboVmType.Value == VmType.File)
 			{
-				task.TargetType = MigrationTask.TargetTypeCodes.Esx2;
+				task.TargetType = MigrationTask.TargetTypeCodes.ESXServer;
 			}
 			else
 			{
-				task.TargetType = MigrationTask.TargetTypeCodes.File;
+				task.TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder;
 				bannerTargetServer.Task = null;
 			}
 			// fill default properties
-			if ((task.TargetType == MigrationTask.TargetTypeCodes.Esx2 || task.TargetType == MigrationTask.TargetTypeCodes.Xen) &&
+			if ((task.TargetType == MigrationTask.TargetTypeCodes.ESXServer || task.TargetType == MigrationTask.TargetTypeCodes.XENServer) &&
 				0 < comboBoxESXList.Items.Count)
 			{
 				task.FlatTargetFile = true;
@@ -1232,7 +1232,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 					// now cancel all esx related stuff and goto file target type
 					if ((VmType)comboVmType.Value != VmType.XenUnmanaged)
 					{
-						task.TargetType = MigrationTask.TargetTypeCodes.File;
+						task.TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder;
 						task.TargetFolder = null;
 					}
 				}

@@ -58,7 +58,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
         #region Constructors
 
         public LinuxCaptureTool(string migrationId, MigrationTask task)
-            : base(new InvToolSettings(InvUtility.Capture, migrationId, task.SourceServer), InvApplication.ProductActivator)
+            : base(new InvToolSettings(InvUtility.CaptureTool, migrationId, task.SourceServer), InvApplication.ProductActivator)
         {
             this.task = task;
             this.migrationId = migrationId;
@@ -155,7 +155,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
 
             string datastoreUuid = "";
             string creatvevmUuid = "";
-            if (Task.TargetType == MigrationTask.TargetTypeCodes.XenServer)
+            if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 datastoreUuid = Dravelin.SharedCore.Xen.XenSpecManager.GetDatastoreUuidByNameLabel(Task.TargetFolder, Task.EsxServer.Address, Task.EsxServer.VmwareSDKPort, Task.EsxServer.EsxPassword);
                 if (Dravelin.SharedCore.Xen.XenSpecManager.CheckVMExists(Task.EsxServer.VaVmName,  Task.EsxServer as Dravelin.SharedCore.Xen.XenServerInfo))

@@ -41,7 +41,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateAdapterCombo(InvComboBox comboAdapterType, VmType targetVmType)
         {
             AdapterType prevAdapterType = comboAdapterType.Value != null ?
-                (AdapterType)comboAdapterType.Value : AdapterType.lsiLogic;
+                (AdapterType)comboAdapterType.Value : AdapterType.Lsi;
 
             comboAdapterType.Items.Clear();
 
@@ -74,7 +74,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateAdapterCombo(InvComboBox comboAdapterType, VmType targetVmType, List<AdapterType> exclude)
         {
             AdapterType prevAdapterType = comboAdapterType.Value != null ?
-                (AdapterType)comboAdapterType.Value : AdapterType.lsiLogic;
+                (AdapterType)comboAdapterType.Value : AdapterType.Lsi;
 
             comboAdapterType.Items.Clear();
 
@@ -138,7 +138,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             comboBoxESXList.Items.Clear();
             ServerStorage.Load();
             string text;
-            if (targetVmType == VmType.Vmware55)
+            if (targetVmType == VmType.Vmware)
             {
                 for (int i = 0; i < ServerStorage.Servers.Count; ++i)
                 {
@@ -151,7 +151,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                     comboBoxESXList.Items.Add(text);
                 }
             }
-            if (targetVmType == VmType.XENSERVER59)
+            if (targetVmType == VmType.XEN)
             {
                 for (int i = 0; i < ServerStorage.Servers.Count; ++i)
                 {
@@ -163,7 +163,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                     }
                 }
             }
-            if (targetVmType != VmType.XENSERVER59)
+            if (targetVmType != VmType.XEN)
             {
                 text = Translator.GetString(typeof(MigrationPropertiesControl), "textNetworkSharedFolder");
                 comboBoxESXList.Items.Add(text);

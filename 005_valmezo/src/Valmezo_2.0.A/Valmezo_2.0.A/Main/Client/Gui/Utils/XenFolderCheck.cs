@@ -61,7 +61,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
 
             if (task.DisksForMigration == null)
                 return;
-            if (task.TargetType == MigrationTask.TargetTypeCodes.xenhost)
+            if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 try
                 {

@@ -29,17 +29,17 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             {
                 switch (status) 
                 {
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.New :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.NotStarted :
                         return Color.White;
 
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Scheduled :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Waiting :
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.StageI :
                         return Color.Blue;
 
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Completed :
                         return Color.Green;
 
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Aborted :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Failed :
                         return Color.Red;
 
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.IncorrectlyAborted :
@@ -54,12 +54,12 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             {
                 switch (status)
                 {
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.New :
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Aborted :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.NotStarted :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Failed :
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Disabled :
                         return Color.Black;
 
-                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Scheduled :
+                    case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Waiting :
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.Completed :
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.IncorrectlyAborted :
                     case Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTaskStatus.StageI :

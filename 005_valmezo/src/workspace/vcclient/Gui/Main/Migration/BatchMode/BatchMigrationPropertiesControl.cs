@@ -92,16 +92,16 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 			if (comboBoxScheduleType.Value == null)
 				return;
 
-			if (((MigrationTask.TaskScheduleType) comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.DifferentTarget)
+			if (((MigrationTask.TaskScheduleType) comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.DifferentTargetCutover)
 			{
 				switch ((MigrationTask.DifferentTargetStepType) comboBoxDifferentDestinationModeStep.Value)
 				{
-					case MigrationTask.DifferentTargetStepType.NoMigrationState:
+					case MigrationTask.DifferentTargetStepType.Initial:
 						dateBoxFinal.Visible = timeBoxFinal.Visible = labelFinalSyncAt.Visible = false;
 						dateBoxInitial.Visible = timeBoxInitial.Visible = labelInitialSyncAt.Visible = true; 
 						timeBoxIntervalCounter.Visible = comboBoxTimeUnit.Visible = labelSyncInterval.Visible = true;
 						break;
-					case MigrationTask.DifferentTargetStepType.ConvertMode:
+					case MigrationTask.DifferentTargetStepType.Moving:
 						dateBoxFinal.Visible = timeBoxFinal.Visible = labelFinalSyncAt.Visible = false;
 						dateBoxInitial.Visible = timeBoxInitial.Visible = labelInitialSyncAt.Visible = false;
 
@@ -128,7 +128,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 				return;
 			}
 
-			if (userAction && (((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.ColdMigration))
+			if (userAction && (((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.SingleCold))
 			{
 				userAction = false;
 				if (!((ValmezoActivator)InvApplication.ProductActivator).ColdMigrationEnabled)
@@ -147,7 +147,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 				return;
 			}
 
-			if (userAction && ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.HotMigration || ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.DifferentTarget)
+			if (userAction && ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.Cutover || ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.DifferentTargetCutover)
 			{
 				userAction = false;
 				if (!((ValmezoActivator)InvApplication.ProductActivator).ColdMigrationEnabled)
@@ -157,7 +157,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 				}
 			}
 
-			if (((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.ColdMigration || ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.HotMigration)
+			if (((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.SingleCold || ((MigrationTask.TaskScheduleType)comboBoxScheduleType.Value) == MigrationTask.TaskScheduleType.Cutover)
 			{
 				userAction = false;
 				string pxePath = "Bin\\ISO\\PXE\\boot\\x86\\pxeboot.com";
@@ -298,7 +298,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 
 			if (task != null)
 			{
-				if (task.TaskType != MigrationTask.TaskScheduleType.ExecuteOnce)
+				if (task.TaskType != MigrationTask.TaskScheduleType.Single)
 					initial = task.InitialDateTime;
 				if(task.RecurrentTask)
 				{
@@ -363,18 +363,18 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 			List<Enum> allowedItems = new List<Enum>();
 			if (data.SourceServer != null)
 			{
-				if (data.SourceServer as InvComputerPE != null && !data.RecurrentSucceed && data.Status != MigrationTaskStatus.Running && data.TaskType != MigrationTask.TaskScheduleType.ColdMigration ||
+				if (data.SourceServer as InvComputerPE != null && !data.RecurrentSucceed && data.Status != MigrationTaskStatus.Running && data.TaskType != MigrationTask.TaskScheduleType.SingleCold ||
 					data.SourceServer != null && data.SourceServer.Local)
 				{
-					allowedItems.Add(MigrationTask.TaskScheduleType.HotMigration);
-					allowedItems.Add(MigrationTask.TaskScheduleType.ColdMigration);
-					allowedItems.Add(MigrationTask.TaskScheduleType.DifferentTarget);
+					allowedItems.Add(MigrationTask.TaskScheduleType.Cutover);
+					allowedItems.Add(MigrationTask.TaskScheduleType.SingleCold);
+					allowedItems.Add(MigrationTask.TaskScheduleType.DifferentTargetCutover);
 				}
 			}
 			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof(MigrationTask.TaskScheduleType), allowedItems);
 			if (data.SourceServer != null && data.SourceServer.CurrentOs != null && data.SourceServer.CurrentOs.Version == Computer.OsVersion.Esx)
 			{
-				comboBoxScheduleType.Value = MigrationTask.TaskScheduleType.ColdMigration;
+				comboBoxScheduleType.Value = MigrationTask.TaskScheduleType.SingleCold;
 				comboBoxScheduleType.Active = false;
 			}
 			else
@@ -395,7 +395,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 		public override MigrationTask GetData()
 		{
 			task.TaskType = (MigrationTask.TaskScheduleType)comboBoxScheduleType.Value;
-			if (task.TaskType == MigrationTask.TaskScheduleType.ExecuteOnce)
+			if (task.TaskType == MigrationTask.TaskScheduleType.Single)
 			{
 				task.ResetSchedule();
 			}
@@ -426,7 +426,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 
 		public static bool TimeEditOnly(MigrationTask task)
 		{
-			return (task.TaskType == MigrationTask.TaskScheduleType.HotMigration ||
+			return (task.TaskType == MigrationTask.TaskScheduleType.Cutover ||
 				task.TaskType == MigrationTask.TaskScheduleType.Replication) && task.RecurrentSucceed;
 		}
 
@@ -439,21 +439,21 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 		    comboBoxDifferentDestinationModeStep.Visible = labelCurrentActivity.Visible = false;
 			switch ((MigrationTask.TaskScheduleType) comboBoxScheduleType.Value)
 			{
-				case MigrationTask.TaskScheduleType.ExecuteOnce:
+				case MigrationTask.TaskScheduleType.Single:
 					labelInitialSyncAt.Visible = dateBoxInitial.Visible = timeBoxInitial.Visible = false;
 					timeBoxIntervalCounter.Visible = comboBoxTimeUnit.Visible = labelSyncInterval.Visible = false;
 					dateBoxFinal.Visible = timeBoxFinal.Visible = labelFinalSyncAt.Visible = false;
 					buttonCutoverNow.Visible = false;
 					break;
-                case MigrationTask.TaskScheduleType.Continuos:
-                case MigrationTask.TaskScheduleType.ColdMigration:
+                case MigrationTask.TaskScheduleType.ContinuousProtection:
+                case MigrationTask.TaskScheduleType.SingleCold:
                     labelInitialSyncAt.Text = Translator.GetString(GetType(), "labelRanAt");
 					labelInitialSyncAt.Visible = dateBoxInitial.Visible = timeBoxInitial.Visible = true;
 					timeBoxIntervalCounter.Visible = comboBoxTimeUnit.Visible = labelSyncInterval.Visible = false;
 					dateBoxFinal.Visible = timeBoxFinal.Visible = labelFinalSyncAt.Visible = false;
 					buttonCutoverNow.Visible = false;
 					break;
-                case MigrationTask.TaskScheduleType.DifferentTarget:
+                case MigrationTask.TaskScheduleType.DifferentTargetCutover:
                     comboBoxDifferentDestinationModeStep.Visible = labelCurrentActivity.Visible = true;
 				    labelInitialSyncAt.Text = Translator.GetString(GetType(), "labelInitialSyncAt");
                     buttonCutoverNow.Visible = false;
@@ -471,7 +471,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
                         timeBoxFinal.Value = initialDateTime;
                     }
                     break;
-				case MigrationTask.TaskScheduleType.HotMigration:
+				case MigrationTask.TaskScheduleType.Cutover:
 			        labelInitialSyncAt.Text = Translator.GetString(GetType(), "labelInitialSyncAt");
                     labelInitialSyncAt.Visible = dateBoxInitial.Visible = timeBoxInitial.Visible = true;
 					timeBoxIntervalCounter.Visible = comboBoxTimeUnit.Visible = labelSyncInterval.Visible = true;

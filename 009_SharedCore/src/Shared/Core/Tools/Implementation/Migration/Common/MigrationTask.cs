@@ -159,9 +159,10 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         private DifferentTargetStepType differentTargetStep = DifferentTargetStepType.Initial;
 
         //target type
-        public enum TargetTypeCodes { NetworkSharedFolder, ESXServer, XENServer }
+        public enum TargetTypeCodes { NetworkSharedFolder, ESXServer, XENServer, HostedVM, Computer, SpecificStorage, RinohRescue, SDRescue }
         //migration modes
-        public enum TaskScheduleType { Manual, Single, SingleCold, Cutover, ContinuousProtection, DifferentTargetCutover }
+        public enum TaskScheduleType { Manual, Single, SingleCold, Cutover, ContinuousProtection, DifferentTargetCutover,
+            BootConfigure, Collect, ConvertToVMware, HMBImageToVM, Replication, ServicePackRecurrentTask, VMToVM, X2VImageToVM }
 
         //cutover and continuous properties
         private bool useSectorCopying = true;
@@ -1587,7 +1588,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         /// that should be moved to the ESX/XEN target before next proccesing
         /// Enabled step of processing for this profile
         /// </summary>
-        public enum DifferentTargetStepType { Initial, Moving, Final }
+        public enum DifferentTargetStepType { Initial, Moving, Final, CompressMode }
         
 
 

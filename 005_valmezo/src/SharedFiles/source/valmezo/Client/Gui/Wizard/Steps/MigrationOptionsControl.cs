@@ -311,11 +311,11 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 			{
 				foreach (LogicalDisk disk in WizardCache.Task.SourceServer.DisksWithOs)
 				{
-					if (disk.OsInfo.Version == OsVersion.Windows2000 || disk.OsInfo.Version == OsVersion.Windows2003)
+					if (disk.OsInfo.Version == OsVersion.Win2K || disk.OsInfo.Version == OsVersion.Win2K3)
 					{
-						availableAdapters.Add(AdapterType.LsiLogic);
+						availableAdapters.Add(AdapterType.Lsi);
 					}
-					else if (disk.OsInfo.OsArchitecture == OsArchitecture.X64)
+					else if (disk.OsInfo.OsArchitecture == OsArchitecture.x64)
 					{
 						availableAdapters.Add(AdapterType.Ide);
 					}
@@ -351,9 +351,9 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 			checkInstallVmTools.Checked = WizardCache.Task.InstallVmwareTools;
 			checkCreateVmDescriptor.Checked = WizardCache.Task.CreateVm;
 
-			if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Datastore
-				|| WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.Esx
-				|| (WizardCache.Task.X2VMigrationOptions.VmType == VmType.Esx))
+			if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer
+				|| WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer
+				|| (WizardCache.Task.X2VMigrationOptions.VmType == VmType.VMFS))
 			{
 				checkFlatImageFile.Checked = true;
 				checkFlatImageFile.Enabled = false;
@@ -362,7 +362,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 				checkInstallVmTools.Enabled = true;
 				checkBadSectors.Enabled = true;
 			}
-			else if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.FileSystem)
+			else if (WizardCache.Task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
 			{
 				checkFlatImageFile.Enabled = true;
 			}

@@ -169,7 +169,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
     {
       if (progressItem != null
         && progressItem.State.Equals(BootConfigurator.BootConfiguratorToolState.RemoteControl)
-        && progressItem.Status.Equals(MigrationProgressItemStatus.InProcess)
+        && progressItem.Status.Equals(MigrationProgressItemStatus.Running)
         )
       {
         if (isLogMode)
