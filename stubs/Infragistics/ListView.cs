@@ -103,7 +103,7 @@ namespace Infragistics.Win.UltraWinListView
             Value = value;
             if (subItems != null)
                 foreach (UltraListViewSubItem subItem in subItems)
-                    Attach(subItem);
+                    Attach(subItem ?? new UltraListViewSubItem());
         }
 
         public object Value
