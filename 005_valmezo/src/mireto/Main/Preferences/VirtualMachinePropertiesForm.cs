@@ -348,7 +348,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             textNotes.Text = vmOptions.Notes;
 			checkCreateCD.Checked = vmOptions.CreateCD;
 			
-			if (targetType == MigrationTask.TargetTypeCodes.HostedVM)
+			if (targetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				checkCreateFloppy.Enabled = false;
 				checkCreateFloppy.Checked = false;
@@ -360,7 +360,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
 			// Network settings
 			ResetNicsControls();
-			if (targetType == MigrationTask.TargetTypeCodes.ESXServer || targetType == MigrationTask.TargetTypeCodes.HostedVM)
+			if (targetType == MigrationTask.TargetTypeCodes.ESXServer || targetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				SetNetworkSelectors(targetType, serverInfo, ref vSwitches);
 			}
