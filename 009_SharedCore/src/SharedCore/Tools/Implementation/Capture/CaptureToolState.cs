@@ -7,9 +7,9 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
         ApplyingChanges,
         Resizing,
         WaitingForClient,
-        Unknown = 0,
         CaptureParameters,
         CaptureRegistry,
-        CaptureVssWriters
+        CaptureVssWriters,
+        Unknown = 0
     }
 }

@@ -5,8 +5,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
         Preparing = 1,
         Running,
         Completing,
-        Unknown = 0,
         Registry,
-        RemoteAgentController
+        RemoteAgentController,
+        Unknown = 0
     }
 }
