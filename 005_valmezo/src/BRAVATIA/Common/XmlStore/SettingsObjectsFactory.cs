@@ -82,16 +82,16 @@ namespace Dravelin.Valmezo.Client.Common.XmlStore
                     return new DictionaryEntry();
 
                 if (type == typeof(MigrationToolState))
-                    return MigrationToolState.Unknown;
+                    return default(MigrationToolState);
 
                 if (type == typeof(CaptureToolState))
-                    return CaptureToolState.Unknown;
+                    return default(CaptureToolState);
 
                 if (type == typeof(MountToolState))
-                    return MountToolState.Unknown;
+                    return default(MountToolState);
 
                 if (type == typeof(MigrationProgressItem))
-                    return new MigrationProgressItem(MigrationToolState.Unknown);
+                    return new MigrationProgressItem(default(MigrationToolState));
 
                 if (type == typeof(MigrationLogItem))
                     return new MigrationLogItem((InvException)null);

@@ -6,10 +6,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
         Running,
         ApplyingChanges,
         Resizing,
-        WaitingForClient,
-        CaptureParameters,
-        CaptureRegistry,
-        CaptureVssWriters,
-        Unknown = 0
+        WaitingForClient
     }
 }

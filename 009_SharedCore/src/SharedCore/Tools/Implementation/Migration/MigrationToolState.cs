@@ -4,9 +4,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
     {
         Preparing = 1,
         Running,
-        Completing,
-        Registry,
-        RemoteAgentController,
-        Unknown = 0
+        Completing
     }
 }

@@ -3,7 +3,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Mount
     public enum MountToolState
     {
         Mounting = 1,
-        Unmounting,
-        Unknown = 0
+        Unmounting
     }
 }
