@@ -2,7 +2,6 @@
 
 using System.Windows.Forms;
 
-using Dravelin.Valmezo.Client.Gui.MigrationPackages;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 
 #endregion

@@ -37,21 +37,21 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             {
                 if (migrationTask.TargetType == Dravelin.SharedCore.Tools.Implementation.Migration.Common.MigrationTask.TargetTypeCodes.Xen)
                 {
-                    Utils.XenFolderCheck xenFolderCheck = new Utils.XenFolderCheck();
+                    Gui.Utils.XenFolderCheck xenFolderCheck = new Gui.Utils.XenFolderCheck();
                     xenFolderCheck.Check(migrationTask);
                     result = true;
                 }
                 else
                     if (!migrationTask.UseRdm)
                     {
-                        Utils.EsxFolderCheck esxFolderCheck = new Utils.EsxFolderCheck();
+                        Gui.Utils.EsxFolderCheck esxFolderCheck = new Gui.Utils.EsxFolderCheck();
                         esxFolderCheck.Check(migrationTask);
                         result = true;
                     }
                     else
                         if (migrationTask.UseRdm)
                         {
-                            Utils.EsxRdmCheck esxRdmCheck = new Dravelin.Valmezo.Client.Gui.Utils.EsxRdmCheck();
+                            Gui.Utils.EsxRdmCheck esxRdmCheck = new Dravelin.Valmezo.Client.Gui.Utils.EsxRdmCheck();
                             esxRdmCheck.Check(migrationTask);
                             result = true;
                         }

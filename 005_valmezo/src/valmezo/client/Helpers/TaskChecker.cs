@@ -130,7 +130,7 @@ namespace Dravelin.Valmezo.Client.Helpers
             {
                 foreach (LogicalDisk ld in task.DisksForOsMigration)
                 {
-                    if (ld.OsInfo.OsArchitecture == Architecture.X64)
+                    if (ld.OsInfo.OsArchitecture == OsArchitecture.x64)
                     {
                         InvMessageBox.ShowWarning(Program.mainForm,
                             currentOperation + Translator.GetString("MW_64BitToVirtualPC"));
@@ -981,7 +981,7 @@ namespace Dravelin.Valmezo.Client.Helpers
             {
                 if (os.Version == OsVersion.Linux || os.Version == OsVersion.Windows2000)
                     restricted.Remove(AdapterType.LSILogic);
-                else if (os.OsArchitecture == Architecture.X64)
+                else if (os.OsArchitecture == OsArchitecture.x64)
                     restricted.Remove(AdapterType.BusLogic);
             }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Timers;
-using Dravelin.Valmezo.Client.Gui.Main.Notification;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.VmInfo;
 using Dravelin.SharedCore.Xen;
 using Dravelin.SharedCore.Esx;
 

@@ -6,7 +6,6 @@ using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.ESX;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
-using Dravelin.SharedCore.Common.Reporting;
 
 namespace Dravelin.Valmezo.Client.Gui.Utils {
     internal class EsxFolderCheck {
@@ -67,7 +66,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
                 
                 if (!availabliSpaceList.TryGetValue(name, out availabliSpace)) {
                     long space = 0;
-                    if(esx.getFreeSpace(task.GetTargetImageFileName(i, false), ref space)) {
+                    if(esx.getFreeSpace(task.GetTargetImageFileName(i, false), out space)) {
                         Log.InfoFormat("Free space for \"{0}\" is {1}", name, space);
                         availabliSpaceList.Add(name, space);
                     }
@@ -99,7 +98,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
 
                     if (!task.SeparateImageFiles && !task.UseRdm) {
                         long maxFileSize = 0;
-                        esx.getDatastoreMaxFileSize(datastore, ref maxFileSize);
+                        esx.getDatastoreMaxFileSize(datastore, out maxFileSize);
 
                         if (usedList[datastore] * 1.05 > maxFileSize) {
                             throw new HmbValidationException(Translator.GetString(typeof(EsxFolderCheck), "BlockSizeTooSmall"));
@@ -118,7 +117,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
                     long maxFileSize = 0;
                     bool success;
 
-                    success = esx.getDatastoreMaxFileSize(task.GetTargetImageFileName(i, false), ref maxFileSize);
+                    success = esx.getDatastoreMaxFileSize(task.GetTargetImageFileName(i, false), out maxFileSize);
                     
                     if (!success) {
                         Log.ErrorFormat("maxFileSize was not completed successfully for disk {0}", i + 1);

@@ -3,7 +3,6 @@ using Dravelin.Valmezo.Client.Common.Exceptions;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.ESX;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
-using Dravelin.SharedCore.Common.Reporting;
 
 namespace Dravelin.Valmezo.Client.Gui.Utils {
     internal class EsxRdmCheck {

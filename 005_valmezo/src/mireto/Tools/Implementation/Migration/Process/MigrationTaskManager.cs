@@ -21,8 +21,6 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Utils;
 using Dravelin.SharedCore.Esx;
 using Dravelin.SharedCore.Xen;
-using Dravelin.SharedCore.Esx.Importer;
-using static Dravelin.SharedCore.Esx.ServerStorageManager;
 using Dravelin.Valmezo.Client.Helpers;
 using Dravelin.Valmezo.Client.Common.Objects.PE;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
@@ -228,9 +226,9 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 			if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
 				return;
 
-			if (ServerStorage.ContainServer(Task.EsxServer.Address))
+			if (ServerStorageManager.ServerStorage.ContainServer(Task.EsxServer.Address))
 			{
-				Task.EsxServer = ServerStorage.GetFirstServerByAdress(Task.EsxServer.Address);
+				Task.EsxServer = ServerStorageManager.ServerStorage.GetFirstServerByAdress(Task.EsxServer.Address);
 			}
 			else
 			{

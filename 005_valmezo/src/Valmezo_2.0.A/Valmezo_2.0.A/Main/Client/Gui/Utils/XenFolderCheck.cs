@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using Dravelin.Valmezo.Client.Common;
 using Dravelin.Valmezo.Client.Tools;
-using Dravelin.Valmezo.Client.Tools.Common;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Common;
 using XenAPI;
@@ -15,7 +14,6 @@ using Dravelin.SharedCore.Computer;
 using Dravelin.Valmezo.Client.Common.Exceptions;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui.Utils;
-using Dravelin.SharedCore.VBox;
 using Dravelin.Valmezo.Client.Gui.Main;
 
 namespace Dravelin.Valmezo.Client.Gui.Utils
