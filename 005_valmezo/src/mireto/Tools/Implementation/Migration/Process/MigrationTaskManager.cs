@@ -94,7 +94,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				}
 			}
 
-			if ((Task.TargetType == MigrationTask.TargetTypeCodes.Esx) && (Task.EsxServer != null) && Task.EsxServer.UseVa && Task.RecurrentInitialStep)
+			if ((Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer) && (Task.EsxServer != null) && Task.EsxServer.UseVa && Task.RecurrentInitialStep)
 			{
 				var esx = new EsxApi();
 
@@ -132,7 +132,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 				// check out per socket license, if neccessary
 				if (ap.PerSocketEnabled &&
-					Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+					Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 				{
 					if (Task.EsxServer == null)
 					{
@@ -223,7 +223,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 		// Test does task have an ESX server object and does this object reference to existing object from storage
 		protected override void CheckTaskBeforeStart()
 		{
-			if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+			if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 				return;
 
 			if (ServerStorageManager.ServerStorage.ContainServer(Task.EsxServer.Address))
@@ -316,7 +316,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 					Task.SourceServer.UniqueId = pxeMachineId;
 
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ConfigureBoot, MigrationProgressItemStatus.Successful);
+					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ConfigureBoot, MigrationProgressItemStatus.Succeeded);
 					MigrationProgress.StartToolProgress(BootConfiguratorToolState.Reboot);
 
 					ShutdownTool shutdownTool = new ShutdownTool();
@@ -349,12 +349,12 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					if (host != null)
 					{
 						host.NewHostEvent -= PEHostDelegate;
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Successful);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Succeeded);
 					}
 
 					if (!isPEMachineRebooting)
 					{
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Error);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.Reboot, MigrationProgressItemStatus.Failed);
 
 						if (bootConfigException == null)
 						{
@@ -394,11 +394,11 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				{
 					if (isPEMachineRebooting)
 					{
-						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Successful);
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Succeeded);
 						Task.SourceServer = realInvComputer;
 					}
 
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Error);
+					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
 				}
 			}
 		}
@@ -424,7 +424,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 			{
 				// Cleanup start
 				// Task is recurrent task and intermediate step
-				if (Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+				if (Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 				{
 					if (Task.EsxServer.UseVa)
 					{
@@ -494,7 +494,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 						}
 					}
 
-					if (Task.EsxServer != null && Task.EsxServer.UseVa && Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+					if (Task.EsxServer != null && Task.EsxServer.UseVa && Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 					{
 						try
 						{
@@ -511,7 +511,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					}
 				}
 
-				if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+				if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 				{
 					if (Task.EsxServer.UseVa && Task.TargetBlockDevices != null)
 					{
@@ -551,7 +551,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				return;
 			}
 
-			if (Task.TargetType == MigrationTask.TargetTypeCodes.Esx)
+			if (Task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
 			{
 				if (Task.EsxServer.UseVa)
 				{
@@ -608,7 +608,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 					}
 				}
 			}
-			else if (Task.TargetType == MigrationTask.TargetTypeCodes.Xen)
+			else if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				if (Task.EsxServer.UseVa)
 				{
@@ -654,7 +654,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 
 		private bool NeedLicenseCheck()
 		{
-			if ((Task.TaskType == MigrationTask.TaskScheduleType.ColdMigrate ||
+			if ((Task.TaskType == MigrationTask.TaskScheduleType.SingleCold ||
 				 Task.TaskType == MigrationTask.TaskScheduleType.BootConfigure) &&
 				!Task.RecurrentFinalStep)
 			{
