@@ -8,6 +8,7 @@ using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.License;
 using Dravelin.SharedCore.Protocols;
+using Dravelin.SharedCore.Tools.Implementation.BootConfigurator;
 using Dravelin.SharedCore.Tools.Implementation.Capture;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.Tools.InvToolContainers;
@@ -164,6 +165,11 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 				MigrationLog.Clear();
 				Task.OneTimeMigrationJobDone = false;
 
+				if (Task.UseColdMigration)
+				{
+					MigrationProgress.AddState(BootConfiguratorToolState.ConfigureBoot);
+					MigrationProgress.AddState(BootConfiguratorToolState.Reboot);
+				}
 				foreach (Enum state in Enum.GetValues(typeof(CaptureToolState)))
 				{
 					if (Task.SeparateImageFiles)
@@ -173,6 +179,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 				}
 				if (Task.NeedsOsMigration)
 					MigrationProgress.AddStates(typeof(MigrationToolState));
+				if (Task.UseColdMigration)
+					MigrationProgress.AddState(BootConfiguratorToolState.ResetToOriginalBoot);
 
 				Task.Status = MigrationTaskStatus.Running;
 				migrationWorker.RunWorkerAsync();
