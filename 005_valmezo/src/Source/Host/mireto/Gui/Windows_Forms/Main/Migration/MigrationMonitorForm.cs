@@ -6,6 +6,7 @@ using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Tools.MigrationProcess;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Tools.Implementation;
+using BootConfigurator = Dravelin.SharedCore.Tools.Implementation.BootConfigurator;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Process;
 using Dravelin.SharedCore.Utils;
