@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
-using Dravelin.SharedCore.Win32;
 using Dravelin.SharedGui.Common;
 using Dravelin.Valmezo.Client.Gui.Utils;
 

@@ -84,7 +84,7 @@ namespace Dravelin.SharedGui.Forms.Wizard
         /// </summary>
         /// <param name="index">Index of the step in the steps sequence.</param>
         /// <param name="lastIndex">Index of the last step in the steps sequence.</param>
-        internal void InitStepsCounter(int index, int lastIndex)
+        public void InitStepsCounter(int index, int lastIndex)
         {
             this.labelStepsCounter.Text = String.Format("{0} / {1}", index + 1, lastIndex + 1);
         }

@@ -313,7 +313,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 if( disk.ContainsOs && disk.OsInfo.Version != OsVersion.SbsServer2011)
                 {
                     cellMigrate.Activation = Activation.NoEdit;
-                    cellMigrate.ToolTipText = Utils.GuiCommonStrings.GetTooltipString(GetType(), "NotMigratable");
+                    cellMigrate.ToolTipText = GuiCommonStrings.GetTooltipString(GetType(), "NotMigratable");
                     cellResize.Activation = Activation.NoEdit;
                 }
             }

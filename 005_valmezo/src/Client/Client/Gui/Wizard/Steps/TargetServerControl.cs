@@ -4,7 +4,6 @@ using Dravelin.Valmezo.Client.Gui.Misc.Forms;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
 using Dravelin.SharedCore.Application;
-using Dravelin.SharedCore.Color;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Computer.Utils;

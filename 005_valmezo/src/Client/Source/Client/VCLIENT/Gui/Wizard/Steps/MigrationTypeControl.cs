@@ -5,8 +5,6 @@ using System.Text;
 using System.Windows.Forms;
 
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Data;
-using Dravelin.SharedCore.Download;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;

@@ -15,10 +15,7 @@ using Dravelin.Valmezo.Client.Gui.Utils;
 
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
-using Dravelin.SharedCore.Host;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
-using Dravelin.SharedCore.Virtualization.VMware;
-using Dravelin.SharedCore.Virtualization.VMware.Guest.Objects;
 
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
