@@ -208,12 +208,12 @@ namespace Infragistics.Win.UltraWinEditors
         public bool FlatMode { get; set; }
         public bool SupportThemes { get; set; }
 
-        /// <summary>Raised when the check state changes.</summary>
+        /// <summary>Raised when the check state changes, by a click or from code.</summary>
         public event EventHandler CheckedValueChanged;
 
-        protected override void OnCheckStateChanged(EventArgs e)
+        protected override void OnCheckedChanged(EventArgs e)
         {
-            base.OnCheckStateChanged(e);
+            base.OnCheckedChanged(e);
             if (CheckedValueChanged != null)
                 CheckedValueChanged(this, e);
         }
