@@ -159,7 +159,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
         private DifferentTargetStepType differentTargetStep = DifferentTargetStepType.Initial;
 
         //target type
-        public enum TargetTypeCodes { NetworkSharedFolder, ESXServer, XENServer, HostedVM, Computer, SpecificStorage, RinohRescue, SDRescue }
+        public enum TargetTypeCodes { NetworkSharedFolder, ESXServer, XENServer, Computer, SpecificStorage, RinohRescue, SDRescue }
         //migration modes
         public enum TaskScheduleType { Manual, Single, SingleCold, Cutover, ContinuousProtection, DifferentTargetCutover,
             BootConfigure, Collect, ConvertToVMware, HMBImageToVM, Replication, ServicePackRecurrentTask, VMToVM, X2VImageToVM }
