@@ -4,7 +4,6 @@ using Dravelin.Valmezo.Client.Common.Objects.PE;
 using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Common.Objects;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedGui.Forms;
 using Infragistics.Win.UltraWinTree;

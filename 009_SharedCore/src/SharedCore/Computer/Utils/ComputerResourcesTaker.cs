@@ -29,5 +29,23 @@ namespace Dravelin.SharedCore.Computer.Utils
             }
             return computer.HalType;
         }
+
+        /// <summary>
+        /// Detects the version of every OS on the volumes of the computer from the system folder of each,
+        /// and stores it in the volume's <see cref="OsInfo.Version"/>.
+        /// </summary>
+        /// <param name="computer">Computer information.</param>
+        public static void GetOsVersions(InvComputer computer)
+        {
+            foreach (LogicalDisk disk in computer.DisksWithOs)
+            {
+                string systemFolder = PathHelper.ResolveRemotePath(computer,
+                    PathHelper.CombineDiskNameAndPath(disk.Name, disk.OsInfo.WindowsFolder));
+                int osVersion;
+                if (InvProtocol.GetSystemVersion(Encoding.Unicode.GetBytes((systemFolder + "\0").ToCharArray()), out osVersion) != 0)
+                    disk.OsInfo.Version = (OsVersion)osVersion;
+                Log.InfoFormat("OS version of {0} ({1}): {2}", computer.Name, systemFolder, disk.OsInfo.Version);
+            }
+        }
     }
 }

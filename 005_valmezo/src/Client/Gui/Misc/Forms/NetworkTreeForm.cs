@@ -11,7 +11,6 @@ using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Application;
-using Dravelin.SharedCore.Collections;
 
 #endregion
 

@@ -30,6 +30,7 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools.Implementation.ArcInfo;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui.Forms;
+using Dravelin.SharedGui.Interfaces;
 
 #endregion
 
@@ -338,7 +339,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
                 // Add new Task
                 var task = new MigrationTask(MigrationMode.Conversion);
-                task.TaskProfile = taskProfile.Clone(task.TaskProfile);
+                task.TaskProfile = (TaskProfile)taskProfile.Clone();
 
                 task.SourceServer = (InvComputer)invComputer.Clone();
                 if (IsNotStartedBatchTaskExists(task.SourceServer))

@@ -1,4 +1,5 @@
 using Dravelin.SharedCore.Common;
+using Dravelin.SharedCore.Computer.Utils;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools.Implementation.ArcInfo;
 using System;

@@ -13,7 +13,6 @@ using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Computer.Utils;
 using Dravelin.SharedCore.Computer.Events;
-using Dravelin.SharedCore.Data;
 using Dravelin.SharedCore.Net;
 
 using Dravelin.SharedGui.Forms;

@@ -5,13 +5,14 @@ using System.Text.RegularExpressions;
 
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Common;
+using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 
 namespace Dravelin.SharedCore.Computer.Utils
 {
     /// <summary>
-    /// Partitions information and operation helper class.
+    /// Parses the output of the ARC info tool (partitions, IP, RAM, CPU, installed software) into the computer and the task.
     /// </summary>
-    public static class PartitionsHelper
+    public static partial class ArcInfoParser
     {
         #region Static Methods (8)
 
@@ -222,6 +223,50 @@ namespace Dravelin.SharedCore.Computer.Utils
             FilterDisks(computer, arcPaths);
         }
 
+        /// <summary>
+        /// Parse the memory size (RAM=hex megabytes) into the computer and the virtual machine of the task
+        /// </summary>
+        public static void ParseRamInfo(MigrationTask task, InvComputer computer, string arcInfo)
+        {
+            Match match = RamRegex.Match(Regex.Replace(arcInfo, "\r*\n", "\n"));
+            if (match.Success)
+            {
+                computer.RamCount = Convert.ToInt32(match.Groups["size"].Value, 16);
+                task.VmOptions.RamCount = computer.RamCount;
+            }
+        }
+
+        /// <summary>
+        /// Parse the processors count (CPU=count) into the computer and the virtual machine of the task
+        /// </summary>
+        public static void ParseCpuInfo(MigrationTask task, InvComputer computer, string arcInfo)
+        {
+            Match match = CpuRegex.Match(Regex.Replace(arcInfo, "\r*\n", "\n"));
+            if (match.Success)
+            {
+                computer.CpuCount = int.Parse(match.Groups["count"].Value);
+                task.VmOptions.CpuCount = computer.CpuCount;
+            }
+        }
+
+        /// <summary>
+        /// Parse the installed software list (name, uninstall string, hex size in kilobytes; tab separated) into the computer
+        /// </summary>
+        public static void ParseInstalledSoftware(InvComputer computer, string softwareInfo)
+        {
+            computer.InstalledProducts.Clear();
+            foreach (Match match in InstalledSotware.Matches(Regex.Replace(softwareInfo, "\r*\n", "\n")))
+            {
+                InstalledProduct product = new InstalledProduct(match.Groups["productName"].Value);
+                if (match.Groups["productSize"].Success)
+                {
+                    product.EstimatedSize = Convert.ToInt64(match.Groups["productSize"].Value.Trim(), 16);
+                }
+                computer.InstalledProducts.Add(product);
+            }
+            computer.InstalledProducts.Sort();
+        }
+
         #endregion Static Methods 
 
         #region Static Fields (12)
@@ -235,6 +280,9 @@ namespace Dravelin.SharedCore.Computer.Utils
         private static Regex PartitionRegex = new Regex(string.Format(@"^(?<arcpath>{0})?=(?<ntpath>{1})=(?<name>[A-Z]:)(?<system>/s)?\[?(?<volumelabel>[^:]*)?:?(?<filesystem>[^:]*)?:?(?<totalsize>[^:]*)?:?(?<freesize>[^\]]*)?\]?=?(?<sysfolder>[^=\n]*)(?<activeos>/a)?=?(?<bootparams>.+)?$",
             ArcPathRegex, NtPathRegex), RegexOptions.Multiline | RegexOptions.Compiled| RegexOptions.IgnorePatternWhitespace);
         private static Regex UniqueIdRegex = new Regex(@"^MachineID=(?<id>.+)$", RegexOptions.Multiline | RegexOptions.Compiled);
+        private static Regex IpRegex = new Regex(@"^IP=(?<mac>[^=]*)=(?<address>[^=]*)=(?<mask>[^=]*)=(?<gateway>[^=/\n]*)(?<dhcp>/d)?$", RegexOptions.Multiline | RegexOptions.Compiled);
+        private static Regex RamRegex = new Regex(@"^RAM=(?<size>[\da-f]+)$", RegexOptions.Multiline | RegexOptions.Compiled | RegexOptions.IgnoreCase);
+        private static Regex CpuRegex = new Regex(@"^CPU=(?<count>\d+)$", RegexOptions.Multiline | RegexOptions.Compiled);
 
         private static readonly Regex HexNumberRegex = new Regex(@"(?<hex>[\da-f]{2})", RegexOptions.IgnoreCase);
         private static Regex InstalledSotware = new Regex(@"^(?<productName>[^\t]*)\t(?<uninstallString>[^\t]*)\t(?<productSize>.+)?$", RegexOptions.Multiline | RegexOptions.Compiled);
