@@ -34,15 +34,15 @@ namespace Dravelin.SharedGui.Forms
         #region Methods
 
         /// <summary>
-        /// Initializes the form: tunes it, initializes its child controls, event handlers and context menu,
+        /// Initializes the form: tunes it, initializes its child controls, context menu and event handlers,
         /// applies the style and translates it.
         /// </summary>
         public void Initialize()
         {
             this.TuneForm();
             this.InitChildControls();
-            this.InitEventHandlers();
             this.InitContextMenu();
+            this.InitEventHandlers();
             this.ApplyStyle();
             this.Translate();
         }

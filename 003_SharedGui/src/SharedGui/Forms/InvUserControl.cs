@@ -24,15 +24,15 @@ namespace Dravelin.SharedGui.Forms
         #region Methods
 
         /// <summary>
-        /// Initializes the control: tunes it, initializes its child controls, event handlers and context menu,
+        /// Initializes the control: tunes it, initializes its child controls, context menu and event handlers,
         /// applies the style and translates it.
         /// </summary>
         public void Initialize()
         {
             this.TuneControl();
             this.InitChildControls();
-            this.InitEventHandlers();
             this.InitContextMenu();
+            this.InitEventHandlers();
             this.ApplyStyle();
             this.Translate();
         }

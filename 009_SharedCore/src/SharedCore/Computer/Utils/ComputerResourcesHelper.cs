@@ -11,7 +11,7 @@ namespace Dravelin.SharedCore.Computer.Utils
     /// <summary>
     /// Reads the resources of a running Windows computer through WMI, with the computer's cached login.
     /// </summary>
-    public static class ComputerResourcesHelper
+    public static partial class ComputerResourcesHelper
     {
         #region Public methods
 
