@@ -277,7 +277,7 @@ namespace Dravelin.SharedCore.Computer.Utils
             RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
         internal static Regex NtPathRegex = new Regex(@"\\Device\\Harddisk(?<disk>\d+)\\Partition(?<partition>\d+)",
             RegexOptions.Compiled | RegexOptions.IgnorePatternWhitespace);
-        private static Regex PartitionRegex = new Regex(string.Format(@"^(?<arcpath>{0})?=(?<ntpath>{1})=(?<name>[A-Z]:)(?<system>/s)?\[?(?<volumelabel>[^:]*)?:?(?<filesystem>[^:]*)?:?(?<totalsize>[^:]*)?:?(?<freesize>[^\]]*)?\]?=?(?<sysfolder>[^=\n]*)(?<activeos>/a)?=?(?<bootparams>.+)?$",
+        private static Regex PartitionRegex = new Regex(string.Format(@"^(?<arcpath>{0})?=(?<ntpath>{1})=(?<name>[A-Z]:)(?<system>/s)?\[?(?<volumelabel>[^:]*)?:?(?<filesystem>[^:]*)?:?(?<totalsize>[^:]*)?:?(?<freesize>[^\]]*)?\]?=?(?<sysfolder>[^=\n/]*)(?<activeos>/a)?=?(?<bootparams>.+)?$",
             ArcPathRegex, NtPathRegex), RegexOptions.Multiline | RegexOptions.Compiled| RegexOptions.IgnorePatternWhitespace);
         private static Regex UniqueIdRegex = new Regex(@"^MachineID=(?<id>.+)$", RegexOptions.Multiline | RegexOptions.Compiled);
         private static Regex IpRegex = new Regex(@"^IP=(?<mac>[^=]*)=(?<address>[^=]*)=(?<mask>[^=]*)=(?<gateway>[^=/\n]*)(?<dhcp>/d)?$", RegexOptions.Multiline | RegexOptions.Compiled);
