@@ -156,7 +156,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
 		public static string PrintMigrationToFile(string fileName, MigrationTaskManager taskManager) {
 			DateTime currentDateTime = DateTime.Now;
 			string currentFileName = taskManager.SaveFileName.Replace("hmb", "xml");
-			string saveFilePath = Path.Combine(InvEnvironment.LocalApplicationDataPath, savePath + @"\" + currentFileName);
+			string saveFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + currentFileName);
 			MigrationTask task = taskManager.Task;
 			if (File.Exists(saveFilePath)) {
 				try {
@@ -259,7 +259,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
 				{
 					report.WriteStartElement("title");
 					{
-						report.WriteAttributeString("product", InvEnvironment.Product);
+						report.WriteAttributeString("product", InvApplication.Product);
 						report.WriteStartElement("name");
 						report.WriteString(Translator.GetString("Xml_ConversionReport"));
 						report.WriteEndElement();
@@ -404,7 +404,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
                 report.WriteEndElement();
 
                 report.WriteStartElement("copyright");
-                report.WriteAttributeString("product", InvEnvironment.Product);
+                report.WriteAttributeString("product", InvApplication.Product);
                 string mascVersion = Assembly.GetExecutingAssembly().GetName().Version.ToString();
                 string majorVersion = mascVersion.Substring(0, mascVersion.IndexOf(".", mascVersion.IndexOf(".") + 1));
                 report.WriteAttributeString("version", majorVersion + " " + Translator.GetString("Xml_Build") + " " + mascVersion);
@@ -459,10 +459,10 @@ namespace Dravelin.Valmezo.Client.Helpers {
 		public static string PrepareHtml(string fileName) {
             lock (fileLocker) {
                 string xmlFileName = fileName.Replace("hmb", "xml");
-                string xmlFilePath = Path.Combine(InvEnvironment.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
+                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
 
-                string xslFilePath = Path.Combine(InvEnvironment.ExecutableDirectory, xslFileName);
-                string xslFilePathOut = Path.Combine(InvEnvironment.LocalApplicationDataPath, xslFileName);
+                string xslFilePath = Path.Combine(InvApplication.ExecutableDirectory, xslFileName);
+                string xslFilePathOut = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
                 XslCompiledTransform xslt = new XslCompiledTransform();
 
                 string xslString = ParseXsl(ReadInputFile(xslFilePath));
@@ -496,13 +496,13 @@ namespace Dravelin.Valmezo.Client.Helpers {
         public static string PrepareHtmlFile(string fileName) {
             lock (fileLocker) {
                 string xmlFileName = fileName.Replace("hmb", "xml");
-                string xmlFilePath = Path.Combine(InvEnvironment.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
+                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
 
                 string htmlFileName = fileName.Replace("hmb", "html");
-                string htmlFilePath = Path.Combine(InvEnvironment.LocalApplicationDataPath, savePath + @"\" + htmlFileName);
+                string htmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + htmlFileName);
 
-                string xslFilePath2 = Path.Combine(InvEnvironment.LocalApplicationDataPath, xslFileName);
-                string xslFilePath = Path.Combine(InvEnvironment.ExecutableDirectory, xslFileName);
+                string xslFilePath2 = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
+                string xslFilePath = Path.Combine(InvApplication.ExecutableDirectory, xslFileName);
 
                 string xslString = ParseXsl(ReadInputFile(xslFilePath));
                 WriteOutputFile(xslFilePath2, xslString);

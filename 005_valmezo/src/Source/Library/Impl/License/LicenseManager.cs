@@ -80,7 +80,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
             }
             
             if (InvProtocol.InitProtocolClient(InvUtility.Human, address, 
-                InvApplication.ProductActivator.SerialNumber, 1, ref protocolSession) == 0)
+                InvApplication.ProductActivator.SerialNumber, 1, out protocolSession) == 0)
                 throw new InvProtocolException("Couldn't connect to license service for current serial.");
 
             Dravelin.SharedCore.License.Containers.LicenseProtocolAskCheckOut ask =

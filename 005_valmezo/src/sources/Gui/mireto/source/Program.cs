@@ -9,23 +9,15 @@ using System.Threading;
 using System.Windows.Forms;
 
 using Dravelin.Valmezo.Client.Common.Exceptions;
-using Dravelin.Valmezo.Client.Common.Services;
 using Dravelin.Valmezo.Client.Gui.Common;
-using Dravelin.Valmezo.Client.Gui.Common.ConfirmationDialog;
 using Dravelin.Valmezo.Client.Gui.Common.Forms;
-using Dravelin.Valmezo.Client.Gui.Common.TextBox;
 using Dravelin.Valmezo.Client.Gui.Main;
 using Dravelin.Valmezo.Client.Gui.Main.License;
 using Dravelin.Valmezo.Client.Helpers;
-using Dravelin.Valmezo.Client.Services;
-using Dravelin.Valmezo.Client.VMware;
-using Dravelin.Valmezo.Client.VMware.Providers;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Management;
 using Dravelin.SharedCore.Net;
-using Dravelin.SharedCore.Scheduler;
 using Dravelin.SharedCore.Security;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation;
@@ -35,11 +27,6 @@ using Dravelin.SharedGui.Common.Drawing;
 using Dravelin.SharedGui.Forms;
 
 
-using Zalvitec.Commands.Remote;
-using Zalvitec.Commands.Remote.Common;
-using Zalvitec.Commands.Remote.Common.Messages.Task;
-using Zalvitec.Commands.Remote.Common.Messages.Task.Event;
-using Zalvitec.Commands.Remote.Common.Messages.Task.Log;
 
 namespace Dravelin.Valmezo.Client
 {
@@ -214,7 +201,7 @@ namespace Dravelin.Valmezo.Client
 
             try
             {
-                Process.Start(Path.Combine(InvEnvironment.ExecutableDirectory, SchedulerProcessName));
+                Process.Start(Path.Combine(InvApplication.ExecutableDirectory, SchedulerProcessName));
             }
             catch (Win32Exception e)
             {

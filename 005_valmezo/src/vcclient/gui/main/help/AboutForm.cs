@@ -39,7 +39,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Help {
 			labelProduct.Text = Translator.GetString("Name");
 			labelAllRightsReserved.Text = Translator.GetString(typeof(AboutForm), "labelAllRightsReserved");
 			labelVersion.Text = Translator.GetString(typeof(AboutForm), "labelVersion").Replace("{version}", System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString());
-			labelCopyright.Text = InvEnvironment.Copyright;
+			labelCopyright.Text = InvApplication.Copyright;
 			labelSerialNumber.Text = Translator.GetString(typeof(AboutForm), "labelSerialNumber");
 			labelMigrationsLeft.Text = Translator.GetString(typeof(AboutForm), "labelMigrationsLeft");
 			labelExpirationDate.Text = Translator.GetString(typeof(AboutForm), "labelExpirationDate");

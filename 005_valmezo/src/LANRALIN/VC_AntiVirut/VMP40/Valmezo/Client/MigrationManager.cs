@@ -31,11 +31,11 @@ namespace Dravelin.Valmezo.Client.Gui.Main
     {
         #region Constants
 
-        private static readonly string SavesFolder = Path.Combine(InvEnvironment.LocalApplicationDataPath, "Saves");
+        private static readonly string SavesFolder = Path.Combine(InvApplication.LocalApplicationDataPath, "Saves");
         private static readonly Regex SaveFileNameRegex = new Regex(@"^(?<id>\d{8})(m|b).hmb", RegexOptions.Compiled);
         private static readonly string StartInfoFile = Path.Combine(SavesFolder, "start.hmb");
         
-        private static readonly string ProductRegistryKey = string.Format(@"Software\{0}\{1}", InvEnvironment.Company, InvEnvironment.Product);
+        private static readonly string ProductRegistryKey = string.Format(@"Software\{0}\{1}", InvApplication.Company, InvApplication.Product);
         private static readonly string TasksFormatRegistryValueName = "TasksFormat";
         private static readonly int CurrentTasksFormat = 1;
 

@@ -78,7 +78,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.License
                 ActivationSettings settings = activationWizard.ActivationSettings;
                 if (settings != null)
                 {
-                    activator.ActivationServiceType = settings.LocalService ? ActType.actServiceType_LocalService : ActType.actServiceType_NetworkService;
+                    activator.ActivationServiceType = (int)(settings.LocalService ? SharedCore.License.ProductActivator.ServiceLocation.Local : SharedCore.License.ProductActivator.ServiceLocation.Remote);
                     activator.ActivationServiceLocation = settings.ServiceLocation;
                 }
             }

@@ -30,7 +30,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 			{
 				if( hostsStorage == null )
 				{
-					string fullFileName = Path.Combine( InvEnvironment.LocalApplicationDataPath, "Settings\\lhosts.hmb" );
+					string fullFileName = Path.Combine( InvApplication.LocalApplicationDataPath, "Settings\\lhosts.hmb" );
 
 					hostsStorage = new LinuxHostsStorage( fullFileName, DataProtectionScope.CurrentUser );
 				}

@@ -70,7 +70,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
         /// </summary>
         protected override short ProductId
         {
-            get { return (short)ProductIds.eMigratePC; }
+            get { return (short)Dravelin.SharedCore.License.Enums.ProductId.Valmezo1_1; }
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
             {
                 // Send GETINFO request to license server
                 string licenseServerLocation = ".";
-                if ( ActivationServiceType == (int)LicenseServiceType.Remote && !string.IsNullOrEmpty(ActivationServiceLocation) )
+                if ( ActivationServiceType == (int)ServiceLocation.Remote && !string.IsNullOrEmpty(ActivationServiceLocation) )
                 {
                     licenseServerLocation = ActivationServiceLocation;
                 }
@@ -140,7 +140,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
                 result.PerSocketCountInitial = licenseInfo1.countersInitial[(int)LicenseCounterType.NumberOfCPU];
                 result.PerSocketCount       = licenseInfo1.counters[(int)LicenseCounterType.NumberOfCPU];
                 result.MegabytesPerMigration = licenseInfo1.parameters[(int)LicenseParameterType.MegabytesPerMachine];
-                result.RestrictionMask = licenseInfo1.RestrictionMask;
+                result.RestrictionMask = (LicenseEnums.LicenseRestrictionMask)licenseInfo1.RestrictionMask;
                 result.SourceSystemsCount = licenseInfo1.sourceSystemsCount;
                 result.RegisteredTo = Encoding.UTF8.GetString(licenseInfo1.registeredTo);
 
@@ -195,7 +195,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
         /// </summary>
         private void MoveOldRemoteSettings()
         {
-            if (ActivationServiceType == (int)LicenseServiceType.Local&& UserSettings.Current.ActivationServiceTypeDeprecated != 100)
+            if (ActivationServiceType == (int)ServiceLocation.Local&& UserSettings.Current.ActivationServiceTypeDeprecated != 100)
             {
                 ActivationServiceType = UserSettings.Current.ActivationServiceTypeDeprecated;
                 UserSettings.Current.ActivationServiceTypeDeprecated = 100;
@@ -219,7 +219,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
             InitConnection();
 
             // Send activation command
-            if (InvProtocol.SendProtocolAsk(protocolSession, (short)LicenseProtocolCommands.GetActivationRequest) == 0)
+            if (InvProtocol.SendProtocolAsk(protocolSession, (short)LicenseServerAskCode.GetActivationRequest) == 0)
             {
                 Log.Error("GetActivationRequest: SendProtocolAsk failed");
                 LicenseServerResponseCode exception = LicenseServerResponseCode.CantConnectToLicenseServer;
@@ -311,7 +311,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
                 }
 
                 // Set license service to remote
-                ActivationServiceType = (int)LicenseServiceType.Remote;
+                ActivationServiceType = (int)ServiceLocation.Remote;
                 ActivationServiceLocation = host;
 
                 // Write serial number to registry
@@ -402,12 +402,12 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
             }
             
             string deviceFilePath = ".";
-            if ( ActivationServiceType == (int)LicenseServiceType.Remote)
+            if ( ActivationServiceType == (int)ServiceLocation.Remote)
             {
                 deviceFilePath = ActivationServiceLocation;
             }
             
-            if (InvProtocol.InitProtocolClient(InvUtility.eMigratePC, deviceFilePath, string.Empty, (int)LicenseProtocol.LicensePortNoDSR, ref protocolSession) == 0)
+            if (InvProtocol.InitProtocolClient(InvUtility.eMigratePC, deviceFilePath, string.Empty, (int)LicenseProtocol.LicensePortNoDSR, out protocolSession) == 0)
             {
                 LicenseServerResponseCode exception = LicenseServerResponseCode.CantConnectToLicenseServer;
                 throw new ProductActivationException(
@@ -532,7 +532,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.License
                 string serviceType = GetRegistryValue(UseUpstreamRegistryValueName, null);
                 if ( string.IsNullOrEmpty(serviceType) )
                 {
-                    return (int)LicenseServiceType.Local;
+                    return (int)ServiceLocation.Local;
                 }
                 return Convert.ToInt32(serviceType);
             }

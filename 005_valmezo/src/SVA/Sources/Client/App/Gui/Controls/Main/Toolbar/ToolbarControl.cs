@@ -9,7 +9,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 
-using Dravelin.Valmezo.Client.Actions;
 using Dravelin.Valmezo.Client.Gui.Utils;
 
 using Dravelin.SharedGui.Common;
