@@ -308,7 +308,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 cellResize.Activation = Activation.NoEdit;
             }
             // MigrateBoot
-            if (InvEnvironment.OsVersion == OsVersion.SbsServer2011)
+            if (InvApplication.OsVersion == OsVersion.SbsServer2011)
             {
                 if( disk.ContainsOs && disk.OsInfo.Version != OsVersion.SbsServer2011)
                 {
