@@ -53,6 +53,7 @@ namespace Dravelin.Valmezo.Client
         static void Main(string[] args)
         {
             Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
 
             LogClientStart();
 
@@ -80,8 +81,6 @@ namespace Dravelin.Valmezo.Client
                 {
                     Helpers.SplashScreenProvider.ShowSplashScreen();
                 }
-
-                Application.SetCompatibleTextRenderingDefault(false);
 
 
                 InvApplication.UserSettings = UserSettings.Current;
