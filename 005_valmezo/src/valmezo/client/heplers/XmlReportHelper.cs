@@ -209,8 +209,8 @@ namespace Dravelin.Valmezo.Client.Helpers {
 								XmlAttribute runStatusErrorAttr = docXml.CreateAttribute("error");
 								runStatusErrorAttr.Value = task.Status == MigrationTaskStatus.Succeeded ? "0" : "1";
 								runStatusNode.Attributes.Append(runStatusErrorAttr);
-								XmlNode runStatusNode_TEXT = docXml.CreateTextNode(Translator.GetString(typeof(MigrationTaskStatus).Name + "_" + task.Status.ToString()));
-								runStatusNode.AppendChild(runStatusNode_TEXT);
+								XmlNode runStatusText = docXml.CreateTextNode(Translator.GetString(typeof(MigrationTaskStatus).Name + "_" + task.Status.ToString()));
+								runStatusNode.AppendChild(runStatusText);
 								runNode.AppendChild(runStatusNode);
 							}
 							runStatusNode = docXml.CreateElement("start");

@@ -6,10 +6,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Capture
         Running,
         ApplyingChanges,
         Resizing,
-        WaitingForClient,
-        Unknown = 0,
-        CaptureParameters,
-        CaptureRegistry,
-        CaptureVssWriters
+        WaitingForClient
     }
 }
