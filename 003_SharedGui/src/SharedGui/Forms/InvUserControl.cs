@@ -24,13 +24,13 @@ namespace Dravelin.SharedGui.Forms
         #region Methods
 
         /// <summary>
-        /// Initializes the control: tunes it, initializes its child controls, event handlers and context menu,
-        /// applies the style and translates it.
+        /// Initializes the control: initializes its child controls, tunes it (child controls included), initializes
+        /// its event handlers and context menu, applies the style and translates it.
         /// </summary>
         public void Initialize()
         {
-            this.TuneControl();
             this.InitChildControls();
+            this.TuneControl();
             this.InitEventHandlers();
             this.InitContextMenu();
             this.ApplyStyle();
