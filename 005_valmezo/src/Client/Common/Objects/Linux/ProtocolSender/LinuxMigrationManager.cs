@@ -5,7 +5,6 @@ using System.Net;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.VirtualMachineConfiguration;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Devices;
-using Dravelin.SharedCore.VirtualDatacenterProxy;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 
@@ -14,7 +13,6 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
     using Dravelin.SharedCore.Common;
     using Dravelin.SharedCore.VirtualMachineConfiguration;
     using Dravelin.SharedCore.VirtualMachineConfiguration.Devices;
-    using Dravelin.SharedCore.VirtualDatacenterProxy;
     using Dravelin.SharedCore.Tools;
     using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
     using System.Net.Sockets;

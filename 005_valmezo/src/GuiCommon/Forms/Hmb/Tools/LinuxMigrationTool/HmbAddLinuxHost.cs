@@ -1,9 +1,6 @@
 using System;
 using System.Text;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedCore.Interaction;
-using Dravelin.Valmezo.Client.Gui.Common.Objects;
-using Dravelin.Valmezo.Client.Gui.Common.Interfaces;
 
 namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 {

@@ -513,6 +513,34 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 		protected virtual void CleanupConversion(MigrationTaskStatus status)
 		{
 		}
+
+		/// <summary>
+		/// Loads the driver that mounts the captured image, before the systems of the image are migrated.
+		/// </summary>
+		protected virtual void LoadDriver()
+		{
+		}
+
+		/// <summary>
+		/// Mounts the captured image.
+		/// </summary>
+		protected virtual void MountImage()
+		{
+		}
+
+		/// <summary>
+		/// Unmounts the captured image.
+		/// </summary>
+		protected virtual void UnmountImage()
+		{
+		}
+
+		/// <summary>
+		/// Unloads the driver that has mounted the captured image.
+		/// </summary>
+		protected virtual void UnloadDriver()
+		{
+		}
 		#endregion
 	}
 }

@@ -10,23 +10,14 @@ using System.Text.RegularExpressions;
 
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Common.Exceptions;
 using Dravelin.SharedCore.Computer;
-using Dravelin.SharedCore.Exchange;
-using Dravelin.SharedCore.Guest;
 using Dravelin.SharedCore.Linux;
-using Dravelin.SharedCore.Management;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Security;
-using Dravelin.SharedCore.SharePoint;
-using Dravelin.SharedCore.SQLServer;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation.Capture;
-using Dravelin.SharedCore.Tools.Implementation.Extraction.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.VirtualMachineConfiguration.Devices;
-using Dravelin.SharedCore.VMwarePlayer;
-using Dravelin.SharedCore.WSearch;
 using Dravelin.Valmezo.Client.Common.Objects.Linux;
 using Zalvitec.Commands;
 
@@ -145,7 +136,8 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
         public void CaptureDisks()
         {
             #region uic
-            Task.EsxServer.VaAddress = "192.168.5.63";
+            // The development appliance: the setting VALMEZO_LINUX_VA_ADDRESS names it (this machine by default).
+            Task.EsxServer.VaAddress = Environment.GetEnvironmentVariable("VALMEZO_LINUX_VA_ADDRESS") ?? "127.0.0.1";
             Task.EsxServer.VaVmName = "P2V Linux Development VM (RHEL 5.0)";
             #endregion
             // ###################### start protocol ##################

@@ -10,10 +10,10 @@ using System.Text;
 
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Host;
 using Dravelin.SharedCore.Linux;
 using Dravelin.SharedCore.Security;
 using Dravelin.SharedCore.Serialization;
+using SerializationException = System.Runtime.Serialization.SerializationException;
 
 #endregion
 
@@ -30,7 +30,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 			{
 				if( hostsStorage == null )
 				{
-					string fullFileName = Path.Combine( InvEnvironment.LocalApplicationDataPath, "Settings\\lhosts.hmb" );
+					string fullFileName = Path.Combine( InvApplication.LocalApplicationDataPath, "Settings\\lhosts.hmb" );
 
 					hostsStorage = new LinuxHostsStorage( fullFileName, DataProtectionScope.CurrentUser );
 				}
