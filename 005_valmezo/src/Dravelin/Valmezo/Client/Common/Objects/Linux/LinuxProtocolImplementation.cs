@@ -85,9 +85,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                 throw new InvException("Cannot create output message");
             }
             session.LastCmdType = XmlCmdType.Noninitialized;
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -125,9 +125,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (Close)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -169,9 +169,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (ReserveVd)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -213,9 +213,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (ReleaseVd)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -249,9 +249,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (StartGrab)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -286,9 +286,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (GrabCompleted)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -322,9 +322,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (Startprocessing)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -617,9 +617,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                 throw new InvException("Session " + sid + " not found (ReserveVd)");
             }
             session.LastCmdType = XmlCmdType.Noninitialized;
+            session.Locker.Reset();
             session.NetStream.Write(Encoding.ASCII.GetBytes(messageText), 0, Encoding.ASCII.GetByteCount(messageText));
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
@@ -749,9 +749,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             {
                 throw new InvException("Cannot create output message (ReserveVd)");
             }
+            session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.Reset();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
             {
