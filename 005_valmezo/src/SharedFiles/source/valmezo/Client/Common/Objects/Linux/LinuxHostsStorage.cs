@@ -10,10 +10,10 @@ using System.Text;
 
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Common;
-using Dravelin.SharedCore.Host;
 using Dravelin.SharedCore.Linux;
 using Dravelin.SharedCore.Security;
 using Dravelin.SharedCore.Serialization;
+using SerializationException = System.Runtime.Serialization.SerializationException;
 
 #endregion
 
