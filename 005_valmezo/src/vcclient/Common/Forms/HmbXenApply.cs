@@ -18,6 +18,8 @@ using Zalvitec.Commands;
 
 namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 {
+    using Common = Dravelin.SharedCore.Common;
+
     public class HmbXenApply : InvForm
     {
         #region Designer vars

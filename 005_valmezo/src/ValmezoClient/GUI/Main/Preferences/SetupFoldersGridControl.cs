@@ -9,11 +9,13 @@ using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
+using Dravelin.SharedCore.Computer.Attributes;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.Application;
 using Infragistics.Win;
 using Dravelin.Valmezo.Client.Gui.Misc.Forms;
 using System.IO;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 {
@@ -127,6 +129,18 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         #endregion
 
         #region Value Helpers
+        /// <summary>
+        /// Returns the number of the latest service pack of the specified operating system.
+        /// </summary>
+        /// <param name="osVersion">Operating system</param>
+        /// <returns>Number read from the <see cref="LatestSpAttribute"/> of the value, 0 without one</returns>
+        private int GetLatestSpNumber(OsVersion osVersion)
+        {
+            object[] attributes = osVersion.GetType().GetField(osVersion.ToString())
+                .GetCustomAttributes(typeof(LatestSpAttribute), false);
+            return (attributes != null && attributes.Length > 0) ? ((LatestSpAttribute)attributes[0]).Number : 0;
+        }
+
         /// <summary>
         /// Returns a list of the service pack values that should be used by the specified row.
         /// </summary>

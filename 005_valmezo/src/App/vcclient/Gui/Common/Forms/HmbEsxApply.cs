@@ -658,7 +658,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             LicenseManager licenseManager = new LicenseManager(
                 "", si.UniqueId, LicenseEnums.LicenseOperation.CheckSocket);
             licenseManager.CpuCount = (byte)this.si.CpuCount;
-            List<LicenseManager> licenseManagers = CreateLicenseManagers(ServerStorage.Servers);
+            List<LicenseManager> licenseManagers = CreateLicenseManagers(ServerStorageManager.ServerStorage.Servers);
 
             try
             {

@@ -5,8 +5,6 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
     using Dravelin.SharedCore.Esx;
     using Dravelin.SharedCore.Xen;
     using Dravelin.SharedGui.Forms;
-    using Dravelin.SharedCore.Tasks;
-    using Dravelin.SharedCore.LicenseManagement;
     using Dravelin.SharedGui.Forms.Specialized.Preferences;
     using Dravelin.SharedCore.Application;
     using Microsoft.Win32;

@@ -1,11 +1,9 @@
 using System.Drawing;
-using Dravelin.Valmezo.Client.Common.Commands;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedGui.Forms;
-using Dravelin.Valmezo.Client.Gui.Main.SelectGrid;
 
 namespace Dravelin.Valmezo.Client.Gui.Misc.Controls {
     class XenApplyProgressGridControl : InvGrid {

@@ -6,18 +6,13 @@ using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Dravelin.Valmezo.Client.Tools.Implements;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
-using Dravelin.Valmezo.Client.Tools.Interfaces;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Esx;
-using Dravelin.SharedCore.Uvp;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Forms.Specialized;
 using Dravelin.SharedGui.Forms.Specialized.Tips;
 using Dravelin.SharedCore.Xen;
-using Dravelin.Valmezo.Client.Tools.Implements.Xen;
-using Dravelin.Valmezo.Client.Tools.Interfaces.Esx;
-using Dravelin.Valmezo.Client.Gui.Common.Wizards;
 using Dravelin.Valmezo.Client.Gui.Common;
 
 
