@@ -18,7 +18,6 @@ using Dravelin.SharedCore.Utils;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Common.Background.Tasks;
 using Dravelin.SharedGui.Forms;
-using Dravelin.Zalvitec.Commands.Tasks;
 using Microsoft.Win32;
 
 using Infragistics.Win.UltraWinEditors;
@@ -349,7 +348,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             textNotes.Text = vmOptions.Notes;
 			checkCreateCD.Checked = vmOptions.CreateCD;
 			
-			if (targetType == MigrationTask.TargetTypeCodes.HostedVM)
+			if (targetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				checkCreateFloppy.Enabled = false;
 				checkCreateFloppy.Checked = false;
@@ -361,7 +360,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
 			// Network settings
 			ResetNicsControls();
-			if (targetType == MigrationTask.TargetTypeCodes.ESXServer || targetType == MigrationTask.TargetTypeCodes.HostedVM)
+			if (targetType == MigrationTask.TargetTypeCodes.ESXServer || targetType == MigrationTask.TargetTypeCodes.XENServer)
 			{
 				SetNetworkSelectors(targetType, serverInfo, ref vSwitches);
 			}

@@ -5,7 +5,6 @@ using Dravelin.Valmezo.Client.Gui.Misc.Forms;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 using Dravelin.Valmezo.Client.Gui.Main.Preferences;
-using Dravelin.Valmezo.Shared;
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Security;
@@ -347,7 +346,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
                     {
                         supportedAdapters.Add(AdapterType.AMDPCNetII);
                     }
-                    else if (ld.OsInfo.OsArchitecture == OsArch._64Architecture)
+                    else if (ld.OsInfo.OsArchitecture == OsArchitecture.x64)
                     {
                         supportedAdapters.Add(AdapterType.IntelPro1000);
                     }
