@@ -269,7 +269,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                         var checker = new TaskChecker(task, this);
                         if (checker.CheckTask(true))
                         {
-                            TaskControl control = MigrationManager.Current.AddTask(task, true);
+                            MigrationTaskManager control = MigrationManager.Current.AddTask(task, true);
                             ((MainForm)Program.mainForm).GetBatchMigrationToolControl.AddTaskControl(control);
                         }
                     }

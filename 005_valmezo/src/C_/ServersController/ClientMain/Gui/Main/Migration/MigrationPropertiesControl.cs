@@ -424,10 +424,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             comboBoxESXList.ValueChanged += new EventHandler(this.OnESXChanged);
 			comboBoxESXList.BeforeDropDown += new CancelEventHandler(this.onESXClick);
 
-			this.bannerSourceServer.DragOver += this.OnServerDragOver;
+			this.bannerSourceServer.DragOver += OnServerDragOver;
 			this.bannerSourceServer.DragDrop += this.OnServerDragDrop;
 
-			this.bannerTargetServer.DragOver += this.OnServerDragOver;
+			this.bannerTargetServer.DragOver += OnServerDragOver;
 			this.bannerTargetServer.DragDrop += this.OnServerDragDrop;
 			buttonApplyTaskProfile.Click += OnButtonApplyTaskProfileClick;
 			comboBoxTaskProfiles.SelectionChanged += OnComboBoxTaskProfilesSelectionChanged;
@@ -650,7 +650,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			else
 			{
 				// unhandled error
-				if (e.Error is Common.Exceptions.HmbException)
+				if (e.Error is Dravelin.Valmezo.Client.Common.Exceptions.HmbException)
 				{
 					InvMessageBox.ShowError(this, e.Error.Message);
 				}
@@ -1088,7 +1088,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			TaskProfile taskProfile = comboBoxTaskProfiles.SelectedItem.DataValue as TaskProfile;
 			if (taskProfile != null)
 			{
-				task.TaskProfile = taskProfile.Clone(task.TaskProfile);
+				task.TaskProfile = (TaskProfile)taskProfile.Clone();
 				TaskProfileChecker.CheckProfile(task);
 				Dravelin.SharedGui.Forms.Specialized.Tips.TipForm.ShowTip("ConversionProfileWasApplied");
 			}

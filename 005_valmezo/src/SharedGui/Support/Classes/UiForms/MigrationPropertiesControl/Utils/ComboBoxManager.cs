@@ -11,7 +11,6 @@ using Infragistics.Win;
 using Dravelin.SharedCore.Xen;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
-using static Dravelin.SharedCore.Esx.ServerStorageManager;
 
 namespace Dravelin.Valmezo.Client.Gui.Utils
 {
@@ -136,13 +135,13 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateESXCombo(InvComboBox comboBoxESXList, VmType targetVmType)
         {
             comboBoxESXList.Items.Clear();
-            ServerStorage.Load();
+            ServerStorageManager.ServerStorage.Load();
             string text;
             if (targetVmType == VmType.Vmware55)
             {
-                for (int i = 0; i < ServerStorage.Servers.Count; ++i)
+                for (int i = 0; i < ServerStorageManager.ServerStorage.Servers.Count; ++i)
                 {
-                    ServerInfo server = ServerStorage.Servers[i];
+                    ServerInfo server = ServerStorageManager.ServerStorage.Servers[i];
                     if ((server is XenServerInfo))
                     {
                         continue;
@@ -153,9 +152,9 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             }
             if (targetVmType == VmType.XENSERVER59)
             {
-                for (int i = 0; i < ServerStorage.Servers.Count; ++i)
+                for (int i = 0; i < ServerStorageManager.ServerStorage.Servers.Count; ++i)
                 {
-                    ServerInfo server = ServerStorage.Servers[i];
+                    ServerInfo server = ServerStorageManager.ServerStorage.Servers[i];
                     if ((server is XenServerInfo))
                     {
                         text = server.Name + " (" + server.Address + ")";
@@ -178,10 +177,10 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             text = Translator.GetString(typeof(MigrationPropertiesControl), "textNetworkSharedFolder");
             comboBoxTargetServerList.Items.Add(text);
 
-            ServerStorage.Load();
-            for (int i = 0; i < ServerStorage.Servers.Count; ++i)
+            ServerStorageManager.ServerStorage.Load();
+            for (int i = 0; i < ServerStorageManager.ServerStorage.Servers.Count; ++i)
             {
-                ServerInfo server = ServerStorage.Servers[i];
+                ServerInfo server = ServerStorageManager.ServerStorage.Servers[i];
                 text = server.Name + " (" + server.Address + ")";
                 comboBoxTargetServerList.Items.Add(text);
             }

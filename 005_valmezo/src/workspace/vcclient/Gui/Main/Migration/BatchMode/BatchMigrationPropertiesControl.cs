@@ -372,7 +372,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 				}
 			}
 			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof(MigrationTask.TaskScheduleType), allowedItems);
-			if (data.SourceServer != null && data.SourceServer.CurrentOs != null && data.SourceServer.CurrentOs.Version == Computer.OsVersion.Esx)
+			if (data.SourceServer != null && data.SourceServer.CurrentOs != null && data.SourceServer.CurrentOs.Version == SharedCore.Computer.OsVersion.Esx)
 			{
 				comboBoxScheduleType.Value = MigrationTask.TaskScheduleType.ColdMigration;
 				comboBoxScheduleType.Active = false;
