@@ -7,7 +7,6 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedGui;
 using Dravelin.SharedGui.Forms;
-using Dravelin.SharedCore.Net.CIFS;
 
 namespace Dravelin.Valmezo.Client.Gui.Main.Migration {
     internal class MigrationToolControl : InvUserControl {

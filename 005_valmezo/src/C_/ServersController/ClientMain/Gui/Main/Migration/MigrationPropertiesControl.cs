@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinEditors;
 using Dravelin.Valmezo.Client.Common.Objects.PE;
 using Dravelin.Valmezo.Client.Gui.Misc.Forms;
-using Dravelin.Valmezo.Client.Gui.Misc.Utils;
 using Dravelin.Valmezo.Client.Gui.Main.Preferences;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Helpers;

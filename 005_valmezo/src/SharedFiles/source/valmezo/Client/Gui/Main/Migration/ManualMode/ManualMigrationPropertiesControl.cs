@@ -15,7 +15,6 @@ using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 
 using Dravelin.SharedCore.Common;
 using Dravelin.SharedCore.Computer;
-using Dravelin.SharedCore.Lang;
 using Dravelin.SharedCore.Tools;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 
