@@ -40,7 +40,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateAdapterCombo(InvComboBox comboAdapterType, VmType targetVmType)
         {
             AdapterType prevAdapterType = comboAdapterType.Value != null ?
-                (AdapterType)comboAdapterType.Value : AdapterType.lsiLogic;
+                (AdapterType)comboAdapterType.Value : AdapterType.Lsi;
 
             comboAdapterType.Items.Clear();
 
@@ -73,7 +73,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateAdapterCombo(InvComboBox comboAdapterType, VmType targetVmType, List<AdapterType> exclude)
         {
             AdapterType prevAdapterType = comboAdapterType.Value != null ?
-                (AdapterType)comboAdapterType.Value : AdapterType.lsiLogic;
+                (AdapterType)comboAdapterType.Value : AdapterType.Lsi;
 
             comboAdapterType.Items.Clear();
 
@@ -137,7 +137,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             comboBoxESXList.Items.Clear();
             ServerStorageManager.ServerStorage.Load();
             string text;
-            if (targetVmType == VmType.Vmware55)
+            if (targetVmType == VmType.Vmware)
             {
                 for (int i = 0; i < ServerStorageManager.ServerStorage.Servers.Count; ++i)
                 {
@@ -150,7 +150,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                     comboBoxESXList.Items.Add(text);
                 }
             }
-            if (targetVmType == VmType.XENSERVER59)
+            if (targetVmType == VmType.XEN)
             {
                 for (int i = 0; i < ServerStorageManager.ServerStorage.Servers.Count; ++i)
                 {
@@ -162,7 +162,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                     }
                 }
             }
-            if (targetVmType != VmType.XENSERVER59)
+            if (targetVmType != VmType.XEN)
             {
                 text = Translator.GetString(typeof(MigrationPropertiesControl), "textNetworkSharedFolder");
                 comboBoxESXList.Items.Add(text);
