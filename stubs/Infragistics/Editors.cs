@@ -91,6 +91,7 @@ namespace Infragistics.Win.UltraWinEditors
         private readonly ValueListItemsCollection items = new ValueListItemsCollection();
         private Appearance appearance, itemAppearance;
         private DropDownStyle dropDownStyle;
+        private bool syncing;
 
         public UltraComboEditor()
         {
@@ -155,6 +156,8 @@ namespace Infragistics.Win.UltraWinEditors
         private void SyncItems()
         {
             int selected = SelectedIndex;
+            object before = selected >= 0 && selected < base.Items.Count ? base.Items[selected] : null;
+            syncing = true;
             BeginUpdate();
             base.Items.Clear();
             foreach (ValueListItem item in items)
@@ -162,6 +165,10 @@ namespace Infragistics.Win.UltraWinEditors
             EndUpdate();
             if (selected < items.Count)
                 SelectedIndex = selected;
+            syncing = false;
+            // Like the real editor, a new display text or list raises no change unless the selected item changed.
+            if (SelectedItem != before)
+                OnSelectedIndexChanged(EventArgs.Empty);
         }
 
         protected override void OnDropDown(EventArgs e)
@@ -179,6 +186,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
+            if (syncing)
+                return;
             base.OnSelectedIndexChanged(e);
             if (SelectionChanged != null)
                 SelectionChanged(this, e);

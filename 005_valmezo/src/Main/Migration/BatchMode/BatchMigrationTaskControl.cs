@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Dravelin.Valmezo.Client.Gui.Main.License;
-using Dravelin.Valmezo.Client.Gui.Main.Managed_Computer_Item;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Tools.MigrationProcess;
 using Dravelin.Valmezo.Client.Common.Exceptions;
