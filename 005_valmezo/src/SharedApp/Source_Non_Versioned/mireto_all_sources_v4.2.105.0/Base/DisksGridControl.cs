@@ -308,12 +308,12 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 cellResize.Activation = Activation.NoEdit;
             }
             // MigrateBoot
-            if (InvEnvironment.OsVersion == OsVersion.SbsServer2011)
+            if (InvApplication.OsVersion == OsVersion.SbsServer2011)
             {
                 if( disk.ContainsOs && disk.OsInfo.Version != OsVersion.SbsServer2011)
                 {
                     cellMigrate.Activation = Activation.NoEdit;
-                    cellMigrate.ToolTipText = Utils.GuiCommonStrings.GetTooltipString(GetType(), "NotMigratable");
+                    cellMigrate.ToolTipText = GuiCommonStrings.GetTooltipString(GetType(), "NotMigratable");
                     cellResize.Activation = Activation.NoEdit;
                 }
             }
