@@ -14,7 +14,6 @@ using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Forms.Specialized.Tips;
 using Infragistics.Win;
 using Timer = Dravelin.SharedCore.Utils.Timer;
-using BootConfigurator = Dravelin.SharedCore.Tools.Implementation.BootConfigurator;
 
 namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 {
