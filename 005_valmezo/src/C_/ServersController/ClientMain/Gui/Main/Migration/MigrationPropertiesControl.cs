@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinEditors;
 using Dravelin.Valmezo.Client.Common.Objects.PE;
 using Dravelin.Valmezo.Client.Gui.Misc.Forms;
-using Dravelin.Valmezo.Client.Gui.Misc.Utils;
 using Dravelin.Valmezo.Client.Gui.Main.Preferences;
 using Dravelin.Valmezo.Client.Gui.Utils;
 using Dravelin.Valmezo.Client.Helpers;
@@ -424,10 +423,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             comboBoxESXList.ValueChanged += new EventHandler(this.OnESXChanged);
 			comboBoxESXList.BeforeDropDown += new CancelEventHandler(this.onESXClick);
 
-			this.bannerSourceServer.DragOver += this.OnServerDragOver;
+			this.bannerSourceServer.DragOver += OnServerDragOver;
 			this.bannerSourceServer.DragDrop += this.OnServerDragDrop;
 
-			this.bannerTargetServer.DragOver += this.OnServerDragOver;
+			this.bannerTargetServer.DragOver += OnServerDragOver;
 			this.bannerTargetServer.DragDrop += this.OnServerDragDrop;
 			buttonApplyTaskProfile.Click += OnButtonApplyTaskProfileClick;
 			comboBoxTaskProfiles.SelectionChanged += OnComboBoxTaskProfilesSelectionChanged;
@@ -650,7 +649,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			else
 			{
 				// unhandled error
-				if (e.Error is Common.Exceptions.HmbException)
+				if (e.Error is Dravelin.Valmezo.Client.Common.Exceptions.HmbException)
 				{
 					InvMessageBox.ShowError(this, e.Error.Message);
 				}
@@ -1088,7 +1087,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			TaskProfile taskProfile = comboBoxTaskProfiles.SelectedItem.DataValue as TaskProfile;
 			if (taskProfile != null)
 			{
-				task.TaskProfile = taskProfile.Clone(task.TaskProfile);
+				task.TaskProfile = (TaskProfile)taskProfile.Clone();
 				TaskProfileChecker.CheckProfile(task);
 				Dravelin.SharedGui.Forms.Specialized.Tips.TipForm.ShowTip("ConversionProfileWasApplied");
 			}
