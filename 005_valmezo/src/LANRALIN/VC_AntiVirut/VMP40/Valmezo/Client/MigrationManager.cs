@@ -10,7 +10,6 @@ using System.Threading;
 using System.Runtime.Serialization.Formatters.Binary;
 using Dravelin.Valmezo.Client.Common;
 using Dravelin.Valmezo.Client.Common.Exceptions;
-using Dravelin.Valmezo.Client.Gui.Main.Forms;
 using Dravelin.Valmezo.Client.Gui.Main.License;
 using Dravelin.Valmezo.Client.Helpers;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
