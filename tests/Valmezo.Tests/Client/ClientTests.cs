@@ -8,6 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Computer;
+using Dravelin.SharedCore.License;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.Valmezo.Client.Gui.Main;
@@ -50,9 +51,12 @@ namespace Valmezo.Tests.Client
 					shown = Ui.Child<Control>(dialog, "textRichTextBox").Text;
 					return Ui.Click(Ui.Child<Button>(dialog, "exitButton"));
 				});
-				Assert.False((bool)checkActivation.Invoke(null, null));
+				bool started = (bool)checkActivation.Invoke(null, null);
+				ProductActivator activator = InvApplication.ProductActivator;
+				InvApplication.ProductActivator = null;
+				Assert.False(started);
 				Assert.Contains("serial number not found", shown);
-				Assert.IsType<ValmezoActivator>(InvApplication.ProductActivator);
+				Assert.IsType<ValmezoActivator>(activator);
 				Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "MainForm");
 			});
 		}
@@ -122,7 +126,14 @@ namespace Valmezo.Tests.Client
 					notLoaded = Ui.Child<DataGridView>(form, "gridTasks").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[1].Value).ToArray();
 					return Ui.Click(Ui.Child<Button>(form, "buttonOK"));
 				});
-				restarted.LoadTasks();
+				try
+				{
+					restarted.LoadTasks();
+				}
+				finally
+				{
+					InvApplication.ProductActivator = null;
+				}
 
 				Assert.Equal(MigrationTask.TargetTypeCodes.NetworkSharedFolder, Assert.Single(restarted.TaskManagers).Task.TargetType);
 				Assert.Equal(new[] { toEsx.TargetLabel }, notLoaded);

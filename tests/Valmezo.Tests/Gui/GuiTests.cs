@@ -12,7 +12,6 @@ using Dravelin.SharedGui.Common.Background;
 using Dravelin.SharedGui.Forms;
 using Dravelin.SharedGui.Forms.Specialized.Preferences;
 using Dravelin.SharedGui.Forms.Specialized.Activation;
-using Valmezo.Tests.Licence;
 using Xunit;
 
 namespace Valmezo.Tests.Gui
@@ -51,7 +50,7 @@ namespace Valmezo.Tests.Gui
 			File.WriteAllText(response, "response");
 			Ui.Run(() =>
 			{
-				ActivationWizard wizard = new ActivationWizard(new ClientActivator());
+				ActivationWizard wizard = new ActivationWizard(new Dravelin.Valmezo.Client.Tools.Implements.License.ValmezoActivator());
 				Form form = null;
 				string error = null, question = null;
 				Ui.Play(
@@ -63,7 +62,7 @@ namespace Valmezo.Tests.Gui
 					() => form.Visible && Ui.Click(Ui.Child<Button>(form, "buttonCancel")),
 					() => (question = Ui.Text(Ui.Find("InvMessageBoxForm"))) != null && Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.Yes));
 				Assert.Equal(DialogResult.Cancel, wizard.Run());
-				Assert.Contains("SerialNumberNotFound", error);
+				Assert.Contains("serial number not found", error);
 				Assert.NotEmpty(question);
 			});
 		}

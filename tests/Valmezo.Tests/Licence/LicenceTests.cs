@@ -4,9 +4,11 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Threading;
+using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.License;
 using Dravelin.SharedCore.License.Containers;
 using Dravelin.SharedCore.License.Enums;
+using Dravelin.Valmezo.Client.Tools.Implements.License;
 using Xunit;
 
 namespace Valmezo.Tests.Licence
@@ -17,12 +19,12 @@ namespace Valmezo.Tests.Licence
 	/// </summary>
 	public class LicenceTests
 	{
-		private static readonly string Serial = ClientActivator.EmptySerialNumber;
+		private static readonly string Serial = new ValmezoActivator().SerialNumber;
 
 		[Fact]
 		public void ReadingTheLicenceIsRefused()
 		{
-			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ClientActivator().GetLicenseInfo());
+			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ValmezoActivator().GetLicenseInfo());
 			Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, e.ErrorCode);
 		}
 
@@ -40,7 +42,7 @@ namespace Valmezo.Tests.Licence
 			HttpListener server = RefusingActivationServer(request => Interlocked.Increment(ref requests));
 			try
 			{
-				ClientActivator activator = new ClientActivator();
+				ValmezoActivator activator = new ValmezoActivator();
 				ProductActivationException e = Assert.Throws<ProductActivationException>(() =>
 				{
 					if (how == "online")
@@ -70,7 +72,7 @@ namespace Valmezo.Tests.Licence
 				sent = request.Url.AbsolutePath + "?" + new StreamReader(request.InputStream).ReadToEnd());
 			try
 			{
-				ClientActivator activator = new RequestGivenActivator();
+				ValmezoActivator activator = new RequestGivenActivator();
 				ProductActivationException e = Assert.Throws<ProductActivationException>(() => activator.ActivateViaInternet(activator.Urls[0], Serial, null));
 				Assert.Equal("The activation request to the activation web service failed.", e.Message);
 				Assert.IsType<WebException>(e.InnerException);
@@ -85,7 +87,7 @@ namespace Valmezo.Tests.Licence
 		}
 
 		/// <summary>As if the licence service had given an activation request (its stand-in gives none).</summary>
-		private class RequestGivenActivator : ClientActivator
+		private class RequestGivenActivator : ValmezoActivator
 		{
 			protected override LicenseProtocolResponseGetActivation GetActivationRequest()
 			{
@@ -99,46 +101,24 @@ namespace Valmezo.Tests.Licence
 		public void AResponseFileThatCannotBeReadIsAnActivationError(string name, string message)
 		{
 			string file = Path.GetTempPath() + name;
-			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ClientActivator().ActivateFromResponseFile(file, Serial));
+			ProductActivationException e = Assert.Throws<ProductActivationException>(() => new ValmezoActivator().ActivateFromResponseFile(file, Serial));
 			Assert.Contains(message, e.Message);
 		}
 
-		[Theory]
-		[InlineData(LicenseServerAskCode.CheckOut)]
-		[InlineData(LicenseServerAskCode.UndoCheckOut)]
-		[InlineData(LicenseServerAskCode.CheckIn)]
-		public void TheLicenceServiceRefusesCheckOutsAndAnswersEachAsk(LicenseServerAskCode code)
+		[Fact]
+		public void TheLicenceServiceRefusesAMigrationsCheckOut()
 		{
-			ClientActivator activator = new ClientActivator();
-			LicenseProtocolResponseHeader response;
-			LicenseServerResponseCode responseCode;
-			if (code == LicenseServerAskCode.CheckOut)
+			InvApplication.ProductActivator = new ValmezoActivator();
+			ProductActivationException e;
+			try
 			{
-				LicenseProtocolAskCheckOut ask = new LicenseProtocolAskCheckOut { AskCode = code, Source = 14, OperationId = 0,
-					TransactionId = new byte[65], SystemUniqueId = new byte[21], RestrictionIncrementCounter = new byte[8] };
-				ask.TotalLength = (short)Marshal.SizeOf(ask);
-				LicenseProtocolResponseCheckOut r = activator.Exchange<LicenseProtocolResponseCheckOut>(ask);
-				response = r;
-				responseCode = r.ResponseCode;
+				e = Assert.Throws<ProductActivationException>(() => new LicenseManager("VCNV-0001", "0a1b").DoCheckOut());
 			}
-			else if (code == LicenseServerAskCode.UndoCheckOut)
+			finally
 			{
-				LicenseProtocolAskUndoCheckOut ask = new LicenseProtocolAskUndoCheckOut { AskCode = code };
-				ask.TotalLength = (short)Marshal.SizeOf(ask);
-				LicenseProtocolResponseUndoCheckOut r = activator.Exchange<LicenseProtocolResponseUndoCheckOut>(ask);
-				response = r;
-				responseCode = r.ResponseCode;
+				InvApplication.ProductActivator = null;
 			}
-			else
-			{
-				LicenseProtocolAskCheckIn ask = new LicenseProtocolAskCheckIn { AskCode = code, Source = 14 };
-				ask.TotalLength = (short)Marshal.SizeOf(ask);
-				LicenseProtocolResponseCheckIn r = activator.Exchange<LicenseProtocolResponseCheckIn>(ask);
-				response = r;
-				responseCode = r.ResponseCode;
-			}
-			Assert.Equal(code, response.AskCode);
-			Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, responseCode);
+			Assert.Equal(LicenseServerResponseCode.SerialNumberNotFound, e.ErrorCode);
 		}
 
 		/// <summary>

@@ -129,7 +129,7 @@ namespace Valmezo.Tests.Tools
 		[Fact]
 		public void LicenceServiceRefusesAndNoToolRuns()
 		{
-			InvApplication.ProductActivator = new Licence.ClientActivator();
+			InvApplication.ProductActivator = new Dravelin.Valmezo.Client.Tools.Implements.License.ValmezoActivator();
 			try
 			{
 				TaskManager manager = new TaskManager(NewTask(false));
