@@ -62,6 +62,59 @@ namespace Valmezo.Tests.Client
 		}
 
 		[Fact]
+		public void TheMainWindowOpensBehindTheGateItsToolbarAddsAndCancelsANewTaskAndItsTreeShowsAPeHost()
+		{
+			Ui.Run(() =>
+			{
+				InvApplication.ProductActivator = new ValmezoActivator();
+				UserSettings.Current.ShowTips = false;
+				InvApplication.UserSettings = UserSettings.Current;
+				try
+				{
+					using (MainForm form = new MainForm(false, DateTime.Now))
+					{
+						Dravelin.Valmezo.Client.Program.mainForm = form;
+						form.Show();
+						ToolStrip toolbar = form.Controls.Find("Toolbar", true).OfType<ToolStrip>().Single();
+						Func<string, ToolStripItem> tool = name => toolbar.Items.Cast<ToolStripItem>().Single(i => i.Name == name);
+						Func<int> tasks = () => form.Controls.Find("panelTasks", true).Single().Controls.Count;
+						int saved = tasks();
+
+						tool("New task").PerformClick();
+						Assert.Equal(saved + 1, tasks());
+						Assert.True(tool("Cancel task").Enabled);
+						Assert.False(tool("New task").Enabled);
+						string asked = null;
+						Ui.Play(() => (asked = Ui.Text(Ui.Find("InvMessageBoxForm"))) != null && Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.Yes));
+						tool("Cancel task").PerformClick();
+						Assert.Equal("Do you want to cancel the task?", asked);
+						Assert.Equal(saved, tasks());
+						Assert.True(tool("New task").Enabled);
+
+						// a Windows PE host announces itself to the network browser's tree
+						using (UdpClient udp = new UdpClient())
+						{
+							byte[] message = Encoding.ASCII.GetBytes("dravelinMonitor:MINWINPC:4C4C4544");
+							udp.Send(message, message.Length, new IPEndPoint(IPAddress.Loopback, 26966));
+						}
+						TreeView tree = form.Controls.Find("treeNetworkBrowser", true).OfType<TreeView>().First();
+						DateTime until = DateTime.Now.AddSeconds(20);
+						while (DateTime.Now < until && !tree.Nodes.Cast<TreeNode>().Any(n => n.Nodes.Count > 0))
+							Application.DoEvents();
+						Assert.Equal("127.0.0.1", tree.Nodes.Cast<TreeNode>().Single(n => n.Nodes.Count > 0).Nodes[0].Text);
+						form.Close();
+					}
+				}
+				finally
+				{
+					Dravelin.Valmezo.Client.Program.mainForm = null;
+					InvApplication.ProductActivator = null;
+					InvApplication.UserSettings = null;
+				}
+			});
+		}
+
+		[Fact]
 		public void TheSetupFoldersGridShowsItsFoldersAndSavesTheCellTheUserEditsToAFolderThatIsThere()
 		{
 			string xp = Directory.CreateDirectory(Path.Combine(TestApplication.Root, "xp")).FullName;
@@ -137,32 +190,6 @@ namespace Valmezo.Tests.Client
 
 				Assert.Equal(MigrationTask.TargetTypeCodes.NetworkSharedFolder, Assert.Single(restarted.TaskManagers).Task.TargetType);
 				Assert.Equal(new[] { toEsx.TargetLabel }, notLoaded);
-			});
-		}
-
-		[Fact]
-		public void TheNetworkTreeShowsAWindowsPeHostThatAnnouncesItself()
-		{
-			Ui.Run(() =>
-			{
-				using (Form form = new Form())
-				{
-					NetworkTreeControl tree = new NetworkTreeControl { Dock = DockStyle.Fill };
-					form.Controls.Add(tree);
-					form.Show();
-					tree.Initialize();
-					using (UdpClient udp = new UdpClient())
-					{
-						byte[] message = Encoding.ASCII.GetBytes("dravelinMonitor:MINWINPC:4C4C4544");
-						udp.Send(message, message.Length, new IPEndPoint(IPAddress.Loopback, 26966));
-					}
-					TreeView view = tree.Controls.Find("treeNetworkBrowser", true).OfType<TreeView>().Single();
-					DateTime until = DateTime.Now.AddSeconds(20);
-					while (DateTime.Now < until && !view.Nodes.Cast<TreeNode>().Any(n => n.Nodes.Count > 0))
-						Application.DoEvents();
-					TreeNode pe = view.Nodes.Cast<TreeNode>().Single(n => n.Nodes.Count > 0);
-					Assert.Equal("127.0.0.1", pe.Nodes[0].Text);
-				}
 			});
 		}
 

@@ -478,7 +478,9 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Toolbar {
                 if (value != this.migrationMode)
                 {
                     this.migrationMode = value;
-                    this.TranslateToolWizard();
+                    // the designer sets the mode before Initialize makes the tools; Translate translates it then
+                    if (this.toolWizard != null)
+                        this.TranslateToolWizard();
                 }
             }
         }
