@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -23,9 +24,9 @@ using Xunit;
 namespace Valmezo.Tests.Client
 {
 	/// <summary>
-	/// The client (vcclient) as its program joins it, under an X display: the licence gate at start-up, the task
-	/// list's saved tasks, and the grid, tree and list view of the preferences, the network browser and the advanced
-	/// task properties.
+	/// The client (vcclient) as its program joins it, under an X display: the licence gate at start-up, the main
+	/// window behind it (its task buttons, new-task wizard and network tree), saved batch tasks, the setup folders
+	/// grid of the preferences and the uninstall list of the advanced task properties.
 	/// </summary>
 	[Collection("Gui")]
 	public class ClientTests
@@ -90,6 +91,21 @@ namespace Valmezo.Tests.Client
 						Assert.Equal("Do you want to cancel the task?", asked);
 						Assert.Equal(saved, tasks());
 						Assert.True(tool("New task").Enabled);
+
+						// the new-task wizard walks from its welcome to the source step, and Cancel (after its question) adds no task
+						List<string> steps = new List<string>();
+						Func<Form, bool> step = wizard =>
+						{
+							steps.Add(Ui.Child<Control>(wizard, "panelStep").Controls[0].GetType().Name);
+							return true;
+						};
+						Ui.Play(
+							() => Ui.Find("WizardForm") != null && step(Ui.Find("WizardForm")) && Ui.Click(Ui.Child<Button>(Ui.Find("WizardForm"), "buttonNext")),
+							() => step(Ui.Find("WizardForm")) && Ui.Click(Ui.Child<Button>(Ui.Find("WizardForm"), "buttonCancel")),
+							() => Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.Yes));
+						tool("ToolWizard").PerformClick();
+						Assert.Equal(new[] { "WelcomeControl", "SourceServerControl" }, steps);
+						Assert.Equal(saved, tasks());
 
 						// a Windows PE host announces itself to the network browser's tree
 						using (UdpClient udp = new UdpClient())
