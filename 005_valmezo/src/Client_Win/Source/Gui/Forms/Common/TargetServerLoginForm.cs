@@ -13,19 +13,29 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 	internal class TargetServerLoginForm : InvForm
 	{
 		private System.ComponentModel.IContainer components = null;
-		private InvCheckBox checkUseLogin;
-		private InvLabel labelUserName;
-		private InvTextBox textUserName;
-		private InvLabel labelPassword;
-		private InvTextBox textPassword;
+		protected InvCheckBox checkUseLogin;
+		protected InvLabel labelUserName;
+		protected InvTextBox textUserName;
+		protected InvLabel labelPassword;
+		protected InvTextBox textPassword;
 		private InvButton buttonOK;
 		private InvButton buttonCancel;
 
-		private readonly MigrationTask task;
+		private readonly bool useLogin;
+		private readonly string userName;
+		private readonly string password;
 
 		public TargetServerLoginForm(MigrationTask task)
+			: this(task.UseRemoteLogin, task.RemoteUserName, task.RemotePassword)
 		{
-			this.task = task;
+		}
+
+		/// <summary>Shows the login given: whether it is used, its user name and password.</summary>
+		protected TargetServerLoginForm(bool useLogin, string userName, string password)
+		{
+			this.useLogin = useLogin;
+			this.userName = userName;
+			this.password = password;
 			InitializeComponent();
 			Initialize();
 		}
@@ -142,9 +152,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 
 		protected override void InitChildControls()
 		{
-			checkUseLogin.Checked = task.UseRemoteLogin;
-			textUserName.Text = task.RemoteUserName;
-			textPassword.Text = task.RemotePassword;
+			checkUseLogin.Checked = useLogin;
+			textUserName.Text = userName;
+			textPassword.Text = password;
 			UpdateUI();
 		}
 
@@ -170,7 +180,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 			UpdateUI();
 		}
 
-		private void UpdateUI()
+		protected virtual void UpdateUI()
 		{
 			textUserName.Enabled = checkUseLogin.Checked;
 			textPassword.Enabled = checkUseLogin.Checked;
@@ -183,7 +193,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 			get { return checkUseLogin.Checked; }
 		}
 
-		public string UserName
+		public virtual string UserName
 		{
 			get { return textUserName.Text; }
 		}
