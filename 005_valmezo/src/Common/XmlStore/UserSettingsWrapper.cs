@@ -72,6 +72,7 @@ namespace Dravelin.Valmezo.Client.Common.XmlStore
 			Dravelin.SharedCore.Application.UserSettings.Current.InvisibleTips = InvisibleTips;
 			Dravelin.SharedCore.Application.UserSettings.Current.ShowBalloonTips = ShowBalloonTips;
 			Dravelin.SharedCore.Application.UserSettings.Current.AlwaysAskCredentials = AlwaysAskCredentials;
+			Dravelin.SharedCore.Application.UserSettings.Current.DefaultUserProfile = DefaultUserProfile;
 			Dravelin.SharedCore.Application.UserSettings.Current.MainWindowLocation = MainWindowLocation;
 			Dravelin.SharedCore.Application.UserSettings.Current.MainWindowSize = MainWindowSize;
 			Dravelin.SharedCore.Application.UserSettings.Current.MainWindowState = MainWindowState;
@@ -120,6 +121,7 @@ namespace Dravelin.Valmezo.Client.Common.XmlStore
 			this.InvisibleTips = Dravelin.SharedCore.Application.UserSettings.Current.InvisibleTips;
 			this.ShowBalloonTips = Dravelin.SharedCore.Application.UserSettings.Current.ShowBalloonTips;
 			this.AlwaysAskCredentials = Dravelin.SharedCore.Application.UserSettings.Current.AlwaysAskCredentials;
+			this.DefaultUserProfile = Dravelin.SharedCore.Application.UserSettings.Current.DefaultUserProfile;
 			this.MainWindowLocation = Dravelin.SharedCore.Application.UserSettings.Current.MainWindowLocation;
 			this.MainWindowSize = Dravelin.SharedCore.Application.UserSettings.Current.MainWindowSize;
 			this.MainWindowState = Dravelin.SharedCore.Application.UserSettings.Current.MainWindowState;

@@ -11,7 +11,7 @@ namespace Dravelin.Valmezo.Scheduler
     {
         #region private static readonly fields
         
-        private static readonly string SaveFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zalvitec\\vConverter\\Saves");
+        private static readonly string SaveFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zalvitec", "vConverter", "Saves");
         private static readonly string StartInfoFile = Path.Combine(SaveFolder, "start.hmb");
         private static readonly string ClientProcessName = "vcclient.exe";
         private static readonly int CheckInterval = 30000;

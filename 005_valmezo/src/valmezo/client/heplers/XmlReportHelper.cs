@@ -156,7 +156,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
 		public static string PrintMigrationToFile(string fileName, MigrationTaskManager taskManager) {
 			DateTime currentDateTime = DateTime.Now;
 			string currentFileName = taskManager.SaveFileName.Replace("hmb", "xml");
-			string saveFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + currentFileName);
+			string saveFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath, currentFileName);
 			MigrationTask task = taskManager.Task;
 			if (File.Exists(saveFilePath)) {
 				try {
@@ -401,7 +401,6 @@ namespace Dravelin.Valmezo.Client.Helpers {
                     }
                     report.WriteEndElement();
                 }
-                report.WriteEndElement();
 
                 report.WriteStartElement("copyright");
                 report.WriteAttributeString("product", InvApplication.Product);
@@ -459,7 +458,7 @@ namespace Dravelin.Valmezo.Client.Helpers {
 		public static string PrepareHtml(string fileName) {
             lock (fileLocker) {
                 string xmlFileName = fileName.Replace("hmb", "xml");
-                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
+                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath, xmlFileName);
 
                 string xslFilePath = Path.Combine(InvApplication.ExecutableDirectory, xslFileName);
                 string xslFilePathOut = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
@@ -496,10 +495,10 @@ namespace Dravelin.Valmezo.Client.Helpers {
         public static string PrepareHtmlFile(string fileName) {
             lock (fileLocker) {
                 string xmlFileName = fileName.Replace("hmb", "xml");
-                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + xmlFileName);
+                string xmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath, xmlFileName);
 
                 string htmlFileName = fileName.Replace("hmb", "html");
-                string htmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath + @"\" + htmlFileName);
+                string htmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath, htmlFileName);
 
                 string xslFilePath2 = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
                 string xslFilePath = Path.Combine(InvApplication.ExecutableDirectory, xslFileName);

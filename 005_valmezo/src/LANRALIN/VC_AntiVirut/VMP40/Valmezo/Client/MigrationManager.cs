@@ -532,7 +532,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main
         {
             if (taskManager.SaveFileName == null)
             {
-                taskManager.SaveFileName = string.Format("{0:00000000}{1}.hmb", taskManager.Task.Mode != MigrationMode.Manual ? ++lastId : 0, taskManager.Task.Mode.ToString().Substring(0, 1).ToLower());
+                taskManager.Task.Id = taskManager.Task.Mode != MigrationMode.Manual ? ++lastId : 0;
+                taskManager.SaveFileName = string.Format("{0:00000000}{1}.hmb", taskManager.Task.Id, taskManager.Task.Mode.ToString().Substring(0, 1).ToLower());
             }
             string file = Path.Combine(SavesFolder, taskManager.SaveFileName);
             try
