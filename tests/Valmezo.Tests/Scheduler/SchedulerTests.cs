@@ -3,30 +3,39 @@ using System.CodeDom.Compiler;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
+using Dravelin.Valmezo.Client.Gui.Main;
+using Dravelin.Valmezo.Client.Tools.MigrationProcess;
 using Microsoft.CSharp;
 using Xunit;
 
 namespace Valmezo.Tests.Scheduler
 {
 	/// <summary>
-	/// Runs vcscheduler.exe as a program, from a folder of its own, on a Saves folder of the test's.
-	/// A probe program in place of vcclient.exe records the command line that the scheduler starts it with.
+	/// Runs vcscheduler.exe as a program, from a folder of its own, on the Saves folder of the tests' data folder,
+	/// where the client's MigrationManager saves the tasks. A probe program in place of vcclient.exe records the
+	/// command line that the scheduler starts it with.
 	/// </summary>
 	public class SchedulerTests : IDisposable
 	{
+		static SchedulerTests()
+		{
+			TestApplication.Prepare();
+		}
+
 		private readonly string root = Path.Combine(Path.GetTempPath(), "vcscheduler-" + Guid.NewGuid().ToString("N"));
 
 		private string ProgramFolder { get { return Path.Combine(root, "bin"); } }
-		private string DataFolder { get { return Path.Combine(root, "data"); } }
-		private string SaveFolder { get { return Path.Combine(DataFolder, "Zalvitec\\vConverter\\Saves"); } }
 		private string ProbeOutput { get { return Path.Combine(ProgramFolder, "client-args.txt"); } }
+		/// <summary>A data folder of the test's own, for start tables that the client would not write.</summary>
+		private string OwnDataFolder { get { return Path.Combine(root, "data"); } }
 
 		public SchedulerTests()
 		{
 			Directory.CreateDirectory(ProgramFolder);
-			Directory.CreateDirectory(SaveFolder);
 			string here = AppDomain.CurrentDomain.BaseDirectory;
 			foreach (string name in new[] { "vcscheduler.exe", "SharedCore.dll", "log4net.dll" })
 				File.Copy(Path.Combine(here, name), Path.Combine(ProgramFolder, name));
@@ -42,25 +51,20 @@ namespace Valmezo.Tests.Scheduler
 			Directory.Delete(root, true);
 		}
 
-		private void SaveStartTable(Hashtable table)
+		/// <summary>The Saves folder of the programs whose local application data is <paramref name="dataFolder"/>.</summary>
+		private static string SaveFolder(string dataFolder)
 		{
-			using (FileStream stream = File.Create(Path.Combine(SaveFolder, "start.hmb")))
-				new BinaryFormatter().Serialize(stream, table);
-		}
-
-		private void SaveTask(int index)
-		{
-			File.WriteAllText(Path.Combine(SaveFolder, string.Format("{0:00000000}b.hmb", index)), "task");
+			return Path.Combine(dataFolder, "Zalvitec", "vConverter", "Saves");
 		}
 
 		/// <summary>Runs the scheduler until the probe reports or the time is up; returns the probe's command line, or null.</summary>
-		private string RunScheduler(TimeSpan time)
+		private string RunScheduler(string dataFolder, TimeSpan time)
 		{
 			bool mono = Type.GetType("Mono.Runtime") != null;
 			string exe = Path.Combine(ProgramFolder, "vcscheduler.exe");
 			ProcessStartInfo info = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "") { UseShellExecute = false };
-			info.EnvironmentVariables["XDG_DATA_HOME"] = DataFolder;
-			info.EnvironmentVariables["LOCALAPPDATA"] = DataFolder;
+			info.EnvironmentVariables["XDG_DATA_HOME"] = dataFolder;
+			info.EnvironmentVariables["LOCALAPPDATA"] = dataFolder;
 
 			using (Process scheduler = Process.Start(info))
 			{
@@ -75,38 +79,65 @@ namespace Valmezo.Tests.Scheduler
 		}
 
 		[Fact]
-		public void DueTaskWithSaveFileStartsClientInBatchMode()
+		public void TwoTasksScheduledThroughTheClientKeepTheirOwnStartsAndTheDueOneStartsTheClientInBatchMode()
 		{
-			DateTime start = DateTime.Now;
-			SaveStartTable(new Hashtable { { 3, start.AddSeconds(5) } });
-			SaveTask(3);
+			// The client's saving as the batch tool does it: New task adds a batch task in edit mode, Save sets its
+			// schedule type and start (BatchMigrationPropertiesControl.GetData), leaves edit mode and saves it.
+			// A manager of its own (the client as started afresh) keeps other tests' tasks out.
+			MigrationManager manager = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
+			DateTime now = DateTime.Now;
+			MigrationTaskManager[] saved = new[] { now.AddSeconds(20), now.AddHours(2) }.Select(start =>
+			{
+				MigrationTaskManager taskManager = manager.AddTask(new MigrationTask(MigrationMode.Batch), false);
+				taskManager.Task.TaskType = MigrationTask.TaskScheduleType.Replication;
+				taskManager.Task.StartDateTime = start;
+				manager.ExitFromEditMode(taskManager);
+				manager.SaveTask(taskManager);
+				return taskManager;
+			}).ToArray();
+			try
+			{
+				Hashtable startTable;
+				using (FileStream stream = File.OpenRead(Path.Combine(SaveFolder(TestApplication.Root), "start.hmb")))
+					startTable = (Hashtable)new BinaryFormatter().Deserialize(stream);
+				Assert.NotEqual(saved[0].Task.Id, saved[1].Task.Id);
+				Assert.All(saved, taskManager => Assert.Equal(taskManager.Task.StartDateTime, startTable[taskManager.Task.Id]));
 
-			string commandLine = RunScheduler(TimeSpan.FromSeconds(30));
+				string commandLine = RunScheduler(TestApplication.Root, TimeSpan.FromSeconds(15));
 
-			Assert.NotNull(commandLine);
-			Assert.Matches(@"^/batch \d{12}$", commandLine);
-			DateTime window = DateTime.ParseExact(commandLine.Substring(7), "yyyyMMddHHmm", null);
-			Assert.InRange(window, start.AddMinutes(-1), start.AddMinutes(1));
+				Assert.NotNull(commandLine);
+				Assert.Matches(@"^/batch \d{12}$", commandLine);
+				DateTime window = DateTime.ParseExact(commandLine.Substring(7), "yyyyMMddHHmm", null);
+				Assert.InRange(window, now.AddMinutes(-1), now.AddMinutes(1));
+			}
+			finally
+			{
+				foreach (MigrationTaskManager taskManager in saved)
+					manager.RemoveTask(taskManager);
+			}
 		}
 
 		[Fact]
 		public void TaskOutsideWindowOrWithoutSaveFileDoesNotStartClient()
 		{
+			string saves = Directory.CreateDirectory(SaveFolder(OwnDataFolder)).FullName;
 			DateTime now = DateTime.Now;
-			SaveStartTable(new Hashtable { { 1, now.AddMinutes(10) }, { 2, now.AddSeconds(5) } });
-			SaveTask(1);
+			using (FileStream stream = File.Create(Path.Combine(saves, "start.hmb")))
+				new BinaryFormatter().Serialize(stream, new Hashtable { { 1, now.AddMinutes(10) }, { 2, now.AddSeconds(5) } });
+			File.WriteAllText(Path.Combine(saves, "00000001b.hmb"), "task");
 
-			Assert.Null(RunScheduler(TimeSpan.FromSeconds(4)));
+			Assert.Null(RunScheduler(OwnDataFolder, TimeSpan.FromSeconds(4)));
 			Assert.False(File.Exists(Path.Combine(ProgramFolder, "vcscheduler.log")));
 		}
 
 		[Fact]
 		public void StartTableThatIsNotSerializedIsIgnored()
 		{
-			File.WriteAllText(Path.Combine(SaveFolder, "start.hmb"), "not a table");
-			SaveTask(1);
+			string saves = Directory.CreateDirectory(SaveFolder(OwnDataFolder)).FullName;
+			File.WriteAllText(Path.Combine(saves, "start.hmb"), "not a table");
+			File.WriteAllText(Path.Combine(saves, "00000001b.hmb"), "task");
 
-			Assert.Null(RunScheduler(TimeSpan.FromSeconds(4)));
+			Assert.Null(RunScheduler(OwnDataFolder, TimeSpan.FromSeconds(4)));
 			Assert.False(File.Exists(Path.Combine(ProgramFolder, "vcscheduler.log")));
 		}
 	}
