@@ -19,7 +19,7 @@ namespace Dravelin.SharedCore.Esx
 			{
 				if(serverStorage == null)
 				{
-                    string file = Path.Combine(InvApplication.LocalApplicationDataPath, "Settings\\servers.hmb");
+                    string file = Path.Combine(InvApplication.LocalApplicationDataPath, "Settings", "servers.hmb");
 					serverStorage = new ServerStorage(file, DataProtectionScope.CurrentUser);
 				}
 
