@@ -8,7 +8,8 @@ namespace Valmezo.Tests
 	/// <summary>
 	/// Puts the application data folder (InvApplication.LocalApplicationDataPath) under a temporary folder of the
 	/// tests. The test host has no entry assembly, so the company and product that every program of the solution
-	/// carries are set here.
+	/// carries, and the program folder (the tests' output folder, which holds the tool programs and data files), are
+	/// set here.
 	/// </summary>
 	internal static class TestApplication
 	{
@@ -19,6 +20,7 @@ namespace Valmezo.Tests
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Root);
 			typeof(InvApplication).GetField("company", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "Zalvitec");
 			typeof(InvApplication).GetField("product", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "vConverter");
+			typeof(InvApplication).GetField("executableDirectory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, AppDomain.CurrentDomain.BaseDirectory);
 			AppDomain.CurrentDomain.ProcessExit += delegate { if (Directory.Exists(Root)) Directory.Delete(Root, true); };
 		}
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using Dravelin.SharedCore.Application;
@@ -30,8 +29,6 @@ namespace Valmezo.Tests.Tools
 		static MigrationToolsTests()
 		{
 			TestApplication.Prepare();
-			typeof(InvApplication).GetField("executableDirectory", BindingFlags.NonPublic | BindingFlags.Static)
-				.SetValue(null, AppDomain.CurrentDomain.BaseDirectory);
 		}
 
 		/// <summary>The client's manager, as far as these runs need it.</summary>
