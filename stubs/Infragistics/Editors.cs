@@ -121,6 +121,13 @@ namespace Infragistics.Win.UltraWinEditors
             }
         }
 
+        /// <summary>The index of the selected item; like the real editor, an index outside the list selects none.</summary>
+        public new int SelectedIndex
+        {
+            get { return base.SelectedIndex; }
+            set { base.SelectedIndex = value >= 0 && value < base.Items.Count ? value : -1; }
+        }
+
         public new ValueListItem SelectedItem
         {
             get { return SelectedIndex >= 0 && SelectedIndex < items.Count ? items[SelectedIndex] : null; }
@@ -238,6 +245,7 @@ namespace Infragistics.Win.UltraWinEditors
         private readonly List<RadioButton> buttons = new List<RadioButton>();
         private Appearance appearance;
         private int itemSpacingHorizontal, itemSpacingVertical;
+        private bool creating;
 
         public UltraOptionSet()
         {
@@ -307,15 +315,20 @@ namespace Infragistics.Win.UltraWinEditors
                 button.Text = item.DisplayText;
                 button.CheckedChanged += delegate(object sender, EventArgs e)
                 {
-                    if (((RadioButton)sender).Checked && ValueChanged != null)
+                    if (((RadioButton)sender).Checked && !creating && ValueChanged != null)
                         ValueChanged(this, e);
                 };
                 buttons.Add(button);
                 Controls.Add(button);
             }
             LayoutButtons();
+            creating = true;
             if (value != null)
                 Value = value;
+            creating = false;
+            // Like the real option set, new display texts or items raise no change unless the checked value changed.
+            if (!Equals(Value, value) && ValueChanged != null)
+                ValueChanged(this, EventArgs.Empty);
         }
 
         private void LayoutButtons()

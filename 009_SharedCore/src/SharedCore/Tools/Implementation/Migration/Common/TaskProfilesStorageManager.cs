@@ -14,7 +14,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 			{
                 if (taskProfilesStorage == null)
                 {
-                    string path = Path.Combine(InvApplication.LocalApplicationDataPath , @"Settings\taskprofiles.hmb");
+                    string path = Path.Combine(InvApplication.LocalApplicationDataPath , "Settings", "taskprofiles.hmb");
                     taskProfilesStorage = new TaskProfilesStorage(path);
                 }
 				return taskProfilesStorage;
