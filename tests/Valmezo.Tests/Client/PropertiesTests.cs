@@ -134,6 +134,12 @@ namespace Valmezo.Tests.Client
 				}
 				finally
 				{
+					// the settings and user profiles, in memory and saved, as the other tests find them
+					UserSettings.Current.LimitRunningTasks = UserSettings.Current.EmailEnableNotyfyOnFinish = false;
+					UserSettings.Current.DefaultUserProfile = UserSettings.Current.EmailToSendOnFinish = null;
+					UserSettings.Current.Save();
+					Dravelin.Valmezo.Client.Gui.Main.MainForm.UserProfiles.Profiles.Clear();
+					Dravelin.Valmezo.Client.Gui.Main.MainForm.UserProfiles.Save(true);
 					InvApplication.ProductActivator = null;
 					InvApplication.UserSettings = null;
 				}

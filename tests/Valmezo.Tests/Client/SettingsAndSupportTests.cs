@@ -87,6 +87,8 @@ namespace Valmezo.Tests.Client
 			string notSettings = Path.Combine(folder, "notes.xml");
 			File.WriteAllText(notSettings, "<notes><note>not the client's settings</note></notes>");
 			List<InvUserProfile> profiles = MainForm.UserProfiles.Profiles;
+			int maxTasks = UserSettings.Current.MaxRunningTasks;
+			string smtpHost = UserSettings.Current.SmtpHost;
 			profiles.Clear();
 			profiles.Add(new InvUserProfile("Domain admin", @"EXAMPLE\admin", "secret") { IsDefault = true });
 			profiles.Add(new InvUserProfile("Local admin", "administrator", "local-secret"));
@@ -124,16 +126,29 @@ namespace Valmezo.Tests.Client
 				}
 			});
 
-			Assert.True(exportedOk);
-			Assert.False(notImported);
-			Assert.Equal(new[] { @"Domain admin EXAMPLE\admin secret", "Local admin administrator local-secret" },
-				MainForm.UserProfiles.Profiles.Select(p => p.Name + " " + p.Login + " " + p.Password));
-			Assert.Equal("Domain admin", UserSettings.Current.DefaultUserProfile);
-			Assert.Equal(5, UserSettings.Current.MaxRunningTasks);
-			Assert.Equal("mail.example.com", UserSettings.Current.SmtpHost);
-			// the imported ESX servers need the licence service, which refuses behind the gate: it says so, and the rest is back
-			Assert.False(imported);
-			Assert.Equal(new[] { "The settings file could not be loaded. Unable to xml deserialize", "The licence service reported: serial number not found." }, messages);
+			try
+			{
+				Assert.True(exportedOk);
+				Assert.False(notImported);
+				Assert.Equal(new[] { @"Domain admin EXAMPLE\admin secret", "Local admin administrator local-secret" },
+					MainForm.UserProfiles.Profiles.Select(p => p.Name + " " + p.Login + " " + p.Password));
+				Assert.Equal("Domain admin", UserSettings.Current.DefaultUserProfile);
+				Assert.Equal(5, UserSettings.Current.MaxRunningTasks);
+				Assert.Equal("mail.example.com", UserSettings.Current.SmtpHost);
+				// the imported ESX servers need the licence service, which refuses behind the gate: it says so, and the rest is back
+				Assert.False(imported);
+				Assert.Equal(new[] { "The settings file could not be loaded. Unable to xml deserialize", "The licence service reported: serial number not found." }, messages);
+			}
+			finally
+			{
+				// the user profiles and settings, in memory and saved, as the other tests find them
+				profiles.Clear();
+				UserSettings.Current.DefaultUserProfile = null;
+				UserSettings.Current.MaxRunningTasks = maxTasks;
+				UserSettings.Current.SmtpHost = smtpHost;
+				MainForm.UserProfiles.Save(true);
+				UserSettings.Current.Save();
+			}
 		}
 
 		[Fact]
