@@ -175,7 +175,13 @@ namespace Valmezo.Tests.Client
 					},
 					// XenAPI refuses the root password: the assistant warns and the server is not registered
 					() => Ui.Find("HmbAdvEsxOptions") == null && password("wrong") && Click(form, page, "buttonInstallXenServer"),
-					() => (warning = Ui.Text(Ui.Find("InvMessageBoxForm"))) != null && Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.OK),
+					// the warning holds the assistant's checks; when none comes, they end with a status that says why
+					() =>
+					{
+						Form box = Ui.Find("InvMessageBoxForm"), assistant = Ui.Find("HmbXenApply");
+						warning = box != null ? Ui.Text(box) : assistant == null ? null : Ui.Child<Control>(assistant, "textBoxStatusMsg").Text;
+						return box != null ? Ui.Press(box, DialogResult.OK) : !string.IsNullOrEmpty(warning);
+					},
 					apply,
 					() => Ui.Find("HmbXenApply") == null && (registered = Ui.Child<DataGridView>(page, "serversListGridControlXen").Rows.Count) >= 0
 						&& password(XenPassword) && Click(form, page, "buttonInstallXenServer"),
