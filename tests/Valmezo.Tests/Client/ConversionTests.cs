@@ -1,6 +1,8 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -9,6 +11,7 @@ using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Computer;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
+using Dravelin.SharedCore.Utils;
 using Dravelin.SharedGui.Common;
 using Dravelin.SharedGui.Forms;
 using Dravelin.Valmezo.Client.Gui.Main;
@@ -54,23 +57,29 @@ namespace Valmezo.Tests.Client
 		/// <summary>
 		/// Runs the body with a fresh outbox and the task scheduler that the main window starts. The client opens one
 		/// main window a process (the client tests open it), so a task's row (as the main window's batch tool adds
-		/// it) stands in a form of its own. The tasks that the body adds are removed and the settings that it changes
-		/// are put back.
+		/// it) stands in a form of its own. The outbox is set once the notices of the tests before are sent (see
+		/// <see cref="Sending"/>). The tasks that the body adds are stopped and removed and the settings that it
+		/// changes are put back, also when it fails.
 		/// </summary>
 		private static void WithScheduler(Action<Form, string> body)
 		{
 			string outbox = Path.Combine(TestApplication.Root, "outbox-" + Guid.NewGuid().ToString("N"));
-			Environment.SetEnvironmentVariable("VALMEZO_MAPI_OUTBOX", outbox);
 			Ui.Run(() =>
 			{
+				WaitFor(() => !Sending());
+				Environment.SetEnvironmentVariable("VALMEZO_MAPI_OUTBOX", outbox);
 				UserSettings settings = UserSettings.Current;
 				bool limit = settings.LimitRunningTasks;
 				int maxTasks = settings.MaxRunningTasks;
+				bool advanced = settings.EmailUseAdvancedReportMessageFormat, attachLogs = settings.EmailAttachFailedLogs;
 				int held = MigrationManager.Current.BatchTaskManagers.Count;
 				InvApplication.ProductActivator = new ValmezoActivator();
 				settings.ShowTips = false;
 				settings.EmailEnableNotyfyOnStart = settings.EmailEnableNotyfyOnFinish = true;
 				settings.EmailToSendOnStart = settings.EmailToSendOnFinish = Recipients;
+				// the notices go without the client's log: its copy, <temp>/SharedCore-<task id>.log, deleted once
+				// sent, has the same name in every test process on this machine, as each numbers its tasks from 1
+				settings.EmailAttachFailedLogs = false;
 				InvApplication.UserSettings = settings;
 				try
 				{
@@ -79,13 +88,18 @@ namespace Valmezo.Tests.Client
 						form.Show();
 						TaskScheduler.Current.Start(DateTime.Now);
 						body(form, outbox);
-						foreach (MigrationTaskManager added in MigrationManager.Current.BatchTaskManagers.Skip(held).ToArray())
-							MigrationManager.Current.RemoveTask(added);
 					}
 				}
 				finally
 				{
+					foreach (MigrationTaskManager added in MigrationManager.Current.BatchTaskManagers.Skip(held).ToArray())
+					{
+						added.Stop();
+						MigrationManager.Current.RemoveTask(added);
+					}
 					settings.EmailEnableNotyfyOnStart = settings.EmailEnableNotyfyOnFinish = false;
+					settings.EmailUseAdvancedReportMessageFormat = advanced;
+					settings.EmailAttachFailedLogs = attachLogs;
 					settings.LimitRunningTasks = limit;
 					settings.MaxRunningTasks = maxTasks;
 					InvApplication.ProductActivator = null;
@@ -112,6 +126,18 @@ namespace Valmezo.Tests.Client
 			Assert.True(condition());
 		}
 
+		/// <summary>
+		/// Whether the client's MAPI helper is still sending: its worker sends the queued notices through one session,
+		/// which writes into the outbox that VALMEZO_MAPI_OUTBOX named when it logged on, and it ends half a second
+		/// after the last one. While it runs, a notice queued goes to that outbox, and the file of the last one may
+		/// still be being written.
+		/// </summary>
+		private static bool Sending()
+		{
+			FieldInfo worker = typeof(MapiHelper).GetField("backgroundWorker", BindingFlags.NonPublic | BindingFlags.Instance);
+			return ((BackgroundWorker)worker.GetValue(MapiHelper.Instance())).IsBusy;
+		}
+
 		private static string[] Mails(string outbox)
 		{
 			return Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Select(File.ReadAllText).ToArray() : new string[0];
@@ -125,7 +151,7 @@ namespace Valmezo.Tests.Client
 				UserSettings.Current.EmailUseAdvancedReportMessageFormat = true;
 				MigrationTask task = NewScheduledTask();
 				BatchMigrationTaskControl row = AddTask(form, task);
-				WaitFor(() => task.Status == MigrationTaskStatus.Failed && Mails(outbox).Length == 2);
+				WaitFor(() => task.Status == MigrationTaskStatus.Failed && !Sending() && Mails(outbox).Length == 2);
 
 				// the Conversion Monitor of the task's row: its rows and the refusal in its log
 				string[] rows = null;
@@ -181,7 +207,7 @@ namespace Valmezo.Tests.Client
 				Assert.Equal(InvTaskButtonType.Stop, button.ButtonType);
 
 				button.PerformClick();
-				WaitFor(() => task.Status == MigrationTaskStatus.Stopped && Mails(outbox).Length == 1);
+				WaitFor(() => task.Status == MigrationTaskStatus.Stopped && !Sending() && Mails(outbox).Length == 1);
 				Assert.Equal(InvTaskButtonType.Start, button.ButtonType);
 				Assert.True(button.Enabled);
 				var errors = row.TaskManager.MigrationLog.ItemsEnumerator;
