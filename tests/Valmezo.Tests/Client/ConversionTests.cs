@@ -130,7 +130,7 @@ namespace Valmezo.Tests.Client
 		/// Whether the client's MAPI helper is still sending: its worker sends the queued notices through one session,
 		/// which writes into the outbox that VALMEZO_MAPI_OUTBOX named when it logged on, and it ends half a second
 		/// after the last one. While it runs, a notice queued goes to that outbox, and the file of the last one may
-		/// still be being written.
+		/// still be being written. So a wait counts the notices first and then finds the helper ended.
 		/// </summary>
 		private static bool Sending()
 		{
@@ -151,7 +151,7 @@ namespace Valmezo.Tests.Client
 				UserSettings.Current.EmailUseAdvancedReportMessageFormat = true;
 				MigrationTask task = NewScheduledTask();
 				BatchMigrationTaskControl row = AddTask(form, task);
-				WaitFor(() => task.Status == MigrationTaskStatus.Failed && !Sending() && Mails(outbox).Length == 2);
+				WaitFor(() => task.Status == MigrationTaskStatus.Failed && Mails(outbox).Length == 2 && !Sending());
 
 				// the Conversion Monitor of the task's row: its rows and the refusal in its log
 				string[] rows = null;
@@ -207,7 +207,7 @@ namespace Valmezo.Tests.Client
 				Assert.Equal(InvTaskButtonType.Stop, button.ButtonType);
 
 				button.PerformClick();
-				WaitFor(() => task.Status == MigrationTaskStatus.Stopped && !Sending() && Mails(outbox).Length == 1);
+				WaitFor(() => task.Status == MigrationTaskStatus.Stopped && Mails(outbox).Length == 1 && !Sending());
 				Assert.Equal(InvTaskButtonType.Start, button.ButtonType);
 				Assert.True(button.Enabled);
 				var errors = row.TaskManager.MigrationLog.ItemsEnumerator;
