@@ -17,6 +17,7 @@ using Dravelin.Valmezo.Client.Gui.Main.Preferences;
 using Dravelin.Valmezo.Client.Gui.Misc.Controls;
 using Dravelin.Valmezo.Client.Gui.Misc.Forms;
 using Dravelin.Valmezo.Client.Tools.Implements.License;
+using Dravelin.Valmezo.Client.Tools.MigrationProcess;
 using Infragistics.Win.UltraWinGrid;
 using Valmezo.Tests.Gui;
 using Xunit;
@@ -181,8 +182,7 @@ namespace Valmezo.Tests.Client
 				InvApplication.ProductActivator = new ValmezoActivator();
 				MigrationTask toFolder = new MigrationTask(MigrationMode.Batch) { TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder };
 				MigrationTask toEsx = new MigrationTask(MigrationMode.Batch) { TargetType = MigrationTask.TargetTypeCodes.ESXServer };
-				MigrationManager.Current.AddTask(toFolder, true);
-				MigrationManager.Current.AddTask(toEsx, true);
+				MigrationTaskManager[] added = { MigrationManager.Current.AddTask(toFolder, true), MigrationManager.Current.AddTask(toEsx, true) };
 
 				// the client started again
 				MigrationManager restarted = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
@@ -202,6 +202,9 @@ namespace Valmezo.Tests.Client
 				finally
 				{
 					InvApplication.ProductActivator = null;
+					// no saved tasks for the main window of a later test to find
+					foreach (MigrationTaskManager taskManager in added)
+						MigrationManager.Current.RemoveTask(taskManager);
 				}
 
 				Assert.Equal(MigrationTask.TargetTypeCodes.NetworkSharedFolder, Assert.Single(restarted.TaskManagers).Task.TargetType);
