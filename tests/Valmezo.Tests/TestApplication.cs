@@ -31,7 +31,7 @@ namespace Valmezo.Tests
 			AppDomain.CurrentDomain.ProcessExit += delegate { if (Directory.Exists(Root)) Directory.Delete(Root, true); };
 		}
 
-		/// <summary>Called first by every test that reads or writes the application's data.</summary>
+		/// <summary>Called by the tests' module initializer, before the first test.</summary>
 		public static void Prepare()
 		{
 		}

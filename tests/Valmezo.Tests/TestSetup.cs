@@ -38,8 +38,8 @@ namespace Valmezo.Tests
 	}
 
 	/// <summary>
-	/// Runs the test classes and their tests in the order of their names, so that a run here runs them in the order
-	/// of CI's run (xunit's own order changes from run to run).
+	/// Runs the test collections, and the tests of each class, in the order of their names, so that a run here runs
+	/// them in the order of CI's run (xunit's own order changes from run to run).
 	/// </summary>
 	public class ByName : ITestCollectionOrderer, ITestCaseOrderer
 	{

@@ -32,11 +32,6 @@ namespace Valmezo.Tests.Client
 	[Collection("Gui")]
 	public class ClientTests
 	{
-		static ClientTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		[Fact]
 		public void TheLicenceGateShowsTheRefusalAndExitLeavesNoMainWindow()
 		{

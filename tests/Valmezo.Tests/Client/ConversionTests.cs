@@ -36,11 +36,6 @@ namespace Valmezo.Tests.Client
 	{
 		private const string Recipients = "ops@example.com;lead@example.com";
 
-		static ConversionTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		/// <summary>A batch task that copies the D: volume of this computer to a shared folder, due now.</summary>
 		private static MigrationTask NewScheduledTask()
 		{

@@ -24,11 +24,6 @@ namespace Valmezo.Tests.Client
 	[Collection("Gui")]
 	public class PropertiesTests
 	{
-		static PropertiesTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		/// <summary>Shows the tab pages that hold <paramref name="control"/>, as the user picks a tab before its buttons.</summary>
 		private static bool Show(Control control)
 		{

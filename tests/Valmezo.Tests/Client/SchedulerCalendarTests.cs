@@ -25,11 +25,6 @@ namespace Valmezo.Tests.Client
 	[Collection("Gui")]
 	public class SchedulerCalendarTests
 	{
-		static SchedulerCalendarTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		[Fact]
 		public void TheCalendarShowsTwoScheduledTasksAndTheAppointmentFormMovesOnesStartWhichIsSaved()
 		{

@@ -30,11 +30,6 @@ namespace Valmezo.Tests.Client
 		private static readonly string XenPassword = Environment.GetEnvironmentVariable("VALMEZO_XEN_PASSWORD") ?? TestHost.Password;
 		private static readonly MethodInfo OnClick = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
 
-		static ServersTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		/// <summary>
 		/// The ESX browser reads the program's own images from the entry assembly, which the test host has not: a
 		/// program with the client's default namespace (and no images) is run once, as vcclient.exe is, to be it.

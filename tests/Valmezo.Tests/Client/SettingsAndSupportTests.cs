@@ -28,11 +28,6 @@ namespace Valmezo.Tests.Client
 	[Collection("Gui")]
 	public class SettingsAndSupportTests
 	{
-		static SettingsAndSupportTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		[Fact]
 		public void SystemsToConvertImportsTheComputersOfACsvFileCountsTheLineItCannotReadAndExportsTheList()
 		{

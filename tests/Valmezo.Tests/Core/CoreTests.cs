@@ -21,11 +21,6 @@ namespace Valmezo.Tests.Core
 	/// </summary>
 	public class CoreTests
 	{
-		static CoreTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		private static MigrationTask NewTask()
 		{
 			PhysicalDisk disk = new PhysicalDisk("PhysicalDrive0") { LogicalDisks = new LogicalDisksList() };

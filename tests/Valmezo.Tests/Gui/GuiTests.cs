@@ -23,11 +23,6 @@ namespace Valmezo.Tests.Gui
 	[Collection("Gui")]
 	public class GuiTests
 	{
-		static GuiTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		[Theory]
 		[InlineData(DialogResult.Yes)]
 		[InlineData(DialogResult.No)]

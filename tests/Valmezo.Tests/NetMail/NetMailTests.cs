@@ -34,7 +34,6 @@ namespace Valmezo.Tests.NetMail
 
 		static NetMailTests()
 		{
-			TestApplication.Prepare();
 			Log.Debug("mail tests");
 			((Hierarchy)LogManager.GetRepository(typeof(Log).Assembly)).Root.AddAppender(log);
 			Directory.CreateDirectory(folder);

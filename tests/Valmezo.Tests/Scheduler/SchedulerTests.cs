@@ -21,11 +21,6 @@ namespace Valmezo.Tests.Scheduler
 	/// </summary>
 	public class SchedulerTests : IDisposable
 	{
-		static SchedulerTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		private readonly string root = Path.Combine(Path.GetTempPath(), "vcscheduler-" + Guid.NewGuid().ToString("N"));
 
 		private string ProgramFolder { get { return Path.Combine(root, "bin"); } }

@@ -27,11 +27,6 @@ namespace Valmezo.Tests.Targets
 			VaAddress = TestHost.Address, VaRootPassword = TestHost.Password, SSHPort = TestHost.Port
 		};
 
-		static EsxTargetTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		private MigrationTask NewTask()
 		{
 			PhysicalDisk disk = new PhysicalDisk("PhysicalDrive0") { LogicalDisks = new LogicalDisksList() };

@@ -30,11 +30,6 @@ namespace Valmezo.Tests.Targets
 		};
 		private readonly Session session;
 
-		static XenTargetTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		public XenTargetTests()
 		{
 			server.VaVmName = name + "-va";

@@ -26,11 +26,6 @@ namespace Valmezo.Tests.Tools
 	/// </summary>
 	public class MigrationToolsTests
 	{
-		static MigrationToolsTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		/// <summary>The client's manager, as far as these runs need it.</summary>
 		private class TaskManager : BaseMigrationTaskManager
 		{

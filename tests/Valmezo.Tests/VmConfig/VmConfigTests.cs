@@ -29,11 +29,6 @@ namespace Valmezo.Tests.VmConfig
 		private readonly string folder = Path.Combine(Path.GetTempPath(), "vmconfig-" + Guid.NewGuid().ToString("N"));
 		private readonly string name = "vm" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-		static VmConfigTests()
-		{
-			TestApplication.Prepare();
-		}
-
 		public VmConfigTests()
 		{
 			Directory.CreateDirectory(folder);
