@@ -6,8 +6,10 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using Dravelin.SharedCore.Application;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.Valmezo.Client.Gui.Main;
+using Dravelin.Valmezo.Client.Tools.Implements.License;
 using Dravelin.Valmezo.Client.Tools.MigrationProcess;
 using Microsoft.CSharp;
 using Xunit;
@@ -74,14 +76,14 @@ namespace Valmezo.Tests.Scheduler
 		}
 
 		[Fact]
-		public void TwoTasksScheduledThroughTheClientKeepTheirOwnStartsAndTheDueOneStartsTheClientInBatchMode()
+		public void ThreeTasksScheduledThroughTheClientAreLoadedBackUnderTheirOwnNumbersAndTheDueOneStartsTheClientInBatchMode()
 		{
 			// The client's saving as the batch tool does it: New task adds a batch task in edit mode, Save sets its
 			// schedule type and start (BatchMigrationPropertiesControl.GetData), leaves edit mode and saves it.
 			// A manager of its own (the client as started afresh) keeps other tests' tasks out.
 			MigrationManager manager = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
 			DateTime now = DateTime.Now;
-			MigrationTaskManager[] saved = new[] { now.AddSeconds(20), now.AddHours(2) }.Select(start =>
+			MigrationTaskManager[] saved = new[] { now.AddHours(2), now.AddSeconds(20), now.AddDays(1) }.Select(start =>
 			{
 				MigrationTaskManager taskManager = manager.AddTask(new MigrationTask(MigrationMode.Batch), false);
 				taskManager.Task.TaskType = MigrationTask.TaskScheduleType.Replication;
@@ -92,10 +94,25 @@ namespace Valmezo.Tests.Scheduler
 			}).ToArray();
 			try
 			{
+				// the client started again (its main window loads the tasks), which saves the first task again
+				MigrationManager restarted = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
+				InvApplication.ProductActivator = new ValmezoActivator();
+				try
+				{
+					restarted.LoadTasks();
+				}
+				finally
+				{
+					InvApplication.ProductActivator = null;
+				}
+				Assert.Equal(new[] { 1, 2, 3 }, saved.Select(taskManager => taskManager.Task.Id));
+				Assert.Equal(new[] { 1, 2, 3 }, restarted.BatchTaskManagers.Select(taskManager => taskManager.Task.Id));
+				restarted.SaveTask(restarted.BatchTaskManagers[0]);
+
 				Hashtable startTable;
 				using (FileStream stream = File.OpenRead(Path.Combine(SaveFolder(TestApplication.Root), "start.hmb")))
 					startTable = (Hashtable)new BinaryFormatter().Deserialize(stream);
-				Assert.NotEqual(saved[0].Task.Id, saved[1].Task.Id);
+				Assert.Equal(3, startTable.Count);
 				Assert.All(saved, taskManager => Assert.Equal(taskManager.Task.StartDateTime, startTable[taskManager.Task.Id]));
 
 				string commandLine = RunScheduler(TestApplication.Root, TimeSpan.FromSeconds(15));
@@ -103,7 +120,7 @@ namespace Valmezo.Tests.Scheduler
 				Assert.NotNull(commandLine);
 				Assert.Matches(@"^/batch \d{12}$", commandLine);
 				DateTime window = DateTime.ParseExact(commandLine.Substring(7), "yyyyMMddHHmm", null);
-				Assert.InRange(window, now.AddMinutes(-1), now.AddMinutes(1));
+				Assert.InRange(window, saved[1].Task.StartDateTime.AddMinutes(-2), saved[1].Task.StartDateTime);
 			}
 			finally
 			{

@@ -342,7 +342,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
                 ValmezoActivator activator = InvApplication.ProductActivator as ValmezoActivator;
                 List<string> notLoadedTasks = new List<string>();
 
-                foreach (string file in Directory.GetFiles(SavesFolder))
+                foreach (string file in new SortedSet<string>(Directory.GetFiles(SavesFolder), StringComparer.Ordinal))
                 {
                     string fileName = Path.GetFileName(file);
                     Match saveFileNameMatch = SaveFileNameRegex.Match(fileName);
