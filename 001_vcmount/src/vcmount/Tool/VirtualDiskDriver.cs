@@ -67,8 +67,12 @@ namespace Dravelin.Shared.Tools.Mount {
 
         unsafe void dispose() {
             lock(@lock) {
-                if (this.driver != null)
-                    Unload();
+                if (this.driver != null) {
+                    Module1.UnloadDiskDriver(this.driver, 0);
+                    this.driver = null;
+                    if (current == this)
+                        current = null;
+                }
             }
         }
 
