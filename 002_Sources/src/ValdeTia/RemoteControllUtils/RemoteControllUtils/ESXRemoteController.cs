@@ -151,6 +151,7 @@ namespace RemoteControllUtils {
             catch (System.Exception e)
             {
                 WriteLog("Plugging virtual disk failed. Reason: " + e.Message);
+                return false;
             }
 
             return true;
@@ -788,6 +789,7 @@ namespace RemoteControllUtils {
                 VirtualDisk disk1 = new VirtualDisk();
                 VirtualDiskFlatVer2BackingInfo device21Backing = new VirtualDiskFlatVer2BackingInfo();
                 int crtlKey = 0;
+                int unitNumber = 0;
 
                 //Retrieve Virtual device 
                 {
@@ -797,12 +799,15 @@ namespace RemoteControllUtils {
                         if (devices[i].deviceInfo.label.Equals("SCSI Controller 0", StringComparison.OrdinalIgnoreCase))
                         {
                             crtlKey = devices[i].key;
+                            int[] attached = ((VirtualController)devices[i]).device;
+                            unitNumber = (attached == null) ? 0 : attached.Length;
+                            if (unitNumber >= 7) unitNumber++;
                         }
 
 
                     }
                 }
-                VirtualDeviceConfigSpec device1 = createVirtualDisk(volName, crtlKey, datastoreRef, diskSizeMB, ccontinfo.hardware.device.Length + 1);
+                VirtualDeviceConfigSpec device1 = createVirtualDisk(volName, crtlKey, datastoreRef, diskSizeMB, unitNumber);
 
                 VirtualDeviceConfigSpec[] devices1 = new VirtualDeviceConfigSpec[] { device1 };
                 spec.deviceChange = devices1;
@@ -1099,6 +1104,7 @@ namespace RemoteControllUtils {
             string dsUrl = string.Format("[{0}] {1}/{2}.vmx", datastore, folder, vmName);
             KeyValuePair<string, string> returnResult = new KeyValuePair<string, string>();
             ManagedObjectReference taskmor = clientInfo.Connection.Service.RegisterVM_Task(vmfoldermmor, dsUrl, vmName, false, poolmor, null);
+            WaitForTask(taskmor, WaitForTaskTimeOut);
             ObjectContent[] results = clientInfo.SvcUtil.GetObjectProperties(null, taskmor, new string[] { "info" });
             foreach (ObjectContent machine in results)
             {
@@ -1562,10 +1568,10 @@ namespace RemoteControllUtils {
             VirtualDiskFlatVer2BackingInfo diskfileBacking = new VirtualDiskFlatVer2BackingInfo();
 
             diskfileBacking.datastore = datastoreRef;
-            diskfileBacking.fileName = "[MEDVED1 : 777]/task";
+            diskfileBacking.fileName = "[" + volName + "]";
             diskfileBacking.diskMode = "persistent";
 
-            virtualDisk.key = 3;
+            virtualDisk.key = -1;
             virtualDisk.controllerKey = diskCtlrKey;
             virtualDisk.controllerKeySpecified = true;
             virtualDisk.unitNumber = unitNumber;
@@ -1617,7 +1623,7 @@ namespace RemoteControllUtils {
             string dsname = getDatastoreName(path);
             WriteLog("Checking maxfilesize for datastore " + dsname);
             ManagedObjectReference Mor;
-            Mor = GetDatastoreMor(dsname);
+            Mor = getDatastoreRef(dsname);
             clientInfo.Connection.Service.RefreshDatastore(Mor);
             ObjectContent[] results = clientInfo.SvcUtil.GetObjectProperties(null, Mor, new string[] { "info" });
             maxFileSize = 0;
@@ -1887,11 +1893,16 @@ namespace RemoteControllUtils {
                 tInfo = (TaskInfo)results[0].propSet[0].val;
                 if (timeOut < 0)
                 {
-                    return false;
+                    throw new Exception("Task " + taskref.Value + " did not complete within the timeout");
                 }
                 System.Threading.Thread.Sleep(1000);
                 timeOut -= 1000;
             } while (tInfo.state == TaskInfoState.running || tInfo.state == TaskInfoState.queued);
+
+            if (tInfo.state == TaskInfoState.error)
+            {
+                throw new Exception("Task " + taskref.Value + " failed");
+            }
 
             return true;
         }
