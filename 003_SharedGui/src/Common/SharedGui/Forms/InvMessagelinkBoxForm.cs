@@ -133,7 +133,8 @@ namespace Dravelin.SharedGui.Forms
           
             try
             {
-                this.labelMessage.LinkArea = new System.Windows.Forms.LinkArea(this.message.IndexOf("http"), this.message.Length - this.message.IndexOf("http"));
+                int linkStart = Math.Max(0, this.message.IndexOf("http"));
+                this.labelMessage.LinkArea = new System.Windows.Forms.LinkArea(linkStart, this.message.Length - linkStart);
             }
             catch (Exception ex)
             {
