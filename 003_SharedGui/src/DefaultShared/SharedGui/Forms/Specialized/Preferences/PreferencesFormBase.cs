@@ -490,7 +490,9 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
                 // if indeterminate state of a showTipsCkeckbox is selected become to applying changes
                 // it means that user didn't change checked state of the checkbox
                 if (checkShowTips.CheckState != CheckState.Indeterminate &&
-                    InvApplication.UserSettings.ShowTips != checkShowTips.Checked)
+                    (InvApplication.UserSettings.ShowTips != checkShowTips.Checked ||
+                     (InvApplication.UserSettings.InvisibleTips != null &&
+                      InvApplication.UserSettings.InvisibleTips.Count > 0)))
                 {
                     InvApplication.UserSettings.ShowTips = checkShowTips.Checked;
                     InvApplication.UserSettings.InvisibleTips = null;
