@@ -127,7 +127,10 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
         {
             servers.Add(si);
             AddRow(si.Address, si.Name, true);
-            ServerAdded(this);
+            if (ServerAdded != null)
+            {
+                ServerAdded(this);
+            }
         }
 
         /// <summary>
@@ -140,11 +143,16 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
                 RowEnumerator rows = Selected.Rows.GetEnumerator();
                 var idx = -1;
                 var c = 0;
+                var indices = new List<int>();
                 while (rows.MoveNext())
                 {
                     idx = rows.Current.Index;
-                    servers.RemoveAt(idx - c);
-                    c++;
+                    indices.Add(idx);
+                }
+                indices.Sort();
+                for (c = indices.Count - 1; c >= 0; c--)
+                {
+                    servers.RemoveAt(indices[c]);
                 }
                 DeleteSelectedRows(false);
                 if (Rows.Count > 0)
