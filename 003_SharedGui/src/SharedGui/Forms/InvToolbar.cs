@@ -232,7 +232,9 @@ namespace Dravelin.SharedGui.Forms {
             set {
                 pictureLogo.Image = value;
                 pictureLogo.Visible = (value != null);
-                LayoutLogotype();
+                if(mainMenu != null && toolbar != null) {
+                    LayoutLogotype();
+                }
             }
         }
         /// <summary> This is override of property Dock. This property is blocked on realtime. </summary>
@@ -388,11 +390,11 @@ namespace Dravelin.SharedGui.Forms {
         /// inserted to the common toolbar</param>
         public ButtonTool InsertButton (PopupMenuTool parent, int possition, string key, bool copyInToolbar) {
             ButtonTool button = new ButtonTool(key);
-            toolbarsManager.Tools.Insert(possition, button);
+            toolbarsManager.Tools.Add(button);
             parent.Tools.Insert(possition, button);
         
             if (copyInToolbar) {
-                toolbar.Tools.Insert(possition, button);
+                toolbar.Tools.Insert(Math.Min(possition, toolbar.Tools.Count), button);
             }
             ApplyToolStyle(button);
             UpdateHeight();
