@@ -203,7 +203,7 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
              counterAdd = false;
              return;
          }
-         if (!addNewServer && !removeServer)
+         if (forcedSelectionChanged && !addNewServer && !removeServer)
              ApplyServerInformation();
          addNewServer = false;
          removeServer = false;
@@ -385,7 +385,7 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
             if (serverInfo != null)
                 applyDiscardEnabled = this.textBoxServerAddress.Text != serverInfo.Address || this.textBoxEsxLogin.Text != serverInfo.EsxLogin || this.textBoxEsxPassword.Text != serverInfo.EsxPassword || this.textBoxPort.Text != serverInfo.Port;
 
-            SettingsChanged = !applyDiscardEnabled;
+            SettingsChanged = applyDiscardEnabled;
          }
       }
 
