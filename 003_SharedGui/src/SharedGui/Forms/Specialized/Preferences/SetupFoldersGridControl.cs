@@ -324,9 +324,12 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
 
         public void RemoveSelectedRows()
         {
-            foreach (UltraGridRow row in this.Selected.Rows)
+            List<UltraDataRow> rowsToRemove = this.Selected.Rows.Cast<UltraGridRow>()
+                .Select(row => this.DataSource.Rows[row.Index]).ToList();
+
+            foreach (UltraDataRow dataRow in rowsToRemove)
             {
-                this.DataSource.Rows.Remove(this.DataSource.Rows[row.Index]);
+                this.DataSource.Rows.Remove(dataRow);
             }
 
             this.UpdateHeight();
