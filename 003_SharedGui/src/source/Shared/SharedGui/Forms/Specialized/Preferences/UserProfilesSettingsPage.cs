@@ -129,6 +129,10 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
          {
             listViewProfiles.ActiveItem.Key = profile.Name;
             listViewProfiles.ActiveItem.Value = profile.Name;
+            if (profile.IsDefault)
+            {
+               defaultProfileName = profile.Name;
+            }
             profileListWasChanged = true;
 
             UpdateContent();
@@ -141,7 +145,14 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
          {
             bool defaultProfileWasRemoved = false;
 
-            foreach (UltraListViewItem item in listViewProfiles.SelectedItems)
+            List<UltraListViewItem> selectedItems = new List<UltraListViewItem>();
+
+            foreach (UltraListViewItem selected in listViewProfiles.SelectedItems)
+            {
+               selectedItems.Add(selected);
+            }
+
+            foreach (UltraListViewItem item in selectedItems)
             {
                InvUserProfile profile = item.Tag as InvUserProfile;
 
@@ -282,6 +293,7 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
       {
          if (profiles != null)
          {
+            buttonAddProfile.Enabled = true;
             buttonEditProfile.Enabled = buttonSetDefaultProfile.Enabled = (listViewProfiles.ActiveItem != null);
             buttonRemoveProfile.Enabled = (listViewProfiles.SelectedItems.Count > 0);
             radioGroupCredentialsSettings.Enabled = (listViewProfiles.Items.Count > 0);
