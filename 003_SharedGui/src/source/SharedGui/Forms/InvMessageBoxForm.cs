@@ -106,6 +106,19 @@ namespace Dravelin.SharedGui.Forms
                 case MessageBoxButtons.OK:
                     CreateButton(DialogResult.OK, true, false);
                     break;
+                case MessageBoxButtons.OKCancel:
+                    CreateButton(DialogResult.OK, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
+                    break;
+                case MessageBoxButtons.AbortRetryIgnore:
+                    CreateButton(DialogResult.Abort, true, false);
+                    CreateButton(DialogResult.Retry, false, false);
+                    CreateButton(DialogResult.Ignore, false, false);
+                    break;
+                case MessageBoxButtons.RetryCancel:
+                    CreateButton(DialogResult.Retry, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
+                    break;
                 case MessageBoxButtons.YesNo:
                     CreateButton(DialogResult.Yes, true, false);
                     CreateButton(DialogResult.No, false, true);
