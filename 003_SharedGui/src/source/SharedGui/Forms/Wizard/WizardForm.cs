@@ -389,14 +389,15 @@ namespace Dravelin.SharedGui.Forms.Wizard
         /// <param name="e">A <see cref="DoWorkEventArgs"/> that contains the event data.</param>
         private void DoNextAction(object sender, DoWorkEventArgs e)
         {
+            IntPtr handle = (IntPtr)e.Argument;
             try
             {
-                EnableCloseButton(this.Handle, false);
+                EnableCloseButton(handle, false);
                 this.StepsManager.CurrentStep.NextAction();
             }
             finally
             {
-                EnableCloseButton(this.Handle, true); 
+                EnableCloseButton(handle, true); 
             }
         }
 
@@ -505,7 +506,7 @@ namespace Dravelin.SharedGui.Forms.Wizard
             this.StepsManager.CurrentStep.UseWaitCursor = true;
             this.StepsManager.CurrentStep.Active = false;
             this.StepsManager.CurrentStep.UpdateData();
-            this.NextActionWorker.RunWorkerAsync();
+            this.NextActionWorker.RunWorkerAsync(this.Handle);
         }
 
         /// <summary>
