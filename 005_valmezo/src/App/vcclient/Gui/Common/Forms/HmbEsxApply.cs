@@ -212,6 +212,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 
         private void UpdateState(ApplyState currentState, OperationState state)
         {                        
+            if (InvokeRequired)
+            {
+                Invoke(new Action<ApplyState, OperationState>(UpdateState), currentState, state);
+                return;
+            }
             UltraDataRow i = applyGridControl.DataSource.Rows[(int) currentState];
             switch (state)
             {
@@ -237,6 +242,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
         }        
         private void UpdateState(VaApplyState currentState, OperationState state)
         {            
+            if (InvokeRequired)
+            {
+                Invoke(new Action<VaApplyState, OperationState>(UpdateState), currentState, state);
+                return;
+            }
             UltraDataRow i = applyGridControl.DataSource.Rows[(int)currentState];
             switch (state)
             {
