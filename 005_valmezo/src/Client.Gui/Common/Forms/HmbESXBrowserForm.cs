@@ -103,7 +103,10 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 			{
 				if (stream != null)
 				{
-					linkImage = Image.FromStream(stream);
+					using (Image streamImage = Image.FromStream(stream))
+					{
+						linkImage = new Bitmap(streamImage);
+					}
 				}
 			}
 			imageListLarge.Images.Add("link", linkImage);
