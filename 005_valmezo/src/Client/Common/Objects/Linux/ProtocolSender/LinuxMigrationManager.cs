@@ -188,19 +188,20 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                         responseData = sender.Parse(responseData);
                     }
                     sender.ProcessMessage(responseData);
+                    break;
                 }
             }
             catch (SocketException se)
             {
-                throw new InvException("Error while lestening for incoming messages: " + se.Message);
+                Log.Error("Error while lestening for incoming messages: " + se.Message);
             }
             catch (System.IO.IOException se)
             {
-                throw new InvException("IO operation error while listening incoming messages: " + se.Message);
+                Log.Error("IO operation error while listening incoming messages: " + se.Message);
             }
             catch (System.Exception se)
             {
-                throw new InvException("Error while listening incoming messages: " + se.Message);
+                Log.Error("Error while listening incoming messages: " + se.Message);
             }
             Thread.Sleep(500);
         }
@@ -233,13 +234,27 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             String responseData = null;
 
             TcpClient newClient = null;
-            newClient = server.EndAcceptTcpClient(ar);
+            try
+            {
+                newClient = server.EndAcceptTcpClient(ar);
+            }
+            catch (ObjectDisposedException)
+            {
+                tcpNewPtClient.Set();
+                return;
+            }
+            catch (SocketException se)
+            {
+                Log.Error("Error while accepting PT client: " + se.Message);
+                tcpNewPtClient.Set();
+                return;
+            }
             tcpNewPtClient.Set();
-            newClient.GetStream();
+            NetworkStream ptStream = newClient.GetStream();
             while (done != true)
             {
                 Int32 bytes;
-                while ((bytes = recvStream.Read(data, 0, data.Length)) != 0)
+                while ((bytes = ptStream.Read(data, 0, data.Length)) != 0)
                 {
                     responseData += System.Text.Encoding.ASCII.GetString(data, 0, bytes).Replace("\n", "").Replace("\r", "");
                     responseData = sender.Parse(responseData);
