@@ -369,7 +369,10 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 		/// </summary>
 		private void BeginScanAllDomain()
 		{
-			mutexPE.WaitOne();
+			while ( !mutexPE.WaitOne( 100, false ) )
+			{
+				Application.DoEvents();
+			}
 
 			try
 			{
@@ -552,14 +555,14 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 							}
 						}
 						int pos_1 = 0;
-						for ( ; pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count; ++pos_1 )
+						for ( ; pos_0 < treeNetworkBrowser.Nodes.Count && pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count; ++pos_1 )
 						{
 							if ( treeNetworkBrowser.Nodes[pos_0].Nodes[pos_1].Tag.Equals( computerPE ) )
 							{
 								break;
 							}
 						}
-						if ( pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count )
+						if ( pos_0 < treeNetworkBrowser.Nodes.Count && pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count )
 						{
 							if ( treeNetworkBrowser.InvokeRequired )
 							{
@@ -746,20 +749,25 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
 
 
-		private static bool WaitUpdateNode( ICollection nodes, int timeout )
+		private bool WaitUpdateNode( ICollection nodes, int timeout )
 		{
 			bool result = false;
+			bool pending = true;
 
-			while ( !result )
+			while ( !result && pending )
 			{
 				Thread.Sleep( timeout );
+				lock ( ScanBWList.SyncRoot )
+				{
+					pending = ScanBWList.Count > 0;
+				}
 				if ( nodes != null && nodes.Count > 0 )
 				{
 					result = true;
 				}
 			}
 
-			return true;
+			return result;
 		}
 
 		/// <summary>
