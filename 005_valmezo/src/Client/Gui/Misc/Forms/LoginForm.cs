@@ -43,6 +43,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms {
 
 		protected override void InitEventHandlers() {
 			textUsername.TextChanged					+= new EventHandler(OnChildControlValueChanged);
+			comboUserName.TextChanged					+= new EventHandler(OnUserNameComboTextChanged);
 			buttonOK.Click								+= new EventHandler(OnOKClicked);
 		}
 
@@ -133,6 +134,10 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms {
 		#region UI events
 		private void OnChildControlValueChanged(object sender, EventArgs e) {
 			UpdateUI();
+		}
+
+		private void OnUserNameComboTextChanged(object sender, EventArgs e) {
+			textUsername.Text							= comboUserName.Text;
 		}
 
 		private void OnOKClicked(object sender, EventArgs e) {
