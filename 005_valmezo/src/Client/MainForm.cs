@@ -649,6 +649,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonNewTask), new object[] { enable });
+                return;
             }
             toolbar.ToolNewTask.SharedProps.Enabled = enable;
 		}
@@ -658,6 +659,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonRemoveTask), new object[] { enable });
+                return;
             }
             toolbar.ToolRemoveTask.SharedProps.Enabled = enable;
 		}
@@ -667,6 +669,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonEditTask), new object[] { enable });
+                return;
             }
             toolbar.ToolEditTask.SharedProps.Enabled = enable;
 		}
@@ -676,6 +679,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonSaveTask), new object[] { enable });
+                return;
             }
             toolbar.ToolSaveTask.SharedProps.Enabled = enable;
 		}
@@ -685,6 +689,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonCancelTask), new object[] { enable });
+                return;
             }
             toolbar.ToolCancelTask.SharedProps.Enabled = enable;
 		}
@@ -694,6 +699,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonStartTask), new object[] { enable });
+                return;
             }
             toolbar.ToolStartTask.SharedProps.Enabled = enable;
 		}
@@ -703,6 +709,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonStopTask), new object[] { enable });
+                return;
             }
             toolbar.ToolStopTask.SharedProps.Enabled = enable;
 		}
@@ -712,6 +719,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
             if (InvokeRequired)
             {
                 Invoke(new EnableButtonDelegate(EnableButtonTaskMonitor), new object[] { enable });
+                return;
             }
 			toolbar.ToolTaskMonitor.SharedProps.Enabled = enable;
 		}
