@@ -80,7 +80,16 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
             try
             {
                 IPHostEntry myhostentry = Dns.GetHostEntry(Dns.GetHostName());
-                sb.AppendLine("pt_hostname=" + myhostentry.AddressList[0]);
+                IPAddress selfAddress = myhostentry.AddressList[0];
+                foreach (IPAddress candidate in myhostentry.AddressList)
+                {
+                    if (candidate.AddressFamily == AddressFamily.InterNetwork && !IPAddress.IsLoopback(candidate))
+                    {
+                        selfAddress = candidate;
+                        break;
+                    }
+                }
+                sb.AppendLine("pt_hostname=" + selfAddress);
             }
             catch (SocketException give_up)
             {
