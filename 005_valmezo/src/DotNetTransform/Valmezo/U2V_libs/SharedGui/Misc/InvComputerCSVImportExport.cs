@@ -57,11 +57,42 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 				sw.WriteLine(s);
 				foreach (InvComputer iComp in invComputers)
 				{
-					sw.Write(iComp.Name + separator);
-					sw.Write(iComp.CachedLogin != null ? iComp.CachedLogin.Username + separator : separator);
-					sw.WriteLine(iComp.CachedLogin != null ? iComp.CachedLogin.Password : "");
+					sw.Write(Quote(iComp.Name, separator) + separator);
+					sw.Write(iComp.CachedLogin != null ? Quote(iComp.CachedLogin.Username, separator) + separator : separator);
+					sw.WriteLine(iComp.CachedLogin != null ? Quote(iComp.CachedLogin.Password, separator) : "");
 				}
 			}
+		}
+
+		private static string Quote(string value, string separator)
+		{
+			if (value == null || (value.IndexOf(separator, StringComparison.Ordinal) < 0 && value.IndexOf('"') != 0))
+				return value;
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
+		}
+
+		private static string[] SplitLine(string line, char separator)
+		{
+			List<string> fields = new List<string>();
+			StringBuilder field = new StringBuilder();
+			bool quoted = false;
+			bool fieldStart = true;
+			for (int i = 0; i < line.Length; i++)
+			{
+				char c = line[i];
+				if (quoted)
+				{
+					if (c != '"') field.Append(c);
+					else if (i + 1 < line.Length && line[i + 1] == '"') { field.Append(c); i++; }
+					else quoted = false;
+				}
+				else if (c == '"' && fieldStart) quoted = true;
+				else if (c == separator) { fields.Add(field.ToString()); field.Length = 0; fieldStart = true; continue; }
+				else field.Append(c);
+				fieldStart = false;
+			}
+			fields.Add(field.ToString());
+			return fields.ToArray();
 		}
 
 	    #endregion
@@ -131,7 +162,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                         }
                         else
                         {
-                            string[] splitedLine = inputLine.Split(separator);
+                            string[] splitedLine = SplitLine(inputLine, separator);
                             if (splitedLine.Length != 3)
                             {
                                 errors.AppendLine(" \"" + inputLine + "\": " + Translator.GetString(typeof(LoadInvComputers), "NotParse"));
