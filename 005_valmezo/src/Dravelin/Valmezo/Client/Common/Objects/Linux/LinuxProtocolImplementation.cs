@@ -172,8 +172,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error Creating Virtual Disk : reply not received");
             }
@@ -220,6 +219,10 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             if (session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error On Releasing Virtual Disk : reply not received");
+            }
+            if (!session.Valid)
+            {
+                throw new InvException(session.GetLastErrorDescription());
             }
             session.CmdCounter += 1L;
             session.LastCmdType = XmlCmdType.Releasevd;
@@ -271,7 +274,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             MemoryStream w = new MemoryStream();
             XmlTextWriter writer = new XmlTextWriter(w, Encoding.ASCII);
             writer.WriteStartDocument();
-            writer.WriteStartElement("close");
+            writer.WriteStartElement("grab-completed");
             writer.WriteElementString("sid", session.Id);
             writer.WriteElementString("cmd-number", session.CmdCounter.ToString());
             writer.WriteElementString("descriptor", descriptor);
@@ -600,9 +603,19 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             Log.ErrorFormat("Linux XML protocol error {0}", new object[] { exception6.Message });
                             session.Valid = false;
                             session.LastCmdType = XmlCmdType.Reservevd;
-                            throw new InvException("Error in ReserveVd response packet", exception6);
+                            session.SetLastErrorDescription("Error in ReleaseVd response packet " + exception6.Message);
                         }
                         session.LastCmdType = XmlCmdType.Releasevd;
+                        session.LastResponseType = response;
+                        session.Locker.Set();
+                    }
+                    break;
+
+                default:
+                    if (response != XmlResponseType.Ack)
+                    {
+                        session.LastCmdType = cmd;
+                        session.LastResponseType = response;
                         session.Locker.Set();
                     }
                     break;
@@ -795,7 +808,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                                 this.ProcessMessage(buffer.Substring(0, buffer.Length - str2.Length));
                                 if (str2.Length > 0)
                                 {
-                                    this.Parse(str2);
+                                    return this.Parse(str2);
                                 }
                                 return "";
                             }
