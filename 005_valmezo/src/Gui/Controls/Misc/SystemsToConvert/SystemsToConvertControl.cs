@@ -413,7 +413,12 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         {
             if (listSystemsToConvert.Visible)
             {
+                var selectedItems = new List<UltraListViewItem>();
                 foreach (UltraListViewItem selectedItem in listSystemsToConvert.SelectedItems)
+                {
+                    selectedItems.Add(selectedItem);
+                }
+                foreach (UltraListViewItem selectedItem in selectedItems)
                 {
                     Remove(selectedItem);
                 }
