@@ -235,12 +235,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
                 {
                     xen.Connect(serverInfo.Address, "root", serverInfo.EsxRootPassword);
                     e.Result = true;
-                    pictureBoxSDK.ShowStaticImage("ok");
                 }
                 catch (Exception)
                 {
                     e.Result = false;
-                    pictureBoxSDK.ShowStaticImage("failed");
                     return;
                 }
                 finally
@@ -255,12 +253,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
                     if (manager.connect("Test", "https://" + serverInfo.Address + "/sdk", "root", serverInfo.EsxRootPassword))
                     {
                         e.Result = true;
-                        pictureBoxSDK.ShowStaticImage("ok");
                     }
                     else
                     {
                         e.Result = false;
-                        pictureBoxSDK.ShowStaticImage("failed");
                     }
             }
             
@@ -275,13 +271,13 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             if ((bool)e.Result == true)
             {
                 textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + " " + SharedCore.Common.Translator.GetString(GetType(), "Ok") + "\r\n";
-
+                pictureBoxSDK.ShowStaticImage("ok");
 
             }
             else
             {
                 textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + " " + SharedCore.Common.Translator.GetString(GetType(), "Failed") + "\r\n";
-
+                pictureBoxSDK.ShowStaticImage("failed");
             }
 
             PrintOutputToLogs();
