@@ -100,6 +100,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 			// 
 			this.textBoxRootPassRep.Location = new System.Drawing.Point(187, 95);
 			this.textBoxRootPassRep.Name = "textBoxRootPassRep";
+			this.textBoxRootPassRep.PasswordChar = '*';
 			this.textBoxRootPassRep.Size = new System.Drawing.Size(143, 21);
 			this.textBoxRootPassRep.TabIndex = 38;
 			// 
@@ -133,6 +134,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 			// 
 			this.textBoxRootPass.Location = new System.Drawing.Point(187, 71);
 			this.textBoxRootPass.Name = "textBoxRootPass";
+			this.textBoxRootPass.PasswordChar = '*';
 			this.textBoxRootPass.Size = new System.Drawing.Size(143, 21);
 			this.textBoxRootPass.TabIndex = 3;
 			// 
@@ -286,7 +288,8 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 		{
 			if (DialogResult == System.Windows.Forms.DialogResult.OK)
 			{
-				CheckForIp(textboxRootLogin.Text);
+				if (!CheckForIp(textboxIpAddress.Text))
+					e.Cancel = true;
 			}
 
 			base.OnClosing(e);
