@@ -379,7 +379,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main
                             failed = true;
                             Log.Error("Failed to load serialized tasks", ex);
                         }
-                        if (!failed)
+                        if (objects != null)
                         {
                             MigrationTask migrationTask = (MigrationTask)objects[0];
                             if (CheckTaskActivator(migrationTask, activator))
