@@ -403,7 +403,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
                                 stringForShow += string.Format("{0}, ", diskList[i].Name);
 
                         }
-                        if (diskToShow > 1 || diskList.Count == 1)
+                        if (diskToShow > 1 || (diskList.Count == 1 && diskToShow == 1))
                             labelSourceServer.Text = stringForShow + diskList[diskList.Count - 1].Name + ")";
                         else if (diskToShow == 1)
                             labelSourceServer.Text = stringForShow + "..)";
