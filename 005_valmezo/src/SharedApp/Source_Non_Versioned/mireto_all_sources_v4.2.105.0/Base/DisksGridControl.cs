@@ -206,14 +206,18 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 double actualSize = (double)cell.Row.Cells[KeySize].Value;
                 if (cell.Value != System.DBNull.Value && (double)cell.Value< actualSize)
                 {
-                    LimitResizeRange(cell);
+                    if (imageIsFlat)
+                        LimitResizeRange(cell);
 
-                    if(((LogicalDisk)DataSource.Rows[cell.Row.Index].Tag).FileSystem.ToUpper()=="NTFS")
+                    if(((LogicalDisk)((UltraDataRow)cell.Row.ListObject).Tag).FileSystem.ToUpper()=="NTFS")
                     {
                         if (!imageIsFlat)
                         {
                             if (TipForm.ShowTip("ResizeDownTip", true) == System.Windows.Forms.DialogResult.Yes)
+                            {
                                 imageIsFlat = true;
+                                LimitResizeRange(cell);
+                            }
                             else
                                 ResetResizeDown();
                         }
@@ -259,6 +263,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         public void ResetResizeDown()
         {
             reactResizeUpdate = false;
+            sourceServer = SourceServer;
             foreach (PhysicalDisk physicalDisk in sourceServer.PhysicalDisks)
             {
                 foreach (LogicalDisk logicalDisk in physicalDisk.LogicalDisks)
@@ -486,11 +491,11 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 PerformAction(UltraGridAction.DeactivateCell);
                 if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
-                    OpenEsxFolderForm openForm = new OpenEsxFolderForm(task.EsxServer, DataSource.Rows[e.Cell.Row.Index].Tag as LogicalDisk);
+                    OpenEsxFolderForm openForm = new OpenEsxFolderForm(task.EsxServer, ((UltraDataRow)e.Cell.Row.ListObject).Tag as LogicalDisk);
                     if (openForm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {
                         e.Cell.Value = openForm.FileName;
-                        openForm.GetData(DataSource.Rows[e.Cell.Row.Index].Tag as LogicalDisk);
+                        openForm.GetData(((UltraDataRow)e.Cell.Row.ListObject).Tag as LogicalDisk);
                     }
                 }
                 else
