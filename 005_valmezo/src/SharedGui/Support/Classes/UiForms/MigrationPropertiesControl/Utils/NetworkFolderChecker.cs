@@ -47,7 +47,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             if (folderName != null)
             {
                 string path;
-                if (folderName.IndexOf(@"\", folderName.Length - 1) >= 0)
+                if (folderName.Length > 0 && folderName.IndexOf(@"\", folderName.Length - 1) >= 0)
                 {
                     path = folderName.Remove(folderName.Length - 1);
                 }
@@ -71,7 +71,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                 Log.WarnFormat("Directory does not exist: {0}",fileName);
             }
 
-            Match match = PathRegex.Match(fileName);
+            Match match = Regex.Match(fileName, @"^\\\\(?<server>[^\\]+)\\(?<share>[^\\]+)(\\|$)");
             if (match.Success == false)
             {
                 if (!LocalShareUserAccount.CreateValmezoShares)
