@@ -289,6 +289,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
       ShowDialog();
 
       PopulateRCCTimeout(taskManager.MigrationProgress[BootConfigurator.BootConfiguratorToolState.RemoteControl]);
+      taskManager.Timer.TimeOutCountdown -= new Timer.TimeOutCountdownDelegate(OnUpdateTimeout);
       migrationMonitorGridControl.StopChecking(taskManager);
 
       taskManager.Task.StatusChanged -= new EventHandler(OnTaskStatusChanged);
