@@ -188,6 +188,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Help
 		private void OnArchiveClicked(object sender, EventArgs e)
 		{
 			WaitCursor = true;
+			sendMail = false;
 			MakeArchive();
 		}
 
