@@ -551,9 +551,11 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         /// </summary>
         public void RemoveSelectedRows()
         {
-            foreach (UltraGridRow row in Selected.Rows)
+            List<UltraDataRow> rowsToRemove = Selected.Rows.Cast<UltraGridRow>()
+                .Select(row => DataSource.Rows[row.Index]).ToList();
+            foreach (UltraDataRow row in rowsToRemove)
             {
-                DataSource.Rows.Remove(DataSource.Rows[row.Index]);
+                DataSource.Rows.Remove(row);
             }
 
             UpdateHeight();
