@@ -24,10 +24,10 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
                     smallestIndex = disc;
                 
                 } else if (task.DisksForMigration[disc].Size < task.DisksForMigration[smallestIndex].Size) {
-                    totalToUseSize += task.DisksForMigration[disc].Resize;
+                    totalToUseSize += task.DisksForMigration[disc].Size;
 
                 } else {
-                    totalToUseSize += task.DisksForMigration[smallestIndex].Resize;
+                    totalToUseSize += task.DisksForMigration[smallestIndex].Size;
                     smallestIndex = disc;
                 }
 
