@@ -397,8 +397,10 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Succeeded);
 						Task.SourceServer = realInvComputer;
 					}
-
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
+					else
+					{
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
+					}
 				}
 			}
 		}
@@ -473,6 +475,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							bool succeed = false;
 							for (int i = 0; i < Task.DisksForMigration.Count; ++i)
 							{
+								Task.CurrentVolume = i;
 								string directory = (Task.TargetFolder[Task.TargetFolder.Length - 1] == '/') ?
 												  Task.TargetFolder.Substring(0, Task.TargetFolder.Length - 1) : Task.TargetFolder;
 								directory = directory.Substring(directory.LastIndexOf("/") + 1);
