@@ -63,7 +63,17 @@ namespace Dravelin.Valmezo.Client.Common.Objects.PE
             var endPoint = new IPEndPoint( IPAddress.Any, port);            
             while (!finished)
             {
-                byte[] buf = udpClient.Receive(ref endPoint);
+                byte[] buf;
+                try
+                {
+                    buf = udpClient.Receive(ref endPoint);
+                }
+                catch (SocketException ex)
+                {
+                    Log.Error("Receive exception:");
+                    Log.Error(ex);
+                    continue;
+                }
 
                 var messageType = "";
                 int offset;
