@@ -110,12 +110,24 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         public void RemoveSelectedTaskProfile()
         {
             //удаление из sel → из хранилки, потом из tml
-            foreach (UltraGridRow gridRow in this.Selected.Rows)
+            UltraGridRow[] selectedRows = new UltraGridRow[this.Selected.Rows.Count];
+            for (int i = 0; i < selectedRows.Length; i++)
+            {
+                selectedRows[i] = this.Selected.Rows[i];
+            }
+            Array.Sort(selectedRows, delegate(UltraGridRow a, UltraGridRow b) { return b.Index.CompareTo(a.Index); });
+            foreach (UltraGridRow gridRow in selectedRows)
             {
                 //если удаляемый профиль задач - профиль задач по умолчанию - сбрасываем ссылку
-                if (IsDefaultSelectedTaskProfile())
+                if ((defaultProfileTaskRow != null) && defaultProfileTaskRow.Equals(gridRow) &&
+                    TaskProfilesStorageManager.TaskProfilesStorage.UnsetDefault(gridRow.Index))
                 {
-                    UnsetDefaultSelectedTaskProfile();
+                    defaultProfileTaskRow.Appearance.FontData.Bold = DefaultableBoolean.False;
+                    defaultProfileTaskRow = null;
+                    if (DefaultProfileChanged != null)
+                    {
+                        DefaultProfileChanged(None);
+                    }
                 }
                 //удаляем информацию о профиле из хранилища
                 TaskProfilesStorageManager.TaskProfilesStorage.TaskProfiles.RemoveAt(gridRow.Index);
