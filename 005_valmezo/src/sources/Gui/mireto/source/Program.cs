@@ -191,7 +191,7 @@ namespace Dravelin.Valmezo.Client
                 return;
             }
 
-            Process[] processes = Process.GetProcessesByName(SchedulerProcessName);
+            Process[] processes = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(SchedulerProcessName));
 
             if (processes != null && processes.Length > 0)
             {
