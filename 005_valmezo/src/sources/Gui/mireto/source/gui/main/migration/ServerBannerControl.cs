@@ -162,6 +162,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
                 {
                     labelIpAddressValue.Text = server.IpAddress.ToString();
                 }
+                else
+                {
+                    labelIpAddressValue.Text = string.Empty;
+                }
             }
             else
             {
