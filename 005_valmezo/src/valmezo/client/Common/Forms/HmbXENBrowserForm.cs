@@ -538,6 +538,8 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             catch (Exception e)
             {
                 Log.Warn("Cant get datastores from Xen server " + si.Address + ":" + si.VmwareSDKPort + " (" + e.Message + ")");  
+                datastoreList = null;
+                return false;
             }
             return true;
         }
