@@ -42,8 +42,12 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                 case "g":
                     mult = 1024 * 1024 * 1024;
                     break;
+                case "k":
                 case "kb":
                     mult = 1024;
+                    break;
+                case "t":
+                    mult = 1024L * 1024 * 1024 * 1024;
                     break;
             }
 
