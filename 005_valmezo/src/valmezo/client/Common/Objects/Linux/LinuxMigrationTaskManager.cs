@@ -44,7 +44,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
         {
         }
         public LinuxMigrationTaskManager(BaseMigrationTaskManager manager)
-            : base(manager.Task, manager.MigrationProgress, manager.MigrationLog)
+            : this(manager.Task, manager.MigrationProgress, manager.MigrationLog)
         {
         }
 
