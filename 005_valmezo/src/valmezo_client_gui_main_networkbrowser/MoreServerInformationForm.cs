@@ -138,6 +138,11 @@ namespace Dravelin.Valmezo.Client.Gui.Main.NetworkBrowser
 		
 		private void Completed(object sender, CompletedEventArgs e)
 		{
+			if (InvokeRequired)
+			{
+				BeginInvoke(new CompletedEventHandler(Completed), sender, e);
+				return;
+			}
 			watcher = null;
 			installedProducts.Sort();
 			UltraDataRow row;
