@@ -206,6 +206,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 
         private void UpdateState(XenApplyState currentState, OperationState state)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(delegate { UpdateState(currentState, state); }));
+                return;
+            }
             Infragistics.Win.UltraWinDataSource.UltraDataRow dataRow =
                           applyGridControl.DataSource.Rows[(int)currentState];
             switch (state)
@@ -226,6 +231,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 
         private void UpdateState(XenVaApplyState currentState, OperationState state)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(delegate { UpdateState(currentState, state); }));
+                return;
+            }
             Infragistics.Win.UltraWinDataSource.UltraDataRow dataRow =
                           applyGridControl.DataSource.Rows[(int)currentState];
             switch (state)
@@ -336,9 +346,9 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     Common.Log.InfoFormat("Host found; DNS resolving error. Set hostname={0}",
                                             ServerInformation.Name);
                     if (!checkWorker.CancellationPending)
-                        InvMessageBox.ShowWarning(this,
+                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this,
                                                     Translator.GetString("DNSNotResolved_Message"),
-                                                    Translator.GetString("DNSNotResolved_Title"));
+                                                    Translator.GetString("DNSNotResolved_Title")); }));
                     return true;
                 }
                 else
@@ -500,7 +510,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             {
                 Common.Log.Error("Error while checking Xen SDK connectivity: " + exc.Message);
                 if (!checkWorker.CancellationPending)
-                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN"));
+                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN")); }));
                 return false;
             }
             return true;
@@ -624,7 +634,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             catch
             {
                 if (!checkWorker.CancellationPending)
-                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN"));
+                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN")); }));
                 return;
             }
 
