@@ -316,14 +316,14 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 
 	    void SetInterval(TimeSpan interval)
 	    {
-	        if (interval.Minutes != 0)
+	        if ((int)interval.TotalMinutes % 60 != 0)
 	        {
-	            timeBoxIntervalCounter.Value = interval.Minutes;
+	            timeBoxIntervalCounter.Value = (int)interval.TotalMinutes;
 	            comboBoxTimeUnit.SelectedIndex = 0;
 	        }
-	        else if (interval.Hours != 0)
+	        else if ((int)interval.TotalHours % 24 != 0)
 	        {
-	            timeBoxIntervalCounter.Value = interval.Hours;
+	            timeBoxIntervalCounter.Value = (int)interval.TotalHours;
 	            comboBoxTimeUnit.SelectedIndex = 1;
 	        }
 	        else if (interval.Days != 0)
