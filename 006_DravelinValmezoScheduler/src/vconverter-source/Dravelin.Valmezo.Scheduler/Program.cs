@@ -112,7 +112,7 @@ namespace Dravelin.Valmezo.Scheduler
         {
             get
             {
-                Process[] pr = Process.GetProcessesByName(ClientProcessName);
+                Process[] pr = Process.GetProcessesByName(Path.GetFileNameWithoutExtension(ClientProcessName));
                 return (pr != null && pr.Length > 0);
             }
         }
