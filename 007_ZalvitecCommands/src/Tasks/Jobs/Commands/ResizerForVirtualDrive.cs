@@ -740,7 +740,10 @@ namespace Zalvitec.Commands
             }
             th.Abort();
             percentDiskEnd = percentDisk;
-            StartMoveAllDisk(diskSpecificator);//Run function again because drive have change.
+            if (diskSpecificator.StructForDisk[number].OfssetOfStart == diskSpecificator.StructForDisk[number].NewOfssetOfStart)
+            {
+                StartMoveAllDisk(diskSpecificator);//Run function again because drive have change.
+            }
         }
 
         /// <summary>
@@ -903,7 +906,10 @@ namespace Zalvitec.Commands
                     }
                     th.Abort();
                     percentDiskEnd = percentDisk;
-                    StartMoveLogicalDisk(diskSpecificator, number);//Run function again because drive have change.
+                    if (diskSpecificator.StructForDisk[i].OfssetOfStart == diskSpecificator.StructForDisk[i].NewOfssetOfStart)
+                    {
+                        StartMoveLogicalDisk(diskSpecificator, number);//Run function again because drive have change.
+                    }
                 }
             }
             return diskSpecificator;
@@ -2182,7 +2188,10 @@ namespace Zalvitec.Commands
             
             ESXRemoteController remote = ConnectToEsx();
 
-            PowerOn(remote, VmName);
+            if (remote != null)
+            {
+                PowerOn(remote, VmName);
+            }
             Thread.Sleep(60000);
             th.Abort();
             SendInfoPercentWork(100);
