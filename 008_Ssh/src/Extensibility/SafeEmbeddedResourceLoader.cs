@@ -118,7 +118,7 @@ namespace Zalvitec
 
                 resourceStreamCache.Position = 0;
 
-                return resourceStreamCache;
+                return new MemoryStream(resourceStreamCache.ToArray());
             }
         }
 
