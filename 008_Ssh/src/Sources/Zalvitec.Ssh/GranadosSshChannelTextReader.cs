@@ -18,7 +18,7 @@ namespace Zalvitec.Ssh
 		{
 			buffer = new StringBuilder();
 			bufferLock = new object();
-			ChannelError += (sender, e) => { error = e.Error; };
+			ChannelError += (sender, e) => { lock (bufferLock) { error = e.Error; Monitor.PulseAll(bufferLock); } };
 		}
 
 		public virtual string Read(Regex endOfOutput, int millisecondTimeout)
