@@ -320,7 +320,6 @@ namespace Zalvitec.Ssh
 				                		TerminalName = "ansi"
 				                	};
 
-				socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
 				IPAddress address;
 				try
 				{
@@ -334,6 +333,7 @@ namespace Zalvitec.Ssh
 					t.WriteLine("Host {0} is associated with {1}", Host, address);
 				}
 
+				socket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				socket.Connect(new IPEndPoint(address, Port));
 				t.WriteLine("socket connected.");
 
