@@ -17,7 +17,10 @@ namespace Zalvitec.Ssh {
 
         public GranadosSshChannelDataReader() {
             ChannelError += delegate(object sender, ChannelErrorEventArgs e) {
-                error = e.Error;
+                lock (bufferLock) {
+                    error = e.Error;
+                    Monitor.Pulse(bufferLock);
+                }
             };
 
             buffer = new StringBuilder();
