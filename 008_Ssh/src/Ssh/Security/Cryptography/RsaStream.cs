@@ -93,6 +93,10 @@ namespace Zalvitec.Cryptography
             {
                 // Read encrypted data from the inner stream
                 int innerRead = _Inner.Read(_ReadBuffer, 0, _ReadBuffer.Length);
+                for (int r = innerRead; r > 0 && innerRead < _ReadBuffer.Length; innerRead += r)
+                {
+                    r = _Inner.Read(_ReadBuffer, innerRead, _ReadBuffer.Length - innerRead);
+                }
                 
                 if (innerRead == 0)
                 {
