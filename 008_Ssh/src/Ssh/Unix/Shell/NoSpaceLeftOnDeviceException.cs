@@ -29,7 +29,7 @@ namespace Zalvitec.Unix
 
         public static bool IsMatch(string message)
         {
-            return message.IndexOf(Text) > -1;
+            return message.IndexOf(Text.TrimEnd('.'), StringComparison.OrdinalIgnoreCase) > -1;
         }
     }
 }
