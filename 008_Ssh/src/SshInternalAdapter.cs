@@ -469,6 +469,11 @@ namespace Zalvitec.Unix.Shell {
 								if (exception.Message == "User authentication failed.") {
 									throw new UserSshAuthenticationException(EffectiveUser, exception);
 								}
+
+								if (retries == 0) {
+									tracer.WriteLine("Exceeded maximum number of retries");
+									throw;
+								}
 							} catch (SocketException exception) {
 								tracer.Write(exception);
 								Close();
@@ -499,7 +504,7 @@ namespace Zalvitec.Unix.Shell {
 			}
 
 			public override void Close() {
-				if (connected) {
+				if (connected || base.Connected) {
 					base.Close();
 					connected = false;
 					effectiveUser = string.Empty;
@@ -576,12 +581,12 @@ namespace Zalvitec.Unix.Shell {
 			}
 
 			protected override void Dispose(bool disposing) {
-				base.Dispose(disposing);
-
 				if (disposing) {
 					dependencies.Dispose();
 					RunCommand("'exit'", "exit", timeoutInMilliseconds);
 				}
+
+				base.Dispose(disposing);
 			}
 
 			static string GetPromptPattern() {
