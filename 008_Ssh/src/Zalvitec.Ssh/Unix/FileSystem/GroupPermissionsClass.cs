@@ -17,7 +17,6 @@ namespace Zalvitec.Unix.FileSystem {
 
         public GroupPermissionsClass(string mode)
             : base(mode) {
-            this._SetGroupId = false;
         }
 
         public GroupPermissionsClass(int mode)
