@@ -34,7 +34,7 @@ namespace Zalvitec.Unix.Shell {
         }
 
         public override bool StdIn {
-            get { return _Command.StdIn = true; }
+            get { return _Command.StdIn; }
             set { _Command.StdIn = value; }
         }
 
