@@ -109,7 +109,10 @@ namespace Dravelin.SharedCore.Esx
             machineCfg.memoryMBSpecified = true;
             VimApi.VirtualDeviceConfigSpec[] deviceCfg = new VimApi.VirtualDeviceConfigSpec[0];
             machineCfg.deviceChange = deviceCfg;
-           return esxController.createVM(machineCfg, true);
+            this.Connect();
+            KeyValuePair<string, string> result = esxController.createVM(machineCfg, true);
+            this.Disconnect();
+            return result;
             }
             catch (Exception ex)
             {
