@@ -54,7 +54,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         {
             try
             {
-                var fs = new FileStream(this.StorePath, FileMode.Open);
+                var fs = new FileStream(this.StorePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 this.stream = new StreamReader(fs, Encoding.ASCII);
 
                 config.Version = ReadVersion();
@@ -267,8 +267,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 {
                     // parse the adaptername, name must be name ? 0 or 1 or 2
                     var parts = content.Split(':');
-                    var deviceAdapterID = Convert.ToInt32(Convert.ToString(parts[0][parts[0].Length - 1]));
-                    var deviceID = Convert.ToInt32(Convert.ToString(parts[1][0]));
+                    var deviceAdapterID = Convert.ToInt32(parts[0].Substring(parts[0].TrimEnd("0123456789".ToCharArray()).Length));
+                    var deviceID = Convert.ToInt32(parts[1].Substring(0, parts[1].Length - parts[1].TrimStart("0123456789".ToCharArray()).Length));
 
                     if (deviceAdapterID == adapterKey)
                     {
@@ -473,15 +473,15 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         {
             try
             {
-                var idList = this.LoadAdaptersID("serial");
+                var idList = this.LoadAdaptersID("sound");
 
                 foreach (var id in idList)
                 {
                     var adapter = new SoundAdapter(id);
-                    adapter.Present = this.GetPropertyValue(string.Format("{0}{1}.{2}", "ide", id, "present")) == "TRUE";
-                    adapter.LinkedVirtualAdapterName = this.GetPropertyValue(string.Format("{0}{1}.{2}", "ide", id, "virtualDev"));
+                    adapter.Present = this.GetPropertyValue(string.Format("{0}{1}.{2}", "sound", id, "present")) == "TRUE";
+                    adapter.LinkedVirtualAdapterName = this.GetPropertyValue(string.Format("{0}{1}.{2}", "sound", id, "virtualDev"));
 
-                    var devices = this.LoadDevicesID("serial", id);
+                    var devices = this.LoadDevicesID("sound", id);
 
                     foreach (var deviceID in devices)
                     {
