@@ -53,7 +53,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             {
                 using (var fs = new FileStream(this.StorePath, overwrite ? FileMode.Create : FileMode.CreateNew))
                 {
-                    this.Store(config, overwrite, new StreamWriter(fs, Encoding.ASCII));
+                    this.Store(config, overwrite, new StreamWriter(fs, new UTF8Encoding(false)));
                 }
             }
             catch (Exception e)
@@ -70,6 +70,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         {
             this.stream = writingStream;
 
+            this.WriteProperty(".encoding", "UTF-8");
             this.WriteVersion(string.IsNullOrEmpty(config.Version) ? VMwareConfigFormat.DefaultVersion : config.Version);
             this.WriteExtendedVersion(string.IsNullOrEmpty(config.HardwareVersion) ? VMwareConfigFormat.DefaultHwVersion : config.HardwareVersion);
             if (config.DisplayName != null)
