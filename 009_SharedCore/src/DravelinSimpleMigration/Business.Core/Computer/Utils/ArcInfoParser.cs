@@ -47,10 +47,11 @@ namespace Dravelin.SharedCore.Computer.Utils
                 match = PartitionRegex.Matches(arcInfo)[i];
 
                 string matchValue = match.ToString();
-                string clearedOsFolder = matchValue.Substring(matchValue.IndexOf('[') + 1, 60);
+                int bracketIndex = matchValue.IndexOf('[');
+                string clearedOsFolder = bracketIndex < 0 || matchValue.Length - bracketIndex - 1 < 60 ? string.Empty : matchValue.Substring(bracketIndex + 1, 60);
                     
                 // At the moment normal regex choose text from '[' bracket and parse it weird way. So that fix was added
-                match = PartitionRegex.Match(matchValue.Replace(clearedOsFolder, " "));
+                match = clearedOsFolder.Length == 0 ? match : PartitionRegex.Match(matchValue.Replace(clearedOsFolder, " "));
 
                 // Obtain arc path
                 string arcPath = match.Groups["arcpath"].Value;
@@ -140,13 +141,13 @@ namespace Dravelin.SharedCore.Computer.Utils
                     bool active = !string.IsNullOrEmpty((string)values[9]);
 
                     long size = 0;
-                    if (values[6] != null)
+                    if (!string.IsNullOrEmpty((string)values[6]))
                     {
                         size = Convert.ToInt64((string)values[6], 16);
                     }
 
                     long freeSize = 0;
-                    if (values[7] != null)
+                    if (!string.IsNullOrEmpty((string)values[7]))
                     {
                         freeSize = Convert.ToInt64((string)values[7], 16);
                     }
