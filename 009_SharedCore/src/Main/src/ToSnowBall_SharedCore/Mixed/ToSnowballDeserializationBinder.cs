@@ -72,7 +72,7 @@ namespace Dravelin.SharedCore.Serialization
                                     }
                                     else
                                     {
-                                        typeName = typeName.Replace(m.Groups[0].Value, t.FullName);
+                                        typeName = typeName.Replace(m.Groups[0].Value, t.FullName) + ", " + asm.FullName;
                                         Log.Debug(m.Groups[0].Value + " replaced by " + t.FullName);
                                     }
                                     typeFound = true;
