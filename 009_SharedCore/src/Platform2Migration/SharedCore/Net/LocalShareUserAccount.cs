@@ -97,7 +97,7 @@ namespace Dravelin.SharedCore.Net
 				
 				lock (synchroRoot)
 				{
-					userShares.Add(shareName, localPath);
+					userShares[shareName] = localPath;
 					if (userName == null)
 					{
 						try
@@ -190,7 +190,7 @@ namespace Dravelin.SharedCore.Net
                             if (aceObject.Properties["Trustee"] != null)
                             {
                                 ManagementBaseObject trusteeObject = (ManagementBaseObject)aceObject.Properties["Trustee"].Value;
-                                if (trusteeObject.Properties["Name"].Value.ToString() != userName)
+                                if (Convert.ToString(trusteeObject.Properties["Name"].Value) != userName)
                                     currentAcls.Add(aceObject);
                             }
                             else
