@@ -132,6 +132,7 @@ namespace Dravelin.SharedCore.Services
             }
             catch (Exception)
             {
+                throw;
             }
         }
     }
