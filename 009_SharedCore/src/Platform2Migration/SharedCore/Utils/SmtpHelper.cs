@@ -56,6 +56,7 @@ namespace Dravelin.SharedCore.Utils
 			while (syncMessageQueue.Count > 0)
 			{
 				SmtpMessage msg = (SmtpMessage)syncMessageQueue.Dequeue();
+				MailMessage mailMsg = null;
 
 				try
 				{
@@ -71,7 +72,7 @@ namespace Dravelin.SharedCore.Utils
 							smtpClient.UseDefaultCredentials = true;
 						}
 					}
-					MailMessage mailMsg = new MailMessage(msg.fromAddress, msg.toAddresses[0]);
+					mailMsg = new MailMessage(msg.fromAddress, msg.toAddresses[0]);
 					for (int i = 1; i < msg.toAddresses.Length; i++)
 						mailMsg.To.Add(msg.toAddresses[i]);
 
@@ -102,6 +103,8 @@ namespace Dravelin.SharedCore.Utils
 				}
 				finally
 				{
+					if (mailMsg != null)
+						mailMsg.Dispose();
 					if (msg.deleteLogs && msg.pathToAttachments != null)
 					{
 						try
