@@ -104,7 +104,7 @@ namespace Dravelin.SharedCore.Security
 
         public static byte[] GetSHA256Hash(byte[] b)
         {
-            return sha256.ComputeHash(b);
+            lock (sha256) { return sha256.ComputeHash(b); }
         }
     }
 }
