@@ -69,6 +69,14 @@ namespace Dravelin.SharedCore.Serialization
 					val = Convert.ToByte(strVal);
 				} else if (fieldType == typeof(bool)) {
 					val = Convert.ToBoolean(strVal);
+				} else if (fieldType == typeof(sbyte)) {
+					val = Convert.ToSByte(strVal);
+				} else if (fieldType == typeof(char)) {
+					val = Convert.ToChar(strVal);
+				} else if (fieldType == typeof(double)) {
+					val = Convert.ToDouble(strVal);
+				} else if (fieldType == typeof(float)) {
+					val = Convert.ToSingle(strVal);
 				}
 			} else if (fieldType == typeof(string)) {
 				val = strVal;
@@ -155,14 +163,12 @@ namespace Dravelin.SharedCore.Serialization
 						object val;
 						if (internalTypeMap.TryGetValue(xmlReader.Name, out newType))
 					    {
-							val = AssignValue(newType, xmlReader.ReadString());
+							val = AssignValue(newType, isEmpty ? "" : xmlReader.ReadString());
 							Assign(state, val);
-							xmlReader.ReadEndElement();
-							goToParent = true;
-							if (isEmpty) 
+							if (!isEmpty) 
 							{
-								state = stack.Peek();
-								goto case XmlNodeType.EndElement;
+								xmlReader.ReadEndElement();
+								goToParent = true;
 							}
 							break;
 						}
@@ -310,7 +316,7 @@ namespace Dravelin.SharedCore.Serialization
 								ConstructorInfo listConstr = type.GetConstructor(noTypes);
 								if (listConstr != null)
 					            {
-									state.collection = listConstr.Invoke(noParams);
+									state.collection = state.obj;
 									MethodInfo listAdd = listInterface.GetMethod("Add", objTypeParam);
 									state.collectionExtender = (DeserializationState.AddDelegate)Delegate.CreateDelegate(typeof(DeserializationState.AddDelegate), state.collection, listAdd);
 								} 
@@ -353,7 +359,10 @@ namespace Dravelin.SharedCore.Serialization
 					{
 						if (state.collection != null) 
 						{
-							if (!state.field.FieldType.IsArray) 
+							if (state.field == null)
+							{
+							}
+							else if (!state.field.FieldType.IsArray) 
 							{
 								state.field.SetValue(state.obj, state.collection);
 							} 
@@ -368,7 +377,7 @@ namespace Dravelin.SharedCore.Serialization
 								Array arr = Array.CreateInstance(elemType, list.Count);
 								for (int i = 0; i < list.Count; i++) 
 								{
-									if (list[i] != null && !elemType.IsInstanceOfType(list[i].GetType())) 
+									if (list[i] != null && !elemType.IsInstanceOfType(list[i])) 
 					                {
 										list[i] = Convert.ChangeType(list[i], elemType);
 									}
@@ -406,6 +415,12 @@ namespace Dravelin.SharedCore.Serialization
 
 		private void SerializeRec(object obj) 
 		{
+			if (obj == null)
+			{
+				xmlWriter.WriteStartElement("null");
+				xmlWriter.WriteFullEndElement();
+				return;
+			}
 			Type type = obj.GetType();
 			if (type.IsSubclassOf(typeof(Delegate)) ||type.IsInstanceOfType(typeof(Delegate)))
 			{
@@ -471,7 +486,7 @@ namespace Dravelin.SharedCore.Serialization
 								else
 								{
 									Type listInterface = fieldType.GetInterface("System.Collections.IEnumerable");
-									if (listInterface != null)
+									if (listInterface != null && fieldType != typeof(string))
 									{
 										IEnumerator e = ((IEnumerable)fieldValue).GetEnumerator();
 										while (e.MoveNext()) 
