@@ -66,7 +66,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         public const string EthernetAdapter = "ethernet";
         public const string SerialAdapter = "serial";
         public const string ParallelAdapter = "parallel";
-        public const string SoundAdapter = "serial";
+        public const string SoundAdapter = "sound";
         public const string UsbAdapter = "usb";
 
         public const string VirtualDevProperty = "virtualDev";
@@ -86,11 +86,11 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
         #region Regular Expressions
         public static System.Text.RegularExpressions.Regex AdapterRegex
-            = new System.Text.RegularExpressions.Regex(@"(?<adapter>[A-Z,a-z])(?<adapterKey>\d+)\.present*=*""(?<value>"")?$"
+            = new System.Text.RegularExpressions.Regex(@"(?<adapter>[A-Za-z]+)(?<adapterKey>\d+)\.present\s*=\s*""(?<value>[^""]*)""\s*$"
             , RegexOptions.Compiled);
 
         public static System.Text.RegularExpressions.Regex DeviceRegex
-            = new System.Text.RegularExpressions.Regex(@"(?<adapter>[A-Z,a-z])(?<adapterKey>\d+):(?<deviceKey>\d+).present*=*""(?<value>"")?$"
+            = new System.Text.RegularExpressions.Regex(@"(?<adapter>[A-Za-z]+)(?<adapterKey>\d+):(?<deviceKey>\d+)\.present\s*=\s*""(?<value>[^""]*)""\s*$"
             , RegexOptions.Compiled);
         #endregion
     }
