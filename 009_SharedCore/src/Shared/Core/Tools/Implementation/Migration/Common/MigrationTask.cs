@@ -820,10 +820,11 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 		public InvComputer SourceServer {
 			get { return sourceServer; }
 			set {
-                if (sourceServer != value && !IsRunning)
-                    SelectDefaultAdapterType();
-
+                bool changed = sourceServer != value;
                 sourceServer = value;
+
+                if (changed && !IsRunning)
+                    SelectDefaultAdapterType();
             }
 		}
 
