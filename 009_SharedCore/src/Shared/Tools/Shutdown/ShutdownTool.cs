@@ -42,6 +42,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Shutdown
 
         public void Shutdown(Net.InvComputer computer)
         {
+            reboot = false;
             force = true;
             ToolLauncher.ImpersonateUser = false;
             LaunchRemoteTool(computer, BuildComandLine());
