@@ -71,9 +71,10 @@ namespace Dravelin.SharedCore.Common
 			return GetString(enumeration.GetType(), enumeration.ToString());
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string GetFormattedString(string key, params object[] args)
 		{
-			return new StringBuilder().AppendFormat(CultureInfo, GetString(key), args).ToString();
+			return new StringBuilder().AppendFormat(CultureInfo, GetString(Assembly.GetCallingAssembly(), key), args).ToString();
 		}
 		#endregion
 	}
