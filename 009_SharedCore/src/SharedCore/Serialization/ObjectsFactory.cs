@@ -108,7 +108,7 @@ namespace Dravelin.SharedCore.Serialization
                                     }
                                 }
                             }
-                            if (serializable)
+                            if (serializable && !fieldDict.ContainsKey(fieldName))
                             {
                                 FieldInformation fieldInfo = new FieldInformation();
                                 fieldInfo.FieldName = fieldName;
