@@ -55,7 +55,8 @@ namespace Dravelin.SharedCore.Services
                         controller.WaitForStatus(ServiceControllerStatus.Paused, timeout);
                         break;
                     default:
-                        controller.Stop();
+                        if (controller.Status != ServiceControllerStatus.Stopped)
+                            controller.Stop();
                         controller.WaitForStatus(ServiceControllerStatus.Stopped, timeout);
                         break;
                 }
