@@ -17,6 +17,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
     {
         VimApi.VirtualMachineConfigSpec configSpec = new VimApi.VirtualMachineConfigSpec();
         List<VimApi.VirtualDeviceConfigSpec> deviceConfigSpec = new List<VimApi.VirtualDeviceConfigSpec>();
+        int scsiAdapterCount = 0;
 
         public EsxConfigWriter(string configPath)
             : base(configPath, VmKind.Esx)
@@ -88,15 +89,15 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
         public override void WriteAdapter(ScsiAdapter adapter)
         {
-            //Hard coded
-            int diskCtlrKey = 1;
+            //One key and bus number per adapter
+            int diskCtlrKey = 1 + scsiAdapterCount;
 
             //Add controller
             VimApi.VirtualDeviceConfigSpec scsiCntrl = new VimApi.VirtualDeviceConfigSpec();
             scsiCntrl.operation = VimApi.VirtualDeviceConfigSpecOperation.add;
             scsiCntrl.operationSpecified = true;
             VimApi.VirtualSCSIController scsiController = new VimApi.VirtualLsiLogicController();
-            scsiController.busNumber = 0;
+            scsiController.busNumber = scsiAdapterCount++;
             scsiCntrl.device = scsiController;
             scsiController.key = diskCtlrKey;
             scsiController.sharedBus = VimApi.VirtualSCSISharing.noSharing;
