@@ -129,7 +129,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                     {
                         Log.ErrorFormat("Error while connecting VBD {0}", err.Message);
                         Log.Error(err);
-                        return;
+                        throw;
                     }
                 }
                 Log.InfoFormat("VBD created using API");
@@ -217,7 +217,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                         {
                             Log.ErrorFormat("Error while creating VIF {0}", err.Message);
                             Log.Error(err);
-                            return;
+                            throw;
                         }
 
                     }
@@ -227,6 +227,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             catch (Exception err)
             {
                 Log.FatalFormat("Error while creating a VM on a XEN server : {0}", err.ToString());
+                throw;
             }
         }
     }
