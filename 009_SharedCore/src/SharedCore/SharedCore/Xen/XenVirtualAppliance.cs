@@ -150,6 +150,8 @@ namespace Dravelin.SharedCore.Xen
             {
                 string vbdUuid = VBD.get_uuid(session, vbdRef.ServerOpaqueRef);
                 XenRef<VDI> vdiRef = VBD.get_VDI(session, vbdRef.ServerOpaqueRef);
+                if (vdiRef.ServerOpaqueRef.Equals("OpaqueRef:NULL", StringComparison.OrdinalIgnoreCase))
+                    continue;
 
                 string vdiName = VDI.get_name_label(session, vdiRef.ServerOpaqueRef);
 
