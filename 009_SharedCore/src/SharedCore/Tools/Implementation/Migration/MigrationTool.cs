@@ -117,7 +117,6 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
 			if (hal || MigrationOptions.GetNeedsPreparingFlag(Task.X2VMigrationOptions.AdapterType))
 			{
 				builder.AppendParamValue("do" + (hal ? "kernel" : Task.X2VMigrationOptions.AdapterType.ToString().ToLower()));
-				builder.AppendParamValue("dokernel");
 
 				builder.AppendParam("winfolder", Path.Combine(logicalDisk.MountedPath, logicalDisk.OsInfo.WindowsFolder));
 				string setupFolder = GetTempFolder(logicalDisk, hal);
