@@ -82,6 +82,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
                 CaptureToolLockers.Remove(this);
 
                 bool priorTaskFound = false;
+                List<string> wokenDisks = new List<string>();
 
                 foreach (CaptureToolLocker toolLocker in CaptureToolLockers)
                 {
@@ -93,7 +94,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
                             {
                                 lock (toolLocker.waitForCaptureLock)
                                 {
-                                    if (toolLocker.waitForCapture)
+                                    if (toolLocker.waitForCapture && !toolLocker.DisksToMigrate.Intersect(wokenDisks).Any())
                                     {
                                         toolLocker.waitForCapture = false;
                                         System.Threading.Monitor.Pulse(toolLocker.waitForCaptureLock);
@@ -106,7 +107,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
                         }
 
                         if (priorTaskFound)
-                            break;
+                            wokenDisks.AddRange(toolLocker.DisksToMigrate);
+                        priorTaskFound = false;
                     }
                 }
             }
