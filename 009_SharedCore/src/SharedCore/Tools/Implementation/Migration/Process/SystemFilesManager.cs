@@ -193,28 +193,31 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
                 }
 
 
+                bool diskResult = true;
                 if (!isBootMigratied && (osDisk.Name != systemDisk.Name))
                 {
                     string sourcePath = PathHelper.ResolveRemotePath(task.SourceServer, osDisk.Name);
-                    result = CopySystemFiles(sourcePath, systemDisk.MountedPath);
+                    diskResult = CopySystemFiles(sourcePath, systemDisk.MountedPath);
                     Log.InfoFormat("Copy System Files from :{0} to :{1}, result :{2}", sourcePath,
-                                   systemDisk.MountedPath, result);
+                                   systemDisk.MountedPath, diskResult);
                 }
 
-                if (result)
+                if (diskResult)
                 {
                     if (systemDisk.OsInfo.Version == OsVersion.WinVista
                         || systemDisk.OsInfo.Version == OsVersion.Win2K8
                         )
                     {
-                        result = UpdateVistaLoader(systemDisk);
+                        diskResult = UpdateVistaLoader(systemDisk);
                     }
                     else
                     {
-                        result = WriteBootIni(systemDisk);
-                        Log.InfoFormat("Writing boot.ini to  :{0}, result :{1}", systemDisk.Name, result);
+                        diskResult = WriteBootIni(systemDisk);
+                        Log.InfoFormat("Writing boot.ini to  :{0}, result :{1}", systemDisk.Name, diskResult);
                     }
                 }
+                if (!diskResult)
+                    result = false;
             }
             return result;
         }
