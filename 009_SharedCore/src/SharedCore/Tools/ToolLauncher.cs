@@ -188,7 +188,15 @@ namespace Dravelin.SharedCore.Tools
 			lock(readLock)
 			{
 				byte[] pipeBuffer = new byte[buffer.Length * 2];
-				int count = process.StandardOutput.BaseStream.Read(pipeBuffer, 0, pipeBuffer.Length) / 2;
+				int read = process.StandardOutput.BaseStream.Read(pipeBuffer, 0, pipeBuffer.Length);
+				while (read % 2 != 0)
+				{
+					int more = process.StandardOutput.BaseStream.Read(pipeBuffer, read, 1);
+					if (more == 0)
+						break;
+					read += more;
+				}
+				int count = read / 2;
 				for (int i = 0; i < count; i++)
 				{
 					buffer[i] = (byte)((pipeBuffer[i * 2] - Convert.ToByte('A')) << 4);
