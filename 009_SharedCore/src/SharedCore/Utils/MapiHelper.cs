@@ -52,11 +52,14 @@ namespace Dravelin.SharedCore.Utils
         /// </summary>
 		public void SendMessage(MapiMessage msg)
 		{
-			syncMessageQueue.Enqueue(msg);
-
-            if (!backgroundWorker.IsBusy)
+			lock(syncMessageQueue.SyncRoot)
 			{
-				backgroundWorker.RunWorkerAsync();
+				syncMessageQueue.Enqueue(msg);
+
+				if (!backgroundWorker.IsBusy)
+				{
+					backgroundWorker.RunWorkerAsync();
+				}
 			}
 		}
 
@@ -74,6 +77,14 @@ namespace Dravelin.SharedCore.Utils
 
 		private void OnCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			lock(syncMessageQueue.SyncRoot)
+			{
+				if(e.Error == null && (bool)e.Result && syncMessageQueue.Count > 0 && !backgroundWorker.IsBusy)
+				{
+					backgroundWorker.RunWorkerAsync();
+				}
+			}
+
 			if(e.Error != null)
 			{
                 Log.ErrorFormat("Sending message failed: {0}", e.Error.Message);
@@ -83,13 +94,13 @@ namespace Dravelin.SharedCore.Utils
 
 		private void OnDoWork(object sender, DoWorkEventArgs e)
 		{
-            SendMapiMessage();
+            e.Result = SendMapiMessage();
 		}
 
         /// <summary>
         /// Sends MAPI message.
         /// </summary>
-        private void SendMapiMessage()
+        private bool SendMapiMessage()
 		{
 			try
 			{
@@ -99,10 +110,12 @@ namespace Dravelin.SharedCore.Utils
 				{
 					SendReply(mapiSession);
 				}
+				return true;
 			}
             catch (MapiException e)
             {
                 Log.Error("Mapi error, " + e.Message);
+                return false;
             }
 			finally
 			{
