@@ -57,8 +57,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         public const string AdapterKeyFormat = "{0}{1}.{2}";
         public const string DeviceKeyFormat = "{0}{1}:{2}.{3}";
 
-        public static Regex AdapterRegex = new Regex(@"(?<adapter>[A-Z,a-z])(?<adapterKey>\d+)\.present*=*""(?<value>"")?$",RegexOptions.Compiled);
-        public static Regex DeviceRegex = new Regex(@"(?<adapter>[A-Z,a-z])(?<adapterKey>\d+):(?<deviceKey>\d+).present*=*""(?<value>"")?$", RegexOptions.Compiled);
+        public static Regex AdapterRegex = new Regex(@"(?<adapter>[A-Za-z]+)(?<adapterKey>\d+)\.present\s*=\s*""(?<value>[^""]*)""$",RegexOptions.Compiled);
+        public static Regex DeviceRegex = new Regex(@"(?<adapter>[A-Za-z]+)(?<adapterKey>\d+):(?<deviceKey>\d+).present\s*=\s*""(?<value>[^""]*)""$", RegexOptions.Compiled);
 
         public const string AdapterFormatBeginStr = "vif = [ ";
         public const string AdapterFormatStr = "'type=ioemu, bridge=xenbr{0}, model=ne2k_pci'";
