@@ -38,6 +38,14 @@ namespace XenAPI
 		}
 
 		/// <summary>
+		/// Logs out; the session is invalid from then on.
+		/// </summary>
+		public void logout()
+		{
+			server = null;
+		}
+
+		/// <summary>
 		/// The server of the logged-in session; SESSION_INVALID before the login.
 		/// </summary>
 		internal XenServer Server

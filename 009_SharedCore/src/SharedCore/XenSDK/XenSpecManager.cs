@@ -20,9 +20,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return iMem;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<Host_metrics>> lHM = Host_metrics.get_all(xSession);
                 if (lHM.Count == 0)
@@ -32,6 +33,7 @@ namespace Dravelin.SharedCore.Xen
                 iMem = (int)(Host_metrics.get_memory_total(xSession, lHM[0].ServerOpaqueRef) / 1024 / 1024);
             }
             catch { return 0; }
+            finally { Logout(xSession); }
             return iMem;
         }
 
@@ -42,9 +44,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return iSock;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<Host_cpu>> hc = Host_cpu.get_all(xSession);
                 if (hc.Count == 0)
@@ -54,6 +57,7 @@ namespace Dravelin.SharedCore.Xen
                 iSock = hc.Count;
             }
             catch { return iSock; }
+            finally { Logout(xSession); }
             return iSock;
         }
 
@@ -64,9 +68,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return xenId;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<Host>> hc = Host.get_all(xSession);
                 if (hc.Count == 0)
@@ -76,6 +81,7 @@ namespace Dravelin.SharedCore.Xen
                 xenId = Host.get_uuid(xSession, hc[0].ServerOpaqueRef);
             }
             catch { return xenId; }
+            finally { Logout(xSession); }
             return xenId;
         }
 
@@ -99,9 +105,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return false;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<VM>> vms = VM.get_by_name_label(xSession, vmName);
                 if (vms.Count == 0)
@@ -115,6 +122,7 @@ namespace Dravelin.SharedCore.Xen
                 }
             }
             catch { return false; }
+            finally { Logout(xSession); }
             return false;
         }
 
@@ -124,9 +132,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return false;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<VM>> vms = VM.get_by_name_label(xSession, checkName);
                 if (vms.Count < 1)
@@ -135,6 +144,7 @@ namespace Dravelin.SharedCore.Xen
                 }
             }
             catch { return false; }
+            finally { Logout(xSession); }
             return true;
         }
         
@@ -144,14 +154,16 @@ namespace Dravelin.SharedCore.Xen
             {
                 return 0;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<VM>> vms = VM.get_by_name_label(xSession, checkName);
                 return vms.Count;
             }
             catch { return 0; }
+            finally { Logout(xSession); }
         }
 
         public static string GetVmUuidByName(string checkName, XenServerInfo xSi)
@@ -161,9 +173,10 @@ namespace Dravelin.SharedCore.Xen
                 return "";
             }
             string sr = "";
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<VM>> vms = VM.get_by_name_label(xSession, checkName);
                 if (vms.Count == 0)
@@ -177,6 +190,7 @@ namespace Dravelin.SharedCore.Xen
                 Log.Warn("VM " + checkName + " is not found.");
                 throw;
             }
+            finally { Logout(xSession); }
             return sr;
         }
 
@@ -186,9 +200,10 @@ namespace Dravelin.SharedCore.Xen
             {
                 return false;
             }
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(xSi.Address, xSi.XenSDKPort);
+                xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
                 List<XenRef<SR>> sr_list = SR.get_by_name_label(xSession, checkName);
                 if (sr_list.Count == 0)
@@ -197,14 +212,16 @@ namespace Dravelin.SharedCore.Xen
                 }
             }
             catch { return false; }
+            finally { Logout(xSession); }
             return true;
         }
         
         public static string GetXenSRPathfromSRLabel(string srLabel, string address, int port, string password)
         {
+            Session xSession = null;
             try
             {
-                Session xSession = new Session(address, port);
+                xSession = new Session(address, port);
                 xSession.login_with_password("root", password);
                 List<XenRef<SR>> sr_list = SR.get_by_name_label(xSession, srLabel);
                 if (sr_list.Count == 0)
@@ -217,13 +234,15 @@ namespace Dravelin.SharedCore.Xen
             {
                 throw new InvException(Translator.GetString("MW_XenStoragePrecreateFailed"), e);
             }
+            finally { Logout(xSession); }
         }
 
         public static string GetDatastoreUuidByNameLabel(string srLabel, string address, int port, string password)
         {
+            Session session = null;
             try
             {
-                Session session = new Session(address, port);
+                session = new Session(address, port);
                 session.login_with_password("root", password);
                 List<XenRef<SR>> lSr = SR.get_by_name_label(session, srLabel);
 
@@ -236,13 +255,15 @@ namespace Dravelin.SharedCore.Xen
             {
                 throw new InvException(Translator.GetString("MW_XenStoragePrecreateFailed"), e);
             }
+            finally { Logout(session); }
         }
 
         public static void StartVM(string vmName, ServerInfo si)
         {
+            Session session = null;
             try
             {
-                Session session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
+                session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
                 session.login_with_password("root", si.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -255,13 +276,15 @@ namespace Dravelin.SharedCore.Xen
             {
                 Log.Warn(Translator.GetString("MW_CantLaunchVM") + e.Message);
             }
+            finally { Logout(session); }
         }
 
         public static void StopVM(string vmName, ServerInfo si)
         {
+            Session session = null;
             try
             {
-                Session session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
+                session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
                 session.login_with_password("root", si.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -273,13 +296,15 @@ namespace Dravelin.SharedCore.Xen
             {
                 Log.Warn(Translator.GetString("MW_CantStopVM") + e.Message);
             }
+            finally { Logout(session); }
         }
 
         public static void DestroyVM(string vmName, ServerInfo serverInfo)
         {
+            Session session = null;
             try
             {
-                Session session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
+                session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
                 session.login_with_password("root", serverInfo.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -307,13 +332,15 @@ namespace Dravelin.SharedCore.Xen
             {
                 Log.Warn(Translator.GetString("MW_CantDestroyVM") + e.Message);
             }
+            finally { Logout(session); }
         }
 
         public static void DestroyVDI(string vdiUuid, ServerInfo serverInfo)
         {
+            Session session = null;
             try
             {
-                Session session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
+                session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
                 session.login_with_password("root", serverInfo.EsxRootPassword);
                 string vdiRef = (string)VDI.get_by_uuid(session, vdiUuid);
                 VDI.destroy(session, vdiRef);
@@ -322,6 +349,17 @@ namespace Dravelin.SharedCore.Xen
             {
                 Log.Warn(Translator.GetString("MW_CantDestroyVDI") + " " + e.Message);
             }            
+            finally { Logout(session); }
+        }
+
+        private static void Logout(Session session)
+        {
+            if (session == null)
+            {
+                return;
+            }
+            try { session.logout(); }
+            catch { }
         }
 
         public static string GetXenVGPrefix()
@@ -356,15 +394,17 @@ namespace Dravelin.SharedCore.Xen
             {
                 al.Add(Network.get_name_label(session, pifs[i].ServerOpaqueRef));
             }
+            Logout(session);
             return al;
         }
         
         public static string PreCreateXenStorage(MigrationTask task, string strDescr)
         {
+            Session session = null;
             try
             {
                 task.TargetBlockDevice = "";
-                Session session = new Session(task.EsxServer.Address, Convert.ToInt32((task.EsxServer as XenServerInfo).XenSDKPort));
+                session = new Session(task.EsxServer.Address, Convert.ToInt32((task.EsxServer as XenServerInfo).XenSDKPort));
                 session.login_with_password("root", task.EsxServer.EsxRootPassword);
                 List<XenRef<SR>> sr_list = SR.get_by_name_label(session, task.TargetFolder);
                 if (sr_list.Count == 0)
@@ -391,6 +431,7 @@ namespace Dravelin.SharedCore.Xen
             {
                 throw new InvException(Translator.GetString("MW_XenStoragePrecreateFailed") + " " + e.Message);
             }
+            finally { Logout(session); }
             return string.Empty;
         }
     }
