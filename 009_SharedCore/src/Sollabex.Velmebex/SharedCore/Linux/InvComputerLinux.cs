@@ -19,7 +19,7 @@ namespace Dravelin.SharedCore.Linux
         int sshPort = 22;
         string netInterface = "";
         [NonSerialized] static readonly byte[] entropy = Encoding.ASCII.GetBytes("ENTROPY_PLACEHOLDER");
-        [NonSerialized] DataProtectionScope protectionScope = DataProtectionScope.LocalMachine;
+        [NonSerialized] static readonly DataProtectionScope protectionScope = DataProtectionScope.LocalMachine;
         int ptPort = 5000;
         string boot_dev = "";
         string boot_part = "";
