@@ -198,7 +198,15 @@ namespace Dravelin.SharedCore.Esx
             }
 
 
-            vmConfig.deviceChange = deviceCPointers;
+            List<VirtualDeviceConfigSpec> usedPointers = new List<VirtualDeviceConfigSpec>();
+            foreach (VirtualDeviceConfigSpec spec in deviceCPointers)
+            {
+                if (spec != null)
+                {
+                    usedPointers.Add(spec);
+                }
+            }
+            vmConfig.deviceChange = usedPointers.ToArray();
 
             return vmConfig;
         }
