@@ -118,6 +118,8 @@ namespace Dravelin.SharedCore.Esx {
                 server.EncryptedAgentLogin = Rijndael.Encrypt(Encoding.Unicode.GetBytes(server.AgentLogin), password);
                 server.EncryptedAgentPassword = Rijndael.Encrypt(Encoding.Unicode.GetBytes(server.AgentPassword), password);
                 server.EncryptedEsxRootPassword = Rijndael.Encrypt(Encoding.Unicode.GetBytes(server.EsxRootPassword), password);
+                server.EncryptedVaLogin = CryptingHelper.EncryptStringRj(server.VaLogin, entropy);
+                server.EncryptedVaPassword = CryptingHelper.EncryptStringRj(server.VaPassword, entropy);
                 server.EncryptedVaRootPassword = Rijndael.Encrypt(Encoding.Unicode.GetBytes(server.VaRootPassword), password);
             }
         }
@@ -141,6 +143,8 @@ namespace Dravelin.SharedCore.Esx {
                 server.AgentLogin = Encoding.Unicode.GetString(Rijndael.Decrypt(server.EncryptedAgentLogin, password));
                 server.AgentPassword = Encoding.Unicode.GetString(Rijndael.Decrypt(server.EncryptedAgentPassword, password));
                 server.EsxRootPassword = Encoding.Unicode.GetString(Rijndael.Decrypt(server.EncryptedEsxRootPassword, password));
+                server.VaLogin = CryptingHelper.DecryptStringRj(server.EncryptedVaLogin, entropy);
+                server.VaPassword = CryptingHelper.DecryptStringRj(server.EncryptedVaPassword, entropy);
                 server.VaRootPassword = Encoding.Unicode.GetString(Rijndael.Decrypt(server.EncryptedVaRootPassword, password));
             }
         }
