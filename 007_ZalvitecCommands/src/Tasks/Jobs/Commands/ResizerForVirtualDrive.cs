@@ -798,7 +798,7 @@ namespace Zalvitec.Commands
             {
                 diskSpecificator.StructForDisk[number] = localDiskSpecificator;//Change information for disk
                 StartMoveLogicalDisk(diskSpecificator, number);
-                if (RunPartedMove(diskSpecificator, number))
+                if (RunPartedMove(diskSpecificator, number) && diskSpecificator.StructForDisk[number].OfssetOfStart == diskSpecificator.StructForDisk[number].NewOfssetOfStart)
                 {
                     StartMoveAllDisk(diskSpecificator);
                 }
