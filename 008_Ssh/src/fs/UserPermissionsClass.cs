@@ -24,7 +24,6 @@ namespace Zalvitec.Unix.FileSystem
 
 		public UserPermissionsClass(string mode) : base(mode)
 		{
-			_SetUserId = false;
 		}
 
 		public UserPermissionsClass(int mode) : base(mode)
