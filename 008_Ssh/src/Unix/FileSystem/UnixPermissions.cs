@@ -19,7 +19,6 @@ namespace Zalvitec.Unix.FileSystem
         public OthersPermissionsClass(string mode)
             : base(mode)
 		{
-			_Sticky = false;
 		}
 
 		public OthersPermissionsClass(int mode)
