@@ -99,6 +99,16 @@ namespace Valmezo.Tests.Esx
 		}
 
 		[Fact]
+		public void PluggingADiskWhoseFileIsMissingFails()
+		{
+			ESXController conn = Connect();
+			CreateVm(conn, "target");
+			Assert.False(conn.PlugVirtualDisk("target", "datastore1", "target/disk3.vmdk", "bus"));
+			Assert.Equal(2, conn.GetVmDisksCount("target"));
+			conn.disconect();
+		}
+
+		[Fact]
 		public void ForgetsVmAndCreatesItAgainFromItsFolder()
 		{
 			ESXController conn = Connect();
