@@ -145,6 +145,17 @@ namespace Valmezo.Tests.Esx
 		}
 
 		[Fact]
+		public void ReadsMaxFileSizeOfDatastoreGivenByItsVolumePath()
+		{
+			ESXController conn = Connect();
+			DatastoreInfo datastore = conn.getDatastoreList().Cast<DatastoreInfo>().First(d => d.name == "datastore1");
+			long maxFileSize;
+			Assert.True(conn.getDatastoreMaxFileSize(datastore.url + "/target/target.vmdk", out maxFileSize));
+			Assert.True(maxFileSize > 0);
+			conn.disconect();
+		}
+
+		[Fact]
 		public void RefusesWrongPassword()
 		{
 			ESXController conn = new ESXController();
