@@ -38,6 +38,18 @@ namespace Valmezo.Tests.Gui
 		}
 
 		[Fact]
+		public void ALinkWarningWhoseTextHoldsNoAddressIsShownAndAnswered()
+		{
+			Ui.Run(() =>
+			{
+				string shown = null;
+				Ui.Play(() => (shown = Ui.Text(Ui.Find("InvMessagelinkBoxForm"))) != null && Ui.Press(Ui.Find("InvMessagelinkBoxForm"), DialogResult.OK));
+				Assert.Equal(DialogResult.OK, InvMessageBox.ShowLinkWarning(null, "The PXE service is not installed.", "http://www.downloads.example/pxe_setup.exe", null));
+				Assert.Equal("The PXE service is not installed.", shown);
+			});
+		}
+
+		[Fact]
 		public void TheActivationWizardShowsTheRefusedActivationAndEndsWhenCancelled()
 		{
 			string response = Path.Combine(TestApplication.Root, "licence.aresp");
