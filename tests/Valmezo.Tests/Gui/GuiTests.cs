@@ -135,6 +135,32 @@ namespace Valmezo.Tests.Gui
 		}
 
 		[Fact]
+		public void TheSelectedUserProfilesAreAllRemoved()
+		{
+			InvApplication.UserSettings = UserSettings.Current;
+			Ui.Run(() =>
+			{
+				using (Form host = new Form())
+				{
+					UserProfilesSettingsPage page = new UserProfilesSettingsPage { Dock = DockStyle.Fill };
+					host.Controls.Add(page);
+					page.Profiles = new List<InvUserProfile> { new InvUserProfile("admin", @"DOMAIN\admin", "s3cret!") { IsDefault = true }, new InvUserProfile("backup", "operator", "b4ckup!") };
+					page.Initialize();
+					host.Show();
+
+					ListView list = Ui.Child<ListView>(page, "listViewProfiles");
+					foreach (ListViewItem item in list.Items)
+						item.Selected = true;
+					Ui.Play(() => Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.Yes));
+					Ui.Child<Button>(page, "buttonRemoveProfile").PerformClick();
+
+					Assert.Empty(page.Profiles);
+					Assert.Empty(list.Items);
+				}
+			});
+		}
+
+		[Fact]
 		public void TheWaitFormRunsTheEsxNetworksTaskToItsEnd()
 		{
 			ServerInfo server = new ServerInfo { Address = "esx-gui", EsxRootPassword = Environment.GetEnvironmentVariable("VALMEZO_ESX_PASSWORD") ?? "vmware" };
