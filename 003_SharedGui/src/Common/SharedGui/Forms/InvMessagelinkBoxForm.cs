@@ -183,6 +183,25 @@ namespace Dravelin.SharedGui.Forms
                     CreateButton(DialogResult.OK, true, false);
                     break;
 
+                case MessageBoxButtons.OKCancel:
+
+                    CreateButton(DialogResult.OK, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
+                    break;
+
+                case MessageBoxButtons.AbortRetryIgnore:
+
+                    CreateButton(DialogResult.Abort, true, false);
+                    CreateButton(DialogResult.Retry, false, false);
+                    CreateButton(DialogResult.Ignore, false, false);
+                    break;
+
+                case MessageBoxButtons.RetryCancel:
+
+                    CreateButton(DialogResult.Retry, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
+                    break;
+
                 case MessageBoxButtons.YesNo:
 
                     CreateButton(DialogResult.Yes, true, false);
