@@ -326,7 +326,12 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 
         private void DeleteFileFromList(object sender, EventArgs e)
         {
+            List<UltraListViewItem> selectedItems = new List<UltraListViewItem>();
             foreach (UltraListViewItem item in this.listScriptEnvironment.SelectedItems)
+            {
+                selectedItems.Add(item);
+            }
+            foreach (UltraListViewItem item in selectedItems)
             {
                 ScriptPackage script = this.controlGrid.GetCurrentScript();
                 if (script != null)
