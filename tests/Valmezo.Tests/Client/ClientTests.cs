@@ -114,6 +114,13 @@ namespace Valmezo.Tests.Client
 						while (DateTime.Now < until && !tree.Nodes.Cast<TreeNode>().Any(n => n.Nodes.Count > 0))
 							Application.DoEvents();
 						Assert.Equal("127.0.0.1", tree.Nodes.Cast<TreeNode>().Single(n => n.Nodes.Count > 0).Nodes[0].Text);
+
+						// the scan of a network that has no domains ends, and Refresh is enabled again
+						Control refresh = form.Controls.Find("networkTreeControl", true).Single().Controls.Find("buttonRefresh", true).Single();
+						until = DateTime.Now.AddSeconds(20);
+						while (DateTime.Now < until && !refresh.Enabled)
+							Application.DoEvents();
+						Assert.True(refresh.Enabled);
 						form.Close();
 					}
 				}
