@@ -128,8 +128,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error closing Session : reply not received");
             }
@@ -215,8 +214,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error On Releasing Virtual Disk : reply not received");
             }
@@ -255,8 +253,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending StartGrab : reply not received");
             }
@@ -292,8 +289,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending GrabCompleted : reply not received");
             }
@@ -328,8 +324,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending StartProcessing : reply not received");
             }
@@ -633,8 +628,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(Encoding.ASCII.GetBytes(messageText), 0, Encoding.ASCII.GetByteCount(messageText));
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error opening PPSD session : reply not received");
             }
@@ -765,8 +759,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error Creating Virtual Disk : reply not received");
             }
