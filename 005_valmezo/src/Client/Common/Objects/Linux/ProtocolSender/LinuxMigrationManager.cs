@@ -251,15 +251,23 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             }
             tcpNewPtClient.Set();
             NetworkStream ptStream = newClient.GetStream();
-            while (done != true)
+            try
             {
-                Int32 bytes;
-                while ((bytes = ptStream.Read(data, 0, data.Length)) != 0)
+                while (done != true)
                 {
-                    responseData += System.Text.Encoding.ASCII.GetString(data, 0, bytes).Replace("\n", "").Replace("\r", "");
-                    responseData = sender.Parse(responseData);
+                    Int32 bytes;
+                    while ((bytes = ptStream.Read(data, 0, data.Length)) != 0)
+                    {
+                        responseData += System.Text.Encoding.ASCII.GetString(data, 0, bytes).Replace("\n", "").Replace("\r", "");
+                        responseData = sender.Parse(responseData);
+                    }
+                    sender.ProcessMessage(responseData);
+                    break;
                 }
-                sender.ProcessMessage(responseData);
+            }
+            catch (System.IO.IOException se)
+            {
+                Log.Error("IO operation error while listening incoming messages: " + se.Message);
             }
         }
 
