@@ -112,6 +112,11 @@ namespace Valmezo.Tests.Client
 				using (OpenXenFolderForm selector = new OpenXenFolderForm(xen, task))
 					selector.ShowDialog();
 				Assert.Equal(new[] { "Local storage" }, datastores);
+
+				// XenAPI refuses the root password: the browser says that it cannot list the storage
+				xen.EsxRootPassword = "wrong";
+				refused = Assert.Throws<InvException>(() => new OpenXenFolderForm(xen, task));
+				Assert.Equal("The storage repositories of the XenServer could not be listed.", refused.Message);
 			});
 		}
 
