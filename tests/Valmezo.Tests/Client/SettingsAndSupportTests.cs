@@ -203,6 +203,49 @@ namespace Valmezo.Tests.Client
 			Assert.Contains("filename=" + Path.GetFileName(archive), mail);
 		}
 
+		[Fact]
+		public void AnArchiveAskedForAfterASendThatFailedIsNotSent()
+		{
+			LogsManager.Init();
+			string toolLog = Path.Combine(LogsManager.LogsFolderFullPath, "vcarcinfo.log");
+			File.WriteAllText(toolLog, "ArcInfo: MINWINPC read");
+			UserSettings.Current.NotificationMethod = 0;
+			string archive = null;
+			List<string> messages = new List<string>();
+			Ui.Run(() =>
+			{
+				Form support = null;
+				Func<Control> result = () => Ui.Child<Control>(support, "linkLabelResult");
+				FileStream held = new FileStream(toolLog, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+				Ui.Play(
+					() => (support = Ui.Find("SupportForm")) != null && Ui.Click(Ui.Child<Button>(support, "buttonSend")),
+					() =>
+					{
+						// the send fails while a tool holds its log; the tool lets it go and the user asks for the archive only
+						if (!Ui.Child<Button>(support, "buttonArchive").Enabled || result().Text == "The archive is not prepared yet.")
+							return false;
+						held.Dispose();
+						return Ui.Click(Ui.Child<Button>(support, "buttonArchive"));
+					},
+					() =>
+					{
+						Form box = Ui.Find("InvMessageBoxForm");
+						if (box != null)
+						{
+							messages.Add(Ui.Text(box));
+							Ui.Press(box, DialogResult.OK);
+							return false;
+						}
+						return (archive = result().Text).EndsWith(".zip") && Ui.Click(Ui.Child<Button>(support, "buttonClose"));
+					});
+				// Help > Support
+				MainForm.OnToolSupportClicked(null, EventArgs.Empty);
+			});
+
+			Assert.Matches(@"^Logs_\d{8}_\d{6}\.zip$", Path.GetFileName(archive));
+			Assert.Empty(messages);
+		}
+
 		/// <summary>
 		/// A step that types the file name into the open or save file dialog (Mono's own dialog form) and presses its
 		/// Open or Save button.
