@@ -55,7 +55,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             try
             {
                 var fs = new FileStream(this.StorePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                this.stream = new StreamReader(fs, Encoding.ASCII);
+                this.stream = new StreamReader(fs, Encoding.UTF8);
 
                 config.Version = ReadVersion();
                 config.HardwareVersion = ReadExtendedVersion();
