@@ -223,7 +223,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                         parts = content.Split('.');
                     }
 
-                    var adapterID = Convert.ToInt32(Convert.ToString(parts[0][parts[0].Length - 1]));
+                    var adapterID = Convert.ToInt32(parts[0].Substring(parts[0].TrimEnd("0123456789".ToCharArray()).Length));
 
                     var isNotContains = false;
                     foreach (var i in result)
