@@ -223,6 +223,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                     }
                 }
 
+                connection.logout();
             }
             catch (Exception err)
             {
