@@ -222,6 +222,7 @@ namespace Dravelin.SharedCore.Xen
             string srtype = SR.get_type(connection, srs[0].ServerOpaqueRef);
 
 
+            connection.logout();
             return srtype;
         }
         // Gets list of VBD UUIDs installed to VA
