@@ -75,6 +75,7 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                     availableCapacityOnTarget =
                         SR.get_physical_size(session, sr[0].ServerOpaqueRef) -
                         SR.get_physical_utilisation(session, sr[0].ServerOpaqueRef);
+                    session.logout();
 
                 }
                 catch (Exception)
