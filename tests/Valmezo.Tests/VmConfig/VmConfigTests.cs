@@ -82,6 +82,18 @@ namespace Valmezo.Tests.VmConfig
 		}
 
 		[Fact]
+		public void VmxKeepsANonAsciiVmName()
+		{
+			MigrationTask task = NewTask(VmType.Vmware, DiskController.Lsi, OsVersion.Win2K3);
+			task.TargetVMName = "Zo\u00eb-" + name;
+			VmCreator.CreateVm(task);
+
+			VirtualMachineConfiguration config = new VirtualMachine(task.VmDescriptorFile).Configuration;
+			Assert.Equal(task.TargetVMName, config.DisplayName);
+			Assert.Equal(new[] { task.GetTargetImageFileName(0, true), task.GetTargetImageFileName(1, true) }, Paths(config.GetAdapters(AdapterType.Scsi)[0], DeviceType.VirtualDisk));
+		}
+
+		[Fact]
 		public void VmcWrittenByCreatorReadsBack()
 		{
 			MigrationTask task = NewTask(VmType.Vpc, DiskController.Ide, OsVersion.WinXP);
