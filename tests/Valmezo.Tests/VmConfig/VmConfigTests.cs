@@ -138,6 +138,17 @@ namespace Valmezo.Tests.VmConfig
 		}
 
 		[Fact]
+		public void CreatorFailsOnTheXenServerWhenADiskIsMissing()
+		{
+			MigrationTask task = NewTask(VmType.XEN, DiskController.Ide, OsVersion.Win2K8);
+			task.TargetType = MigrationTask.TargetTypeCodes.XENServer;
+			task.EsxServer = new XenServerInfo { Address = Environment.GetEnvironmentVariable("VALMEZO_XEN_HOST") ?? TestHost.Address, EsxRootPassword = Environment.GetEnvironmentVariable("VALMEZO_XEN_PASSWORD") ?? TestHost.Password };
+			task.TargetBlockDevices = new ArrayList { "/dev/disk/by-vdi/" + Guid.NewGuid(), "/dev/disk/by-vdi/" + Guid.NewGuid() };
+
+			Assert.ThrowsAny<Exception>(() => VmCreator.CreateVm(task));
+		}
+
+		[Fact]
 		public void EsxConfigWriterCreatesTheVmOnTheEsxHost()
 		{
 			string sdk = "https://esx-" + name + "/sdk";
