@@ -66,7 +66,7 @@ namespace Dravelin.SharedCore.Serialization
                                         }
                                         else
                                         {
-                                            typeName = typeName.Replace(arMatch.Groups[0].Value, "[" + t.FullName + "]");
+                                            typeName = typeName.Replace(arMatch.Groups[0].Value, "[" + t.AssemblyQualifiedName + "]");
                                             Log.Debug(arMatch.Groups[0].Value + " replaced by [" + t.FullName + "]");
                                         }
                                     }
