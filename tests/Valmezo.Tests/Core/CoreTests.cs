@@ -62,6 +62,18 @@ namespace Valmezo.Tests.Core
 		}
 
 		[Fact]
+		public void AWindows2000SourceServerGetsTheBusLogicAdapter()
+		{
+			LogicalDisk system = new LogicalDisk("C:") { FileSystem = "NTFS", Migrate = true, ContainsOs = true };
+			system.OsInfo.Version = OsVersion.Win2K;
+			PhysicalDisk disk = new PhysicalDisk("PhysicalDrive0") { LogicalDisks = new LogicalDisksList { system } };
+			MigrationTask task = new MigrationTask(MigrationMode.Manual) { TaskProfile = new TaskProfile(true) };
+
+			task.SourceServer = new InvComputer("127.0.0.1") { PhysicalDisks = new PhysicalDisksList { disk } };
+			Assert.Equal(AdapterType.Bus, task.X2VMigrationOptions.AdapterType);
+		}
+
+		[Fact]
 		public void TaskProfilesAreStoredEncryptedAndReadBack()
 		{
 			string file = Path.Combine(TestApplication.Root, "taskprofiles.hmb");
