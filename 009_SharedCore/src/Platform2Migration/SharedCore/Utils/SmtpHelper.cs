@@ -32,14 +32,23 @@ namespace Dravelin.SharedCore.Utils
 
 		public void SendMessage(SmtpMessage msg)
 		{
-			syncMessageQueue.Enqueue(msg);
+			lock (syncMessageQueue.SyncRoot)
+			{
+				syncMessageQueue.Enqueue(msg);
 
-			if (!backgroundWorker.IsBusy)
-				backgroundWorker.RunWorkerAsync();
+				if (!backgroundWorker.IsBusy)
+					backgroundWorker.RunWorkerAsync();
+			}
 		}
 
 		private void OnCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			lock (syncMessageQueue.SyncRoot)
+			{
+				if (syncMessageQueue.Count > 0 && !backgroundWorker.IsBusy)
+					backgroundWorker.RunWorkerAsync();
+			}
+
 			if (e.Error != null)
 				Log.ErrorFormat("Sending message over SMTP failed: {0}", e.Error.Message);
 		}
