@@ -119,6 +119,33 @@ namespace Valmezo.Tests.Tools
 		}
 
 		[Fact]
+		public void TwoTasksWaitingEachForAnotherVolumeOfARunningCaptureBothGoOnWhenItEnds()
+		{
+			CaptureToolLocker running = new CaptureToolLocker(NewTask(true));
+			running.Wait(delegate { });
+			CountdownEvent paused = new CountdownEvent(2);
+			CaptureToolLocker[] waiting = new CaptureToolLocker[2];
+			Thread[] waits = new Thread[2];
+			for (int i = 0; i < 2; i++)
+			{
+				MigrationTask task = NewTask(true);
+				task.DisksForMigration[i].Migrate = false;
+				CaptureToolLocker locker = waiting[i] = new CaptureToolLocker(task);
+				waits[i] = new Thread(() => { locker.Wait(delegate { paused.Signal(); }); locker.Pulse(); });
+				waits[i].Start();
+			}
+			Assert.True(paused.Wait(TimeSpan.FromSeconds(10)));
+
+			running.Pulse();
+			bool[] resumed = { waits[0].Join(TimeSpan.FromSeconds(10)), waits[1].Join(TimeSpan.FromSeconds(10)) };
+			foreach (CaptureToolLocker locker in waiting)
+				locker.Cancel();
+			foreach (Thread wait in waits)
+				wait.Join();
+			Assert.Equal(new[] { true, true }, resumed);
+		}
+
+		[Fact]
 		public void LicenceServiceRefusesAndNoToolRuns()
 		{
 			InvApplication.ProductActivator = new Dravelin.Valmezo.Client.Tools.Implements.License.ValmezoActivator();
