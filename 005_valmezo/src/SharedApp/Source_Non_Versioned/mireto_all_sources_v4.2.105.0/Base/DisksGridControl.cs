@@ -301,8 +301,8 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         private void UpdateActivation(UltraDataRow row)
         {
             LogicalDisk disk = (LogicalDisk)row.Tag;
-            UltraGridCell cellMigrate = Rows[row.Index].Cells[KeyMigrate];
-            UltraGridCell cellResize = Rows[row.Index].Cells[KeyResize];
+            UltraGridCell cellMigrate = Rows.GetRowWithListIndex(row.Index).Cells[KeyMigrate];
+            UltraGridCell cellResize = Rows.GetRowWithListIndex(row.Index).Cells[KeyResize];
             // Resizing
             if (disk.Formatted && (bool)cellMigrate.Value &&
                 (disk.FileSystem.ToUpper() == "NTFS" || disk.FileSystem.ToUpper()=="FAT32"))
@@ -474,7 +474,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             }
             if (e.Cell.Column.Key == KeyMigrate)
             {
-                UpdateActivation(DataSource.Rows[e.Cell.Row.Index]);
+                UpdateActivation((UltraDataRow)e.Cell.Row.ListObject);
             }
         }
 
