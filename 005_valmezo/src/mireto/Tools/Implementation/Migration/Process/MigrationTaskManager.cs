@@ -435,6 +435,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							// unplug disks
 							// create ESX virtual appliance instance
 							EsxVirtualAppliance esxVa = new EsxVirtualAppliance(Task.EsxServer);
+							Task.CurrentVolume = i;
 							try
 							{
 								// do steps in base
@@ -532,6 +533,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							XenVirtualAppliance va = new XenVirtualAppliance(Task.EsxServer as XenServerInfo);
 							for (int i = 0; i < Task.DisksForMigration.Count; ++i)
 							{
+								Task.CurrentVolume = i;
 								string directory = (Task.TargetFolder[Task.TargetFolder.Length - 1] == '/') ?
 												  Task.TargetFolder.Substring(0, Task.TargetFolder.Length - 1) : Task.TargetFolder;
 								directory = directory.Substring(directory.LastIndexOf("/") + 1);
