@@ -215,6 +215,33 @@ namespace Valmezo.Tests.Client
 		}
 
 		[Fact]
+		public void ASaveFileThatCannotBeReadIsDeletedAndTheBatchTaskSavedAfterItIsLoadedBack()
+		{
+			Ui.Run(() =>
+			{
+				InvApplication.ProductActivator = new ValmezoActivator();
+				MigrationTaskManager added = MigrationManager.Current.AddTask(new MigrationTask(MigrationMode.Batch) { TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder }, true);
+				string unreadable = Path.Combine(InvApplication.LocalApplicationDataPath, "Saves", "00000000b.hmb");
+				File.WriteAllText(unreadable, "not a saved task");
+
+				// the client started again
+				MigrationManager restarted = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
+				try
+				{
+					Assert.Throws<Dravelin.Valmezo.Client.Common.Exceptions.HmbException>(() => restarted.LoadTasks());
+				}
+				finally
+				{
+					InvApplication.ProductActivator = null;
+					MigrationManager.Current.RemoveTask(added);
+				}
+
+				Assert.False(File.Exists(unreadable));
+				Assert.Equal(added.Task.Id, Assert.Single(restarted.BatchTaskManagers).Task.Id);
+			});
+		}
+
+		[Fact]
 		public void TheUninstallListShowsTheSourcesProgramsAndMarksTheCheckedOnes()
 		{
 			Ui.Run(() =>
