@@ -75,6 +75,26 @@ namespace Valmezo.Tests.Client
 		}
 
 		[Fact]
+		public void AComputerWhosePasswordHoldsTheListSeparatorIsExportedAndImportedBack()
+		{
+			string separator = CultureInfo.CurrentUICulture.TextInfo.ListSeparator;
+			string file = Path.Combine(Directory.CreateDirectory(Path.Combine(TestApplication.Root, "systems")).FullName, "separator.csv");
+			List<InvComputer> imported = null;
+			string errors = null;
+			Ui.Run(() =>
+			{
+				// the Systems to convert list's export, then its import of the same file
+				InvComputerCSVImportExport csv = new InvComputerCSVImportExport();
+				csv.Save(file, new List<InvComputer> { new InvComputer("127.0.0.1") { CachedLogin = new InvLogin("admin", "pass" + separator + "word") } });
+				errors = csv.Load(file, out imported).ToString();
+			});
+
+			Assert.Equal("", errors);
+			InvLogin login = Assert.Single(imported).CachedLogin;
+			Assert.Equal(new[] { "admin", "pass" + separator + "word" }, new[] { login.Username, login.Password });
+		}
+
+		[Fact]
 		public void SettingsExportedWithTwoUserProfilesComeBackOnImportAndAFileThatIsNoSettingsFileChangesNothing()
 		{
 			string folder = Directory.CreateDirectory(Path.Combine(TestApplication.Root, "settings")).FullName;
