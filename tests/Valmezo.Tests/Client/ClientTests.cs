@@ -114,6 +114,13 @@ namespace Valmezo.Tests.Client
 						while (DateTime.Now < until && !tree.Nodes.Cast<TreeNode>().Any(n => n.Nodes.Count > 0))
 							Application.DoEvents();
 						Assert.Equal("127.0.0.1", tree.Nodes.Cast<TreeNode>().Single(n => n.Nodes.Count > 0).Nodes[0].Text);
+
+						// the scan of a network that has no domains ends, and Refresh is enabled again
+						Control refresh = form.Controls.Find("networkTreeControl", true).Single().Controls.Find("buttonRefresh", true).Single();
+						until = DateTime.Now.AddSeconds(20);
+						while (DateTime.Now < until && !refresh.Enabled)
+							Application.DoEvents();
+						Assert.True(refresh.Enabled);
 						form.Close();
 					}
 				}
@@ -204,6 +211,33 @@ namespace Valmezo.Tests.Client
 
 				Assert.Equal(MigrationTask.TargetTypeCodes.NetworkSharedFolder, Assert.Single(restarted.TaskManagers).Task.TargetType);
 				Assert.Equal(new[] { toEsx.TargetLabel }, notLoaded);
+			});
+		}
+
+		[Fact]
+		public void ASaveFileThatCannotBeReadIsDeletedAndTheBatchTaskSavedAfterItIsLoadedBack()
+		{
+			Ui.Run(() =>
+			{
+				InvApplication.ProductActivator = new ValmezoActivator();
+				MigrationTaskManager added = MigrationManager.Current.AddTask(new MigrationTask(MigrationMode.Batch) { TargetType = MigrationTask.TargetTypeCodes.NetworkSharedFolder }, true);
+				string unreadable = Path.Combine(InvApplication.LocalApplicationDataPath, "Saves", "00000000b.hmb");
+				File.WriteAllText(unreadable, "not a saved task");
+
+				// the client started again
+				MigrationManager restarted = (MigrationManager)Activator.CreateInstance(typeof(MigrationManager), true);
+				try
+				{
+					Assert.Throws<Dravelin.Valmezo.Client.Common.Exceptions.HmbException>(() => restarted.LoadTasks());
+				}
+				finally
+				{
+					InvApplication.ProductActivator = null;
+					MigrationManager.Current.RemoveTask(added);
+				}
+
+				Assert.False(File.Exists(unreadable));
+				Assert.Equal(added.Task.Id, Assert.Single(restarted.BatchTaskManagers).Task.Id);
 			});
 		}
 

@@ -75,6 +75,26 @@ namespace Valmezo.Tests.Client
 		}
 
 		[Fact]
+		public void AComputerWhosePasswordHoldsTheListSeparatorIsExportedAndImportedBack()
+		{
+			string separator = CultureInfo.CurrentUICulture.TextInfo.ListSeparator;
+			string file = Path.Combine(Directory.CreateDirectory(Path.Combine(TestApplication.Root, "systems")).FullName, "separator.csv");
+			List<InvComputer> imported = null;
+			string errors = null;
+			Ui.Run(() =>
+			{
+				// the Systems to convert list's export, then its import of the same file
+				InvComputerCSVImportExport csv = new InvComputerCSVImportExport();
+				csv.Save(file, new List<InvComputer> { new InvComputer("127.0.0.1") { CachedLogin = new InvLogin("admin", "pass" + separator + "word") } });
+				errors = csv.Load(file, out imported).ToString();
+			});
+
+			Assert.Equal("", errors);
+			InvLogin login = Assert.Single(imported).CachedLogin;
+			Assert.Equal(new[] { "admin", "pass" + separator + "word" }, new[] { login.Username, login.Password });
+		}
+
+		[Fact]
 		public void SettingsExportedWithTwoUserProfilesComeBackOnImportAndAFileThatIsNoSettingsFileChangesNothing()
 		{
 			string folder = Directory.CreateDirectory(Path.Combine(TestApplication.Root, "settings")).FullName;
@@ -201,6 +221,49 @@ namespace Valmezo.Tests.Client
 			Assert.Contains("Subject: Support mail", mail);
 			Assert.Contains(comment, mail);
 			Assert.Contains("filename=" + Path.GetFileName(archive), mail);
+		}
+
+		[Fact]
+		public void AnArchiveAskedForAfterASendThatFailedIsNotSent()
+		{
+			LogsManager.Init();
+			string toolLog = Path.Combine(LogsManager.LogsFolderFullPath, "vcarcinfo.log");
+			File.WriteAllText(toolLog, "ArcInfo: MINWINPC read");
+			UserSettings.Current.NotificationMethod = 0;
+			string archive = null;
+			List<string> messages = new List<string>();
+			Ui.Run(() =>
+			{
+				Form support = null;
+				Func<Control> result = () => Ui.Child<Control>(support, "linkLabelResult");
+				FileStream held = new FileStream(toolLog, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+				Ui.Play(
+					() => (support = Ui.Find("SupportForm")) != null && Ui.Click(Ui.Child<Button>(support, "buttonSend")),
+					() =>
+					{
+						// the send fails while a tool holds its log; the tool lets it go and the user asks for the archive only
+						if (!Ui.Child<Button>(support, "buttonArchive").Enabled || result().Text == "The archive is not prepared yet.")
+							return false;
+						held.Dispose();
+						return Ui.Click(Ui.Child<Button>(support, "buttonArchive"));
+					},
+					() =>
+					{
+						Form box = Ui.Find("InvMessageBoxForm");
+						if (box != null)
+						{
+							messages.Add(Ui.Text(box));
+							Ui.Press(box, DialogResult.OK);
+							return false;
+						}
+						return (archive = result().Text).EndsWith(".zip") && Ui.Click(Ui.Child<Button>(support, "buttonClose"));
+					});
+				// Help > Support
+				MainForm.OnToolSupportClicked(null, EventArgs.Empty);
+			});
+
+			Assert.Matches(@"^Logs_\d{8}_\d{6}\.zip$", Path.GetFileName(archive));
+			Assert.Empty(messages);
 		}
 
 		/// <summary>

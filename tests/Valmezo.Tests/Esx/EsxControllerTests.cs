@@ -99,6 +99,16 @@ namespace Valmezo.Tests.Esx
 		}
 
 		[Fact]
+		public void PluggingADiskWhoseFileIsMissingFails()
+		{
+			ESXController conn = Connect();
+			CreateVm(conn, "target");
+			Assert.False(conn.PlugVirtualDisk("target", "datastore1", "target/disk3.vmdk", "bus"));
+			Assert.Equal(2, conn.GetVmDisksCount("target"));
+			conn.disconect();
+		}
+
+		[Fact]
 		public void ForgetsVmAndCreatesItAgainFromItsFolder()
 		{
 			ESXController conn = Connect();
@@ -131,6 +141,17 @@ namespace Valmezo.Tests.Esx
 			Assert.True(conn.getDatastoreMaxFileSize("/vmfs/volumes/datastore1/target/target.vmdk", out maxFileSize));
 			Assert.True(maxFileSize > 0);
 			Assert.False(conn.getFreeSpace("/vmfs/volumes/nosuchstore/x.vmdk", out after));
+			conn.disconect();
+		}
+
+		[Fact]
+		public void ReadsMaxFileSizeOfDatastoreGivenByItsVolumePath()
+		{
+			ESXController conn = Connect();
+			DatastoreInfo datastore = conn.getDatastoreList().Cast<DatastoreInfo>().First(d => d.name == "datastore1");
+			long maxFileSize;
+			Assert.True(conn.getDatastoreMaxFileSize(datastore.url + "/target/target.vmdk", out maxFileSize));
+			Assert.True(maxFileSize > 0);
 			conn.disconect();
 		}
 

@@ -38,6 +38,18 @@ namespace Valmezo.Tests.Gui
 		}
 
 		[Fact]
+		public void ALinkWarningWhoseTextHoldsNoAddressIsShownAndAnswered()
+		{
+			Ui.Run(() =>
+			{
+				string shown = null;
+				Ui.Play(() => (shown = Ui.Text(Ui.Find("InvMessagelinkBoxForm"))) != null && Ui.Press(Ui.Find("InvMessagelinkBoxForm"), DialogResult.OK));
+				Assert.Equal(DialogResult.OK, InvMessageBox.ShowLinkWarning(null, "The PXE service is not installed.", "http://www.downloads.example/pxe_setup.exe", null));
+				Assert.Equal("The PXE service is not installed.", shown);
+			});
+		}
+
+		[Fact]
 		public void TheActivationWizardShowsTheRefusedActivationAndEndsWhenCancelled()
 		{
 			string response = Path.Combine(TestApplication.Root, "licence.aresp");
@@ -118,6 +130,32 @@ namespace Valmezo.Tests.Gui
 					Assert.Equal("backup", page.Profiles.Single().Name);
 					Assert.Equal("operator", page.Profiles.Single().Login);
 					Assert.True(page.Profiles.Single().IsDefault);
+				}
+			});
+		}
+
+		[Fact]
+		public void TheSelectedUserProfilesAreAllRemoved()
+		{
+			InvApplication.UserSettings = UserSettings.Current;
+			Ui.Run(() =>
+			{
+				using (Form host = new Form())
+				{
+					UserProfilesSettingsPage page = new UserProfilesSettingsPage { Dock = DockStyle.Fill };
+					host.Controls.Add(page);
+					page.Profiles = new List<InvUserProfile> { new InvUserProfile("admin", @"DOMAIN\admin", "s3cret!") { IsDefault = true }, new InvUserProfile("backup", "operator", "b4ckup!") };
+					page.Initialize();
+					host.Show();
+
+					ListView list = Ui.Child<ListView>(page, "listViewProfiles");
+					foreach (ListViewItem item in list.Items)
+						item.Selected = true;
+					Ui.Play(() => Ui.Press(Ui.Find("InvMessageBoxForm"), DialogResult.Yes));
+					Ui.Child<Button>(page, "buttonRemoveProfile").PerformClick();
+
+					Assert.Empty(page.Profiles);
+					Assert.Empty(list.Items);
 				}
 			});
 		}

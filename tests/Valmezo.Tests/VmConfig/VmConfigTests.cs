@@ -82,6 +82,18 @@ namespace Valmezo.Tests.VmConfig
 		}
 
 		[Fact]
+		public void VmxKeepsANonAsciiVmName()
+		{
+			MigrationTask task = NewTask(VmType.Vmware, DiskController.Lsi, OsVersion.Win2K3);
+			task.TargetVMName = "Zo\u00eb-" + name;
+			VmCreator.CreateVm(task);
+
+			VirtualMachineConfiguration config = new VirtualMachine(task.VmDescriptorFile).Configuration;
+			Assert.Equal(task.TargetVMName, config.DisplayName);
+			Assert.Equal(new[] { task.GetTargetImageFileName(0, true), task.GetTargetImageFileName(1, true) }, Paths(config.GetAdapters(AdapterType.Scsi)[0], DeviceType.VirtualDisk));
+		}
+
+		[Fact]
 		public void VmcWrittenByCreatorReadsBack()
 		{
 			MigrationTask task = NewTask(VmType.Vpc, DiskController.Ide, OsVersion.WinXP);
@@ -123,6 +135,17 @@ namespace Valmezo.Tests.VmConfig
 			Assert.Equal(vdis, vbds.GetRange(0, 2).ConvertAll(v => VBD.get_VDI(session, v).ServerOpaqueRef));
 			Assert.True(VBD.get_empty(session, vbds[2]));
 			Assert.Single(XenAPI.VM.get_VIFs(session, vm));
+		}
+
+		[Fact]
+		public void CreatorFailsOnTheXenServerWhenADiskIsMissing()
+		{
+			MigrationTask task = NewTask(VmType.XEN, DiskController.Ide, OsVersion.Win2K8);
+			task.TargetType = MigrationTask.TargetTypeCodes.XENServer;
+			task.EsxServer = new XenServerInfo { Address = Environment.GetEnvironmentVariable("VALMEZO_XEN_HOST") ?? TestHost.Address, EsxRootPassword = Environment.GetEnvironmentVariable("VALMEZO_XEN_PASSWORD") ?? TestHost.Password };
+			task.TargetBlockDevices = new ArrayList { "/dev/disk/by-vdi/" + Guid.NewGuid(), "/dev/disk/by-vdi/" + Guid.NewGuid() };
+
+			Assert.ThrowsAny<Exception>(() => VmCreator.CreateVm(task));
 		}
 
 		[Fact]

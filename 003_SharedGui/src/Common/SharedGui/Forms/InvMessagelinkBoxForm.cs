@@ -133,7 +133,8 @@ namespace Dravelin.SharedGui.Forms
           
             try
             {
-                this.labelMessage.LinkArea = new System.Windows.Forms.LinkArea(this.message.IndexOf("http"), this.message.Length - this.message.IndexOf("http"));
+                int linkStart = Math.Max(0, this.message.IndexOf("http"));
+                this.labelMessage.LinkArea = new System.Windows.Forms.LinkArea(linkStart, this.message.Length - linkStart);
             }
             catch (Exception ex)
             {
@@ -180,6 +181,25 @@ namespace Dravelin.SharedGui.Forms
                 case MessageBoxButtons.OK:
 
                     CreateButton(DialogResult.OK, true, false);
+                    break;
+
+                case MessageBoxButtons.OKCancel:
+
+                    CreateButton(DialogResult.OK, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
+                    break;
+
+                case MessageBoxButtons.AbortRetryIgnore:
+
+                    CreateButton(DialogResult.Abort, true, false);
+                    CreateButton(DialogResult.Retry, false, false);
+                    CreateButton(DialogResult.Ignore, false, false);
+                    break;
+
+                case MessageBoxButtons.RetryCancel:
+
+                    CreateButton(DialogResult.Retry, true, false);
+                    CreateButton(DialogResult.Cancel, false, true);
                     break;
 
                 case MessageBoxButtons.YesNo:

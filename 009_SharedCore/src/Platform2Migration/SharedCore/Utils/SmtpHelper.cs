@@ -32,14 +32,23 @@ namespace Dravelin.SharedCore.Utils
 
 		public void SendMessage(SmtpMessage msg)
 		{
-			syncMessageQueue.Enqueue(msg);
+			lock (syncMessageQueue.SyncRoot)
+			{
+				syncMessageQueue.Enqueue(msg);
 
-			if (!backgroundWorker.IsBusy)
-				backgroundWorker.RunWorkerAsync();
+				if (!backgroundWorker.IsBusy)
+					backgroundWorker.RunWorkerAsync();
+			}
 		}
 
 		private void OnCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			lock (syncMessageQueue.SyncRoot)
+			{
+				if (syncMessageQueue.Count > 0 && !backgroundWorker.IsBusy)
+					backgroundWorker.RunWorkerAsync();
+			}
+
 			if (e.Error != null)
 				Log.ErrorFormat("Sending message over SMTP failed: {0}", e.Error.Message);
 		}
@@ -56,6 +65,7 @@ namespace Dravelin.SharedCore.Utils
 			while (syncMessageQueue.Count > 0)
 			{
 				SmtpMessage msg = (SmtpMessage)syncMessageQueue.Dequeue();
+				MailMessage mailMsg = null;
 
 				try
 				{
@@ -71,7 +81,7 @@ namespace Dravelin.SharedCore.Utils
 							smtpClient.UseDefaultCredentials = true;
 						}
 					}
-					MailMessage mailMsg = new MailMessage(msg.fromAddress, msg.toAddresses[0]);
+					mailMsg = new MailMessage(msg.fromAddress, msg.toAddresses[0]);
 					for (int i = 1; i < msg.toAddresses.Length; i++)
 						mailMsg.To.Add(msg.toAddresses[i]);
 
@@ -102,6 +112,8 @@ namespace Dravelin.SharedCore.Utils
 				}
 				finally
 				{
+					if (mailMsg != null)
+						mailMsg.Dispose();
 					if (msg.deleteLogs && msg.pathToAttachments != null)
 					{
 						try

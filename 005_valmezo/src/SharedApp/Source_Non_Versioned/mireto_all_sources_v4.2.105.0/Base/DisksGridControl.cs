@@ -206,14 +206,18 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 double actualSize = (double)cell.Row.Cells[KeySize].Value;
                 if (cell.Value != System.DBNull.Value && (double)cell.Value< actualSize)
                 {
-                    LimitResizeRange(cell);
+                    if (imageIsFlat)
+                        LimitResizeRange(cell);
 
-                    if(((LogicalDisk)DataSource.Rows[cell.Row.Index].Tag).FileSystem.ToUpper()=="NTFS")
+                    if(((LogicalDisk)((UltraDataRow)cell.Row.ListObject).Tag).FileSystem.ToUpper()=="NTFS")
                     {
                         if (!imageIsFlat)
                         {
                             if (TipForm.ShowTip("ResizeDownTip", true) == System.Windows.Forms.DialogResult.Yes)
+                            {
                                 imageIsFlat = true;
+                                LimitResizeRange(cell);
+                            }
                             else
                                 ResetResizeDown();
                         }
@@ -259,6 +263,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         public void ResetResizeDown()
         {
             reactResizeUpdate = false;
+            sourceServer = SourceServer;
             foreach (PhysicalDisk physicalDisk in sourceServer.PhysicalDisks)
             {
                 foreach (LogicalDisk logicalDisk in physicalDisk.LogicalDisks)
@@ -296,8 +301,8 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         private void UpdateActivation(UltraDataRow row)
         {
             LogicalDisk disk = (LogicalDisk)row.Tag;
-            UltraGridCell cellMigrate = Rows[row.Index].Cells[KeyMigrate];
-            UltraGridCell cellResize = Rows[row.Index].Cells[KeyResize];
+            UltraGridCell cellMigrate = Rows.GetRowWithListIndex(row.Index).Cells[KeyMigrate];
+            UltraGridCell cellResize = Rows.GetRowWithListIndex(row.Index).Cells[KeyResize];
             // Resizing
             if (disk.Formatted && (bool)cellMigrate.Value &&
                 (disk.FileSystem.ToUpper() == "NTFS" || disk.FileSystem.ToUpper()=="FAT32"))
@@ -469,7 +474,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             }
             if (e.Cell.Column.Key == KeyMigrate)
             {
-                UpdateActivation(DataSource.Rows[e.Cell.Row.Index]);
+                UpdateActivation((UltraDataRow)e.Cell.Row.ListObject);
             }
         }
 
@@ -486,11 +491,11 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 PerformAction(UltraGridAction.DeactivateCell);
                 if (task.TargetType == MigrationTask.TargetTypeCodes.ESXServer)
                 {
-                    OpenEsxFolderForm openForm = new OpenEsxFolderForm(task.EsxServer, DataSource.Rows[e.Cell.Row.Index].Tag as LogicalDisk);
+                    OpenEsxFolderForm openForm = new OpenEsxFolderForm(task.EsxServer, ((UltraDataRow)e.Cell.Row.ListObject).Tag as LogicalDisk);
                     if (openForm.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {
                         e.Cell.Value = openForm.FileName;
-                        openForm.GetData(DataSource.Rows[e.Cell.Row.Index].Tag as LogicalDisk);
+                        openForm.GetData(((UltraDataRow)e.Cell.Row.ListObject).Tag as LogicalDisk);
                     }
                 }
                 else

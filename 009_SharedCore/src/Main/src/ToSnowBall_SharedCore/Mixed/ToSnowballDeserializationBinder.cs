@@ -66,13 +66,13 @@ namespace Dravelin.SharedCore.Serialization
                                         }
                                         else
                                         {
-                                            typeName = typeName.Replace(arMatch.Groups[0].Value, "[" + t.FullName + "]");
+                                            typeName = typeName.Replace(arMatch.Groups[0].Value, "[" + t.AssemblyQualifiedName + "]");
                                             Log.Debug(arMatch.Groups[0].Value + " replaced by [" + t.FullName + "]");
                                         }
                                     }
                                     else
                                     {
-                                        typeName = typeName.Replace(m.Groups[0].Value, t.FullName);
+                                        typeName = typeName.Replace(m.Groups[0].Value, t.FullName) + ", " + asm.FullName;
                                         Log.Debug(m.Groups[0].Value + " replaced by " + t.FullName);
                                     }
                                     typeFound = true;

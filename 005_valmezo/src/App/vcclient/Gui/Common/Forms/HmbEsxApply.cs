@@ -212,6 +212,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 
         private void UpdateState(ApplyState currentState, OperationState state)
         {                        
+            if (InvokeRequired)
+            {
+                Invoke(new Action<ApplyState, OperationState>(UpdateState), currentState, state);
+                return;
+            }
             UltraDataRow i = applyGridControl.DataSource.Rows[(int) currentState];
             switch (state)
             {
@@ -237,6 +242,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
         }        
         private void UpdateState(VaApplyState currentState, OperationState state)
         {            
+            if (InvokeRequired)
+            {
+                Invoke(new Action<VaApplyState, OperationState>(UpdateState), currentState, state);
+                return;
+            }
             UltraDataRow i = applyGridControl.DataSource.Rows[(int)currentState];
             switch (state)
             {
@@ -336,7 +346,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     ServerInformation.Name = Translator.GetString("HmbEsxApply_Undefined");
                     Log.InfoFormat("Host found; DNS resolving error. Set hostname={0}", ServerInformation.Name);
                     if (!checkWorker.CancellationPending)
-                        InvMessageBox.ShowWarning(this, Translator.GetString("DNSNotResolved_Message"), Translator.GetString("DNSNotResolved_Title"));
+                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("DNSNotResolved_Message"), Translator.GetString("DNSNotResolved_Title")); }));
                     return true;
                 }
 
@@ -458,7 +468,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                         vzBoostUnsupported = true;
 
                         if (!checkWorker.CancellationPending)
-                            InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported"));
+                            Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported")); }));
 
                         si.EnableVZBoost = false;
                     }
@@ -530,7 +540,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     vzBoostUnsupported = true;
 
                     if (!checkWorker.CancellationPending)
-                        InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported"));
+                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported")); }));
 
                     si.EnableVZBoost = false;
                 }
@@ -758,7 +768,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             {
                 UpdateState(state, OperationState.Fail);
                 if (!checkWorker.CancellationPending)
-                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoESX"));
+                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoESX")); }));
                 return;
             }            
 

@@ -397,8 +397,10 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Succeeded);
 						Task.SourceServer = realInvComputer;
 					}
-
-					MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
+					else
+					{
+						MigrationProgress.CompleteToolProgress(BootConfiguratorToolState.ResetToOriginalBoot, MigrationProgressItemStatus.Failed);
+					}
 				}
 			}
 		}
@@ -433,6 +435,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							// unplug disks
 							// create ESX virtual appliance instance
 							EsxVirtualAppliance esxVa = new EsxVirtualAppliance(Task.EsxServer);
+							Task.CurrentVolume = i;
 							try
 							{
 								// do steps in base
@@ -473,6 +476,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							bool succeed = false;
 							for (int i = 0; i < Task.DisksForMigration.Count; ++i)
 							{
+								Task.CurrentVolume = i;
 								string directory = (Task.TargetFolder[Task.TargetFolder.Length - 1] == '/') ?
 												  Task.TargetFolder.Substring(0, Task.TargetFolder.Length - 1) : Task.TargetFolder;
 								directory = directory.Substring(directory.LastIndexOf("/") + 1);
@@ -529,6 +533,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 							XenVirtualAppliance va = new XenVirtualAppliance(Task.EsxServer as XenServerInfo);
 							for (int i = 0; i < Task.DisksForMigration.Count; ++i)
 							{
+								Task.CurrentVolume = i;
 								string directory = (Task.TargetFolder[Task.TargetFolder.Length - 1] == '/') ?
 												  Task.TargetFolder.Substring(0, Task.TargetFolder.Length - 1) : Task.TargetFolder;
 								directory = directory.Substring(directory.LastIndexOf("/") + 1);

@@ -128,8 +128,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error closing Session : reply not received");
             }
@@ -172,8 +171,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error Creating Virtual Disk : reply not received");
             }
@@ -216,10 +214,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error On Releasing Virtual Disk : reply not received");
+            }
+            if (!session.Valid)
+            {
+                throw new InvException(session.GetLastErrorDescription());
             }
             session.CmdCounter += 1L;
             session.LastCmdType = XmlCmdType.Releasevd;
@@ -252,8 +253,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending StartGrab : reply not received");
             }
@@ -271,7 +271,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             MemoryStream w = new MemoryStream();
             XmlTextWriter writer = new XmlTextWriter(w, Encoding.ASCII);
             writer.WriteStartDocument();
-            writer.WriteStartElement("close");
+            writer.WriteStartElement("grab-completed");
             writer.WriteElementString("sid", session.Id);
             writer.WriteElementString("cmd-number", session.CmdCounter.ToString());
             writer.WriteElementString("descriptor", descriptor);
@@ -289,8 +289,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending GrabCompleted : reply not received");
             }
@@ -325,8 +324,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error sending StartProcessing : reply not received");
             }
@@ -600,9 +598,19 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             Log.ErrorFormat("Linux XML protocol error {0}", new object[] { exception6.Message });
                             session.Valid = false;
                             session.LastCmdType = XmlCmdType.Reservevd;
-                            throw new InvException("Error in ReserveVd response packet", exception6);
+                            session.SetLastErrorDescription("Error in ReleaseVd response packet " + exception6.Message);
                         }
                         session.LastCmdType = XmlCmdType.Releasevd;
+                        session.LastResponseType = response;
+                        session.Locker.Set();
+                    }
+                    break;
+
+                default:
+                    if (response != XmlResponseType.Ack)
+                    {
+                        session.LastCmdType = cmd;
+                        session.LastResponseType = response;
                         session.Locker.Set();
                     }
                     break;
@@ -620,8 +628,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(Encoding.ASCII.GetBytes(messageText), 0, Encoding.ASCII.GetByteCount(messageText));
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error opening PPSD session : reply not received");
             }
@@ -752,8 +759,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             session.Locker.Reset();
             session.NetStream.Write(buffer, 0, num2);
             session.NetStream.Flush();
-            session.Locker.WaitOne(timeout, false);
-            if (session.LastResponseType != XmlResponseType.Status)
+            if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
                 throw new InvException("Error Creating Virtual Disk : reply not received");
             }
@@ -795,7 +801,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                                 this.ProcessMessage(buffer.Substring(0, buffer.Length - str2.Length));
                                 if (str2.Length > 0)
                                 {
-                                    this.Parse(str2);
+                                    return this.Parse(str2);
                                 }
                                 return "";
                             }
