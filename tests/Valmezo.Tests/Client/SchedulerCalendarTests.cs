@@ -19,7 +19,7 @@ using Xunit;
 namespace Valmezo.Tests.Client
 {
 	/// <summary>
-	/// The scheduler calendar of the client (J13): SchedulerForm shows the scheduled batch tasks that MigrationManager
+	/// The scheduler calendar of the client: SchedulerForm shows the scheduled batch tasks that MigrationManager
 	/// holds, and its AppointmentForm moves a task's start, which MigrationManager saves.
 	/// </summary>
 	[Collection("Gui")]
