@@ -11,33 +11,33 @@ internal unsafe partial class Module1
 {
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint QueryMountedImages(void* __0, VDD_DISK_IMAGE_LIST* __1, uint __2);
+    public static extern uint QueryMountedImages(void* driver, VDD_DISK_IMAGE_LIST* list, uint size);
 
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint UnmountImage(void* __0, uint __1, int __2);
+    public static extern uint UnmountImage(void* driver, uint imageNumber, int force);
 
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint MountImage(void* __0, char* __1, int __2, [MarshalAs(UnmanagedType.U2)] char __3, int* __4, uint* __5);
+    public static extern uint MountImage(void* driver, char* path, int readOnly, [MarshalAs(UnmanagedType.U2)] char driveLetter, int* diskNumber, uint* imageNumber);
 
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint OpenDiskDriver(void** __0);
+    public static extern uint OpenDiskDriver(void** driver);
 
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint LoadDiskDriver(char* __0);
+    public static extern uint LoadDiskDriver(char* path);
 
     [DllImport("vcdisk")]
     [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern uint UnloadDiskDriver(void* __0, int __1);
+    public static extern uint UnloadDiskDriver(void* driver, int flags);
 
     [DllImport("ucrtbased.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="malloc", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void* malloc(uint __0);
+    public static extern void* malloc(uint size);
 
     [DllImport("ucrtbased.dll", CallingConvention=CallingConvention.Cdecl, SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-    public static extern void free(void* __0);
+    public static extern void free(void* memory);
 }
 
 // The driver's list of mounted images: a uint count, then the entries (see DiskImage.GetMountInfo).
