@@ -12,68 +12,68 @@ using Microsoft.Win32;
 internal static class NativeMethods
 {
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpGetFilePos(void* param0, long* param1);
+	public unsafe static extern uint SftpGetFilePos(void* file, long* position);
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpGetVersion(sftp_conn* param0, uint* param1);
+	public unsafe static extern uint SftpGetVersion(sftp_conn* conn, uint* version);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void xfree(void* param0);
+	public unsafe static extern void xfree(void* memory);
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpSetFileSize(void* param0, ulong param1);
+	public unsafe static extern uint SftpSetFileSize(void* file, ulong size);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpReadFile(void* param0, void* param1, uint param2, ulong param3, uint* param4);
+	public unsafe static extern uint SftpReadFile(void* file, void* buffer, uint length, ulong offset, uint* done);
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern uint SftpMakePath(char* param0, char* param1, char* param2, char* param3, char* param4, uint param5, char** param6);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpCloseFile(void* param0, uint param1);
+	public unsafe static extern uint SftpCloseFile(void* file, uint flags);
 	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="??3@YAXPAX@Z", SetLastError=true)]
-	public unsafe static extern void delete(void* param0);
+	public unsafe static extern void delete(void* memory);
 	[MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity, DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="??2@YAPAXI@Z", SetLastError=true)]
-	public unsafe static extern void* @new(uint param0);
+	public unsafe static extern void* @new(uint size);
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpWriteFile(void* param0, void* param1, uint param2, ulong param3, uint* param4);
+	public unsafe static extern uint SftpWriteFile(void* file, void* buffer, uint length, ulong offset, uint* done);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpSetFilePos(void* param0, long param1, uint param2, long* param3);
+	public unsafe static extern uint SftpSetFilePos(void* file, long offset, uint move, long* position);
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
 	public unsafe static extern uint SftpOpenConnection(
-		char* param0,
-		char* param1,
-		char* param2,
-		char* param3,
-		sftp_conn** param4,
+		char* host,
+		char* login,
+		char* pass,
+		char* port,
+		sftp_conn** conn,
 		[MarshalAs(UnmanagedType.U1)] bool param5);
 
 	[DllImport("msvcrt", CallingConvention=CallingConvention.Cdecl, EntryPoint="mbstowcs_s", SetLastError=true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern int mbstowcs_s(uint* param0, char* param1, uint param2, sbyte* param3, uint param4);
+	public unsafe static extern int mbstowcs_s(uint* converted, char* wcstr, uint sizeInWords, sbyte* mbstr, uint count);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpLReadDir(sftp_conn* param0, char* param1, SFTP_DIRENT*** param2);
+	public unsafe static extern uint SftpLReadDir(sftp_conn* conn, char* path, SFTP_DIRENT*** entries);
 
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpSendOpenFile(sftp_conn* param0, char* param1, uint param2, sftpHandle** param3);
+	public unsafe static extern uint SftpSendOpenFile(sftp_conn* conn, char* path, uint access, sftpHandle** handle);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpCloseConnection(sftp_conn* param0);
+	public unsafe static extern uint SftpCloseConnection(sftp_conn* conn);
 
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpRemoveDir(sftp_conn* param0, char* param1);
+	public unsafe static extern uint SftpRemoveDir(sftp_conn* conn, char* path);
 
 	[DllImport("kernel32", CallingConvention=CallingConvention.StdCall, EntryPoint="Sleep", SetLastError=true), SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern void Sleep(uint param0);
+	public static extern void Sleep(uint milliseconds);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpGetStat(sftp_conn* param0, char* param1, Attrib* param2);
+	public unsafe static extern uint SftpGetStat(sftp_conn* conn, char* path, Attrib* attributes);
 
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpReadDir(sftp_conn* param0, char* param1, SFTP_DIRENT*** param2);
+	public unsafe static extern uint SftpReadDir(sftp_conn* conn, char* path, SFTP_DIRENT*** entries);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpRemoveFile(sftp_conn* param0, char* param1);
+	public unsafe static extern uint SftpRemoveFile(sftp_conn* conn, char* path);
 
 	[SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern uint SftpGetFileSize(void* param0, ulong* param1);
+	public unsafe static extern uint SftpGetFileSize(void* file, ulong* size);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
-	public unsafe static extern uint SftpCreateDir(sftp_conn* param0, char* param1);
+	public unsafe static extern uint SftpCreateDir(sftp_conn* conn, char* path);
 }
 
 namespace Dravelin.Transport.Sftp
