@@ -110,10 +110,10 @@ namespace Dravelin.Transport.Sftp
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool SetSize(ulong size)
 		{
-			uint num = NativeMethods.SftpSetFileSize(@fileHandle, size);
-			lastError = num;
+			uint error = NativeMethods.SftpSetFileSize(@fileHandle, size);
+			lastError = error;
 			int num2;
-			if (num == 0)
+			if (error == 0)
 			{
 				num2 = 1;
 			}
@@ -127,10 +127,10 @@ namespace Dravelin.Transport.Sftp
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool Close()
 		{
-			uint num = NativeMethods.SftpCloseFile(@fileHandle, 0);
-			lastError = num;
+			uint error = NativeMethods.SftpCloseFile(@fileHandle, 0);
+			lastError = error;
 			int num2;
-			if (num == 0)
+			if (error == 0)
 			{
 				num2 = 1;
 			}
@@ -183,10 +183,10 @@ namespace Dravelin.Transport.Sftp
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool MoveNext()
 		{
-			int num = currentIndex + 1;
-			currentIndex = num;
+			int index = currentIndex + 1;
+			currentIndex = index;
 			int num2;
-			if (num < dirEntries.Length)
+			if (index < dirEntries.Length)
 			{
 				num2 = 1;
 			}
@@ -232,22 +232,22 @@ namespace Dravelin.Transport.Sftp
 		[return: MarshalAs(UnmanagedType.U1)]
 		public bool SetSize(int newSize)
 		{
-			int num;
+			int index;
 			SftpDirEntry[] array = new SftpDirEntry[newSize];
 			dirEntries = array;
 			if (array == null)
 			{
 				return false;
 			}
-			num = 0;
+			index = 0;
 			if (0 < newSize)
 			{
 				do
 				{
-					dirEntries[num] = new SftpDirEntry();
-					num = num + 1;
+					dirEntries[index] = new SftpDirEntry();
+					index = index + 1;
 				}
-				while (num < newSize);
+				while (index < newSize);
 			}
 			size = newSize;
 			return true;
@@ -304,17 +304,17 @@ namespace Dravelin.Transport.Sftp
 			{
 				return true;
 			}
-			uint num;
-			sftp_conn* ptr = sftpConnection;
-			if (ptr == null)
+			uint error;
+			sftp_conn* conn = sftpConnection;
+			if (conn == null)
 			{
 				return false;
 			}
 			isConnected = false;
-			num = NativeMethods.SftpCloseConnection(ptr);
-			lastError = num;
+			error = NativeMethods.SftpCloseConnection(conn);
+			lastError = error;
 			int num2;
-			if (num == 0)
+			if (error == 0)
 			{
 				num2 = 1;
 			}
