@@ -112,16 +112,7 @@ namespace Dravelin.Transport.Sftp
 		{
 			uint error = NativeMethods.SftpSetFileSize(@fileHandle, size);
 			lastError = error;
-			int num2;
-			if (error == 0)
-			{
-				num2 = 1;
-			}
-			else
-			{
-				num2 = 0;
-			}
-			return num2 != 0;
+			return error == 0;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
@@ -129,16 +120,7 @@ namespace Dravelin.Transport.Sftp
 		{
 			uint error = NativeMethods.SftpCloseFile(@fileHandle, 0);
 			lastError = error;
-			int num2;
-			if (error == 0)
-			{
-				num2 = 1;
-			}
-			else
-			{
-				num2 = 0;
-			}
-			return num2 != 0;
+			return error == 0;
 		}
 
 		public unsafe string GetFileName()
@@ -185,16 +167,7 @@ namespace Dravelin.Transport.Sftp
 		{
 			int index = currentIndex + 1;
 			currentIndex = index;
-			int num2;
-			if (index < dirEntries.Length)
-			{
-				num2 = 1;
-			}
-			else
-			{
-				num2 = 0;
-			}
-			return num2 != 0;
+			return index < dirEntries.Length;
 		}
 
 		public virtual void Reset()
@@ -206,13 +179,9 @@ namespace Dravelin.Transport.Sftp
 		{
 			get
 			{
-				int num;
-				SftpDirEntry[] array = dirEntries;
-				num = currentIndex;
-				SftpDirEntry[] array2 = array;
-				if ((num < array2.LongLength) && (num >= 0))
+				if ((currentIndex < dirEntries.LongLength) && (currentIndex >= 0))
 				{
-					return array[num];
+					return dirEntries[currentIndex];
 				}
 				return null;
 			}
@@ -233,9 +202,8 @@ namespace Dravelin.Transport.Sftp
 		public bool SetSize(int newSize)
 		{
 			int index;
-			SftpDirEntry[] array = new SftpDirEntry[newSize];
-			dirEntries = array;
-			if (array == null)
+			dirEntries = new SftpDirEntry[newSize];
+			if (dirEntries == null)
 			{
 				return false;
 			}
@@ -313,23 +281,13 @@ namespace Dravelin.Transport.Sftp
 			isConnected = false;
 			error = NativeMethods.SftpCloseConnection(conn);
 			lastError = error;
-			int num2;
-			if (error == 0)
-			{
-				num2 = 1;
-			}
-			else
-			{
-				num2 = 0;
-			}
-			return num2 != 0;
+			return error == 0;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		public unsafe bool ChangeDir(string path)
 		{
-			bool flag = true;
-			if (isConnected == flag)
+			if (isConnected)
 			{
 				if (path[0] == '/')
 				{
@@ -350,8 +308,7 @@ namespace Dravelin.Transport.Sftp
 
 		public string GetCurrentDir()
 		{
-			bool flag = true;
-			if (isConnected == flag)
+			if (isConnected)
 			{
 				return currentPath;
 			}
