@@ -26,15 +26,15 @@ namespace Dravelin.Transport.Sftp
 			this.login = login;
 			this.passw = passw;
 			this.port = port;
-			sftp_conn* ptr;
-			uint num = NativeMethods.SftpOpenConnection(host, login, passw, port, &ptr);
-			lastError = num;
-			if (num != 0)
+			sftp_conn* conn;
+			uint error = NativeMethods.SftpOpenConnection(host, login, passw, port, &conn);
+			lastError = error;
+			if (error != 0)
 			{
 				return false;
 			}
-			sftpConnection = ptr;
-			currentPath = ptr->Client.WorkingDirectory;
+			sftpConnection = conn;
+			currentPath = conn->Client.WorkingDirectory;
 			isConnected = true;
 			return true;
 		}
@@ -78,9 +78,9 @@ namespace Dravelin.Transport.Sftp
 				return null;
 			}
 			List<ISftpFile> files = new List<ISftpFile>();
-			uint num = NativeMethods.SftpReadDir(sftpConnection, path, files);
-			lastError = num;
-			if (num != 0)
+			uint error = NativeMethods.SftpReadDir(sftpConnection, path, files);
+			lastError = error;
+			if (error != 0)
 			{
 				return null;
 			}
@@ -150,9 +150,9 @@ namespace Dravelin.Transport.Sftp
 				return null;
 			}
 			sftpHandle* handle;
-			uint num = NativeMethods.SftpSendOpenFile(sftpConnection, fileName, access, &handle);
-			lastError = num;
-			if (num != 0)
+			uint error = NativeMethods.SftpSendOpenFile(sftpConnection, fileName, access, &handle);
+			lastError = error;
+			if (error != 0)
 			{
 				return null;
 			}
