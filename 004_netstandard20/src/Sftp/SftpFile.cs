@@ -24,9 +24,9 @@ namespace Dravelin.Transport.Sftp
 		public unsafe int ReadFile(byte[] buffer, int length)
 		{
 			int done = 0;
-			uint num = NativeMethods.SftpReadFile(fileHandle, buffer, length, &done);
-			lastError = num;
-			if (num != 0)
+			uint error = NativeMethods.SftpReadFile(fileHandle, buffer, length, &done);
+			lastError = error;
+			if (error != 0)
 			{
 				return -1;
 			}
