@@ -446,7 +446,7 @@ namespace Zalvitec.Commands
         {
             numberDiskForNtfsCompakt = 0;
             checkDiskForNtfsCompakt = 0;
-            bool flag = true;
+            bool succeeded = true;
             for (int i = 0; i < diskSpecificator.Count; i++)
             {
                 for (int j = 0; j < diskSpecificator[i].StructForDisk.Count; j++)
@@ -484,7 +484,7 @@ namespace Zalvitec.Commands
                         string time = GetCurrentDateString();// Get a current time.
                         Thread th = StartThreadForGeterPercent(new ParameterizedThreadStart(GetPercentForNtfscompact));//Run thread for geting the percent.
 
-                        flag = RunNtfsCompact(diskSpecificator[i], j, time);// Start ntfscompact.
+                        succeeded = RunNtfsCompact(diskSpecificator[i], j, time);// Start ntfscompact.
 
                         th.Abort();//Stop thread for get percent because work did.
                         LogEventNtfsCompacted(diskSpecificator[i].VirtualDrivePath + time + ".log");//Send stream with ntfscompacted's log.
@@ -496,15 +496,15 @@ namespace Zalvitec.Commands
                         {
                             SendInfoPercentWork((checkDiskForNtfsCompakt * 100) / numberDiskForNtfsCompakt);
                         }
-                        if (!flag)//If error at start ntfscompact.
+                        if (!succeeded)//If error at start ntfscompact.
                         {
-                            return flag;
+                            return succeeded;
                         }
                     }
                 }
             }
             //============================Ntfscompact==============================
-            return flag;
+            return succeeded;
         }
 
         /// <summary>
@@ -724,8 +724,8 @@ namespace Zalvitec.Commands
                     }
                 }
 
-                long b = (diskSpecificator.SizeForMove - lostOurSector) * 100 / diskSpecificator.SizeForMove; // Percent for this disk.
-                percentDisk = Convert.ToInt32(b);
+                long percent = (diskSpecificator.SizeForMove - lostOurSector) * 100 / diskSpecificator.SizeForMove; // Percent for this disk.
+                percentDisk = Convert.ToInt32(percent);
             }
 
             SetCurentInfoView(diskSpecificator.StructForDisk[number].NameDrive);
@@ -890,8 +890,8 @@ namespace Zalvitec.Commands
                             }
                         }
 
-                        long b = (diskSpecificator.SizeForMove - lostOurSector) * 100 / diskSpecificator.SizeForMove; // Percent for this disk.
-                        percentDisk = Convert.ToInt32(b);
+                        long percent = (diskSpecificator.SizeForMove - lostOurSector) * 100 / diskSpecificator.SizeForMove; // Percent for this disk.
+                        percentDisk = Convert.ToInt32(percent);
                     }
 
                     SetCurentInfoView(diskSpecificator.StructForDisk[i].NameDrive);
@@ -1041,11 +1041,11 @@ namespace Zalvitec.Commands
             reg = new Regex(pattern);
             match = reg.Match(match.Value);
 
-            long value2 = Convert.ToInt64(match.Value);
-            value2 = value2 + diskInfo.ClusterSize * 2;
-            if (value2 > value)
+            long lastUsed = Convert.ToInt64(match.Value);
+            lastUsed = lastUsed + diskInfo.ClusterSize * 2;
+            if (lastUsed > value)
             {
-                return (value2);
+                return (lastUsed);
             }
             return value;
         }
@@ -1185,12 +1185,12 @@ namespace Zalvitec.Commands
         /// <param name="diskSpecificator">Information about disks and drive.</param>
         private void GetInfoForDrive(VirtualDiskSpecificator diskSpecificator)
         {
-            string fileName = string.Format("'{0}' '{1}' unit b print", pathToParted, EscapeShellArgument(diskSpecificator.VirtualDrivePath));
+            string commandLine = string.Format("'{0}' '{1}' unit b print", pathToParted, EscapeShellArgument(diskSpecificator.VirtualDrivePath));
 
             Thread th = new Thread(RunPartedForGetInfo);
             List<Object> parameters = new List<object>();
             parameters.Add(this);
-            parameters.Add(fileName);
+            parameters.Add(commandLine);
             th.Start(parameters);
             while (th.IsAlive)
             {
@@ -1235,9 +1235,9 @@ namespace Zalvitec.Commands
             {
                 pattern = "(\\d+[^B])|([\\S]\\w+)";
                 reg = new Regex(pattern);
-                MatchCollection matches3 = reg.Matches(matches[i].Value);
+                MatchCollection fields = reg.Matches(matches[i].Value);
                 StructForVirtualDisk tmpStruct;
-                if (diskSpecificator.StructForDisk.Count > j && !matches3[4].Value.Equals("extended"))
+                if (diskSpecificator.StructForDisk.Count > j && !fields[4].Value.Equals("extended"))
                 {
                     tmpStruct = diskSpecificator.StructForDisk[j];
                 }
@@ -1245,17 +1245,17 @@ namespace Zalvitec.Commands
                 {
                     tmpStruct = new StructForVirtualDisk();
                 }
-                tmpStruct.NumberDiskInDrive = Convert.ToInt32(matches3[0].Value);
-                tmpStruct.OfssetOfStart = Convert.ToInt64(matches3[1].Value);
-                tmpStruct.Size = Convert.ToInt64(matches3[3].Value);
-                if (matches3.Count > 4)
+                tmpStruct.NumberDiskInDrive = Convert.ToInt32(fields[0].Value);
+                tmpStruct.OfssetOfStart = Convert.ToInt64(fields[1].Value);
+                tmpStruct.Size = Convert.ToInt64(fields[3].Value);
+                if (fields.Count > 4)
                 {
-                    tmpStruct.DiskType = matches3[4].Value.ToLower();
+                    tmpStruct.DiskType = fields[4].Value.ToLower();
                 }
 
-                if (matches3.Count > 5)
+                if (fields.Count > 5)
                 {
-                    tmpStruct.FileSystem = matches3[5].Value.ToLower();
+                    tmpStruct.FileSystem = fields[5].Value.ToLower();
                     if (tmpStruct.FileSystem.Equals("ntfs"))
                     {
                         tmpStruct.ClusterSize = GetClusterSizeForNtfs(diskSpecificator.VirtualDrivePath, tmpStruct);
