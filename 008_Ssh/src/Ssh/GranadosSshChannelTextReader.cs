@@ -71,12 +71,12 @@ namespace Zalvitec.Ssh
 
         protected static string Buffer2String(byte[] data, int offset, int length)
 		{
-			var str = Encoding.ASCII.GetString(data, offset, length);
-			str = str.Replace("\x1B(B\x1B)0", string.Empty);
-			str = Regex.Replace(str, @"\x1B\[[0-9;?]*[^0-9;]", string.Empty, RegexOptions.Compiled);
-			str = str.Replace('\x000F'.ToString(), string.Empty);
-			str = Regex.Replace(str, '\x1B' + "=*", string.Empty, RegexOptions.Compiled);
-			return str;
+			var output = Encoding.ASCII.GetString(data, offset, length);
+			output = output.Replace("\x1B(B\x1B)0", string.Empty);
+			output = Regex.Replace(output, @"\x1B\[[0-9;?]*[^0-9;]", string.Empty, RegexOptions.Compiled);
+			output = output.Replace('\x000F'.ToString(), string.Empty);
+			output = Regex.Replace(output, '\x1B' + "=*", string.Empty, RegexOptions.Compiled);
+			return output;
 		}
 
 		protected override void OnData(byte[] data, int offset, int length)
