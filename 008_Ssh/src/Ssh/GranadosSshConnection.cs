@@ -156,7 +156,7 @@ namespace Zalvitec.Ssh
 			{
 				throw new SecurityException();
 			}
-			if (raiseErrorIfNotEmpty && feedback.TrimStart(new char[0]).Length > 0)
+			if (raiseErrorIfNotEmpty && feedback.TrimStart().Length > 0)
 			{
 				throw new Zalvitec.Unix.Shell.ShellCommandException(feedback);
 			}
