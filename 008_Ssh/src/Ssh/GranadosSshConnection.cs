@@ -194,13 +194,13 @@ namespace Zalvitec.Ssh
 					var script = string.Format(Resources.ScriptFileDataToLocalPort, remotePath, port);
 					var command = string.Format("python -c {0}", QuoteShellArgument(script));
 
-					var reader = new Regex(@"read\((?<r>\d+)\), sent\(\d+\)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+					var countExtractor = new Regex(@"read\((?<r>\d+)\), sent\(\d+\)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
 					var stdOut = string.Empty;
-					var feedback = Execute(command, reader, -1, ref stdOut);
+					var feedback = Execute(command, countExtractor, -1, ref stdOut);
 					HandleErrors(feedback, false);
-					var match = reader.Match(feedback);
-					var n = int.Parse(match.Groups["r"].Value);
-					if (n != target.Length)
+					var match = countExtractor.Match(feedback);
+					var bytesRead = int.Parse(match.Groups["r"].Value);
+					if (bytesRead != target.Length)
 					{
 						throw new SocketException();
 					}
