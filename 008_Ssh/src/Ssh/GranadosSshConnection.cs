@@ -176,9 +176,8 @@ namespace Zalvitec.Ssh
 					portForwardingRequestedHandler = delegate(object sender, PortForwardingRequestedEventArgs args)
 					                                 	{
 					                                 		var receiver = new GranadosSshChannelStreamReader(target);
-					                                 		EventHandler endOfFileHandler = delegate { initiatorChannel.SendEOF(); };
 
-					                                 		receiver.EndOfFile += endOfFileHandler;
+					                                 		receiver.EndOfFile += delegate { initiatorChannel.SendEOF(); };
 
 					                                 		args.Allow = true;
 					                                 		args.Receiver = receiver;
