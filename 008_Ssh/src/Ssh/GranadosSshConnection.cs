@@ -253,7 +253,7 @@ namespace Zalvitec.Ssh
 				}
 				else if (feedback.IndexOf("Address already in use") > -1)
 				{
-					throw new SocketException(10048);
+					throw new SocketException((int)SocketError.AddressAlreadyInUse);
 				}
 				else if (NoSpaceLeftOnDeviceException.IsMatch(feedback))
 				{
