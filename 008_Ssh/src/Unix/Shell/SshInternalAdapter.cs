@@ -615,7 +615,7 @@ namespace Zalvitec.Unix.Shell {
 					} catch (ShellCommandException) {
 						Reset();
 					} catch (SocketException exception) {
-						if (exception.ErrorCode == 10048) {
+						if (exception.ErrorCode == (int)SocketError.AddressAlreadyInUse) {
 							localPort = generator.Next(3000, 5000);
 						} else {
 							throw;
