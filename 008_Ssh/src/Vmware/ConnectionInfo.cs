@@ -178,7 +178,7 @@ namespace Zalvitec.Vmware
             
             foreach (T c in _Credentials)
             {
-                ci.Add(c.Clone() as T as Credentials);
+                ci.Add(c.Clone() as T);
             }
 
             return ci;
