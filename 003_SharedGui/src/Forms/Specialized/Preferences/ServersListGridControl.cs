@@ -141,18 +141,15 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
             if (Selected.Rows.Count > 0)
             {
                 RowEnumerator rows = Selected.Rows.GetEnumerator();
-                var idx = -1;
-                var c = 0;
                 var indices = new List<int>();
                 while (rows.MoveNext())
                 {
-                    idx = rows.Current.Index;
-                    indices.Add(idx);
+                    indices.Add(rows.Current.Index);
                 }
                 indices.Sort();
-                for (c = indices.Count - 1; c >= 0; c--)
+                for (var i = indices.Count - 1; i >= 0; i--)
                 {
-                    servers.RemoveAt(indices[c]);
+                    servers.RemoveAt(indices[i]);
                 }
                 DeleteSelectedRows(false);
                 if (Rows.Count > 0)
