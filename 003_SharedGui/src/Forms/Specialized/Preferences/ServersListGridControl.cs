@@ -171,9 +171,9 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences {
             ServerInfo si = SelectedServer;
             if (si != null)
             {
-                var uur = (UltraGridRow)Rows.All[SelectedIndex];
-                ((UltraGridCell)uur.Cells.All[0]).Value = si.Address;
-                ((UltraGridCell)uur.Cells.All[1]).Value = si.Name;
+                var row = (UltraGridRow)Rows.All[SelectedIndex];
+                ((UltraGridCell)row.Cells.All[0]).Value = si.Address;
+                ((UltraGridCell)row.Cells.All[1]).Value = si.Name;
             }
         }
 
