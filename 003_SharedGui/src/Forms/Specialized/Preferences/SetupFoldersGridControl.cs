@@ -341,9 +341,9 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
 
             if (this.setupFolders != null)
             {
-                foreach (SetupFolder row in this.setupFolders)
+                foreach (SetupFolder setupFolder in this.setupFolders)
                 {
-                    this.AddRow(row.OperatingSystem, row.ServicePack, row.Name);
+                    this.AddRow(setupFolder.OperatingSystem, setupFolder.ServicePack, setupFolder.Name);
                 }
             }
             
@@ -363,12 +363,12 @@ namespace Dravelin.SharedGui.Forms.Specialized.Preferences
                         if (dataRow[KeyOperatingSystem] != DBNull.Value
                             && dataRow[KeyServicePack] != DBNull.Value && !IsStringNullOrEmpty(dataRow[KeySetupFolder]))
                         {
-                            SetupFolder setupFoldersRow = new SetupFolder();
+                            SetupFolder setupFolder = new SetupFolder();
 
-                            setupFoldersRow.OperatingSystem = (OsVersion)dataRow[KeyOperatingSystem];
-                            setupFoldersRow.ServicePack = (int)dataRow[KeyServicePack];
-                            setupFoldersRow.Name = (string)dataRow[KeySetupFolder];
-                            this.setupFolders.Add(setupFoldersRow);
+                            setupFolder.OperatingSystem = (OsVersion)dataRow[KeyOperatingSystem];
+                            setupFolder.ServicePack = (int)dataRow[KeyServicePack];
+                            setupFolder.Name = (string)dataRow[KeySetupFolder];
+                            this.setupFolders.Add(setupFolder);
                         }
                     }
                 }
