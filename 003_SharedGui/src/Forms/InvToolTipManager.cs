@@ -68,7 +68,7 @@ namespace Dravelin.SharedGui.Forms
         /// <param name="toolTipInfo">An <see cref="InvToolTipInfo"/> instance containing the settings associated with the current control only.</param>
         public void SetToolTip(Control control,InvToolTipInfo toolTipInfo)
         {
-            this.SetUltraToolTip(control, (Infragistics.Win.UltraWinToolTip.UltraToolTipInfo)toolTipInfo);
+            this.SetUltraToolTip(control, toolTipInfo);
         }
 
         /// <summary>
