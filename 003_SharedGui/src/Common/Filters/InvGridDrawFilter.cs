@@ -73,7 +73,7 @@ namespace Dravelin.SharedGui.Common.Filters
 			if (drawParams.Element is EditButtonUIElement)
 			{
                 DrawCellBackground(drawParams);
-				InvButtonState state = InvButtonStateResolver.Resolve((EditButtonUIElement) drawParams.Element);
+				InvButtonState state = InvButtonStateResolver.Resolve(drawParams.Element);
                 InvButtonRenderer.DrawBackground(drawParams.Graphics, drawParams.Element.Rect, state);
 				InvButtonRenderer.DrawDots(drawParams.Graphics, drawParams.Element.Rect, state);
 				return true;
