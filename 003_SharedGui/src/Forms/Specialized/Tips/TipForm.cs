@@ -222,8 +222,7 @@ namespace Dravelin.SharedGui.Forms.Specialized.Tips
             richTextDescription.MarkedText = Translator.GetString(Assembly.GetEntryAssembly(), "Tip_" + key + "_Description");
             if (!String.IsNullOrEmpty(additionalDescription))
             {
-                string descript = String.Format(richTextDescription.MarkedText, additionalDescription);
-                richTextDescription.MarkedText = descript;
+                richTextDescription.MarkedText = String.Format(richTextDescription.MarkedText, additionalDescription);
             }
             checkShowAgain.Text = Translator.GetString(GetType(), "checkShowAgain");
             buttonYes.Text = CommonStrings.GetButtonName("Yes");
