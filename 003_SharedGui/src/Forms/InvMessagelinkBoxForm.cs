@@ -269,9 +269,7 @@ namespace Dravelin.SharedGui.Forms
             
             if (syncInvoke != null && syncInvoke.InvokeRequired)
             {
-                ShowMessageHandler showMessageHandler = new ShowMessageHandler(ShowMessage);
-
-                return (DialogResult)syncInvoke.Invoke(showMessageHandler, new object[] { owner, message, title,link, icon, buttons, sound });
+                return (DialogResult)syncInvoke.Invoke(new ShowMessageHandler(ShowMessage), new object[] { owner, message, title,link, icon, buttons, sound });
             }
 
             InvMessagelinkBoxForm messageForm = new InvMessagelinkBoxForm(message,link, icon, buttons, sound);
