@@ -36,8 +36,8 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 		protected override void InitChildControls()
 		{
 			base.InitChildControls();
-			List<Enum> allowedItems = new List<Enum>();
-			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof (MigrationTask.TaskScheduleType), allowedItems);
+			List<Enum> excludedItems = new List<Enum>();
+			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof (MigrationTask.TaskScheduleType), excludedItems);
 			ComboBoxManager.PopulateUltraComboEditor(comboBoxTimeUnit, typeof (TimeUnit));
 			ComboBoxManager.PopulateUltraComboEditor(comboBoxDifferentDestinationModeStep, typeof(MigrationTask.DifferentTargetStepType));
 			labelFinalSyncAt.Font = GuiResources.HmbFont.Bold;
@@ -360,18 +360,18 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 				return;
 
 			data.StartDateTimeChanged -= OnStartDateTimeChanged;
-			List<Enum> allowedItems = new List<Enum>();
+			List<Enum> excludedItems = new List<Enum>();
 			if (data.SourceServer != null)
 			{
 				if (data.SourceServer as InvComputerPE != null && !data.RecurrentSucceed && data.Status != MigrationTaskStatus.Running && data.TaskType != MigrationTask.TaskScheduleType.SingleCold ||
 					data.SourceServer != null && data.SourceServer.Local)
 				{
-					allowedItems.Add(MigrationTask.TaskScheduleType.Cutover);
-					allowedItems.Add(MigrationTask.TaskScheduleType.SingleCold);
-					allowedItems.Add(MigrationTask.TaskScheduleType.DifferentTargetCutover);
+					excludedItems.Add(MigrationTask.TaskScheduleType.Cutover);
+					excludedItems.Add(MigrationTask.TaskScheduleType.SingleCold);
+					excludedItems.Add(MigrationTask.TaskScheduleType.DifferentTargetCutover);
 				}
 			}
-			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof(MigrationTask.TaskScheduleType), allowedItems);
+			ComboBoxManager.PopulateUltraComboEditor(comboBoxScheduleType, typeof(MigrationTask.TaskScheduleType), excludedItems);
 			if (data.SourceServer != null && data.SourceServer.CurrentOs != null && data.SourceServer.CurrentOs.Version == SharedCore.Computer.OsVersion.Esx)
 			{
 				comboBoxScheduleType.Value = MigrationTask.TaskScheduleType.SingleCold;
