@@ -337,22 +337,22 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 
         private void UpdateAdapterCombo()
         {
-            List<AdapterType> supportedAdapters = new List<AdapterType>();
+            List<AdapterType> excludedAdapters = new List<AdapterType>();
             if (task.SourceServer != null)
             {
                 foreach (LogicalDisk ld in task.SourceServer.DisksWithOs)
                 {
                     if (ld.OsInfo.Version == OsVersion.Win2K || ld.OsInfo.Version == OsVersion.Win2K)
                     {
-                        supportedAdapters.Add(AdapterType.AMDPCNetII);
+                        excludedAdapters.Add(AdapterType.AMDPCNetII);
                     }
                     else if (ld.OsInfo.OsArchitecture == OsArchitecture.x64)
                     {
-                        supportedAdapters.Add(AdapterType.IntelPro1000);
+                        excludedAdapters.Add(AdapterType.IntelPro1000);
                     }
                 }
             }
-            ComboBoxManager.PopulateAdapterCombo(comboAdapterType, task.X2VMigrationOptions.VmType, supportedAdapters);
+            ComboBoxManager.PopulateAdapterCombo(comboAdapterType, task.X2VMigrationOptions.VmType, excludedAdapters);
             comboAdapterType.Translate();
         }
 
