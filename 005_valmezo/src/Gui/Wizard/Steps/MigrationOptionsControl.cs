@@ -302,7 +302,7 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 		/// </summary>
 		private void UpdateAdapterCombo()
 		{
-			var availableAdapters = new List<AdapterType>();
+			var excludedAdapters = new List<AdapterType>();
 
 			if (WizardCache.Task.SourceServer != null && WizardCache.Task.SourceServer.DisksWithOs != null && WizardCache.Task.SourceServer.DisksWithOs.Count > 0)
 			{
@@ -310,15 +310,15 @@ namespace Dravelin.Valmezo.Client.Gui.Wizard.Steps
 				{
 					if (disk.OsInfo.Version == OsVersion.Win2K || disk.OsInfo.Version == OsVersion.Win2K3)
 					{
-						availableAdapters.Add(AdapterType.Lsi);
+						excludedAdapters.Add(AdapterType.Lsi);
 					}
 					else if (disk.OsInfo.OsArchitecture == OsArchitecture.x64)
 					{
-						availableAdapters.Add(AdapterType.Ide);
+						excludedAdapters.Add(AdapterType.Ide);
 					}
 				}
 			}
-			ComboBoxManager.PopulateAdapterCombo(comboAdapterType, WizardCache.Task.X2VMigrationOptions.VmType, availableAdapters);
+			ComboBoxManager.PopulateAdapterCombo(comboAdapterType, WizardCache.Task.X2VMigrationOptions.VmType, excludedAdapters);
 			comboAdapterType.Translate();
 		}
 
