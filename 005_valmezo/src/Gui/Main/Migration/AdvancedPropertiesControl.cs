@@ -297,19 +297,19 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             form.SetData(task);
             if (form.ShowDialog(this) == DialogResult.OK)
             {
-                VmOptions oldVmOptions = new VmOptions();
-                form.GetData(ref oldVmOptions);
+                VmOptions newVmOptions = new VmOptions();
+                form.GetData(ref newVmOptions);
                 for (int i = 0; i < task.VmOptions.Nics.Count && i < 4; i++)
                 {
-                    if (i >= oldVmOptions.Nics.Count)
+                    if (i >= newVmOptions.Nics.Count)
                     {
                         break;
                     }
 
-                    oldVmOptions.Nics[i].sourceServerMac = task.VmOptions.Nics[i].sourceServerMac;
-                    oldVmOptions.Nics[i].SourceServerTcpIpOptions = task.VmOptions.Nics[i].SourceServerTcpIpOptions;
+                    newVmOptions.Nics[i].sourceServerMac = task.VmOptions.Nics[i].sourceServerMac;
+                    newVmOptions.Nics[i].SourceServerTcpIpOptions = task.VmOptions.Nics[i].SourceServerTcpIpOptions;
                 }
-                task.VmOptions = oldVmOptions;
+                task.VmOptions = newVmOptions;
             }
         }
 
