@@ -104,24 +104,24 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
             task.TargetServer = new InvComputer(server);
             long freeSpace = 0;
             long totalNumberOfBytes = 0;
-            long total = 0;
-            long size = 0;
+            long totalNumberOfFreeBytes = 0;
+            long usedSize = 0;
             
-            KernelWrapper.GetDiskFreeSpaceEx(Path.GetDirectoryName(fileName), ref freeSpace, ref totalNumberOfBytes, ref total);
+            KernelWrapper.GetDiskFreeSpaceEx(Path.GetDirectoryName(fileName), ref freeSpace, ref totalNumberOfBytes, ref totalNumberOfFreeBytes);
             // check the amout of free space in target device
             foreach(LogicalDisk disk in task.DisksForMigration)
             {
                 if (task.FlatTargetFile)
                 {
-                    size += disk.Size;
+                    usedSize += disk.Size;
                 }
                 else
                 {
                     //If VM already exists, used space already here
-                    size += (disk.Size - disk.FreeSpace);
+                    usedSize += (disk.Size - disk.FreeSpace);
                 }
             }
-            if (size* 1.05> total)
+            if (usedSize* 1.05> totalNumberOfFreeBytes)
             {
                 if (InvMessageBox.ShowQuestion(control, Translator.GetString("MQ_NotEnoughFreeSpace")) == DialogResult.No)
                 {
@@ -159,23 +159,23 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
                 task.TargetShare = null;
             }
 
-            string disk2;
-            Share s;
+            string diskName;
+            Share share;
             if (task.SourceServer.Equals(task.TargetServer))
             {
                 if (this.fileType == FileType.Network)
                 {
-                    s = ComputerResourcesHelper.GetShare(task.TargetServer, shareName);
-                    disk2 = s.Path.Substring(0, 2);
+                    share = ComputerResourcesHelper.GetShare(task.TargetServer, shareName);
+                    diskName = share.Path.Substring(0, 2);
                 }
                 else
                 {
-                    disk2 = fileName.Substring(0, 2);
+                    diskName = fileName.Substring(0, 2);
                 }
                        
                 foreach (LogicalDisk disk in task.DisksForMigration)
                 {
-                    if (disk.Name == disk2)
+                    if (disk.Name == diskName)
                     {
                         throw new HmbValidationException(Translator.GetString("MW_TargetFileOnDiskToMigrate"));
                     }
