@@ -27,24 +27,24 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
 
             if (url.StartsWith("/vmfs/volumes/"))
             {
-                int w = "/vmfs/volumes/".Length;
-                int w2 = url.IndexOf('/', w);
+                int start = "/vmfs/volumes/".Length;
+                int end = url.IndexOf('/', start);
                 // if there is no '/' after the '/vmfs/volumes/', then assume not
                 // and set the datastore name to the end of the URL
-                if (w2 == -1)
-                    w2 = url.Length;
-                DatastoreName = url.Substring(w, w2 - w);
+                if (end == -1)
+                    end = url.Length;
+                DatastoreName = url.Substring(start, end - start);
             }
             else if (url[0] != '/')
             {
                 // the path does not start with '/', assume it's the datastore name it is there
-                int w = 0;
-                int w2 = url.IndexOf('/', w);
+                int start = 0;
+                int end = url.IndexOf('/', start);
                 // if there is no '/' at all, then the datastore name
                 // runs to the end of the URL
-                if (w2 == -1)
-                    w2 = url.Length;
-                DatastoreName = url.Substring(w, w2 - w);
+                if (end == -1)
+                    end = url.Length;
+                DatastoreName = url.Substring(start, end - start);
             }
             else
             {
