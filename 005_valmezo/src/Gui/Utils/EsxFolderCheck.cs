@@ -12,22 +12,22 @@ namespace Dravelin.Valmezo.Client.Gui.Utils {
 
         private string getDatastoreName(string url) {
             if (url.StartsWith("/vmfs/volumes/")) {
-                int pos0 = "/vmfs/volumes/".Length;
-                int stop0 = url.IndexOf('/', pos0);
-                if (stop0 == -1) {
-                    stop0 = url.Length;
+                int start = "/vmfs/volumes/".Length;
+                int end = url.IndexOf('/', start);
+                if (end == -1) {
+                    end = url.Length;
                 }
 
-                return url.Substring(pos0, stop0 - pos0);
+                return url.Substring(start, end - start);
                 
             } else if(url[0] != '/') {
-                int pos0 = 0;
-                int stop0 = url.IndexOf('/', pos0);
-                if (stop0 == -1) {
-                    stop0 = url.Length;
+                int start = 0;
+                int end = url.IndexOf('/', start);
+                if (end == -1) {
+                    end = url.Length;
                 }
 
-                return url.Substring(pos0, stop0);
+                return url.Substring(start, end);
 
             } else {
                 return "volumes";
