@@ -213,7 +213,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 			if (listViewFiles.SelectedIndices.Count > 0)
 			{
 				this.DialogResult = DialogResult.OK;
-				fileName = currentDir + ((ListViewItem)listViewFiles.SelectedItems[0]).Tag;
+				fileName = currentDir + listViewFiles.SelectedItems[0].Tag;
 			}
 			else
 			{
@@ -339,17 +339,17 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 					item = new ListViewItem();
 					freeSpace = datastore.freeSpace;
 					item.Text = datastore.name;
-					if (datastore.freeSpace > (long)1073741824L)
+					if (datastore.freeSpace > 1073741824L)
 					{
 						freeSpace /= 1073741824.0;
 						spaceStr = String.Format("[{0} GB Free]", freeSpace.ToString(".##"));
 					}
-					else if (datastore.freeSpace > (long)1048576L)
+					else if (datastore.freeSpace > 1048576L)
 					{
 						freeSpace /= 1048576.0;
 						spaceStr = String.Format("[{0} MB Free]", freeSpace.ToString(".##"));
 					}
-					else if (datastore.freeSpace > (long)1024L)
+					else if (datastore.freeSpace > 1024L)
 					{
 						freeSpace /= 1024.0;
 						spaceStr = String.Format("[{0} KB Free]", freeSpace.ToString(".##"));
@@ -594,7 +594,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 					task.RdmName = null;
 				}
 				this.DialogResult = DialogResult.OK;
-				fileName = currentDir + ((ListViewItem)listViewFiles.SelectedItems[0]).Tag;
+				fileName = currentDir + listViewFiles.SelectedItems[0].Tag;
 			}
 		}
 
@@ -614,7 +614,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 					disk.RdmName = null;
 				}
 				this.DialogResult = DialogResult.OK;
-				fileName = currentDir + ((ListViewItem)listViewFiles.SelectedItems[0]).Tag;
+				fileName = currentDir + listViewFiles.SelectedItems[0].Tag;
 			}
 		}
 
