@@ -155,10 +155,10 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 				sftpClient.Disconnect();
 			}
 
-			object tmp = this.comboBoxFileExtension.SelectedItem;
-			if (tmp != null)
+			object selectedItem = this.comboBoxFileExtension.SelectedItem;
+			if (selectedItem != null)
 			{
-				string pattern = (string)((ValueListItem)tmp).DataValue;
+				string pattern = (string)((ValueListItem)selectedItem).DataValue;
 			}
 			
 			base.OnClosing(e);
@@ -262,11 +262,11 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 		protected void OnAfterLabelEdit(object sender, LabelEditEventArgs e)
 		{
 			ListViewItem item = listViewFiles.Items[e.Item];
-			string str = e.Label;
+			string folderName = e.Label;
 
 			if (isCreateFolder)
 			{
-				if (!sftpClient.CreateDir(currentDir+str))
+				if (!sftpClient.CreateDir(currentDir+folderName))
 				{
 					InvMessageBox.ShowError(this, Translator.GetString("ME_CreateFolderFailed"));
 				}
