@@ -503,7 +503,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                 Common.Log.InfoFormat("Checking for XEN API connection at {0} port {1} with root credentials",
                                         si.Address, si.VmwareSDKPort);
 
-                XenAPI.Session _xenSession = new XenAPI.Session(si.Address, (int)si.VmwareSDKPort);
+                XenAPI.Session _xenSession = new XenAPI.Session(si.Address, si.VmwareSDKPort);
                 _xenSession.login_with_password("root", si.EsxRootPassword);
             }
             catch (Exception exc)
@@ -628,7 +628,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
 
             try
             {
-                 XenAPI.Session _xenSession = new XenAPI.Session(si.Address, (int)si.VmwareSDKPort);
+                 XenAPI.Session _xenSession = new XenAPI.Session(si.Address, si.VmwareSDKPort);
                  _xenSession.login_with_password("root", si.EsxRootPassword);
             }
             catch
