@@ -168,7 +168,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             //загружаем информацию о списках профиля задач
             TaskProfilesStorageManager.TaskProfilesStorage.Load();
             //отображаем информацию о профилях в таблице
-            ServersToGrid();
+            TaskProfilesToGrid();
         }
         public void SaveTaskProfileList()
         {
@@ -254,7 +254,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         /// to change column regiments and stuff inside the UltraGrid
         /// 
         /// </summary>
-        protected void ServersToGrid()
+        protected void TaskProfilesToGrid()
         {
             int defaulTaskProfileRowIndex = -1;
             for (int index = 0; index < TaskProfilesStorageManager.TaskProfilesStorage.TaskProfiles.Count; index++)
