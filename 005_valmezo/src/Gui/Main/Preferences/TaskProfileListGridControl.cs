@@ -177,7 +177,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         protected void AddRow(TaskProfile taskProfile)
         {
             UltraDataRow newRow = this.DataSource.Rows.Add();
-            newRow.SetCellValue(KeyTaskProfileName, (string)taskProfile.ProfileName);
+            newRow.SetCellValue(KeyTaskProfileName, taskProfile.ProfileName);
             this.Selected.Rows.Clear();
             this.Selected.Rows.Add(this.Rows[this.Rows.Count - 1]);
             this.UpdateHeight();
