@@ -189,11 +189,11 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
 
         public void SetDefaultSelectedTaskProfile()
         {
-            RowEnumerator selectedTaskProfile = this.Selected.Rows.GetEnumerator();
-            if (selectedTaskProfile.MoveNext())
+            RowEnumerator rowEnumerator = this.Selected.Rows.GetEnumerator();
+            if (rowEnumerator.MoveNext())
             {
                 //обновляем запись о профиле по умолчанию
-                if (!TaskProfilesStorageManager.TaskProfilesStorage.SetDefault(selectedTaskProfile.Current.Index))
+                if (!TaskProfilesStorageManager.TaskProfilesStorage.SetDefault(rowEnumerator.Current.Index))
                 {
                     //ошибка установки статуса профиля задачи
                     return;
@@ -204,7 +204,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
                     this.defaultProfileTaskRow.Appearance.FontData.Bold = DefaultableBoolean.False;
                 }
                 //сохраняем ссылку на новый профиль задачи по умолчанию
-                this.defaultProfileTaskRow = Rows[selectedTaskProfile.Current.Index];
+                this.defaultProfileTaskRow = Rows[rowEnumerator.Current.Index];
                 //устанавливаем статус отображения
                 this.defaultProfileTaskRow.Appearance.FontData.Bold = DefaultableBoolean.True;
                 if (DefaultProfileChanged != null)
@@ -215,10 +215,10 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         }
         public void UnsetDefaultSelectedTaskProfile()
         {
-            RowEnumerator selectedTaskProfile = this.Selected.Rows.GetEnumerator();
-            if ((selectedTaskProfile.MoveNext()) && (TaskProfilesStorageManager.TaskProfilesStorage.UnsetDefault(selectedTaskProfile.Current.Index)) &&
+            RowEnumerator rowEnumerator = this.Selected.Rows.GetEnumerator();
+            if ((rowEnumerator.MoveNext()) && (TaskProfilesStorageManager.TaskProfilesStorage.UnsetDefault(rowEnumerator.Current.Index)) &&
                 (defaultProfileTaskRow != null) && 
-                ((defaultProfileTaskRow).Equals(this.Rows[selectedTaskProfile.Current.Index])))
+                ((defaultProfileTaskRow).Equals(this.Rows[rowEnumerator.Current.Index])))
             {
                 //снимаем выделение с профиля задач по умолчанию
                 defaultProfileTaskRow.Appearance.FontData.Bold = DefaultableBoolean.False;
