@@ -42,11 +42,11 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
 		protected void InitDataSource()
 		{
-			UltraDataSource DataSource = new UltraDataSource();
-			DataSource.Band.Columns.Add(KeyVolume, typeof(string));
-			DataSource.Band.Columns.Add(KeyHalType, typeof(HalType));
-			DataSource.Band.Columns.Add(KeySetupFolder, typeof(string));
-			this.DataSource = DataSource;
+			UltraDataSource dataSource = new UltraDataSource();
+			dataSource.Band.Columns.Add(KeyVolume, typeof(string));
+			dataSource.Band.Columns.Add(KeyHalType, typeof(HalType));
+			dataSource.Band.Columns.Add(KeySetupFolder, typeof(string));
+			this.DataSource = dataSource;
 
 
 			UltraGridColumn hal = GetColumn(KeyHalType);
