@@ -176,7 +176,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 			{
 				cellValueList = new InvValueList();
 				cellValueList.DropDownListAlignment = DropDownListAlignment.Left;
-				cell.ValueList = cellValueList as IValueList;
+				cell.ValueList = cellValueList;
 			}
 			else
 				cellValueList = (InvValueList)cell.ValueList;
