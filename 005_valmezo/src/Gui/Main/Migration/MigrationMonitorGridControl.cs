@@ -116,13 +116,13 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
         {
             DataSource.Rows.Clear();
 
-            foreach (Enum s in taskManager.MigrationProgress.StatesSequence)
+            foreach (Enum state in taskManager.MigrationProgress.StatesSequence)
             {
                 UltraDataRow row = DataSource.Rows.Add();
                 row[0] = null; //status image
-                row[1] = Translator.GetString(s); //status name
+                row[1] = Translator.GetString(state); //status name
                 row[2] = string.Empty;
-                row.Tag = s;
+                row.Tag = state;
             }
 
             MaxRowsCount = taskManager.MigrationProgress.StatesSequence.Length;
