@@ -98,14 +98,14 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
         public void InitGrid()
         {
-            UltraDataRow ndr; 
+            UltraDataRow row; 
             if (useVa)
             {
                 for (int idx = 0; idx < 6; idx++)
                 {
-                    ndr = this.DataSource.Rows.Add();
-                    ndr[0] = null;
-                    ndr[1] = Translator.GetString(this.GetType(), "vastate" + idx);
+                    row = this.DataSource.Rows.Add();
+                    row[0] = null;
+                    row[1] = Translator.GetString(this.GetType(), "vastate" + idx);
                 }
             }
             else
@@ -114,9 +114,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 {
                     if (idx == 5 && UseVZBoost == false)
                         continue;
-                    ndr = this.DataSource.Rows.Add();
-                    ndr[0] = null;
-                    ndr[1] = Translator.GetString(this.GetType(), "state" + idx);
+                    row = this.DataSource.Rows.Add();
+                    row[0] = null;
+                    row[1] = Translator.GetString(this.GetType(), "state" + idx);
                 }
             }
         }
