@@ -535,7 +535,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                 foreach (UltraDataRow row in DataSource.Rows)
                 {
                     LogicalDisk tag = (LogicalDisk)row.Tag;
-                    string folder = ((Object)row[KeyFolder]).ToString();
+                    string folder = row[KeyFolder].ToString();
                     tag.TargetFolder = folder.CompareTo(Translator.GetString("TargetFolder")) == 0 ? "" : folder;
                     tag.Migrate = (bool)row[KeyMigrate];
                     tag.Resize = (row[KeyResize] == System.DBNull.Value) ? 0 : (Int64)VolumeSizeConverter.ConvertGigabytesToBytes((double)row[KeyResize]);
