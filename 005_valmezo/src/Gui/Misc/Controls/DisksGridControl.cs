@@ -442,9 +442,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             {
                 cellValue = new decimal(0);
             }
-            if (e.KeyValue == 38)
+            if (e.KeyValue == (int)System.Windows.Forms.Keys.Up)
                 spinUp(activeCell, cellValue);
-            if (e.KeyValue == 40)
+            if (e.KeyValue == (int)System.Windows.Forms.Keys.Down)
                 spinDown(activeCell, cellValue);
         }
 
