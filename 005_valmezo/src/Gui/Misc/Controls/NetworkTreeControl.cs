@@ -546,63 +546,63 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 					}
 					else
 					{
-						int pos_0 = 0;
-						for ( ; pos_0 < treeNetworkBrowser.Nodes.Count; ++pos_0 )
+						int peNodeIndex = 0;
+						for ( ; peNodeIndex < treeNetworkBrowser.Nodes.Count; ++peNodeIndex )
 						{
-							if ( treeNetworkBrowser.Nodes[pos_0].Text.Equals( Translator.GetString( base.GetType(), "ComputersPEName" ) ) )
+							if ( treeNetworkBrowser.Nodes[peNodeIndex].Text.Equals( Translator.GetString( base.GetType(), "ComputersPEName" ) ) )
 							{
 								break;
 							}
 						}
-						int pos_1 = 0;
-						for ( ; pos_0 < treeNetworkBrowser.Nodes.Count && pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count; ++pos_1 )
+						int computerNodeIndex = 0;
+						for ( ; peNodeIndex < treeNetworkBrowser.Nodes.Count && computerNodeIndex < treeNetworkBrowser.Nodes[peNodeIndex].Nodes.Count; ++computerNodeIndex )
 						{
-							if ( treeNetworkBrowser.Nodes[pos_0].Nodes[pos_1].Tag.Equals( computerPE ) )
+							if ( treeNetworkBrowser.Nodes[peNodeIndex].Nodes[computerNodeIndex].Tag.Equals( computerPE ) )
 							{
 								break;
 							}
 						}
-						if ( pos_0 < treeNetworkBrowser.Nodes.Count && pos_1 < treeNetworkBrowser.Nodes[pos_0].Nodes.Count )
+						if ( peNodeIndex < treeNetworkBrowser.Nodes.Count && computerNodeIndex < treeNetworkBrowser.Nodes[peNodeIndex].Nodes.Count )
 						{
 							if ( treeNetworkBrowser.InvokeRequired )
 							{
 								treeNetworkBrowser.BeginInvoke( new RemoveNodeCallback( RemoveNodeFromTreeNetworkBrowser ),
-									new object[] { treeNetworkBrowser.Nodes[pos_0].Nodes, pos_1 } );
+									new object[] { treeNetworkBrowser.Nodes[peNodeIndex].Nodes, computerNodeIndex } );
 							}
 							else
 							{
-								RemoveNodeFromTreeNetworkBrowser( treeNetworkBrowser.Nodes[pos_0].Nodes, pos_1 );
+								RemoveNodeFromTreeNetworkBrowser( treeNetworkBrowser.Nodes[peNodeIndex].Nodes, computerNodeIndex );
 							}
 						}
 					}
 				}
 				else
 				{
-					int pos_0 = 0;
-					for ( ; pos_0 < treeNetworkBrowser.Nodes.Count; ++pos_0 )
+					int peNodeIndex = 0;
+					for ( ; peNodeIndex < treeNetworkBrowser.Nodes.Count; ++peNodeIndex )
 					{
-						if ( treeNetworkBrowser.Nodes[pos_0].Text.Equals( Translator.GetString( base.GetType(), "ComputersPEName" ) ) )
+						if ( treeNetworkBrowser.Nodes[peNodeIndex].Text.Equals( Translator.GetString( base.GetType(), "ComputersPEName" ) ) )
 						{
 							break;
 						}
 					}
-					if ( pos_0 < treeNetworkBrowser.Nodes.Count )
+					if ( peNodeIndex < treeNetworkBrowser.Nodes.Count )
 					{
 						if ( treeNetworkBrowser.InvokeRequired )
 						{
 							treeNetworkBrowser.BeginInvoke( new RemoveNodeCallback( RemoveNodeFromTreeNetworkBrowser ),
-								new object[] { treeNetworkBrowser.Nodes, pos_0 } );
+								new object[] { treeNetworkBrowser.Nodes, peNodeIndex } );
 						}
 						else
 						{
-							RemoveNodeFromTreeNetworkBrowser( treeNetworkBrowser.Nodes, pos_0 );
+							RemoveNodeFromTreeNetworkBrowser( treeNetworkBrowser.Nodes, peNodeIndex );
 						}
 					}
 
-					int pos_1 = networkEntityList.FindIndex( pt => pt.Type == NetworkEntityType.WindowsPE );
-					if ( pos_1 >= 0 )
+					int peEntityIndex = networkEntityList.FindIndex( pt => pt.Type == NetworkEntityType.WindowsPE );
+					if ( peEntityIndex >= 0 )
 					{
-						networkEntityList.RemoveAt( pos_1 );
+						networkEntityList.RemoveAt( peEntityIndex );
 					}
 				}
 			}
