@@ -1026,7 +1026,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 		/// <returns></returns>
 		private UltraTreeNode AppendNode( UltraTreeNode parentNode, string text, Image image, object tag )
 		{
-			UltraTreeNode local;
+			UltraTreeNode result;
 			lock ( treeLocker )
 			{
 				UltraTreeNode node = new UltraTreeNode();
@@ -1045,9 +1045,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 				{
 					treeNetworkBrowser.Nodes.Add( node );
 				}
-				local = node;
+				result = node;
 			}
-			return local;
+			return result;
 		}
 		/// <summary>
 		/// фунцкия принимает список сетеых объектов и создаёт дерево
