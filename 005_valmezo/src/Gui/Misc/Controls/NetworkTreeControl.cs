@@ -1053,17 +1053,17 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 		/// фунцкия принимает список сетеых объектов и создаёт дерево
 		/// на основе переданного списка
 		/// </summary>
-		/// <param name="InvNetworkEntityList"></param>
-		private void RefreshNetworkEntities( IEnumerable<InvNetworkEntity> InvNetworkEntityList )
+		/// <param name="networkEntities"></param>
+		private void RefreshNetworkEntities( IEnumerable<InvNetworkEntity> networkEntities )
 		{
 			treeNetworkBrowser.Nodes.Clear();
 
-			foreach ( InvNetworkEntity InvNetworkEntity in InvNetworkEntityList )
+			foreach ( InvNetworkEntity networkEntity in networkEntities )
 			{
 				Image image;
 				InvNetworkEntity netNetworkEntity;
 
-				switch ( InvNetworkEntity.Type )
+				switch ( networkEntity.Type )
 				{
 					case NetworkEntityType.WindowsNetwork:
 						image = GuiResources.HmbImage.Tree( "network", InvButtonState.Normal );
