@@ -1426,9 +1426,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
 				UltraTreeNode rootNode = new UltraTreeNode();
 
-				foreach ( UltraTreeNode node_1 in treeNetworkBrowser.Nodes )
+				foreach ( UltraTreeNode entityNode in treeNetworkBrowser.Nodes )
 				{
-					UltraTreeNode netNetworkNodeClone = node_1.Clone() as UltraTreeNode;
+					UltraTreeNode netNetworkNodeClone = entityNode.Clone() as UltraTreeNode;
 					if ( netNetworkNodeClone == null )
 					{
 						continue;
@@ -1437,7 +1437,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 					netNetworkNodeClone.Nodes.Clear();
 					rootNode.Nodes.Add( netNetworkNodeClone );
 
-					foreach ( UltraTreeNode node in node_1.Nodes )
+					foreach ( UltraTreeNode node in entityNode.Nodes )
 					{
 						if ( node.Tag is InvDomain )
 						{
@@ -1454,7 +1454,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
 					if ( netNetworkNodeClone.HasNodes )
 					{
-						node_1.Expanded = true;
+						entityNode.Expanded = true;
 					}
 					else
 					{
