@@ -1521,20 +1521,20 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 			{
 				foreach ( Regex regex in regexes )
 				{
-					bool itIsRegularExpression;
+					bool matches;
 					string name;
 					if ( regex.ToString().Split( new string[] { "\\." }, StringSplitOptions.None ).Length == 4 )
 					{
 						name = computer.IpAddress.ToString();
-						itIsRegularExpression = regex.Match( name ).Success;
+						matches = regex.Match( name ).Success;
 					}
 					else
 					{
 						name = computer.Name;
-						itIsRegularExpression = regex.Match( name ).Success;
+						matches = regex.Match( name ).Success;
 					}
 
-					if ( itIsRegularExpression )
+					if ( matches )
 					{
 						UltraTreeNode netNode = computerNode.Clone() as UltraTreeNode;
 						if ( netNode != null )
