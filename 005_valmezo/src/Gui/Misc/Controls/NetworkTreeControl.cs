@@ -1235,7 +1235,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 					throw new Exception();
 				}
 
-				if ( (Object)sbw.ScannedNode == node )
+				if ( sbw.ScannedNode == node )
 				{
 					result = true;
 					break;
