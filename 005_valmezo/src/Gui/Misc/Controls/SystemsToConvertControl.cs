@@ -270,8 +270,8 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                         var checker = new TaskChecker(task, this);
                         if (checker.CheckTask(true))
                         {
-                            MigrationTaskManager control = MigrationManager.Current.AddTask(task, true);
-                            ((MainForm)Program.mainForm).GetBatchMigrationToolControl.AddTaskControl(control);
+                            MigrationTaskManager taskManager = MigrationManager.Current.AddTask(task, true);
+                            ((MainForm)Program.mainForm).GetBatchMigrationToolControl.AddTaskControl(taskManager);
                         }
                     }
                     catch (Exception ex)
@@ -710,8 +710,8 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 
         private bool GetComputerInfo(MigrationTask task, InvComputer computer)
         {
-            bool haveCachedLogin = !computer.Local && computer.CachedLogin == null;
-            if (haveCachedLogin)
+            bool mustAskLogin = !computer.Local && computer.CachedLogin == null;
+            if (mustAskLogin)
             {
                 if (LoginHelper.AskLogin(computer) != DialogResult.OK)
                 {
@@ -826,7 +826,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
         /// </summary>
         private void DoComputerFiltering(object sender, DoWorkEventArgs args)
         {
-            var panelServerNames = new List<InvComputer>();
+            var matchingComputers = new List<InvComputer>();
             var filterTemplate = (Regex)args.Argument;
             lock (synchronizeComputerList)
             {
@@ -835,11 +835,11 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
                     string ipAddress = invComputer.IpAddress.ToString();
                     if (filterTemplate.Match(invComputer.Name).Success || filterTemplate.Match(ipAddress).Success)
                     {
-                        panelServerNames.Add(invComputer);
+                        matchingComputers.Add(invComputer);
                     }
                 }
             }
-            args.Result = panelServerNames;
+            args.Result = matchingComputers;
         }
 
         private void AddFilteredComputerToBrowse(object sender, RunWorkerCompletedEventArgs args)
@@ -933,9 +933,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             if (!String.IsNullOrEmpty(textBoxFilter.Text))
             {
                 var pattern = Regex.Escape(textBoxFilter.Text);
-                var pattern2 = "(^" + pattern.Replace(";", "$)|(^").Replace("\\*", ".*") + "$)";
+                var regexPattern = "(^" + pattern.Replace(";", "$)|(^").Replace("\\*", ".*") + "$)";
 
-                Regex regEx = new Regex(pattern2, RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                Regex regEx = new Regex(regexPattern, RegexOptions.IgnoreCase | RegexOptions.Compiled);
                 if (!FilterAllBW.IsBusy)
                 {
                     FilterAllBW.RunWorkerAsync(regEx);
@@ -959,17 +959,17 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             return success;
         }
 
-        public static StringBuilder Import(ImportInvComputer exportInvComputer, out List<InvComputer> invComputers)
+        public static StringBuilder Import(ImportInvComputer importInvComputer, out List<InvComputer> invComputers)
         {
             var openFileDialog = new OpenFileDialog();
 
             StringBuilder fileImportFailedMessage = null;
-            openFileDialog.Filter = exportInvComputer.Filter;
+            openFileDialog.Filter = importInvComputer.Filter;
             openFileDialog.Multiselect = false;
 
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
-                fileImportFailedMessage = exportInvComputer.Load(openFileDialog.FileName, out invComputers);
+                fileImportFailedMessage = importInvComputer.Load(openFileDialog.FileName, out invComputers);
             }
             else
             {
