@@ -217,14 +217,14 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 			item.DataValue = "Running";
 			radioGroupCaptureStatus.Items.Add(item);
 			ServiceInfo serviceInfo = (ServiceInfo)listViewServices.ActiveItem.Tag;
-			if ((((int)serviceInfo.ServiceAccept & 2) == 2) || (listViewServices.ActiveItem.SubItems[0].Text == "Paused"))
+			if (((serviceInfo.ServiceAccept & SERVICE_ACCEPT.PAUSE_CONTINUE) == SERVICE_ACCEPT.PAUSE_CONTINUE) || (listViewServices.ActiveItem.SubItems[0].Text == "Paused"))
 			{
 				item = new Infragistics.Win.ValueListItem();
 				item.DataValue = "Paused";
 				radioGroupCaptureStatus.Items.Add(item);
 			}
 
-			if ((((int)serviceInfo.ServiceAccept & 1) == 1) || (listViewServices.ActiveItem.SubItems[0].Text == "Stopped"))
+			if (((serviceInfo.ServiceAccept & SERVICE_ACCEPT.STOP) == SERVICE_ACCEPT.STOP) || (listViewServices.ActiveItem.SubItems[0].Text == "Stopped"))
 			{
 				item = new Infragistics.Win.ValueListItem();
 				item.DataValue = "Stopped";
