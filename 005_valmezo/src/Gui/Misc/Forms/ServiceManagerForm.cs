@@ -316,20 +316,20 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
 							movedInfo.Add(mInfo);
 						}
 					}
-					var item = new UltraListViewSubItem[] 
+					var subItems = new UltraListViewSubItem[] 
 					{ 
 						new UltraListViewSubItem(),
 						new UltraListViewSubItem(),
 						new UltraListViewSubItem(),
 						new UltraListViewSubItem()
 					};
-					item[0].Value = infoList[i].ServiceStateString();
+					subItems[0].Value = infoList[i].ServiceStateString();
 					MigrationServiceInfo serviceInfo = movedInfo.Find(MatchPhysicalService);
-					item[1].Value = (serviceInfo == null) ? infoList[i].ServiceStateString() : serviceInfo.OperationType;
-					item[2].Value = infoList[i].ServiceStartTypeString();
+					subItems[1].Value = (serviceInfo == null) ? infoList[i].ServiceStateString() : serviceInfo.OperationType;
+					subItems[2].Value = infoList[i].ServiceStartTypeString();
 					serviceInfo = movedInfo.Find(MatchVirtualService);
-					item[3].Value = (serviceInfo == null) ? infoList[i].ServiceStartTypeString() : serviceInfo.OperationType;
-					var curItem = new UltraListViewItem(infoList[i].ServiceDescription, item);
+					subItems[3].Value = (serviceInfo == null) ? infoList[i].ServiceStartTypeString() : serviceInfo.OperationType;
+					var curItem = new UltraListViewItem(infoList[i].ServiceDescription, subItems);
 					curItem.Tag = infoList[i];
 					listViewServices.Items.Add(curItem);
 				}
