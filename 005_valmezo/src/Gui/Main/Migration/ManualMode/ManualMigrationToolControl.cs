@@ -253,7 +253,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.ManualMode
 						break;
 					}
 
-					if (invToolException != null && invToolException.Code == 200)
+					if (invToolException != null && invToolException.Code == (int)InvToolExitCode.BadInstallFolder)
 					{
 						message = SharedCore.Common.Translator.GetString("ME_BadInstallFolder_SetupFolderNotSpecified");
 						break;
