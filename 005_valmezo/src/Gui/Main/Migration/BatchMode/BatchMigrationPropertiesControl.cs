@@ -319,17 +319,17 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration.BatchMode
 	        if ((int)interval.TotalMinutes % 60 != 0)
 	        {
 	            timeBoxIntervalCounter.Value = (int)interval.TotalMinutes;
-	            comboBoxTimeUnit.SelectedIndex = 0;
+	            comboBoxTimeUnit.SelectedIndex = (int)TimeUnit.Minutes;
 	        }
 	        else if ((int)interval.TotalHours % 24 != 0)
 	        {
 	            timeBoxIntervalCounter.Value = (int)interval.TotalHours;
-	            comboBoxTimeUnit.SelectedIndex = 1;
+	            comboBoxTimeUnit.SelectedIndex = (int)TimeUnit.Hours;
 	        }
 	        else if (interval.Days != 0)
 	        {
 	            timeBoxIntervalCounter.Value = interval.Days;
-	            comboBoxTimeUnit.SelectedIndex = 2;
+	            comboBoxTimeUnit.SelectedIndex = (int)TimeUnit.Days;
 	        }
 	    }
 
