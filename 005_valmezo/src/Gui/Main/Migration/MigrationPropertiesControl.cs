@@ -749,7 +749,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 				bannerSourceServer.Server = null;
 				disksGridControl.SourceServer = null;
 				bannerTargetServer.Server = null;
-				textTargetFile.Text = (string) null;
+				textTargetFile.Text = null;
 			}
 			
 			SelectComboBoxCurrentTaskProfile();
