@@ -776,21 +776,21 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
 			task.TargetVMName = textTargetVMName.Text;
 			task.X2VMigrationOptions.VmType = (VmType)comboVmType.Value;
 			task.TransferModeProperty = (MigrationTask.TransferMode) comboCaptureByFile.Value;
-			System.Collections.Generic.List<AdapterType> list = Valmezo.Client.Helpers.TaskChecker.GetAcceptableAdapters(task);
-			if (!list.Contains(task.X2VMigrationOptions.AdapterType))
+			System.Collections.Generic.List<AdapterType> acceptableAdapters = Valmezo.Client.Helpers.TaskChecker.GetAcceptableAdapters(task);
+			if (!acceptableAdapters.Contains(task.X2VMigrationOptions.AdapterType))
 			{
 				AdapterType newAdapter = AdapterType.Lsi;
-				if (list.Contains(AdapterType.Bus))
+				if (acceptableAdapters.Contains(AdapterType.Bus))
 				{
 					newAdapter = AdapterType.Bus;
 				}
-				else if (list.Contains(AdapterType.VMXNET3))
+				else if (acceptableAdapters.Contains(AdapterType.VMXNET3))
 				{
 					newAdapter = AdapterType.VMXNET3;
 				}
-				else if(list.Count > 0)
+				else if(acceptableAdapters.Count > 0)
 				{
-					newAdapter = list[0];
+					newAdapter = acceptableAdapters[0];
 				}
 				task.X2VMigrationOptions.AdapterType = newAdapter;
 			}
