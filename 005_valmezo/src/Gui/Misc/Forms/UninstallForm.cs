@@ -195,14 +195,14 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
                 foreach (InstalledProduct product in listOfPrograms)
                 {
                     UltraListViewSubItem[] subItems = new UltraListViewSubItem[] { new UltraListViewSubItem(), null };
-                    object  tmpObj = product.EstimatedSize;
-                    if (Convert.ToInt64(tmpObj) <= 0){
-                        tmpObj = "n/a";
+                    object  sizeValue = product.EstimatedSize;
+                    if (Convert.ToInt64(sizeValue) <= 0){
+                        sizeValue = "n/a";
                     }
                     else{
-                        tmpObj = (product.EstimatedSize/1024d).ToString("N", formatInfo);
+                        sizeValue = (product.EstimatedSize/1024d).ToString("N", formatInfo);
                     }                    
-                    subItems[0].Value = tmpObj;
+                    subItems[0].Value = sizeValue;
                     UltraListViewItem item = new UltraListViewItem(product.Name,subItems);
                     item.CheckState = product.PendingUninstall ? CheckState.Checked : CheckState.Unchecked;
                     item.Tag = product;
@@ -286,32 +286,32 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
         {
             public static int Compare(object x, object y)
             {
-                String s1, s2;
+                String xSize, ySize;
                 if (x == null)
                 {
-                    s1 = "0";
+                    xSize = "0";
                 }
                 else
                 {
-                    s1   = ((UltraListViewItem)x).SubItems[0].Value.ToString();
+                    xSize   = ((UltraListViewItem)x).SubItems[0].Value.ToString();
                 }
                 if (y == null)
                 {
-                    s2 = "0";
+                    ySize = "0";
                 }
                 else
                 {
-                    s2   = ((UltraListViewItem)y).SubItems[0].Value.ToString();
+                    ySize   = ((UltraListViewItem)y).SubItems[0].Value.ToString();
                 }
-                if (s1.Equals("n/a"))
+                if (xSize.Equals("n/a"))
                 {
-                    s1 = "0";
+                    xSize = "0";
                 }
-                if (s2.Equals("n/a"))
+                if (ySize.Equals("n/a"))
                 {
-                    s2 = "0";
+                    ySize = "0";
                 }
-                return Double.Parse(s1, formatInfo).CompareTo(Double.Parse(s2, formatInfo));
+                return Double.Parse(xSize, formatInfo).CompareTo(Double.Parse(ySize, formatInfo));
             }
         }
     }
