@@ -15,8 +15,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Forms
         public DialogResult ShowDialog()
         {
             dialog.ShowNewFolderButton = true;
-            DialogResult dialogResult = dialog.ShowDialog();
-            return dialogResult;
+            return dialog.ShowDialog();
         }
 
         #region Public properties
