@@ -53,8 +53,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 			using (StreamWriter sw = new StreamWriter(fileName))
 			{
 				string separator = CultureInfo.CurrentUICulture.TextInfo.ListSeparator;
-				string s = headerName + separator + headerUserID + separator + headerPassword;
-				sw.WriteLine(s);
+				sw.WriteLine(headerName + separator + headerUserID + separator + headerPassword);
 				foreach (InvComputer iComp in invComputers)
 				{
 					sw.Write(Quote(iComp.Name, separator) + separator);
