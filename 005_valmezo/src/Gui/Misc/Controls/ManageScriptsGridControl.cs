@@ -183,8 +183,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
 				List<ScriptPackage> packages = new List<ScriptPackage>();
 				foreach (UltraDataRow row in DataSource.Rows)
 				{
-					ScriptPackage p = (ScriptPackage)row.Tag;
-					packages.Add(p);
+					packages.Add((ScriptPackage)row.Tag);
 				}
 				return packages;
 			}
