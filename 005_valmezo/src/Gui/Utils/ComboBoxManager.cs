@@ -19,10 +19,10 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateUltraComboEditor(UltraComboEditor comboEditor, Type enumType, List<Enum> exclude)
         {
             comboEditor.Items.Clear();
-            foreach (Enum space in Enum.GetValues(enumType))
+            foreach (Enum value in Enum.GetValues(enumType))
             {
-                if (!exclude.Contains(space))
-                    comboEditor.Items.Add(space);
+                if (!exclude.Contains(value))
+                    comboEditor.Items.Add(value);
             }
             comboEditor.SelectedIndex = 0;
         }
@@ -30,9 +30,9 @@ namespace Dravelin.Valmezo.Client.Gui.Utils
         public static void PopulateUltraComboEditor(UltraComboEditor comboEditor, Type enumType)
         {
             comboEditor.Items.Clear();
-            foreach (Enum space in Enum.GetValues(enumType))
+            foreach (Enum value in Enum.GetValues(enumType))
             {
-                comboEditor.Items.Add(space);
+                comboEditor.Items.Add(value);
             }
             comboEditor.SelectedIndex = 0;
         }
