@@ -137,25 +137,25 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
             }
 
             textBoxOutput.Text = null;
-            string spaceBefore = " " + SharedCore.Common.Translator.GetString(GetType(), "As") + " ";
-            string spaceAfter = " " + SharedCore.Common.Translator.GetString(GetType(), "On") + " ";
+            string asText = " " + SharedCore.Common.Translator.GetString(GetType(), "As") + " ";
+            string onText = " " + SharedCore.Common.Translator.GetString(GetType(), "On") + " ";
 
             if (xenSupport)
             {
-                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToAgent") + spaceAfter + (serverInfo.UseVa ? serverInfo.VaAddress : serverInfo.Address) + spaceBefore + serverInfo.AgentLogin + "\r\n";
+                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToAgent") + onText + (serverInfo.UseVa ? serverInfo.VaAddress : serverInfo.Address) + asText + serverInfo.AgentLogin + "\r\n";
                 pictureBoxAgentStatus.ShowAnimation();
                 backgroundTester.RunWorkerAsync();
-                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + spaceAfter + serverInfo.Address + spaceBefore + serverInfo.EsxLogin + "\r\n";
+                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + onText + serverInfo.Address + asText + serverInfo.EsxLogin + "\r\n";
                 pictureBoxSDK.ShowAnimation();
                 backgroundTesterSDK.RunWorkerAsync();
             }
             
             if (!xenSupport)
             {
-                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToAgent") + spaceAfter + (serverInfo.UseVa ? serverInfo.VaAddress : serverInfo.Address) + spaceBefore + serverInfo.AgentLogin + "\r\n";
+                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToAgent") + onText + (serverInfo.UseVa ? serverInfo.VaAddress : serverInfo.Address) + asText + serverInfo.AgentLogin + "\r\n";
                 pictureBoxAgentStatus.ShowAnimation();
                 backgroundTester.RunWorkerAsync();
-                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + spaceAfter + serverInfo.Address + spaceBefore + serverInfo.EsxLogin + "\r\n";
+                textBoxOutput.Text += SharedCore.Common.Translator.GetString(GetType(), "ConnectToSDK") + onText + serverInfo.Address + asText + serverInfo.EsxLogin + "\r\n";
                 pictureBoxSDK.ShowAnimation();
                 backgroundTesterSDK.RunWorkerAsync();
             }
