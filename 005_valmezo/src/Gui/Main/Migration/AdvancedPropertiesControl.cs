@@ -299,7 +299,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Migration
             {
                 VmOptions newVmOptions = new VmOptions();
                 form.GetData(ref newVmOptions);
-                for (int i = 0; i < task.VmOptions.Nics.Count && i < 4; i++)
+                for (int i = 0; i < task.VmOptions.Nics.Count && i < VmOptions.MaxNicCount; i++)
                 {
                     if (i >= newVmOptions.Nics.Count)
                     {
