@@ -101,7 +101,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             UltraDataRow row; 
             if (useVa)
             {
-                for (int idx = 0; idx < 6; idx++)
+                for (int idx = 0; idx < (int)VaApplyState.Complete; idx++)
                 {
                     row = this.DataSource.Rows.Add();
                     row[0] = null;
@@ -110,9 +110,9 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls
             }
             else
             {
-                for (int idx = 0; idx < 6; idx++)
+                for (int idx = 0; idx < (int)ApplyState.Complete; idx++)
                 {
-                    if (idx == 5 && UseVZBoost == false)
+                    if (idx == (int)ApplyState.CheckVZBoost && UseVZBoost == false)
                         continue;
                     row = this.DataSource.Rows.Add();
                     row[0] = null;
