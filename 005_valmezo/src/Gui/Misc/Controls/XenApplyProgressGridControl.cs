@@ -82,7 +82,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls {
 
         public void InitGrid() {
             if (useVa) {
-                for(int i = 0; i < 5; i++) {
+                for(int i = 0; i < (int)XenVaApplyState.Complete; i++) {
 
                     UltraDataRow row = DataSource.Rows.Add();
                     row[0] = null;
@@ -91,7 +91,7 @@ namespace Dravelin.Valmezo.Client.Gui.Misc.Controls {
             
             
             } else {
-                for(int i = 0; i < 4; i++) {
+                for(int i = 0; i < (int)XenApplyState.Complete; i++) {
                     UltraDataRow row = DataSource.Rows.Add();
                     row[0] = null;
                     row[1] = Translator.GetString(GetType(), "state"+i);
