@@ -49,8 +49,8 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 
         private string TimeStamp()
         {
-            int num = (int)(DateTime.UtcNow - new DateTime(0x7b2, 1, 1)).TotalSeconds;
-            return num.ToString();
+            int secondsSince1970 = (int)(DateTime.UtcNow - new DateTime(0x7b2, 1, 1)).TotalSeconds;
+            return secondsSince1970.ToString();
         }
 
         public void PpsdOpen(MigrationTask task, Stream oStream)
@@ -79,14 +79,14 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message");
             }
             session.LastCmdType = XmlCmdType.Noninitialized;
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             session.Locker.WaitOne(timeout, false);
             if (session.LastResponseType != XmlResponseType.Status)
@@ -120,13 +120,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (Close)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -163,13 +163,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (ReserveVd)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -206,13 +206,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (ReleaseVd)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -245,13 +245,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (StartGrab)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -281,13 +281,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (GrabCompleted)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -316,13 +316,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (Startprocessing)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -361,10 +361,10 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                 session.SetLastErrorDescription("Linux XML protocol error " + exception.Message);
                 session.Valid = false;
             }
-            catch (InvException exception2)
+            catch (InvException exception)
             {
-                Log.ErrorFormat("Linux ppsd returned an error ", new object[] { exception2.Message });
-                session.SetLastErrorDescription("Linux ppsd returned an error " + exception2.Message);
+                Log.ErrorFormat("Linux ppsd returned an error ", new object[] { exception.Message });
+                session.SetLastErrorDescription("Linux ppsd returned an error " + exception.Message);
                 session.Valid = false;
             }
             session.LastCmdType = cmd;
@@ -441,13 +441,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                 {
                     startIndex = 2;
                 }
-                uint num2 = uint.Parse(status.Substring(startIndex), System.Globalization.NumberStyles.HexNumber);
-                foreach (object obj2 in Enum.GetValues(typeof(LinuxErrorSeverity)))
+                uint statusCode = uint.Parse(status.Substring(startIndex), System.Globalization.NumberStyles.HexNumber);
+                foreach (object severity in Enum.GetValues(typeof(LinuxErrorSeverity)))
                 {
-                    LinuxErrorSeverityAttribute customAttribute = (LinuxErrorSeverityAttribute)Attribute.GetCustomAttribute(typeof(LinuxErrorSeverity).GetField(Enum.GetName(typeof(LinuxErrorSeverity), obj2)), typeof(LinuxErrorSeverityAttribute));
-                    if ((customAttribute.Status & num2) > 0L)
+                    LinuxErrorSeverityAttribute customAttribute = (LinuxErrorSeverityAttribute)Attribute.GetCustomAttribute(typeof(LinuxErrorSeverity).GetField(Enum.GetName(typeof(LinuxErrorSeverity), severity)), typeof(LinuxErrorSeverityAttribute));
+                    if ((customAttribute.Status & statusCode) > 0L)
                     {
-                        return (Enum)obj2;
+                        return (Enum)severity;
                     }
                 }
             }
@@ -476,23 +476,23 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                     {
                         try
                         {
-                            XmlDocument document2 = new XmlDocument();
-                            document2.XmlResolver = null;
-                            document2.LoadXml(message);
-                            if ((document2.SelectSingleNode("/status/status") != null) && (document2.SelectSingleNode("/status/status").FirstChild != null))
+                            XmlDocument document = new XmlDocument();
+                            document.XmlResolver = null;
+                            document.LoadXml(message);
+                            if ((document.SelectSingleNode("/status/status") != null) && (document.SelectSingleNode("/status/status").FirstChild != null))
                             {
-                                if ((document2.SelectSingleNode("/status/description") != null) && (document2.SelectSingleNode("/status/description").FirstChild != null))
+                                if ((document.SelectSingleNode("/status/description") != null) && (document.SelectSingleNode("/status/description").FirstChild != null))
                                 {
-                                    this.PerformErrorChecking(document2.SelectSingleNode("/status/status").FirstChild.Value, document2.SelectSingleNode("/status/description").FirstChild.Value);
+                                    this.PerformErrorChecking(document.SelectSingleNode("/status/status").FirstChild.Value, document.SelectSingleNode("/status/description").FirstChild.Value);
                                 }
                                 else
                                 {
-                                    this.PerformErrorChecking(document2.SelectSingleNode("/status/status").FirstChild.Value, "");
+                                    this.PerformErrorChecking(document.SelectSingleNode("/status/status").FirstChild.Value, "");
                                 }
                             }
                             else
                             {
-                                string description = document2.SelectSingleNode("/status/description").FirstChild.Value;
+                                string description = document.SelectSingleNode("/status/description").FirstChild.Value;
                                 throw new InvException(description);
                             }
                         }
@@ -502,10 +502,10 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             session.SetLastErrorDescription("Linux XML protocol error " + exception.Message);
                             session.Valid = false;
                         }
-                        catch (InvException exception2)
+                        catch (InvException exception)
                         {
-                            Log.ErrorFormat("Linux ppsd returned an error ", new object[] { exception2.Message });
-                            session.SetLastErrorDescription("Linux ppsd returned an error " + exception2.Message);
+                            Log.ErrorFormat("Linux ppsd returned an error ", new object[] { exception.Message });
+                            session.SetLastErrorDescription("Linux ppsd returned an error " + exception.Message);
                             session.Valid = false;
                         }
                         session.LastCmdType = cmd;
@@ -535,8 +535,8 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             }
                             else
                             {
-                                string str3 = document.SelectSingleNode("/status/description").FirstChild.Value;
-                                throw new InvException(str3);
+                                string description = document.SelectSingleNode("/status/description").FirstChild.Value;
+                                throw new InvException(description);
                             }
                             if (this.commonObject != null)
                             {
@@ -544,22 +544,22 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                                 ((VirtualDevice)((VirtualDisk)this.commonObject)).AbsoluteFilePath = document.SelectSingleNode("/status/vbd-uuid").FirstChild.Value;
                             }
                         }
-                        catch (XmlException exception3)
+                        catch (XmlException exception)
                         {
-                            Log.ErrorFormat("Reservevd: Linux XML protocol error ", new object[] { exception3.Message });
-                            session.SetLastErrorDescription("Reservevd: Linux XML protocol error " + exception3.Message);
+                            Log.ErrorFormat("Reservevd: Linux XML protocol error ", new object[] { exception.Message });
+                            session.SetLastErrorDescription("Reservevd: Linux XML protocol error " + exception.Message);
                             session.Valid = false;
                         }
-                        catch (InvException exception4)
+                        catch (InvException exception)
                         {
-                            Log.ErrorFormat("Reservevd: Linux ppsd returned an error ", new object[] { exception4.Message });
-                            session.SetLastErrorDescription("Reservevd: Linux ppsd returned an error " + exception4.Message);
+                            Log.ErrorFormat("Reservevd: Linux ppsd returned an error ", new object[] { exception.Message });
+                            session.SetLastErrorDescription("Reservevd: Linux ppsd returned an error " + exception.Message);
                             session.Valid = false;
                         }
-                        catch (Exception exception5)
+                        catch (Exception exception)
                         {
-                            Log.ErrorFormat("Reservevd: error ", new object[] { exception5.Message });
-                            session.SetLastErrorDescription("Reservevd: error " + exception5.Message);
+                            Log.ErrorFormat("Reservevd: error ", new object[] { exception.Message });
+                            session.SetLastErrorDescription("Reservevd: error " + exception.Message);
                             session.Valid = false;
                         }
                         session.LastCmdType = cmd;
@@ -573,32 +573,32 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                     {
                         try
                         {
-                            XmlDocument document3 = new XmlDocument();
-                            document3.XmlResolver = null;
-                            document3.LoadXml(message);
-                            if ((document3.SelectSingleNode("/status/status") != null) && (document3.SelectSingleNode("/status/status").FirstChild != null))
+                            XmlDocument document = new XmlDocument();
+                            document.XmlResolver = null;
+                            document.LoadXml(message);
+                            if ((document.SelectSingleNode("/status/status") != null) && (document.SelectSingleNode("/status/status").FirstChild != null))
                             {
-                                if ((document3.SelectSingleNode("/status/description") != null) && (document3.SelectSingleNode("/status/description").FirstChild != null))
+                                if ((document.SelectSingleNode("/status/description") != null) && (document.SelectSingleNode("/status/description").FirstChild != null))
                                 {
-                                    this.PerformErrorChecking(document3.SelectSingleNode("/status/status").FirstChild.Value, document3.SelectSingleNode("/status/description").FirstChild.Value);
+                                    this.PerformErrorChecking(document.SelectSingleNode("/status/status").FirstChild.Value, document.SelectSingleNode("/status/description").FirstChild.Value);
                                 }
                                 else
                                 {
-                                    this.PerformErrorChecking(document3.SelectSingleNode("/status/status").FirstChild.Value, "");
+                                    this.PerformErrorChecking(document.SelectSingleNode("/status/status").FirstChild.Value, "");
                                 }
                             }
                             else
                             {
-                                string str4 = document3.SelectSingleNode("/status/description").FirstChild.Value;
-                                throw new InvException(str4);
+                                string description = document.SelectSingleNode("/status/description").FirstChild.Value;
+                                throw new InvException(description);
                             }
                         }
-                        catch (Exception exception6)
+                        catch (Exception exception)
                         {
-                            Log.ErrorFormat("Linux XML protocol error {0}", new object[] { exception6.Message });
+                            Log.ErrorFormat("Linux XML protocol error {0}", new object[] { exception.Message });
                             session.Valid = false;
                             session.LastCmdType = XmlCmdType.Reservevd;
-                            session.SetLastErrorDescription("Error in ReleaseVd response packet " + exception6.Message);
+                            session.SetLastErrorDescription("Error in ReleaseVd response packet " + exception.Message);
                         }
                         session.LastCmdType = XmlCmdType.Releasevd;
                         session.LastResponseType = response;
@@ -643,7 +643,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             MemoryStream stream = new MemoryStream(buffer);
             XmlTextReader reader = new XmlTextReader(stream);
             reader.XmlResolver = null;
-            XmlCmdType noninitialized = XmlCmdType.Noninitialized;
+            XmlCmdType cmdType = XmlCmdType.Noninitialized;
             XmlResponseType responseType = XmlResponseType.Noninitialized;
             string sid = "";
             int cmdCount = -1;
@@ -667,8 +667,8 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                                     else if (localName == "command")
                                     {
                                         reader.MoveToContent();
-                                        string str2 = reader.ReadString();
-                                        noninitialized = (XmlCmdType)Enum.Parse(typeof(XmlCmdType), str2.Replace("-", ""), true);
+                                        string commandName = reader.ReadString();
+                                        cmdType = (XmlCmdType)Enum.Parse(typeof(XmlCmdType), commandName.Replace("-", ""), true);
                                     }
                                     else if (localName == "cmd-number")
                                     {
@@ -697,19 +697,19 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             break;
                         }
                     }
-                    if ((noninitialized != XmlCmdType.Noninitialized) && (sid.Length > 0) && (cmdCount >= 0L))
+                    if ((cmdType != XmlCmdType.Noninitialized) && (sid.Length > 0) && (cmdCount >= 0L))
                     {
-                        this.DispatchMessage(sid, responseType, noninitialized, cmdCount, message);
+                        this.DispatchMessage(sid, responseType, cmdType, cmdCount, message);
                         break;
                     }
                     if (((responseType == XmlResponseType.ProgressTicker) && (sid.Length > 0)) && (cmdCount >= 0L))
                     {
-                        this.DispatchProgressTicker(sid, responseType, noninitialized, cmdCount, message);
+                        this.DispatchProgressTicker(sid, responseType, cmdType, cmdCount, message);
                         break;
                     }
                     if (((responseType == XmlResponseType.Alert) && (sid.Length > 0)) && (cmdCount >= 0L))
                     {
-                        this.DispatchAlert(sid, responseType, noninitialized, cmdCount, message);
+                        this.DispatchAlert(sid, responseType, cmdType, cmdCount, message);
                         break;
                     }
                 }
@@ -751,13 +751,13 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
             byte[] buffer = new byte[bufferLength];
             int count = (int)w.Length;
             w.Seek(0L, SeekOrigin.Begin);
-            int num2 = w.Read(buffer, 0, bufferLength);
-            if (num2 != count)
+            int messageLength = w.Read(buffer, 0, bufferLength);
+            if (messageLength != count)
             {
                 throw new InvException("Cannot create output message (ReserveVd)");
             }
             session.Locker.Reset();
-            session.NetStream.Write(buffer, 0, num2);
+            session.NetStream.Write(buffer, 0, messageLength);
             session.NetStream.Flush();
             if (!session.Locker.WaitOne(timeout, false) || session.LastResponseType != XmlResponseType.Status)
             {
@@ -773,9 +773,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 
         public string Parse(string buffer)
         {
-            byte[] buffer2 = new byte[bufferLength];
-            buffer2 = Encoding.ASCII.GetBytes(buffer);
-            MemoryStream stream = new MemoryStream(buffer2);
+            byte[] bytes = new byte[bufferLength];
+            bytes = Encoding.ASCII.GetBytes(buffer);
+            MemoryStream stream = new MemoryStream(bytes);
             XmlTextReader reader = new XmlTextReader(stream);
             reader.XmlResolver = null;
             Stack<string> stack = new Stack<string>();
@@ -794,14 +794,14 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 
                         case XmlNodeType.EndElement:
                         {
-                            string str = stack.Pop();
-                            if ((str == reader.LocalName) && (stack.Count == 0))
+                            string elementName = stack.Pop();
+                            if ((elementName == reader.LocalName) && (stack.Count == 0))
                             {
-                                string str2 = reader.GetRemainder().ReadToEnd();
-                                this.ProcessMessage(buffer.Substring(0, buffer.Length - str2.Length));
-                                if (str2.Length > 0)
+                                string remainder = reader.GetRemainder().ReadToEnd();
+                                this.ProcessMessage(buffer.Substring(0, buffer.Length - remainder.Length));
+                                if (remainder.Length > 0)
                                 {
-                                    return this.Parse(str2);
+                                    return this.Parse(remainder);
                                 }
                                 return "";
                             }
