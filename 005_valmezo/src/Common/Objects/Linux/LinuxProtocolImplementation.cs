@@ -541,7 +541,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                             if (this.commonObject != null)
                             {
                                 ((VirtualDisk)this.commonObject).BlockDevice = document.SelectSingleNode("/status/vdi-uuid").FirstChild.Value;
-                                ((VirtualDevice)((VirtualDisk)this.commonObject)).AbsoluteFilePath = document.SelectSingleNode("/status/vbd-uuid").FirstChild.Value;
+                                ((VirtualDisk)this.commonObject).AbsoluteFilePath = document.SelectSingleNode("/status/vbd-uuid").FirstChild.Value;
                             }
                         }
                         catch (XmlException exception)
@@ -638,8 +638,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 
         public void ProcessMessage(string message)
         {
-            byte[] buffer = new byte[bufferLength];
-            buffer = Encoding.ASCII.GetBytes(message);
+            byte[] buffer = Encoding.ASCII.GetBytes(message);
             MemoryStream stream = new MemoryStream(buffer);
             XmlTextReader reader = new XmlTextReader(stream);
             reader.XmlResolver = null;
@@ -773,8 +772,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
 
         public string Parse(string buffer)
         {
-            byte[] bytes = new byte[bufferLength];
-            bytes = Encoding.ASCII.GetBytes(buffer);
+            byte[] bytes = Encoding.ASCII.GetBytes(buffer);
             MemoryStream stream = new MemoryStream(bytes);
             XmlTextReader reader = new XmlTextReader(stream);
             reader.XmlResolver = null;
