@@ -19,7 +19,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
         private const int timeout = 2000000;
         private Dictionary<string, PpsdSession> sessions;
         private List<LinuxMessage> queue;
-        private object commonObject;
+        private object reservedDisk;
         private LinuxMigrationProgressChangedEventHandler progressChanged;
 
         public event LinuxMigrationProgressChangedEventHandler ProgressChanged
@@ -139,7 +139,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
         public VirtualDisk PpsdReserveVd(string sid, string datastore, string nameLabel, int devNumber, long virtual_size, string vaUuid)
         {
             VirtualDisk disk = new VirtualDisk();
-            commonObject = disk;
+            reservedDisk = disk;
             PpsdSession session = sessions[sid];
             if (session == null)
             {
@@ -538,10 +538,10 @@ namespace Dravelin.Valmezo.Client.Common.Objects.Linux
                                 string description = document.SelectSingleNode("/status/description").FirstChild.Value;
                                 throw new InvException(description);
                             }
-                            if (this.commonObject != null)
+                            if (this.reservedDisk != null)
                             {
-                                ((VirtualDisk)this.commonObject).BlockDevice = document.SelectSingleNode("/status/vdi-uuid").FirstChild.Value;
-                                ((VirtualDisk)this.commonObject).AbsoluteFilePath = document.SelectSingleNode("/status/vbd-uuid").FirstChild.Value;
+                                ((VirtualDisk)this.reservedDisk).BlockDevice = document.SelectSingleNode("/status/vdi-uuid").FirstChild.Value;
+                                ((VirtualDisk)this.reservedDisk).AbsoluteFilePath = document.SelectSingleNode("/status/vbd-uuid").FirstChild.Value;
                             }
                         }
                         catch (XmlException exception)
