@@ -111,8 +111,8 @@ namespace Dravelin.Valmezo.Client.Common.XmlStore {
                         foreach (ServerInfo serverInfo in container.Servers) {
                             // Check same Host info
                             bool bFound = false;
-                            foreach (ServerInfo serverInfo2 in serverStorage.Servers) {
-                                if (serverInfo2.Address.Equals(serverInfo.Address)) {
+                            foreach (ServerInfo existingServer in serverStorage.Servers) {
+                                if (existingServer.Address.Equals(serverInfo.Address)) {
                                     bFound = true;
                                     break;
                                 }
