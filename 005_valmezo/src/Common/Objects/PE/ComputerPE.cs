@@ -29,9 +29,9 @@ namespace Dravelin.Valmezo.Client.Common.Objects.PE
         public static event TimeOutHandler TimeOutComputerPE
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { d += value; }
+            add { timeOutComputerPE += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { d -= value; }
+            remove { timeOutComputerPE -= value; }
         }
         #endregion
 
@@ -40,7 +40,7 @@ namespace Dravelin.Valmezo.Client.Common.Objects.PE
 
         private bool expired;
 
-        private static TimeOutHandler d;
+        private static TimeOutHandler timeOutComputerPE;
 
 
         #region Constructors
@@ -85,8 +85,8 @@ namespace Dravelin.Valmezo.Client.Common.Objects.PE
         {
             expired = true;
             timer.Enabled = false;
-            if (d != null)
-                d(this);
+            if (timeOutComputerPE != null)
+                timeOutComputerPE(this);
 
         }
 
