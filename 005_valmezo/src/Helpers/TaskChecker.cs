@@ -261,22 +261,22 @@ namespace Dravelin.Valmezo.Client.Helpers
 
             }
             #region network folder names
-            bool transform = false;
+            bool targetFolderValid = false;
             if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
             {
-                transform = NetworkFolderChecker.CheckNetworkFolderName(task.TargetFolder);
+                targetFolderValid = NetworkFolderChecker.CheckNetworkFolderName(task.TargetFolder);
 
-                if (!transform)
+                if (!targetFolderValid)
                 {
                     string oldDir = Environment.CurrentDirectory;
-                    transform = true;
+                    targetFolderValid = true;
                     try
                     {
                         Directory.SetCurrentDirectory(task.TargetFolder); // use .Net Framwork function, wot works with local and network folders
                     }
                     catch
                     {
-                        transform = false;
+                        targetFolderValid = false;
                     }
                     finally
                     {
@@ -286,11 +286,11 @@ namespace Dravelin.Valmezo.Client.Helpers
             }
             else
             {
-                transform = !String.IsNullOrEmpty(task.TargetFolder);
+                targetFolderValid = !String.IsNullOrEmpty(task.TargetFolder);
             }
             #endregion
 
-            if (!transform)
+            if (!targetFolderValid)
             {
                 InvMessageBox.ShowWarning(Program.mainForm,
                     currentOperation + Translator.GetString("MW_TargetFileNotSpecified"));
@@ -967,12 +967,12 @@ namespace Dravelin.Valmezo.Client.Helpers
         public static List<AdapterType> GetAcceptableAdapters(MigrationTask task)
         {
             List<AdapterType> adapters = new List<AdapterType>();
-            List<AdapterType> restricted = new List<AdapterType>();
+            List<AdapterType> allowedByOs = new List<AdapterType>();
             OsInfo os = null;
 
             foreach (AdapterType adapter in Enum.GetValues(typeof(AdapterType)))
             {
-                restricted.Add(adapter);
+                allowedByOs.Add(adapter);
             }
             //Смотрим ОС
             if (task != null && task.SourceServer != null && task.SourceServer.CurrentOs != null)
@@ -980,15 +980,15 @@ namespace Dravelin.Valmezo.Client.Helpers
             if (os != null)
             {
                 if (os.Version == OsVersion.LinuxRhel5 || os.Version == OsVersion.Win2K)
-                    restricted.Remove(AdapterType.Lsi);
+                    allowedByOs.Remove(AdapterType.Lsi);
                 else if (os.OsArchitecture == OsArchitecture.x64)
-                    restricted.Remove(AdapterType.Bus);
+                    allowedByOs.Remove(AdapterType.Bus);
             }
 
             //Смотрим Тип ВМ
             if (task != null && task.X2VMigrationOptions != null)
             {
-                foreach (AdapterType adapter in restricted)
+                foreach (AdapterType adapter in allowedByOs)
                 {
                     VmType[] acceptable = MigrationOptions.GetVmTypes(adapter);
                     if (acceptable != null)
