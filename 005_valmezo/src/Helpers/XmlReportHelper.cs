@@ -500,17 +500,17 @@ namespace Dravelin.Valmezo.Client.Helpers {
                 string htmlFileName = fileName.Replace("hmb", "html");
                 string htmlFilePath = Path.Combine(InvApplication.LocalApplicationDataPath, savePath, htmlFileName);
 
-                string xslFilePath2 = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
+                string xslFilePathOut = Path.Combine(InvApplication.LocalApplicationDataPath, xslFileName);
                 string xslFilePath = Path.Combine(InvApplication.ExecutableDirectory, xslFileName);
 
                 string xslString = ParseXsl(ReadInputFile(xslFilePath));
-                WriteOutputFile(xslFilePath2, xslString);
+                WriteOutputFile(xslFilePathOut, xslString);
                 XslCompiledTransform xslt = new XslCompiledTransform();
-                xslt.Load(xslFilePath2);
+                xslt.Load(xslFilePathOut);
 
                 xslt.Transform(xmlFilePath, htmlFilePath);
 
-                File.Delete(xslFilePath2);
+                File.Delete(xslFilePathOut);
                 return htmlFilePath;
             }
         }
