@@ -72,10 +72,10 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
             sb.AppendLine("username=" + Task.EsxServer.AgentLogin);
             sb.AppendLine("password=" + Task.EsxServer.AgentPassword);
             sb.Append("device=");
-            sb.Append(((List<LogicalDisk>)Task.DisksForMigration)[Task.CurrentVolume].Name);
+            sb.Append(Task.DisksForMigration[Task.CurrentVolume].Name);
             sb.Append(":");
             sb.Append(Task.EsxServer.AttachedDiskName);
-            sb.AppendLine(":" + ((List<LogicalDisk>)Task.DisksForMigration)[Task.CurrentVolume].Size);
+            sb.AppendLine(":" + Task.DisksForMigration[Task.CurrentVolume].Size);
             sb.AppendLine("sftp_hostname=" + Task.EsxServer.Address);
             try
             {
@@ -106,7 +106,7 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
             sb.AppendLine("boot_dev=" + linuxServer.Boot_dev+":"+linuxServer.Boot_part);
             sb.AppendLine("root_dev=" + linuxServer.Root_dev);
             sb.AppendLine("os_version=" + linuxServer.OsVersion);
-            sb.AppendLine("cmdline=" + ((List<LogicalDisk>)((List<PhysicalDisk>)((InvComputer)linuxServer).PhysicalDisks)[0].LogicalDisks)[Task.CurrentVolume].OsInfo.BootParams);
+            sb.AppendLine("cmdline=" + linuxServer.PhysicalDisks[0].LogicalDisks[Task.CurrentVolume].OsInfo.BootParams);
             sb.AppendLine("mac=" + linuxServer.MacAddress);
             sb.AppendLine("kernel=" + linuxServer.Kernel);
             return sb.ToString();
@@ -173,10 +173,10 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
                 datastoreUuid = Task.TargetFolder;
             }
              // *********** Start cycle ***********************
-            for (int i = 0; i < ((List<LogicalDisk>)Task.SourceServer.DisksForMigration).Count; i++)
+            for (int i = 0; i < Task.SourceServer.DisksForMigration.Count; i++)
             {
                 // *********** Create and attach drive ***********************
-               VirtualDisk disk = LinuxMigrationManager.Instance.CreateVirtualDisk(Task.TargetVMName, datastoreUuid, Task.TargetVMName + "_" + (i + 1), Task.EsxServer.DisksCount, ((List<LogicalDisk>)Task.SourceServer.DisksForMigration)[i].Size,creatvevmUuid);
+               VirtualDisk disk = LinuxMigrationManager.Instance.CreateVirtualDisk(Task.TargetVMName, datastoreUuid, Task.TargetVMName + "_" + (i + 1), Task.EsxServer.DisksCount, Task.SourceServer.DisksForMigration[i].Size,creatvevmUuid);
                 Task.TargetBlockDevices.Add(disk.BlockDevice);
                 // *********** Generate config file and export it in esx ***********************
                 PreparingConfigFile();
