@@ -155,13 +155,13 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
             //####################### export disk part ######################
 
             string datastoreUuid = "";
-            string creatvevmUuid = "";
+            string vaUuid = "";
             if (Task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
                 datastoreUuid = Dravelin.SharedCore.Xen.XenSpecManager.GetDatastoreUuidByNameLabel(Task.TargetFolder, Task.EsxServer.Address, Task.EsxServer.VmwareSDKPort, Task.EsxServer.EsxPassword);
                 if (Dravelin.SharedCore.Xen.XenSpecManager.CheckVMExists(Task.EsxServer.VaVmName,  Task.EsxServer as Dravelin.SharedCore.Xen.XenServerInfo))
                 {
-                    creatvevmUuid = Dravelin.SharedCore.Xen.XenSpecManager.GetVmUuidByName(Task.EsxServer.VaVmName, Task.EsxServer as Dravelin.SharedCore.Xen.XenServerInfo);
+                    vaUuid = Dravelin.SharedCore.Xen.XenSpecManager.GetVmUuidByName(Task.EsxServer.VaVmName, Task.EsxServer as Dravelin.SharedCore.Xen.XenServerInfo);
                 }
                 else
                 {
@@ -176,20 +176,20 @@ namespace Dravelin.Valmezo.Client.Tools.Implements.Capture
             for (int i = 0; i < Task.SourceServer.DisksForMigration.Count; i++)
             {
                 // *********** Create and attach drive ***********************
-               VirtualDisk disk = LinuxMigrationManager.Instance.CreateVirtualDisk(Task.TargetVMName, datastoreUuid, Task.TargetVMName + "_" + (i + 1), Task.EsxServer.DisksCount, Task.SourceServer.DisksForMigration[i].Size,creatvevmUuid);
+               VirtualDisk disk = LinuxMigrationManager.Instance.CreateVirtualDisk(Task.TargetVMName, datastoreUuid, Task.TargetVMName + "_" + (i + 1), Task.EsxServer.DisksCount, Task.SourceServer.DisksForMigration[i].Size,vaUuid);
                 Task.TargetBlockDevices.Add(disk.BlockDevice);
                 // *********** Generate config file and export it in esx ***********************
                 PreparingConfigFile();
                 // *********** connect over SSH and execute script ***********************
                 InvComputerLinux linuxServer;
                 CommandLayer cl;
-                string tmp;
+                string scriptOutput;
                 try
                 {
                     linuxServer = task.SourceServer as InvComputerLinux;
                     cl = new CommandLayer(linuxServer.IpAddress.ToString(), string.IsNullOrEmpty(linuxServer.RootLogin) ? linuxServer.SshLogin : linuxServer.RootLogin, string.IsNullOrEmpty(linuxServer.RootLogin) ? linuxServer.SshPassword : linuxServer.RootPassword, linuxServer.RootPassword, 22);
-                    tmp = "";
-                    cl.RunShellCode("/tmp/mtp/build_ird.sh /tmp/mtp/parameters.txt", ref tmp);
+                    scriptOutput = "";
+                    cl.RunShellCode("/tmp/mtp/build_ird.sh /tmp/mtp/parameters.txt", ref scriptOutput);
                     
                 }
                 catch (Exception ex)
