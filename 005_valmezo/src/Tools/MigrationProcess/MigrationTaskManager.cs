@@ -16,6 +16,7 @@ using Dravelin.SharedCore.Tools.Implementation.BootConfigurator;
 using Dravelin.SharedCore.Tools.Implementation.Migration;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Process;
+using Dravelin.SharedCore.Tools.Implementation.RemoteLaunch;
 using Dravelin.SharedCore.Tools.Implementation.Shutdown;
 using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Utils;
@@ -334,7 +335,7 @@ namespace Dravelin.Valmezo.Client.Tools.MigrationProcess
 				}
 				catch (InvToolException ex)
 				{
-					if (ex.Code == 102)
+					if (ex.Code == (int)RemoteLaunchToolExitCode.FailedToCopyFile)
 					{
 						bootConfigException = new MigrationTaskException(Translator.GetString("ME_BootConfiguratingCopyFilesFailed"), ex);
 					}
