@@ -11,13 +11,13 @@ namespace Dravelin.SharedCore.Esx
         private ServerInfo serverInfo;
         private ESXController esxController = new ESXController();
        
-        public EsxVirtualAppliance(ServerInfo xsi)
+        public EsxVirtualAppliance(ServerInfo si)
         {
-            if (xsi == null)
+            if (si == null)
             {
                 return;
             }
-            serverInfo = xsi;
+            serverInfo = si;
         }
         void Connect()
         {
@@ -157,35 +157,35 @@ namespace Dravelin.SharedCore.Esx
             throw new ApplicationException("Error: Esx VA doesn't contain any disks - conversion terminated.");
             }
             
-            string[] laucherArg1 = new string[1];
+            string[] laucherArg = new string[1];
             bool restart = false;        
             for (int i = vaExtraDisks - 1; i >= 0; i--)
             {                                        
-                CommandLayer raucherVMware3 = new CommandLayer(esxServer.VaAddress, "root", esxServer.VaRootPassword, esxServer.VaRootPassword, esxServer.SSHPort);
-                string remoteOutput3 = "";
+                CommandLayer raucherVMware = new CommandLayer(esxServer.VaAddress, "root", esxServer.VaRootPassword, esxServer.VaRootPassword, esxServer.SSHPort);
+                string remoteOutput = "";
                 try
                 {
-                    laucherArg1[0] = "echo 1 > /sys/bus/scsi/drivers/sd/0:0:" + (i + 1) + ":0/delete";
-                    Regex rgx9 = new Regex("ERROR");
-                    remoteOutput3 = raucherVMware3.RunCommandRunerScript(laucherArg1);
-                    Log.InfoFormat("Install log:{0}", remoteOutput3);
-                    if (rgx9.Match(remoteOutput3).Success)
+                    laucherArg[0] = "echo 1 > /sys/bus/scsi/drivers/sd/0:0:" + (i + 1) + ":0/delete";
+                    Regex rgx = new Regex("ERROR");
+                    remoteOutput = raucherVMware.RunCommandRunerScript(laucherArg);
+                    Log.InfoFormat("Install log:{0}", remoteOutput);
+                    if (rgx.Match(remoteOutput).Success)
                     {
                         restart = true;
                     }
-                    laucherArg1[0] = "echo 1 > /sys/bus/scsi/drivers/sd/1:0:" + (i + 1) + ":0/delete";
-                    rgx9 = new Regex("ERROR");
-                    remoteOutput3 = raucherVMware3.RunCommandRunerScript(laucherArg1);
-                    Log.InfoFormat("Install log:{0}", remoteOutput3);
-                    if (rgx9.Match(remoteOutput3).Success)
+                    laucherArg[0] = "echo 1 > /sys/bus/scsi/drivers/sd/1:0:" + (i + 1) + ":0/delete";
+                    rgx = new Regex("ERROR");
+                    remoteOutput = raucherVMware.RunCommandRunerScript(laucherArg);
+                    Log.InfoFormat("Install log:{0}", remoteOutput);
+                    if (rgx.Match(remoteOutput).Success)
                     {
                         restart = true;
                     }
                 }
                 catch (Exception ex)
                 {
-                    remoteOutput3 = ex.Message;
-                    Log.ErrorFormat("Error while unplugging a scsi device on a Virtual Appliance {0}", remoteOutput3);
+                    remoteOutput = ex.Message;
+                    Log.ErrorFormat("Error while unplugging a scsi device on a Virtual Appliance {0}", remoteOutput);
                     restart = false;
                     tmpESXController.disconect();
                     return restart;
@@ -206,7 +206,7 @@ namespace Dravelin.SharedCore.Esx
         {
              //when sending params from image manger - server info doesn't have native disks - it's 0
        int vaExtraDisks = esxServer.DisksCount - nativeDisks;
-            string[] laucherArg1 = new string[1];
+            string[] laucherArg = new string[1];
 
             bool restart = false;
             ESXController tmpESXController = new ESXController();
@@ -217,29 +217,29 @@ namespace Dravelin.SharedCore.Esx
             {
                 if (scsiLogic == Computer.AdapterType.Lsi)
                 {
-                    laucherArg1[0] = "echo 1 > /sys/bus/scsi/drivers/sd/0:0:" + (i + 1) + ":0/delete";
+                    laucherArg[0] = "echo 1 > /sys/bus/scsi/drivers/sd/0:0:" + (i + 1) + ":0/delete";
                 }
                 else
                 {
-                    laucherArg1[0] = "echo 1 > /sys/bus/scsi/drivers/sd/1:0:" + (i + 1) + ":0/delete";
+                    laucherArg[0] = "echo 1 > /sys/bus/scsi/drivers/sd/1:0:" + (i + 1) + ":0/delete";
                 }
 
-                CommandLayer raucherVMware3 = new CommandLayer(esxServer.VaAddress, "root", esxServer.VaRootPassword, esxServer.VaRootPassword, esxServer.SSHPort);
-                string remoteOutput3 = "";
+                CommandLayer raucherVMware = new CommandLayer(esxServer.VaAddress, "root", esxServer.VaRootPassword, esxServer.VaRootPassword, esxServer.SSHPort);
+                string remoteOutput = "";
                 try
                 {
-                    Regex rgx9 = new Regex("ERROR");
-                    remoteOutput3 = raucherVMware3.RunCommandRunerScript(laucherArg1);
-                    Log.InfoFormat("Install log:{0}", remoteOutput3);
-                    if (rgx9.Match(remoteOutput3).Success)
+                    Regex rgx = new Regex("ERROR");
+                    remoteOutput = raucherVMware.RunCommandRunerScript(laucherArg);
+                    Log.InfoFormat("Install log:{0}", remoteOutput);
+                    if (rgx.Match(remoteOutput).Success)
                     {
                         restart = true;
                     }
                 }
                 catch (Exception ex)
                 {
-                    remoteOutput3 = ex.Message;
-                    Log.ErrorFormat("Error while unplugging a scsi device on a Virtual Appliance {0}", remoteOutput3);
+                    remoteOutput = ex.Message;
+                    Log.ErrorFormat("Error while unplugging a scsi device on a Virtual Appliance {0}", remoteOutput);
                     restart = false;
                     tmpESXController.disconect();
                     return restart;
