@@ -455,7 +455,7 @@ namespace Dravelin.SharedCore.Esx
             //attach vmdk to VA
             bool result = false;
             this.Connect();
-            Log.InfoFormat("plugging a disk {0} on datastore {1} into VA {2} using logic {3} ", vmdkName, dataStore, vaName, scsiLogicAdapter.ToString());
+            Log.InfoFormat("plugging a disk {0} on datastore {1} into VA {2} using logic {3} ", vmdkName, dataStore, vaName, scsiLogicAdapter);
             result = esxController.PlugVirtualDisk(vaName, dataStore, vmdkName, scsiLogicAdapter);
             this.Disconnect();
             System.Threading.Thread.Sleep(4000);
