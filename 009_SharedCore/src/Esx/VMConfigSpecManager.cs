@@ -31,13 +31,13 @@ namespace Dravelin.SharedCore.Esx
             vmConfig.numCPUsSpecified = true;
 
 
-            string fileName = task.TargetFolder.Replace("/vmfs/volumes/", "");
-            string dataStoreName = fileName.Remove(0, fileName.IndexOf('/') + 1);
-            fileName = fileName.Remove(fileName.IndexOf('/'));
-            fileName = "[" + fileName + "]";
+            string dataStore = task.TargetFolder.Replace("/vmfs/volumes/", "");
+            string vmFolder = dataStore.Remove(0, dataStore.IndexOf('/') + 1);
+            dataStore = dataStore.Remove(dataStore.IndexOf('/'));
+            dataStore = "[" + dataStore + "]";
 
             VirtualMachineFileInfo vmfi = new VirtualMachineFileInfo();
-            vmfi.vmPathName = fileName + " " + dataStoreName;
+            vmfi.vmPathName = dataStore + " " + vmFolder;
             vmConfig.files = vmfi;
             vmConfig.guestId = "winXPProGuest";
 
@@ -50,8 +50,8 @@ namespace Dravelin.SharedCore.Esx
                 }
             }
 
-            int diskCtlrKey = 0;
-            int vmDisk = 1;
+            int deviceCount = 0;
+            int scsiCtrlKey = 1;
 
             VirtualDeviceConfigSpec ctlr = null;
 
@@ -59,7 +59,7 @@ namespace Dravelin.SharedCore.Esx
             {
                 if (makeDisks)
                 {
-                    vmDisk = 1;
+                    scsiCtrlKey = 1;
 
                     ctlr = new VirtualDeviceConfigSpec();
                     ctlr.operation = VirtualDeviceConfigSpecOperation.add;
@@ -76,37 +76,37 @@ namespace Dravelin.SharedCore.Esx
                     }
                     scsiCtrl.busNumber = 0;
                     ctlr.device = scsiCtrl;
-                    ctlr.device.key = vmDisk;
+                    ctlr.device.key = scsiCtrlKey;
                     scsiCtrl.sharedBus = VirtualSCSISharing.noSharing;
-                    diskCtlrKey = task.DisksForMigration.Count;
+                    deviceCount = task.DisksForMigration.Count;
                 }
             }
             /* VirtualDisk */
 
             if (task.VmOptions.Nics != null)
             {
-                diskCtlrKey += task.VmOptions.Nics.Count;
+                deviceCount += task.VmOptions.Nics.Count;
             }
 
             if (task.EsxServer != null && makeDisks != false)
             {
-                diskCtlrKey += 3;
+                deviceCount += 3;
             }
             else
             {
-                diskCtlrKey += 2;     // floppy + cd
+                deviceCount += 2;     // floppy + cd
             }
 
 
-            int pointers = diskCtlrKey - task.DisksForMigration.Count;
-            VirtualDeviceConfigSpec[] deviceCPointers = new VirtualDeviceConfigSpec[diskCtlrKey];
+            int firstDiskSlot = deviceCount - task.DisksForMigration.Count;
+            VirtualDeviceConfigSpec[] deviceCPointers = new VirtualDeviceConfigSpec[deviceCount];
             if (task.EsxServer != null)
             {
                 if (makeDisks && task.DisksForMigration.Count > 0)
                 {
                     if (task.SeparateImageFiles)
                     {
-                        int i2 = 0;
+                        int linkedDisks = 0;
                         for (int i = 0; i < task.DisksForMigration.Count; i++)
                         {
                             for (int j = 0; j < task.DisksForMigration.Count; j++)
@@ -114,48 +114,48 @@ namespace Dravelin.SharedCore.Esx
                                 //Does j correspond to the Physical Drive Index?
                                 if (task.DisksForMigration[j].VirtualPhysicalDriveIndex == i)
                                 {
-                                    string fileNameA = task.GetTargetImageFileName(j, false).Replace("/vmfs/volumes/", "");
+                                    string diskFileName = task.GetTargetImageFileName(j, false).Replace("/vmfs/volumes/", "");
 
-                                    string dataStoreNameA = fileNameA;
-                                    dataStoreNameA = "[" + dataStoreNameA.Remove(dataStoreNameA.IndexOf('/')) + "]";
-                                    fileNameA = fileNameA.Remove(0, fileNameA.IndexOf('/') + 1);
+                                    string diskDataStore = diskFileName;
+                                    diskDataStore = "[" + diskDataStore.Remove(diskDataStore.IndexOf('/')) + "]";
+                                    diskFileName = diskFileName.Remove(0, diskFileName.IndexOf('/') + 1);
 
 
                                     VirtualDeviceConfigSpec vmDev;
                                     if (!task.DisksForMigration[j].UseRdm)
                                     {
-                                        vmDev = LinkVirtualDisk(dataStoreNameA + " " + fileNameA, vmDisk,
+                                        vmDev = LinkVirtualDisk(diskDataStore + " " + diskFileName, scsiCtrlKey,
                                             i >= SCSICtrlUnitNumber ? i + 1 : i);
                                     }
                                     else
                                     {
-                                        vmDev = LinkVirtualDiskRDM(dataStoreNameA + " " + fileNameA, vmDisk,
+                                        vmDev = LinkVirtualDiskRDM(diskDataStore + " " + diskFileName, scsiCtrlKey,
                                             i >= SCSICtrlUnitNumber ? i + 1 : i);
 
                                     }
-                                    deviceCPointers[i2 + pointers] = vmDev;
-                                    i2++;
+                                    deviceCPointers[linkedDisks + firstDiskSlot] = vmDev;
+                                    linkedDisks++;
                                 }
                             }
                         }
                     }
                     else
                     {
-                        string fileNameA = task.GetTargetImageFileName(0, false).Replace("/vmfs/volumes/", "");
-                        fileNameA = fileNameA.Remove(0, fileNameA.IndexOf('/') + 1);
+                        string diskFileName = task.GetTargetImageFileName(0, false).Replace("/vmfs/volumes/", "");
+                        diskFileName = diskFileName.Remove(0, diskFileName.IndexOf('/') + 1);
                         VirtualDeviceConfigSpec vmDev;
                         if (!task.UseRdm)
                         {
-                            vmDev = LinkVirtualDisk(fileName + " " + fileNameA,
-                                vmDisk, 0);
+                            vmDev = LinkVirtualDisk(dataStore + " " + diskFileName,
+                                scsiCtrlKey, 0);
                         }
                         else
                         {
-                            vmDev = LinkVirtualDiskRDM(fileName + " " + fileNameA,
-                                vmDisk, 0);
+                            vmDev = LinkVirtualDiskRDM(dataStore + " " + diskFileName,
+                                scsiCtrlKey, 0);
 
                         }
-                        deviceCPointers[pointers] = vmDev;
+                        deviceCPointers[firstDiskSlot] = vmDev;
                     }
                 }
             }
