@@ -118,8 +118,8 @@ namespace Dravelin.SharedCore.Net
                 Ace adaceAll = new Ace((uint)2032127, 0, 0, trustee);
                 SecurityDescriptor sharingSecuritySettings = new SecurityDescriptor(null, null, new Ace[] { adaceAll }, null);
 
-                ManagementObject object1 = new ManagementObject(managementScope.Path.ToString(), String.Format("Win32_Share.Name='{0}'", shareName), null);
-                object1.InvokeMethod("SetShareInfo", new object[] { object1["MaximumAllowed"], object1["Description"], sharingSecuritySettings.ManageSd });
+                ManagementObject shareObject = new ManagementObject(managementScope.Path.ToString(), String.Format("Win32_Share.Name='{0}'", shareName), null);
+                shareObject.InvokeMethod("SetShareInfo", new object[] { shareObject["MaximumAllowed"], shareObject["Description"], sharingSecuritySettings.ManageSd });
 
                 ManagementObject filesystemAccessSetting = new ManagementObject(managementScope.Path.ToString(), String.Format("Win32_LogicalFileSecuritySetting.Path='{0}'", localPath), null);
 
@@ -141,10 +141,10 @@ namespace Dravelin.SharedCore.Net
                 fileSecuritySettings["DACL"] = aclArray;
                 filesystemAccessSetting.InvokeMethod("SetSecurityDescriptor", new object[] { fileSecuritySettings });
             }
-            catch (ManagementException ex2)
+            catch (ManagementException ex)
             {
                 Log.ErrorFormat("Can't create network share \"{0}\", local path:{1}", shareName, localPath);
-                Log.Error(ex2);
+                Log.Error(ex);
                 throw new InvValidationException(Translator.GetString("MQ_CreateShareFailed"));
             }
             catch (UnauthorizedAccessException ex)
@@ -153,10 +153,10 @@ namespace Dravelin.SharedCore.Net
                 Log.Error(ex);
                 throw new InvValidationException(Translator.GetString("MQ_CreateShareFailed"));
             }
-            catch (COMException ex3)
+            catch (COMException ex)
             {
                 Log.ErrorFormat("Can't create network share \"{0}\", local path:{1}", shareName, localPath);
-                Log.Error(ex3);
+                Log.Error(ex);
                 throw new InvValidationException(Translator.GetString("MQ_CreateShareFailed"));
             }
         }
@@ -205,10 +205,10 @@ namespace Dravelin.SharedCore.Net
                             share.InvokeMethod("delete", null, null);
                         }
                     }
-                    catch (ManagementException ex2)
+                    catch (ManagementException ex)
                     {
                         Log.ErrorFormat("Can't remove share \"{0}\"", entry.Key);
-                        Log.Error(ex2);
+                        Log.Error(ex);
                     }
                 }
             }
@@ -241,14 +241,14 @@ namespace Dravelin.SharedCore.Net
                 {
                     managementScope.Connect();
                 }
-                ManagementObject object1 = new ManagementObject(managementScope,
+                ManagementObject shareObject = new ManagementObject(managementScope,
                         new ManagementPath(String.Format("Win32_Share.Name='{0}'", shareName)), null);
-                object nameTest = object1.Properties["Name"].Value;
+                object nameTest = shareObject.Properties["Name"].Value;
             }
-            catch (ManagementException ex2)
+            catch (ManagementException ex)
             {
                 Log.ErrorFormat("Share \"{0}\" does not exist on {1}", shareName, computer.Name);
-                Log.Error(ex2);
+                Log.Error(ex);
                 string exMsg = Translator.GetString("ME_ShareNotExist").Replace("{shareName}", shareName).Replace("{compName}", computer.Name);
                 throw new InvValidationException(exMsg);
             }
