@@ -115,7 +115,7 @@ namespace Dravelin.SharedCore.Net
 
                 Trustee trustee = new Trustee(userName, userSid);
 
-                Ace adaceAll = new Ace((uint)2032127, 0, 0, trustee);
+                Ace adaceAll = new Ace(2032127, 0, 0, trustee);
                 SecurityDescriptor sharingSecuritySettings = new SecurityDescriptor(null, null, new Ace[] { adaceAll }, null);
 
                 ManagementObject shareObject = new ManagementObject(managementScope.Path.ToString(), String.Format("Win32_Share.Name='{0}'", shareName), null);
@@ -134,7 +134,7 @@ namespace Dravelin.SharedCore.Net
                 ManagementBaseObject[] aclArray = new ManagementBaseObject[securityDescriptors.Length + 1];
                 securityDescriptors.CopyTo(aclArray, 0);
 
-                adaceAll = new Ace((uint)2032127, 0, 0, trustee);
+                adaceAll = new Ace(2032127, 0, 0, trustee);
 
                 aclArray[securityDescriptors.Length] = adaceAll.ManageAce;
 
