@@ -198,8 +198,8 @@ namespace Dravelin.SharedCore.Net
         public static List<InvComputer> GetComputers(InvDomain domain)
         {
             List<InvComputer> result = new List<InvComputer>();
-            ArrayList domains = GetNetResources(domain.NetResource);
-            foreach (NetResource res in domains)
+            ArrayList resources = GetNetResources(domain.NetResource);
+            foreach (NetResource res in resources)
             {
                 InvComputer comp = new InvComputer(res);
                 comp.Domain = domain;
@@ -225,8 +225,8 @@ namespace Dravelin.SharedCore.Net
         public static List<SharedFolder> GetSharedFolders(InvComputer computer)
         {
             List<SharedFolder> result = new List<SharedFolder>();
-            ArrayList domains = GetNetResources(computer.NetResource);
-            foreach (NetResource res in domains)
+            ArrayList resources = GetNetResources(computer.NetResource);
+            foreach (NetResource res in resources)
             {
                 result.Add(new SharedFolder(res));
             }
