@@ -124,7 +124,7 @@ namespace Dravelin.SharedCore.Computer.Utils
         private static void FilterDisks(InvComputer computer, Hashtable arcPaths)
         {
             IDictionaryEnumerator enumerator = arcPaths.GetEnumerator();
-            Hashtable idisk_ldisks = new Hashtable();
+            Hashtable logicalDisksByDisk = new Hashtable();
 
             while (enumerator.MoveNext())
             {
@@ -133,8 +133,8 @@ namespace Dravelin.SharedCore.Computer.Utils
                     object[] values = (object[])enumerator.Value;
 
                     string arcPath = (string)values[0];
-                    int index0 = (int)values[1];
-                    int index1 = (int)values[2];
+                    int diskIndex = (int)values[1];
+                    int partitionIndex = (int)values[2];
                     string sysFolder = (string)values[3];
                     string winFolder = (string)values[4];
                     string fileSystem = (string)values[5];
@@ -157,8 +157,8 @@ namespace Dravelin.SharedCore.Computer.Utils
                     LogicalDisk ld = new LogicalDisk((string)enumerator.Key); // dev_letter
                     ld.VolumeName = winFolder;
                     ld.ArcPath = arcPath;
-                    ld.Index = index1;
-                    ld.PhysicalDriveIndex = index0;
+                    ld.Index = partitionIndex;
+                    ld.PhysicalDriveIndex = diskIndex;
                     ld.FileSystem = fileSystem;
                     ld.Formatted = !String.IsNullOrEmpty(fileSystem);
 
@@ -179,15 +179,15 @@ namespace Dravelin.SharedCore.Computer.Utils
                         }
                     }
 
-                    if (!idisk_ldisks.Contains(index0))
+                    if (!logicalDisksByDisk.Contains(diskIndex))
                     {
                         LogicalDisksList ldisks = new LogicalDisksList();
                         ldisks.Add(ld);
-                        idisk_ldisks.Add(index0, ldisks);
+                        logicalDisksByDisk.Add(diskIndex, ldisks);
                     }
                     else
                     {
-                        (idisk_ldisks[index0] as LogicalDisksList).Add(ld);
+                        (logicalDisksByDisk[diskIndex] as LogicalDisksList).Add(ld);
                     }
                 }
                 catch (Exception ex)
@@ -197,7 +197,7 @@ namespace Dravelin.SharedCore.Computer.Utils
             }
 
             PhysicalDisksList pDisks = new PhysicalDisksList();
-            IDictionaryEnumerator disksEnum = idisk_ldisks.GetEnumerator();
+            IDictionaryEnumerator disksEnum = logicalDisksByDisk.GetEnumerator();
             while (disksEnum.MoveNext())
             {
                 PhysicalDisk pDisk = new PhysicalDisk(Convert.ToString((int)disksEnum.Key));
