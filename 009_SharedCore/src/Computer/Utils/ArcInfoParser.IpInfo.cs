@@ -23,9 +23,9 @@ namespace Dravelin.SharedCore.Computer.Utils
                 nic.sourceServerMac = match.Groups["mac"].Value;
                 nic.SourceServerTcpIpOptions = new TcpIpOptions();
                 nic.SourceServerTcpIpOptions.UseDhcp = match.Groups["dhcp"].Success;
-                nic.SourceServerTcpIpOptions.IpAddress = HexNumberRegex.Replace(match.Groups["address"].Value, ConvertHexNumberToChar);
-                nic.SourceServerTcpIpOptions.SubnetMAsk = HexNumberRegex.Replace(match.Groups["mask"].Value, ConvertHexNumberToChar);
-                nic.SourceServerTcpIpOptions.DefaultGateway = HexNumberRegex.Replace(match.Groups["gateway"].Value, ConvertHexNumberToChar);
+                nic.SourceServerTcpIpOptions.IpAddress = HexNumberRegex.Replace(match.Groups["address"].Value, ConvertHexNumberToDecimal);
+                nic.SourceServerTcpIpOptions.SubnetMAsk = HexNumberRegex.Replace(match.Groups["mask"].Value, ConvertHexNumberToDecimal);
+                nic.SourceServerTcpIpOptions.DefaultGateway = HexNumberRegex.Replace(match.Groups["gateway"].Value, ConvertHexNumberToDecimal);
             }
         }
     }

@@ -23,7 +23,7 @@ namespace Dravelin.SharedCore.Computer.Utils
         /// </summary>
         /// <param name="match">Regex match</param>
         /// <returns>Decimal string</returns>
-        private static string ConvertHexNumberToChar(Match match)
+        private static string ConvertHexNumberToDecimal(Match match)
         {
             return byte.Parse(match.Groups["hex"].Value, NumberStyles.HexNumber).ToString();
         }
