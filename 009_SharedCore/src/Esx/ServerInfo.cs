@@ -412,8 +412,7 @@ namespace Dravelin.SharedCore.Esx
 
         public object Clone()
         {
-            ServerInfo info = (ServerInfo)this.MemberwiseClone();
-            return info;
+            return this.MemberwiseClone();
         }
 
         #endregion
