@@ -359,31 +359,31 @@ namespace Dravelin.SharedCore.Serialization
 					{
 						if (state.collection != null) 
 						{
-							if (state.field == null)
+							if (state.field != null)
 							{
-							}
-							else if (!state.field.FieldType.IsArray) 
-							{
-								state.field.SetValue(state.obj, state.collection);
-							} 
-							else if (state.collection is IDictionary)
-							{
-								state.field.SetValue(state.obj, state.collection);
-							}
-							else
-							{
-								ArrayList list = (ArrayList)state.collection;
-								Type elemType = state.field.FieldType.GetElementType();
-								Array arr = Array.CreateInstance(elemType, list.Count);
-								for (int i = 0; i < list.Count; i++) 
+								if (!state.field.FieldType.IsArray) 
 								{
-									if (list[i] != null && !elemType.IsInstanceOfType(list[i])) 
-					                {
-										list[i] = Convert.ChangeType(list[i], elemType);
-									}
+									state.field.SetValue(state.obj, state.collection);
+								} 
+								else if (state.collection is IDictionary)
+								{
+									state.field.SetValue(state.obj, state.collection);
 								}
-								list.CopyTo(arr);
-								state.field.SetValue(state.obj, arr);
+								else
+								{
+									ArrayList list = (ArrayList)state.collection;
+									Type elemType = state.field.FieldType.GetElementType();
+									Array arr = Array.CreateInstance(elemType, list.Count);
+									for (int i = 0; i < list.Count; i++) 
+									{
+										if (list[i] != null && !elemType.IsInstanceOfType(list[i])) 
+						                {
+											list[i] = Convert.ChangeType(list[i], elemType);
+										}
+									}
+									list.CopyTo(arr);
+									state.field.SetValue(state.obj, arr);
+								}
 							}
 							state.collection = null;
 							state.collectionExtender = null;
