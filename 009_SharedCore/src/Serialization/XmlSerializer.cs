@@ -238,11 +238,11 @@ namespace Dravelin.SharedCore.Serialization
 					} 
 					else 
 					{
-						FieldInfo params_fieldInfo = objectsFactory.ExtractField(state.type, xmlReader.Name);
-						if (params_fieldInfo != null) 
+						FieldInfo fieldInfo = objectsFactory.ExtractField(state.type, xmlReader.Name);
+						if (fieldInfo != null) 
 						{
-							newType = params_fieldInfo.FieldType;
-							state.field = params_fieldInfo;
+							newType = fieldInfo.FieldType;
+							state.field = fieldInfo;
 							if (CanAssign(newType))
 							{
 								string strVal = isEmpty ? "" : xmlReader.ReadString();
@@ -451,9 +451,9 @@ namespace Dravelin.SharedCore.Serialization
 						addComment = false;
 					}
 					string fieldName = fi.Name;
-					ConductAttribute[] attrs2 = (ConductAttribute[])fi.GetCustomAttributes(typeof(ConductAttribute), false);
+					ConductAttribute[] conductAttrs = (ConductAttribute[])fi.GetCustomAttributes(typeof(ConductAttribute), false);
 					bool needSerialize = true;
-					foreach (ConductAttribute attr in attrs2) 
+					foreach (ConductAttribute attr in conductAttrs) 
 					{
 						if (attr is NonSerializableAttribute) 
 						{
