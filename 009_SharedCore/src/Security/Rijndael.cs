@@ -76,11 +76,11 @@ namespace Dravelin.SharedCore.Security
             rijndael.BlockSize = keySize;
             rijndael.KeySize = keySize;
 
-            ICryptoTransform encryptor = rijndael.CreateDecryptor(rgbKey, rgbIV);
+            ICryptoTransform decryptor = rijndael.CreateDecryptor(rgbKey, rgbIV);
 
             MemoryStream ms = new MemoryStream(data);
 
-            CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Read);
+            CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Read);
 
             byte[] dataLength = new byte[4];
             cs.Read(dataLength, 0, 4);
