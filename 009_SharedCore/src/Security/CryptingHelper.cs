@@ -5,18 +5,18 @@ namespace Dravelin.SharedCore.Security
 {
 	public static class CryptingHelper
 	{
-		public static byte[] Encrypt(string value,byte[] password, DataProtectionScope scope)
+		public static byte[] Encrypt(string value,byte[] entropy, DataProtectionScope scope)
 		{
 			if (!string.IsNullOrEmpty(value))
-				return ProtectedData.Protect(Encoding.Unicode.GetBytes(value), password, scope);
+				return ProtectedData.Protect(Encoding.Unicode.GetBytes(value), entropy, scope);
 
 			return null;
 		}
 
-		public static string Decrypt(byte[] cryptedValue, byte[] password, DataProtectionScope scope)
+		public static string Decrypt(byte[] cryptedValue, byte[] entropy, DataProtectionScope scope)
 		{
 			if (cryptedValue != null && cryptedValue.Length > 0)
-				return Encoding.Unicode.GetString(ProtectedData.Unprotect(cryptedValue, password, scope));
+				return Encoding.Unicode.GetString(ProtectedData.Unprotect(cryptedValue, entropy, scope));
 
 			return string.Empty;
 		}
