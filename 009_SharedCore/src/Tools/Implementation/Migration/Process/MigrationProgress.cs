@@ -12,9 +12,9 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
         public event MigrationProgressChangedEventHandler ProgressChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { h += value; }
+            add { progressChanged += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { h -= value; }
+            remove { progressChanged -= value; }
         }
 
         public int CurrentDisk
@@ -98,14 +98,14 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
         }
 
         [NonSerialized]
-        private MigrationProgressChangedEventHandler h;
+        private MigrationProgressChangedEventHandler progressChanged;
 
         
         private void InvokeProgressChanged(MigrationProgressItem item)
         {
-            if (h != null)
+            if (progressChanged != null)
             {
-                h(this, new MigrationProgressChangedEventArgs(item));
+                progressChanged(this, new MigrationProgressChangedEventArgs(item));
             }
         }
 
