@@ -125,9 +125,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Process
 
         private MigrationProgressItem ResolveItem(Enum state)
         {
-            MigrationProgressItem item = this[state];
-            
-            return item;
+            return this[state];
         }
 
         public void StartToolProgress(Enum state)
