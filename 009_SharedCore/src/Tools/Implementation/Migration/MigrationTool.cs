@@ -262,7 +262,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration
 						Encoding.Unicode.GetBytes((winFolder + "\0").ToCharArray()),
 						Encoding.Unicode.GetBytes((cacheFolder + "\0").ToCharArray()),
 						(int)migrationType,
-						(HalType)(int)(migrationType == ValidateMigrationType.Kernel ? logicalDisk.OsInfo.HalType : HalType.Any)))
+						migrationType == ValidateMigrationType.Kernel ? logicalDisk.OsInfo.HalType : HalType.Any))
 					{
 						return CopyFolder(cacheFolder, destFolder);
 					}
