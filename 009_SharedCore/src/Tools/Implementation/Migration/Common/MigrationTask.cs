@@ -795,11 +795,11 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
                         //Simple bubble sort.
                         for (int i = 0; i < this.disksForMigration.Count - 1; i++)
                         {
-                            if ((((LogicalDisk)this.disksForMigration[i]).PhysicalDriveIndex > ((LogicalDisk)this.disksForMigration[i + 1]).PhysicalDriveIndex)
-                                || ((((LogicalDisk)this.disksForMigration[i]).PhysicalDriveIndex == ((LogicalDisk)this.disksForMigration[i + 1]).PhysicalDriveIndex) & (((LogicalDisk)this.disksForMigration[i]).Index > ((LogicalDisk)this.disksForMigration[i + 1]).Index)))
+                            if ((this.disksForMigration[i].PhysicalDriveIndex > this.disksForMigration[i + 1].PhysicalDriveIndex)
+                                || ((this.disksForMigration[i].PhysicalDriveIndex == this.disksForMigration[i + 1].PhysicalDriveIndex) & (this.disksForMigration[i].Index > this.disksForMigration[i + 1].Index)))
                             {
-                                LogicalDisk temp = (LogicalDisk)this.disksForMigration[i];
-                                this.disksForMigration[i] = (LogicalDisk)this.disksForMigration[i + 1];
+                                LogicalDisk temp = this.disksForMigration[i];
+                                this.disksForMigration[i] = this.disksForMigration[i + 1];
                                 this.disksForMigration[i + 1] = temp;
                                 swaped = true;
                             }
