@@ -18,7 +18,7 @@ namespace Dravelin.SharedCore.Utils
             }
             if (task.TargetType == MigrationTask.TargetTypeCodes.XENServer)
             {
-                return XenSpecManager.CheckVMExists(task.TargetVMName, (object)task.EsxServer as XenServerInfo);
+                return XenSpecManager.CheckVMExists(task.TargetVMName, task.EsxServer as XenServerInfo);
             }
 			if (task.TargetType == MigrationTask.TargetTypeCodes.NetworkSharedFolder)
 			{
