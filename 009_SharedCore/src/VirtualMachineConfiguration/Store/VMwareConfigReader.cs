@@ -225,16 +225,16 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                     var adapterID = Convert.ToInt32(parts[0].Substring(parts[0].TrimEnd("0123456789".ToCharArray()).Length));
 
-                    var isNotContains = false;
+                    var alreadyListed = false;
                     foreach (var i in result)
                     {
                         if (adapterID == i)
                         {
-                            isNotContains = true;
+                            alreadyListed = true;
                         }
                     }
 
-                    if (!isNotContains)
+                    if (!alreadyListed)
                     {
                         result.Add(adapterID);
                     }
