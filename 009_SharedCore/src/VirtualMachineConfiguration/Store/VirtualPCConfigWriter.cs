@@ -53,7 +53,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 }
                 else
                 {
-                    WriteVersion("2.0");
+                    WriteVersion(VirtualPCConfigFormat.DefaultVersion);
                 }
 
                 OpenPath(VirtualPCConfigFormat.HardwarePath);
@@ -93,7 +93,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 }
                 else
                 {
-                    WriteExtendedVersion("0001.0000.0000");
+                    WriteExtendedVersion(VirtualPCConfigFormat.DefaultHwVersion);
                 }
 
                 ClosePath(VirtualPCConfigFormat.HardwarePath);
@@ -178,7 +178,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             writer.WriteStartElement("drive_type");
             writer.WriteAttributeString("type", "integer");
             {
-                writer.WriteValue(dev.Type == DeviceType.CdRom ? 2 : 1);
+                writer.WriteValue((int)(dev.Type == DeviceType.CdRom ? VirtualPCConfigFormat.DriveType.cdrom : VirtualPCConfigFormat.DriveType.harddisk));
             }
             writer.WriteEndElement(); 
 
