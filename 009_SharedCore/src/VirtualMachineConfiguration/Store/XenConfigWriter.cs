@@ -91,26 +91,26 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
                 // VM Access Policy
                 vm.PCI_bus = "";
 
-                XenRef<VM> sessionRef = VM.create(connection, vm);
-                Log.InfoFormat("VM Object {0} created...",sessionRef.ServerOpaqueRef);
-                string xenVmUuid = VM.get_uuid(connection, sessionRef.ServerOpaqueRef);
+                XenRef<VM> vmRef = VM.create(connection, vm);
+                Log.InfoFormat("VM Object {0} created...",vmRef.ServerOpaqueRef);
+                string xenVmUuid = VM.get_uuid(connection, vmRef.ServerOpaqueRef);
 
 
                 //Now we should attach all the disks to the VM.
-                string diskIdxs = "abcdefghijklmnopqrstuvwxyz";
+                string diskLetters = "abcdefghijklmnopqrstuvwxyz";
                 Log.Info("Preparing VBDs for attaching to a VM");
-                for (int Idx = 0; Idx < config.VirtualDisks.Count; Idx++)
+                for (int diskIndex = 0; diskIndex < config.VirtualDisks.Count; diskIndex++)
                 {
 
-                    string device = "hd" + diskIdxs[Idx];
-                    string diskUuid = config.VirtualDisks[Idx].BlockDevice;
+                    string device = "hd" + diskLetters[diskIndex];
+                    string diskUuid = config.VirtualDisks[diskIndex].BlockDevice;
 
                     try
                     {
                         VBD vbd = new VBD();
                         vbd.bootable = true;
                         vbd.device = device;
-                        vbd.VM = sessionRef;
+                        vbd.VM = vmRef;
                         vbd.VDI = VDI.get_by_uuid(connection, diskUuid);
                         vbd.type = vbd_type.Disk;
                         vbd.mode = vbd_mode.RW;
@@ -155,7 +155,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                             VBD vbd = new VBD();
                             vbd.bootable = false;
-                            vbd.VM = sessionRef;
+                            vbd.VM = vmRef;
 
                             vbd.empty = true;
                             vbd.type = vbd_type.CD;
@@ -182,14 +182,14 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                 if (vAdapters.Count > 0)
                 {
-                    for (int jj = 0; jj < vAdapters.Count; jj++)
+                    for (int adapterIndex = 0; adapterIndex < vAdapters.Count; adapterIndex++)
                     {
                         VIF vif = new VIF();
                         List<XenRef<Network>> refNetwork = null;
 
-                        if (((EthernetAdapter)vAdapters[jj]).NetworkName != null)
+                        if (((EthernetAdapter)vAdapters[adapterIndex]).NetworkName != null)
                         {
-                            refNetwork = Network.get_by_name_label(connection, ((EthernetAdapter)vAdapters[jj]).NetworkName);
+                            refNetwork = Network.get_by_name_label(connection, ((EthernetAdapter)vAdapters[adapterIndex]).NetworkName);
                         }
                         else
                         {
@@ -204,8 +204,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
                         vif.MAC = "";
                         vif.MTU = 1500;
-                        vif.VM = sessionRef;
-                        vif.device = jj.ToString();
+                        vif.VM = vmRef;
+                        vif.device = adapterIndex.ToString();
 
 
 
