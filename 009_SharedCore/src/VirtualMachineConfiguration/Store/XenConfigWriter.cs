@@ -119,7 +119,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
 
 
-                        XenRef<VBD> newVBD = VBD.create(connection, vbd);
+                        VBD.create(connection, vbd);
 
 
 
