@@ -25,12 +25,12 @@ namespace Dravelin.SharedCore.Xen
             {
                 xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
-                List<XenRef<Host_metrics>> lHM = Host_metrics.get_all(xSession);
-                if (lHM.Count == 0)
+                List<XenRef<Host_metrics>> hostMetrics = Host_metrics.get_all(xSession);
+                if (hostMetrics.Count == 0)
                 {
                     return iMem;
                 }
-                iMem = (int)(Host_metrics.get_memory_total(xSession, lHM[0].ServerOpaqueRef) / 1024 / 1024);
+                iMem = (int)(Host_metrics.get_memory_total(xSession, hostMetrics[0].ServerOpaqueRef) / 1024 / 1024);
             }
             catch { return 0; }
             finally { Logout(xSession); }
@@ -49,12 +49,12 @@ namespace Dravelin.SharedCore.Xen
             {
                 xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
-                List<XenRef<Host_cpu>> hc = Host_cpu.get_all(xSession);
-                if (hc.Count == 0)
+                List<XenRef<Host_cpu>> hostCpus = Host_cpu.get_all(xSession);
+                if (hostCpus.Count == 0)
                 {
                     return iSock;
                 }
-                iSock = hc.Count;
+                iSock = hostCpus.Count;
             }
             catch { return iSock; }
             finally { Logout(xSession); }
@@ -73,12 +73,12 @@ namespace Dravelin.SharedCore.Xen
             {
                 xSession = new Session(xSi.Address, xSi.XenSDKPort);
                 xSession.login_with_password("root", xSi.EsxRootPassword);
-                List<XenRef<Host>> hc = Host.get_all(xSession);
-                if (hc.Count == 0)
+                List<XenRef<Host>> hosts = Host.get_all(xSession);
+                if (hosts.Count == 0)
                 {
                     return xenId;
                 }
-                xenId = Host.get_uuid(xSession, hc[0].ServerOpaqueRef);
+                xenId = Host.get_uuid(xSession, hosts[0].ServerOpaqueRef);
             }
             catch { return xenId; }
             finally { Logout(xSession); }
@@ -172,7 +172,7 @@ namespace Dravelin.SharedCore.Xen
             {
                 return "";
             }
-            string sr = "";
+            string vmUuid = "";
             Session xSession = null;
             try
             {
@@ -183,7 +183,7 @@ namespace Dravelin.SharedCore.Xen
                 {
                     throw (new Exception("Unable to find VM: " + checkName));
                 }
-                sr = VM.get_uuid(xSession, vms[0].ServerOpaqueRef);
+                vmUuid = VM.get_uuid(xSession, vms[0].ServerOpaqueRef);
             }
             catch
             {
@@ -191,7 +191,7 @@ namespace Dravelin.SharedCore.Xen
                 throw;
             }
             finally { Logout(xSession); }
-            return sr;
+            return vmUuid;
         }
 
         public static bool CheckDataStoreName(string checkName, XenServerInfo xSi)
@@ -378,7 +378,7 @@ namespace Dravelin.SharedCore.Xen
             {
                 return null;
             }
-            ArrayList al = new ArrayList();
+            ArrayList vswitches = new ArrayList();
             Session session = new Session(si.Address, si.VmwareSDKPort);
             try
             {
@@ -389,13 +389,13 @@ namespace Dravelin.SharedCore.Xen
                 return null;
             }
             
-            List<XenRef<Network>> pifs = Network.get_all(session);
-            for (int i = 0; i < pifs.Count; i++)
+            List<XenRef<Network>> networks = Network.get_all(session);
+            for (int i = 0; i < networks.Count; i++)
             {
-                al.Add(Network.get_name_label(session, pifs[i].ServerOpaqueRef));
+                vswitches.Add(Network.get_name_label(session, networks[i].ServerOpaqueRef));
             }
             Logout(session);
-            return al;
+            return vswitches;
         }
         
         public static string PreCreateXenStorage(MigrationTask task, string strDescr)
