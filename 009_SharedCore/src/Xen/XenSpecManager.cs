@@ -263,7 +263,7 @@ namespace Dravelin.SharedCore.Xen
             Session session = null;
             try
             {
-                session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
+                session = new Session(si.Address, (si as XenServerInfo).XenSDKPort);
                 session.login_with_password("root", si.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -284,7 +284,7 @@ namespace Dravelin.SharedCore.Xen
             Session session = null;
             try
             {
-                session = new Session(si.Address, Convert.ToInt32((si as XenServerInfo).XenSDKPort));
+                session = new Session(si.Address, (si as XenServerInfo).XenSDKPort);
                 session.login_with_password("root", si.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -304,7 +304,7 @@ namespace Dravelin.SharedCore.Xen
             Session session = null;
             try
             {
-                session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
+                session = new Session(serverInfo.Address, (serverInfo as XenServerInfo).XenSDKPort);
                 session.login_with_password("root", serverInfo.EsxRootPassword);
                 List<XenRef<VM>> lVM = VM.get_by_name_label(session, vmName);
                 if (lVM.Count > 0)
@@ -340,7 +340,7 @@ namespace Dravelin.SharedCore.Xen
             Session session = null;
             try
             {
-                session = new Session(serverInfo.Address, Convert.ToInt32((serverInfo as XenServerInfo).XenSDKPort));
+                session = new Session(serverInfo.Address, (serverInfo as XenServerInfo).XenSDKPort);
                 session.login_with_password("root", serverInfo.EsxRootPassword);
                 string vdiRef = (string)VDI.get_by_uuid(session, vdiUuid);
                 VDI.destroy(session, vdiRef);
@@ -404,7 +404,7 @@ namespace Dravelin.SharedCore.Xen
             try
             {
                 task.TargetBlockDevice = "";
-                session = new Session(task.EsxServer.Address, Convert.ToInt32((task.EsxServer as XenServerInfo).XenSDKPort));
+                session = new Session(task.EsxServer.Address, (task.EsxServer as XenServerInfo).XenSDKPort);
                 session.login_with_password("root", task.EsxServer.EsxRootPassword);
                 List<XenRef<SR>> sr_list = SR.get_by_name_label(session, task.TargetFolder);
                 if (sr_list.Count == 0)
