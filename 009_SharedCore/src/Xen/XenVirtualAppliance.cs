@@ -489,7 +489,7 @@ namespace Dravelin.SharedCore.Xen
                     string.IsNullOrEmpty(device))
                 {
 
-                    string vdiuuid = VBD.get_uuid(connection, vBDItem.ServerOpaqueRef); 
+                    string vbdUuid = VBD.get_uuid(connection, vBDItem.ServerOpaqueRef); 
                     
                     
                     try 
