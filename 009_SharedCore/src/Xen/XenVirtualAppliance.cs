@@ -186,8 +186,7 @@ namespace Dravelin.SharedCore.Xen
             {
                 throw new ApplicationException("XenVA: Cannot find SR. Check its name please: " + srName);
             }
-            string strResult = SR.get_uuid(session, srs[0].ServerOpaqueRef);
-            return strResult;
+            return SR.get_uuid(session, srs[0].ServerOpaqueRef);
         }
 
 
