@@ -64,8 +64,7 @@ namespace Dravelin.SharedCore.Xen
         /// </returns>
         public object Clone()
         {
-            XenServerInfo serverInfo = (XenServerInfo)this.MemberwiseClone();
-            return serverInfo;
+            return this.MemberwiseClone();
         }
         #endregion
     }
