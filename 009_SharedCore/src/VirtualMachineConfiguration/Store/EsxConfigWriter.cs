@@ -78,7 +78,7 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
 
         public override void WriteMemory(int size)
         {
-            configSpec.memoryMB = (long)size;
+            configSpec.memoryMB = size;
             configSpec.memoryMBSpecified = true;
         }
 
