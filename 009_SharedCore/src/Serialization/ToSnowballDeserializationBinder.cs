@@ -13,12 +13,12 @@ namespace Dravelin.SharedCore.Serialization
         /// <summary>
         /// Regular expression for extracting class names with full namespaces included.
         /// </summary>
-        private static readonly Regex simpleTypeExMods = new Regex(@"Dravelin\.[A-Za-z0-9\.]+");
+        private static readonly Regex dravelinTypeRegex = new Regex(@"Dravelin\.[A-Za-z0-9\.]+");
 
         /// <summary>
         /// Regular expression for extracting class names from XML arrays.
         /// </summary>
-        private static readonly Regex massExMods = new Regex(@"\[[^\[\]]+\]");
+        private static readonly Regex bracketedTypeRegex = new Regex(@"\[[^\[\]]+\]");
 
         /// <summary>
         /// Resolves passed assemblyName and typeName into a serializable type 
@@ -36,7 +36,7 @@ namespace Dravelin.SharedCore.Serialization
                 retType = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
                 if (retType == null)
                 {
-                    Match m = simpleTypeExMods.Match(typeName);
+                    Match m = dravelinTypeRegex.Match(typeName);
                     //Check for Hyper-Migrate type exceptions.
                     if (m.Success && m.Groups.Count == 1)   //if Dravelin.* class declaration
                     {
@@ -56,7 +56,7 @@ namespace Dravelin.SharedCore.Serialization
                                 //Change exception type to solid type and exception assembly to current project one.
                                 if (t.Name.Equals(className))
                                 {
-                                    Match arMatch = massExMods.Match(typeName);
+                                    Match arMatch = bracketedTypeRegex.Match(typeName);
                                     if (arMatch.Success)
                                     {
                                         //We need to process not-serializable array type.
