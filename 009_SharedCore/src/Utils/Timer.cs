@@ -8,7 +8,7 @@ namespace Dravelin.SharedCore.Utils
         /// <summary>
         /// Time to sleep before checking for another time out.
         /// </summary>
-        private readonly TimeSpan timeout = TimeSpan.FromSeconds(1);
+        private readonly TimeSpan checkInterval = TimeSpan.FromSeconds(1);
 
         /// <summary>
         /// Timespan for timer to time out for.
@@ -84,7 +84,7 @@ namespace Dravelin.SharedCore.Utils
             bool success = false;
             while (true)
             {
-                Thread.Sleep(this.timeout);
+                Thread.Sleep(this.checkInterval);
                 DateTime time;
 
                 lock (this)
