@@ -11,8 +11,7 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 
         private static object[] GetAttributes(Enum enumValue, Type attributeType)
         {
-            object[] attributes = enumValue.GetType().GetField(enumValue.ToString()).GetCustomAttributes(attributeType, false);
-            return attributes;
+            return enumValue.GetType().GetField(enumValue.ToString()).GetCustomAttributes(attributeType, false);
         }
 
         private static Attribute GetAttribute(Enum enumValue, Type attributeType)
