@@ -125,10 +125,8 @@ namespace Dravelin.SharedCore.Services
                     return;
                 }
                 fh.Close();
-                string str = physicalBuilder.ToString();
-                System.IO.File.AppendAllText(path, str);
-                str = virtualBuilder.ToString();
-                System.IO.File.AppendAllText(path, str);
+                System.IO.File.AppendAllText(path, physicalBuilder.ToString());
+                System.IO.File.AppendAllText(path, virtualBuilder.ToString());
             }
             catch (Exception)
             {
