@@ -145,12 +145,10 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
             while ((content = this.stream.ReadLine()) != null)
             {
                 string[] parts;
-                string result;
                 parts = content.Split('=');
                 if (parts != null && parts.Length > 1 && parts[0].Trim() == property)
                 {
-                    result = parts[1].Trim();
-                    return result.Trim('"');
+                    return parts[1].Trim().Trim('"');
                 }
             }
             return null;
