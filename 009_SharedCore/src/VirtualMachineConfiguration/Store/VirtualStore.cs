@@ -312,8 +312,8 @@ namespace Dravelin.SharedCore.VirtualMachineConfiguration.Store
         /// <summary>
         /// Reads the adapters.
         /// </summary>
-        /// <param name="adaptera">The adapters.</param>
-        public virtual void ReadAdapters(List<EthernetAdapter> adaptera)
+        /// <param name="adapters">The adapters.</param>
+        public virtual void ReadAdapters(List<EthernetAdapter> adapters)
         {
         }
 
