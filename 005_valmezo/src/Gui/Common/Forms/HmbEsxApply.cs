@@ -346,7 +346,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     ServerInformation.Name = Translator.GetString("HmbEsxApply_Undefined");
                     Log.InfoFormat("Host found; DNS resolving error. Set hostname={0}", ServerInformation.Name);
                     if (!checkWorker.CancellationPending)
-                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("DNSNotResolved_Message"), Translator.GetString("DNSNotResolved_Title")); }));
+                        InvMessageBox.ShowWarning(this, Translator.GetString("DNSNotResolved_Message"), Translator.GetString("DNSNotResolved_Title"));
                     return true;
                 }
 
@@ -468,7 +468,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                         vzBoostUnsupported = true;
 
                         if (!checkWorker.CancellationPending)
-                            Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported")); }));
+                            InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported"));
 
                         si.EnableVZBoost = false;
                     }
@@ -540,7 +540,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     vzBoostUnsupported = true;
 
                     if (!checkWorker.CancellationPending)
-                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported")); }));
+                        InvMessageBox.ShowWarning(this, Translator.GetString("MW_VzBoostUnsupported"));
 
                     si.EnableVZBoost = false;
                 }
@@ -768,7 +768,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             {
                 UpdateState(state, OperationState.Fail);
                 if (!checkWorker.CancellationPending)
-                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoESX")); }));
+                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoESX"));
                 return;
             }            
 

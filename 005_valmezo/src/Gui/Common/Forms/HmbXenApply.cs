@@ -208,7 +208,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
         {
             if (InvokeRequired)
             {
-                Invoke(new MethodInvoker(delegate { UpdateState(currentState, state); }));
+                Invoke(new Action<XenApplyState, OperationState>(UpdateState), currentState, state);
                 return;
             }
             Infragistics.Win.UltraWinDataSource.UltraDataRow dataRow =
@@ -233,7 +233,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
         {
             if (InvokeRequired)
             {
-                Invoke(new MethodInvoker(delegate { UpdateState(currentState, state); }));
+                Invoke(new Action<XenVaApplyState, OperationState>(UpdateState), currentState, state);
                 return;
             }
             Infragistics.Win.UltraWinDataSource.UltraDataRow dataRow =
@@ -346,9 +346,9 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
                     Common.Log.InfoFormat("Host found; DNS resolving error. Set hostname={0}",
                                             ServerInformation.Name);
                     if (!checkWorker.CancellationPending)
-                        Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this,
+                        InvMessageBox.ShowWarning(this,
                                                     Translator.GetString("DNSNotResolved_Message"),
-                                                    Translator.GetString("DNSNotResolved_Title")); }));
+                                                    Translator.GetString("DNSNotResolved_Title"));
                     return true;
                 }
                 else
@@ -510,7 +510,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             {
                 Common.Log.Error("Error while checking Xen SDK connectivity: " + exc.Message);
                 if (!checkWorker.CancellationPending)
-                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN")); }));
+                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN"));
                 return false;
             }
             return true;
@@ -634,7 +634,7 @@ namespace Dravelin.Valmezo.Client.Gui.Common.Forms
             catch
             {
                 if (!checkWorker.CancellationPending)
-                    Invoke(new MethodInvoker(delegate { InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN")); }));
+                    InvMessageBox.ShowWarning(this, Translator.GetString("MW_NoXEN"));
                 return;
             }
 
