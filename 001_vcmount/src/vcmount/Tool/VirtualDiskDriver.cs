@@ -49,9 +49,7 @@ namespace Dravelin.Shared.Tools.Mount {
             lock(@lock) {
                 if (current == null)
                     throw new InvalidOperationException("driver not loaded");
-                Module1.UnloadDiskDriver(current.driver, 0);
-                current.driver = null;
-                current = null;
+                current.dispose();
             }
         }
 
