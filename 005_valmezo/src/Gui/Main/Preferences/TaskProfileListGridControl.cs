@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Dravelin.SharedCore.Common;
 using Infragistics.Win;
@@ -110,12 +112,7 @@ namespace Dravelin.Valmezo.Client.Gui.Main.Preferences
         public void RemoveSelectedTaskProfile()
         {
             //удаление из sel → из хранилки, потом из tml
-            UltraGridRow[] selectedRows = new UltraGridRow[this.Selected.Rows.Count];
-            for (int i = 0; i < selectedRows.Length; i++)
-            {
-                selectedRows[i] = this.Selected.Rows[i];
-            }
-            Array.Sort(selectedRows, delegate(UltraGridRow a, UltraGridRow b) { return b.Index.CompareTo(a.Index); });
+            List<UltraGridRow> selectedRows = this.Selected.Rows.Cast<UltraGridRow>().OrderByDescending(row => row.Index).ToList();
             foreach (UltraGridRow gridRow in selectedRows)
             {
                 //если удаляемый профиль задач - профиль задач по умолчанию - сбрасываем ссылку
