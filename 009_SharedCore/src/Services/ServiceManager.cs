@@ -116,22 +116,15 @@ namespace Dravelin.SharedCore.Services
             physicalBuilder.Append(border);
             virtualBuilder.Append(border);
             System.IO.FileStream fh;
-            try
+            fh = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate,
+                System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
+            if (!System.IO.File.Exists(path))
             {
-                fh = new System.IO.FileStream(path, System.IO.FileMode.OpenOrCreate,
-                    System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite);
-                if (!System.IO.File.Exists(path))
-                {
-                    return;
-                }
-                fh.Close();
-                System.IO.File.AppendAllText(path, physicalBuilder.ToString());
-                System.IO.File.AppendAllText(path, virtualBuilder.ToString());
+                return;
             }
-            catch (Exception)
-            {
-                throw;
-            }
+            fh.Close();
+            System.IO.File.AppendAllText(path, physicalBuilder.ToString());
+            System.IO.File.AppendAllText(path, virtualBuilder.ToString());
         }
     }
 }
