@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -91,7 +92,7 @@ namespace Dravelin.SharedCore.Serialization
 			} else if (fieldType == typeof(Guid)) {
 				val = new Guid(strVal);
 			} else if (fieldType == typeof(DateTime)) {
-				val = DateTime.Parse(strVal);
+				val = DateTime.Parse(strVal, CultureInfo.CurrentCulture, DateTimeStyles.RoundtripKind);
 			} else if (fieldType == typeof(TimeSpan)) {
 				val = TimeSpan.Parse(strVal);
 			}
@@ -535,7 +536,7 @@ namespace Dravelin.SharedCore.Serialization
 				}
 				if (type == typeof(DateTime) || type == typeof(TimeSpan))
 				{
-					xmlWriter.WriteString(obj.ToString());
+					xmlWriter.WriteString(obj is DateTime ? ((DateTime)obj).ToString("o") : obj.ToString());
 					return;
 				}
 				if (type == typeof(Guid))
@@ -568,7 +569,7 @@ namespace Dravelin.SharedCore.Serialization
 			}
 			if (type == typeof(DateTime))
 			{
-				xmlWriter.WriteElementString("date", obj.ToString());
+				xmlWriter.WriteElementString("date", ((DateTime)obj).ToString("o"));
 				return;
 			}
 			if (type == typeof(TimeSpan))

@@ -11,6 +11,7 @@ using Dravelin.SharedCore.Net;
 using Dravelin.SharedCore.Security;
 using Dravelin.SharedCore.Serialization;
 using Dravelin.SharedCore.Tools.Implementation.Migration.Common;
+using Dravelin.Valmezo.Client.Common.XmlStore;
 using Xunit;
 
 namespace Valmezo.Tests.Core
@@ -94,6 +95,34 @@ namespace Valmezo.Tests.Core
 			TaskProfilesStorage missing = new TaskProfilesStorage(Path.Combine(TestApplication.Root, "none.hmb"));
 			missing.Load();
 			Assert.Empty(missing.TaskProfiles);
+		}
+
+		[Fact]
+		public void ACloneOfATaskProfileHasItsOwnAdapterSettingsAndAScriptFolderTakesItsOnlyScript()
+		{
+			TaskProfile profile = NewTask().TaskProfile;
+			TaskProfile clone = (TaskProfile)profile.Clone();
+			clone.VmOptions.Nics[0].TcpIpOptions.IpAddress = "10.0.0.5";
+			Assert.Null(profile.VmOptions.Nics[0].TcpIpOptions.IpAddress);
+
+			// as Scripts > Add folder makes the package
+			string folder = Directory.CreateDirectory(Path.Combine(TestApplication.Root, "scripts")).FullName;
+			File.WriteAllText(Path.Combine(folder, "setup.bat"), "echo setup");
+			File.WriteAllText(Path.Combine(folder, "readme.txt"), "notes");
+			Assert.Equal(Path.Combine(folder, "setup.bat"), new ScriptPackage("scripts", folder).Executable);
+		}
+
+		[Fact]
+		public void AStartTimeComesBackFromTheXmlSettingsWithItsMillisecondsAndKind()
+		{
+			MigrationTask task = new MigrationTask(MigrationMode.Manual);
+			task.StartDateTime = new DateTime(2026, 12, 17, 17, 0, 0, 123, DateTimeKind.Local);
+			MemoryStream stream = new MemoryStream();
+			new XmlSerializer(stream, new SettingsObjectsFactory()).Serialize(task);
+			stream.Position = 0;
+			MigrationTask loaded = (MigrationTask)new XmlSerializer(stream, new SettingsObjectsFactory()).Deserialize();
+			Assert.Equal(task.StartDateTime, loaded.StartDateTime);
+			Assert.Equal(DateTimeKind.Local, loaded.StartDateTime.Kind);
 		}
 
 		[Fact]

@@ -30,8 +30,8 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
             }
             else if (Directory.Exists(source))
             {
-                this.Location = source;
                 this.Executable = string.Empty;
+                this.Location = source;
             }
         }
 

@@ -180,7 +180,9 @@ namespace Dravelin.SharedCore.Tools.Implementation.Migration.Common
 
         public object Clone()
         {
-            return MemberwiseClone();
+            NicOptions clone = (NicOptions)MemberwiseClone();
+            clone.tcpIpOptions = tcpIpOptions?.Clone();
+            return clone;
         }
 
         #endregion
