@@ -133,9 +133,10 @@ namespace Zalvitec.Cryptography
                     else if (count > innerRead)
                     {
                         // The requested count is greater than the number of bytes read, 
-                        // so just copy what is available from the decrypted buffer.
+                        // so just copy what is available from the decrypted buffer and keep the rest for the next read.
                         Buffer.BlockCopy(_DecryptedReadBuffer, 0, buffer, offset, innerRead);
-                        return originalBufferLen - count - innerRead;
+                        _ReadOffset = innerRead;
+                        return originalBufferLen - count + innerRead;
                     }
                     else
                     {
